@@ -1,0 +1,23 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using evdetro.CaldeLin.ViewDoc;
+using evdetro.I.ДокументКорзина;
+using evdetro.I;
+using Xamarin.CommunityToolkit.Converters;
+using evdetro.SaleModul.ViewModel;
+
+namespace evdetro.SaleModul.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ПартнерыКарточкаИзбирательPage : ContentPage
+    {
+        /// <summary>
+        /// Code-behind only builds the XAML; the view model is created in XAML as BindingContext,
+        /// and overlays stack above content by declaration order.
+        /// </summary>
+        public ПартнерыКарточкаИзбирательPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using iso.Classes;
+using evdetro.ViewModels;
+using Xamarin.Forms;
+
+namespace evdetro.Views
+{
+    public partial class СписокОпросовPage : ContentPage
+    {
+        public СписокОпросовPage()
+        {
+            InitializeComponent();
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            (this.BindingContext as СписокОпросовViewModel).Выход();
+            // Returning true consumes the hardware back press, so the view model's Выход handles
+            // leaving instead of default navigation.
+            return true;
+        }
+    }
+}

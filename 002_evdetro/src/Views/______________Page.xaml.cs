@@ -1,0 +1,29 @@
+using evdetro.ViewModels;
+using System;
+using Xamarin.Forms;
+
+namespace evdetro.Views
+{
+    public partial class КарточкаЗадачиPage : ContentPage
+    {
+        public КарточкаЗадачиPage()
+        {
+            try
+            {
+                InitializeComponent();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as КарточкаЗадачиViewModel).Выход();
+            // Returning true stops the platform's default back navigation, so leaving the page is
+            // left to the view model's Выход.
+            return true;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+
+namespace evdetro.Мероприятия.View
+{
+    public partial class ЗаказыПоГруппамPage : ContentPage
+    {
+        public ЗаказыПоГруппамPage()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Returning true stops the platform's default back navigation, so leaving always goes
+        /// through the view model's Выход.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as ViewModels.BaseViewModel).Выход();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.CommunityToolkit.Helpers;
+
+
+
+namespace Xamarin.CommunityToolkit.Initializer;
+
+
+internal sealed class XCTInitCaller
+{
+    public void CallInit()
+    {
+        XCT.Init();
+    }
+}
