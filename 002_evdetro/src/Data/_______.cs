@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using KlientDB;
 using Шифрование0;
-using Xamarin.CommunityToolkit;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SQLite;
@@ -16,8 +15,6 @@ using System.Linq;
 using evdetro.Services;
 using evdetro.Views;
 using evdetro.ViewModels;
-using evdetro.Models.WEB;
-using Xamarin.CommunityToolkit.ObjectModel;
 
 namespace evdetro.Data
 {

@@ -1,5 +1,4 @@
 using KlientDB.API;
-using SaleDB.Views.My;
 
 namespace evdetro.Images
 {

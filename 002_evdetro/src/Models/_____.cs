@@ -4,13 +4,11 @@ using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using evdetro.Data;
 using SkiaSharp;
 using static KlientDB.API.SQLiteBase;
-using iso.Interfaces;
 using System.Linq;
 using evdetro.Views;
 

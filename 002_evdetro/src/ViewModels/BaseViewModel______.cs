@@ -5,14 +5,11 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using System.Threading;
 using evdetro.Views;
-using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.Extensions;
 using System.Collections.ObjectModel;
 using KlientDB;
 using evdetro.Models;
 using evdetro.Data;
 using static evdetro.CaldeLin.МодальноеОкноPop.МодальноеОкно;
-using evdetro.CaldeLin.ИменаСтатическийКласс;
 
 namespace evdetro.ViewModels
 {

@@ -6,7 +6,6 @@ using evdetro.ViewModels;
 using evdetro.Models;
 using evdetro.Data;
 using evdetro.Views;
-using evdetro.CaldeLin.ИменаСтатическийКласс;
 using Шифрование0;
 using KlientDB;
 

@@ -1,16 +1,12 @@
 using evdetro.Data;
 using evdetro.Models;
-using evdetro.CaldeLin.ИменаСтатическийКласс;
 using evdetro.CaldeLin.ПредставлениеКарточки;
 using evdetro.CaldeLin.МодальноеОкноPop;
-using evdetro.ViewModels.ШаблонФормыРасширенный;
-using evdetro.ViewModels.ШаблонФормыСписка;
 using evdetro.Views;
 using KlientDB;
 using System;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using static evdetro.CaldeLin.МодальноеОкноPop.МодальноеОкно;
 

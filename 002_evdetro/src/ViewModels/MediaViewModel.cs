@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using evdetro.Data;
 using evdetro.Models;

@@ -3,9 +3,7 @@ using evdetro.Models;
 using evdetro.Services;
 using Xamarin.Forms;
 using SQLite;
-using Дата = SaleDB.Дата;
 using evdetro.Views;
-using KlientDB.API.Перечесления;
 using evdetro.ViewModels;
 using evdetro.SaleModul.ViewModel;
 
@@ -67,5 +65,4 @@ namespace evdetro.ViewModels
         Корзина = 5
     }
 
-    public delegate void ФункцияВызова();
 }

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using System.Threading;
 using System.Threading.Tasks;
-using static Шифрование0.КлассПланировщикРегламентныхЗаданий.Задание;
 using Шифрование0;
 
 namespace evdetro.ViewModels

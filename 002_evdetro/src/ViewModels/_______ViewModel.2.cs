@@ -1,13 +1,8 @@
-using static Шифрование0.Шифрование;
 using System.Windows.Input;
 using Xamarin.Forms;
 using KlientDB;
-using KlientDB.Models;
-using ModelsDemo.Models;
 using evdetro.Services;
 using evdetro.Views;
-using ModelsDemo;
-using ModelsDemo.ViewModel;
 using evdetro.Models;
 using KlientDB.API;
 using evdetro.Data;

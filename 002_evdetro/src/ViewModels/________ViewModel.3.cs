@@ -1,4 +1,3 @@
-using Samples.ViewModels;
 using evdetro.Data;
 using evdetro.Models;
 using evdetro.Views;

@@ -1,7 +1,4 @@
-using static Шифрование0.Шифрование;
 using KlientDB;
-using ModelsDemo.Models;
-using ModelsDemo.ViewModel;
 using Xamarin.Forms;
 using evdetro.Data;
 using evdetro.Models;

@@ -9,7 +9,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using System.Threading.Tasks;
 using evdetro.Models;
-using Xam.Plugin.TabView;
 using Шифрование0;
 
 namespace evdetro.ViewModels

@@ -1,7 +1,6 @@
 using evdetro.Data;
 using evdetro.Models;
 using evdetro.Views;
-using ModelsDemo.ViewModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;

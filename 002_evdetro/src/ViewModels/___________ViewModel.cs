@@ -3,7 +3,6 @@ using evdetro.Models;
 using evdetro.Views;
 using KlientDB;
 using KlientDB.API;
-using ModelsDemo.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using System;
-using static Шифрование0.Шифрование;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using evdetro.Data;
 using evdetro.Models;
 using evdetro.Views;
 using KlientDB.API;
-using ModelsDemo.ViewModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading;

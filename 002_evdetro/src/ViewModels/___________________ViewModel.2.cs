@@ -7,13 +7,11 @@ using Xamarin.Forms;
 using evdetro.Models;
 using evdetro.Views;
 using evdetro.Data;
-using static Шифрование0.EncodingLib;
 using KlientDB.API;
 using Шифрование0;
 using static evdetro.Models.СотрудникиWEB;
 using SaleDB;
 using evdetro.CaldeLin;
-using static evdetro.Models.СообщенияWEBAll;
 using System.Timers;
 
 namespace evdetro.ViewModels

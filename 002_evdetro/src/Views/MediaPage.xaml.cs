@@ -10,7 +10,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.Core;
 using Xamarin.CommunityToolkit.UI.Views;
 using evdetro.CaldeLin.CameraViewSS;
 

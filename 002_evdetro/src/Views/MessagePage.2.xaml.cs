@@ -1,6 +1,3 @@
-using iso.Dialogs;
-using iso.Presenters;
-using iso.SystemModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

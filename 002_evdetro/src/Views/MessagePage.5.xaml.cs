@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace evdetro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MessagePage : ContentPage
     {
-        public MessagePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateSelectableImageTemplate()
         {
             return new DataTemplate(() =>

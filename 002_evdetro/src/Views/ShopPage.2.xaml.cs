@@ -1,23 +1,12 @@
 using evdetro.Models;
-using SkiaSharp.Views.Forms;
 using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static evdetro.МояБазаДанных;
-using static evdetro.ОбщиеФункции11;
 using Image = Xamarin.Forms.Image;
 
 namespace evdetro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class ShopPage : ContentPage
-	{
-		public ShopPage()
-		{
-			InitializeComponent();
-		}
-	}
 
 	public class SSListView : ListView
 	{

@@ -2,7 +2,6 @@ namespace evdetro.Views
 {
     using System;
     using Xamarin.Forms;
-    using Xamarin.CommunityToolkit.Extensions;
 
     using evdetro.ViewModels;
     using Xamarin.Essentials;

@@ -1,4 +1,3 @@
-using iso.Classes;
 using evdetro.ViewModels;
 using Xamarin.Forms;
 

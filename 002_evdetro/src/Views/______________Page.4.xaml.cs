@@ -1,10 +1,4 @@
 using evdetro.ViewModels;
-using SaleDB.Models;
-using SD;
-using SOLO.Gestures;
-using SOLO.ViewModels;
-using Xamarin.CommunityToolkit.Helpers;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
 namespace evdetro.Views

@@ -1,10 +1,7 @@
-using evdetro.Models.КлассыАвторизацииПП;
 using evdetro.ViewModels;
-using evdetro.Services.ЗаписьМФайл;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using SkiaSharp;
-using SkiaSharp.Views.Forms;
 
 namespace evdetro.Views
 {

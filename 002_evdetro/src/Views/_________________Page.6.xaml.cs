@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using Xamarin.CommunityToolkit.Extensions;
-using evdetro.Classes;
 using evdetro.ViewModels;
 
 namespace evdetro.Views

@@ -5,14 +5,6 @@ namespace evdetro.Views
 {
     public partial class КарточкаВидаОпросаPage : ContentPage
     {
-        public КарточкаВидаОпросаPage()
-        {
-            InitializeComponent();
-            // The binding context is set after InitializeComponent so the markup's bindings
-            // resolve against this view model.
-            BindingContext = new КарточкаВидаОпросаViewModel();
-        }
-
         /// <summary>
         /// Builds the row template for the answer list; each row is a ViewCell whose content is
         /// created fresh by the factory, so bindings resolve against that row's item.

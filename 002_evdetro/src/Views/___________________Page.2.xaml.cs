@@ -1,14 +1,9 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using СтруктураДанных.Объекты;
-using СтруктураДанных.Журналы;
-using Хранилище;
 using evdetro;
-using QuavevelMonitor.Models;
 using evdetro.ViewModels;
 using Xamarin.Essentials;
-using Xamarin.CommunityToolkit.UI.Views;
 using Шифрование0;
 
 

@@ -2,14 +2,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using evdetro.ViewModels;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.PlatformConfiguration;
-using Xamarin.CommunityToolkit.Effects;
-using Xamarin.CommunityToolkit.ObjectModel;
 using System.Data;
 
 namespace evdetro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ОбращениеИзбирателяPage : ContentPage
     {
         private DataTable dt;

@@ -1,7 +1,4 @@
-using DelegatByName;
-using iso.InterfaceData;
 using evdetro.ViewModels;
-using evdetro.ViewModels.Base;
 using evdetro.Models;
 using KlientDB;
 using SaleDB;
@@ -12,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace evdetro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class НастройкиВнешнегоВидаPage : ContentPage
     {
         /// <summary>

@@ -1,7 +1,4 @@
 using System;
-using Test.Models;
-using Test.Services;
-using Test.Views;
 using evdetro.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,9 +1,7 @@
 using evdetro.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static evdetro.PublicClasses.UIclass;
 
 namespace evdetro.Views
 {

@@ -1,5 +1,4 @@
 using evdetro.ViewModels;
-using evdetro.Элементы;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
 namespace evdetro.CaldeLin.SelectColor

@@ -1,14 +1,7 @@
 using evdetro.Data;
 using evdetro.Models;
-using iso.Resources.Localization;
-using iso.SelectDB;
-using evdetro.CaldeLin.БД;
-using evdetro.CaldeLin.РегистрОдновременно;
 using evdetro.Services;
 using evdetro.ViewModels;
-using iso.ПлатёжныеСистемы;
-using iso.Сервер0;
-using iso.СервисКоманд;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

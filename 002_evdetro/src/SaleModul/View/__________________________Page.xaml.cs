@@ -1,9 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using evdetro.CaldeLin.ViewDoc;
-using evdetro.I.ДокументКорзина;
-using evdetro.I;
-using Xamarin.CommunityToolkit.Converters;
 using evdetro.SaleModul.ViewModel;
 
 namespace evdetro.SaleModul.View

@@ -1,6 +1,5 @@
 using evdetro.Models;
 using evdetro.SaleModul.Data;
-using iso.Служебные;
 using evdetro.ViewModels;
 using KlientDB.API;
 using SaleDB.API;

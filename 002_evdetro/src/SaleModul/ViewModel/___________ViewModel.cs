@@ -1,7 +1,6 @@
 using KlientDB.API;
 using SaleDB;
 using SaleDB.API;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using evdetro.Models;

@@ -2,7 +2,6 @@ using evdetro.Data;
 using evdetro.Models;
 using evdetro.SaleModul.Data;
 using evdetro.SaleModul.View;
-using iso.Служебные;
 using evdetro.ViewModels;
 using KlientDB.API;
 using SaleDB;

@@ -3,13 +3,11 @@ using evdetro.Models;
 using KlientDB;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit;
 using evdetro.ViewModels;
 using evdetro;
 using evdetro.Views;
 using System.Windows.Input;
 using Шифрование0;
-using evdetro.ЛогированиеISO.Data;
 
 namespace evdetro.SaleModul.ViewModel
 {

@@ -10,10 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit;
 using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using evdetro.Views;
 using evdetro.ViewModels;
@@ -21,7 +18,6 @@ using evdetro.Мероприятия.Data;
 using evdetro.SaleModul.Data;
 using evdetro.SaleModul.View;
 
-using evdetro.ЛогированиеISO.Data;
 using evdetro.CaldeLin.Клавиатура;
 
 namespace evdetro.SaleModul.ViewModel

@@ -2,7 +2,6 @@ using evdetro.Data;
 using evdetro.Models;
 using static evdetro.Models.Стиль;
 using evdetro.Views;
-using evdetro.Views.Мероприятия;
 using KlientDB;
 using SaleDB.Мероприятия;
 using System;
@@ -13,9 +12,7 @@ using SQLite;
 using SaleDB.API;
 using System.Collections.ObjectModel;
 using KlientDB.API;
-using Xamarin.CommunityToolkit.ObjectModel;
 using KlientDB.Окна;
-using evdetro.Мероприятия.Views;
 using Xamarin.Forms;
 
 namespace evdetro.Мероприятия.Data

@@ -1,24 +1,14 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using evdetro.Services;
-using evdetro.Services.IServices;
 using evdetro.Мероприятия.ViewModel;
-using evdetro.Мероприятия.DependencyInterface;
-using evdetro.ПлиткиНавигации.ViewModel;
 using evdetro.Мероприятия.View;
 
 namespace evdetro.Мероприятия.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ГостиКарточкаPage : ContentPage
     {
   
-		public ГостиКарточкаPage ()
-		{
-			InitializeComponent ();
-            InitializeDataTemplate();
-
-        }
 
         /// <summary>
         /// Builds the card template. Bindings are property-path strings resolved against each guest

@@ -4,17 +4,11 @@ using evdetro.ViewModels;
 
 namespace evdetro.Мероприятия.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ГостиКарточкаPage : ContentPage
     {
 
        
 
-        public ГостиКарточкаPage()
-        {
-            InitializeComponent();
-
-        }
 
         /// <summary>
         /// Hardware back hands the exit to the bound view model instead of closing the page.

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Шифрование0;
-using iso.образОбъекта;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 

@@ -1,10 +1,8 @@
 using evdetro.Мероприятия.ViewModel;
 
 using SkiaSharp;
-using SkiaSharp.Views.Forms;
 
 
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

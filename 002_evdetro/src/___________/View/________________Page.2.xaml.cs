@@ -1,22 +1,6 @@
-using evdetro.МобильныйКомпонент;
 using evdetro.Мероприятия.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static KlientDB.Запрос;
-using static evdetro.СервисВызоваМобилки;
-using static evdetro.МобильныйКомпонент.Метод.ОбщийМетод;
-using static evdetro.Мероприятия.РедакторТабелейPage;
-using static SaleDB.РегистрацияПродаж;
-using static KlientDB.Модель;
-using static SaleDB.РегистрацияПродаж.Класс;
-using evdetro.Мероприятия.Model;
-using static evdetro.БургерМеню;
-using static evdetro.Мероприятия.Модель;
-using static KlientDB.МоделиДанных.Модель;
-using Xam.Plugin.TabView;
-using Xamarin.CommunityToolkit.Extensions;
-using static KlientDB.АвторизацияКод;
-using static SaleDB.ПромоАкции;
 
 namespace evdetro.Мероприятия.View
 {

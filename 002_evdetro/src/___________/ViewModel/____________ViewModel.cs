@@ -9,12 +9,10 @@ using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using KlientDB;
 using KlientDB.API;
-using ModulKassa.Costants.ОТВЕТ;
 using Шифрование0;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using evdetro.CaldeLin.Мероприятия;
 
 namespace evdetro.Мероприятия.ViewModel
 {

@@ -9,10 +9,8 @@ using evdetro.ViewModels;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using iso.Продукция.Data;
 using Xamarin.Essentials;
 using System.Collections.Generic;
-using Xamarin.CommunityToolkit.ObjectModel;
 using evdetro.SaleModul.View;
 using KlientDB.API;
 

@@ -4,20 +4,16 @@ using evdetro.Мероприятия.View;
 using evdetro.SaleModul.Data;
 using evdetro.ViewModels;
 using SQLite;
-using Трансфер;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using KlientDB;
 using KlientDB.API;
-using ModulKassa.Costants.ОТВЕТ;
 using Шифрование0;
 using evdetro.Models;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using evdetro.CaldeLin.ПолеСканера;
 
 namespace evdetro.Мероприятия.ViewModel
 {

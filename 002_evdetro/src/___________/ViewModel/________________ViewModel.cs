@@ -8,15 +8,12 @@ using evdetro.Мероприятия.Data;
 using evdetro.SaleModul.Data;
 using KlientDB;
 using KlientDB.API;
-using KlientDB.Интерфейс;
 using SaleDB.API;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
-using static KlientDB.API.СправочникФункции;
 
 namespace evdetro.Мероприятия.ViewModel
 {
