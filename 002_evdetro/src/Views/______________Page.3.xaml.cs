@@ -12,6 +12,7 @@ namespace evdetro.Views
 			// DataTemplate calls this factory once per cell it builds, so every cell gets its own
 			// controls; the bindings resolve against each item's BindingContext.
 			customListView.ItemTemplate = new DataTemplate(СоздатьЯчейкуОценки);
+			customListView1.ItemTemplate = new DataTemplate(new hd().LoadDataTemplate);
 		}
 
 		private ViewCell СоздатьЯчейкуОценки()

@@ -11,6 +11,8 @@ namespace evdetro.Views
             try
             {
                 InitializeComponent();
+                customListView.ItemTemplate = new DataTemplate(new MessageCellTemplate().LoadDataTemplate);
+                customListView1.ItemTemplate = new DataTemplate(CreateImageTile);
             }
             catch (Exception)
             {

@@ -21,6 +21,7 @@ namespace evdetro.Views
 
         private sealed partial class ElementGridTemplate
         {
+            internal object[] parentValues;
             /// <summary>
             /// Builds the tile for one item: its picture, plus a view button filling the tile and a
             /// small delete button in the top-right corner, both shown only while the item's

@@ -11,6 +11,7 @@ namespace evdetro.Views
       InitializeComponent();
       (BindingContext as ViewModels.СписокПользователейViewModel).Форма = this;
       (BindingContext as ViewModels.СписокПользователейViewModel).РежимВыбора = РежимВыбора;
+      customListView.ItemTemplate = CreateItemTemplate();
     }
 
     protected override bool OnBackButtonPressed()

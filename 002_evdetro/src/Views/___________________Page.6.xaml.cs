@@ -4,17 +4,6 @@ namespace evdetro.Views
 {
 	public partial class СписокПользователейPage : ContentPage
 	{
-		/// <summary>
-		/// Replaces any item template declared in XAML; customListView exists only after
-		/// InitializeComponent, so the assignment must follow it.
-		/// </summary>
-		public СписокПользователейPage()
-		{
-
-			InitializeComponent();
-			customListView.ItemTemplate = CreateItemTemplate();
-		}
-
 		private DataTemplate CreateItemTemplate()
 		{
 			// The factory runs once per created cell, so each row gets its own label and frame.

@@ -6,5 +6,11 @@ namespace evdetro.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ОбращениеИзбирателяPage : ContentPage
     {
+        public ОбращениеИзбирателяPage()
+        {
+            InitializeComponent();
+            customListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            customListView1.ItemTemplate = new DataTemplate(СоздатьКартинкуЭлемента);
+        }
     }
 }
