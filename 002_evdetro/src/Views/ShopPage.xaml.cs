@@ -90,7 +90,7 @@ namespace evdetro.Views
             }
             if ((BindingContext as ShopViewModul).СписокМероприятий != null)
             {
-                foreach (Мероприятия c in (BindingContext as ShopViewModul).СписокМероприятий)
+                foreach (evdetro.Мероприятия.Data.Мероприятия c in (BindingContext as ShopViewModul).СписокМероприятий)
                 {
                     ДобавитьМеню(c, (BindingContext as ShopViewModul).OnМенюМероприятие, meropriyatia, (BindingContext as ShopViewModul).СтильДанные.Иконки.МероприятияЦвет.КартинкаЭлемента);
                 }

@@ -14,6 +14,9 @@ namespace evdetro.Views
         public ОбсуждениеПолитикPage()
         {
             InitializeComponent();
+            customListView.ItemTemplate = new DataTemplate(СоздатьЯчейкуОбсуждения);
+            basisImagesView.ItemTemplate = СоздатьШаблонМалойКартинки();
+            attachmentsView.ItemTemplate = СоздатьШаблонКартинкиСКнопками();
             // Switches off deferred display for all Картинка<Data.Картинка> instances, since the
             // setting is static.
             Картинка<Data.Картинка>.РежимОтложенногоОтображения = false;
