@@ -12,6 +12,12 @@ namespace evdetro.Мероприятия.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class БилетыКарточкаPage : ContentPage
     {
+        public БилетыКарточкаPage()
+        {
+            InitializeComponent();
+            customListView.ItemTemplate = CreateБилетыTemplate();
+        }
+
         /// <summary>
         /// Builds one list row per ticket card, with the card's tile style coming through its own
         /// bindings rather than being set here.

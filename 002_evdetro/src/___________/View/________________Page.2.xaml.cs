@@ -16,7 +16,7 @@ namespace evdetro.Мероприятия.View
         /// Returns null when BindingContext is not this view model, so callers must check before
         /// use.
         /// </summary>
-        private ОформлениеЗаявкиPageViewModel Модель { get { return BindingContext as ОформлениеЗаявкиPageViewModel; } }
+        private ОформлениеЗаявкиViewModel Модель { get { return BindingContext as ОформлениеЗаявкиViewModel; } }
 
         #endregion свойство
 

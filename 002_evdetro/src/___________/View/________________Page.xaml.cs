@@ -7,12 +7,11 @@ namespace evdetro.Мероприятия.View
     public partial class ОформлениеЗаявкиPage : ContentPage
 
     {
-        private void __InitComponentRuntime ()
+        public ОформлениеЗаявкиPage()
         {
-            Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof(global::evdetro.Мероприятия.View.ОформлениеЗаявкиPage));
-            Page = this.FindByName<global::Xamarin.Forms.ContentPage> ("Page");
-            customListView1 = this.FindByName<global::Xamarin.Forms.ListView> ("customListView1");
-            customListView2 = this.FindByName<global::Xamarin.Forms.ListView> ("customListView2");
+            InitializeComponent();
+            customListView1.ItemTemplate = new DataTemplate(CreateOrderLineCell);
+            customListView2.ItemTemplate = ШаблонПлитки();
         }
 
         private static ViewCell CreateOrderLineCell()

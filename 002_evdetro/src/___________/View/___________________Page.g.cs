@@ -7,6 +7,7 @@ namespace evdetro.Мероприятия.View
     {
         private sealed partial class z
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 var ячейка = new ViewCell();

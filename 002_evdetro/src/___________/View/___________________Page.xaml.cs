@@ -5,26 +5,13 @@ using Xamarin.Forms.Xaml.Diagnostics;
 namespace evdetro.Мероприятия.View
 {
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute(@"Мероприятия\View\КарточкаМероприятияPage.xaml")]
     public partial class КарточкаМероприятияPage : global::Xamarin.Forms.ContentPage
     {
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.ContentPage Page;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.ListView customListView;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.ListView customListView1;
-
-        private void __InitComponentRuntime()
+        public КарточкаМероприятияPage()
         {
-            // Must run before the FindByName lookups, since the named elements exist only after
-            // the XAML has loaded.
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(КарточкаМероприятияPage));
-            Page = this.FindByName<global::Xamarin.Forms.ContentPage>("Page");
-            customListView = this.FindByName<global::Xamarin.Forms.ListView>("customListView");
-            customListView1 = this.FindByName<global::Xamarin.Forms.ListView>("customListView1");
+            InitializeComponent();
+            customListView.ItemTemplate = CreateПлиткаTemplate();
+            customListView1.ItemTemplate = new global::Xamarin.Forms.DataTemplate(new z { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         /// <summary>

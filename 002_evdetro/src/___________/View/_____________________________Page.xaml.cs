@@ -12,6 +12,7 @@ namespace evdetro.Мероприятия.View
 			// created by the XAML as the BindingContext.
 			InitializeComponent();
 			(BindingContext as ViewModel.КарточкаМероприятияViewModel).ТолькоПросмотр = true;
+			customListView.ItemTemplate = CreateCardTemplate();
 		}
 
 		protected override bool OnBackButtonPressed()
