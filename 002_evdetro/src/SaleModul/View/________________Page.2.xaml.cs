@@ -5,18 +5,6 @@ namespace evdetro.SaleModul.View
 {
 	public partial class ПартнерыКарточкаPage : ContentPage
 	{
-		private ContentPage Page;
-		private ListView customListView;
-
-		void __InitComponentRuntime()
-		{
-			this.LoadFromXaml(typeof(evdetro.SaleModul.View.ПартнерыКарточкаPage));
-			// Page must be set before any tile template runs, since the delete binding reads
-			// root.Page as its source.
-			Page = this.FindByName<ContentPage>("Page");
-			customListView = this.FindByName<ListView>("customListView");
-		}
-
 		/// <summary>
 		/// Builds one ViewCell per partner; root must be assigned before LoadDataTemplate is
 		/// called.

@@ -9,6 +9,7 @@ namespace evdetro.SaleModul.View
         public ПартнерыКарточкаPage()
         {
             InitializeComponent();
+            customListView.ItemTemplate = new DataTemplate(new PartnerTileTemplate { root = this }.LoadDataTemplate);
         }
 
         protected override bool OnBackButtonPressed()

@@ -5,12 +5,12 @@ using evdetro.ViewModels;
 namespace evdetro.SaleModul.View
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("SaleModul\\View\\НоменклатураПартнерКарточкаИзбирательPage.xaml")]
     public partial class НоменклатураПартнерКарточкаИзбирательPage : ContentPage
     {
         public НоменклатураПартнерКарточкаИзбирательPage()
         {
             InitializeComponent();
+            customListView.ItemTemplate = CreateКартинкаЭлементаTemplate();
         }
         /// <summary>
         /// BindingContext must be a BaseViewModel, or the call throws on a null reference.
