@@ -28,7 +28,7 @@ namespace evdetro.Models
             var Кс = new evdetro.Models.ConstantSQLite();
             var Ws = new evdetro.Services.WebServiceSOAP(S.IPServer, S.NameService, "globalservice", S.User, S.Password);
             // Parameters are "name#-#value" pairs joined by "#$#".
-            var Прм = "ИДБазы#-#" + Кс.GetItem("ИДСоединения");
+            var Прм = "ИДБазы#-#" + Кс.GetItem("ИДЛицензии");
 
             Прм = Прм + "#$#Версия#-#" + App.getVersion();
             Прм = Прм + "#$#ТипДокумента#-#ПолучитьНовостиISO";

@@ -373,7 +373,7 @@ namespace evdetro.ViewModels
                 // product name only.
                 if (IsServerLicenziy)
                 {
-                    var webService = new WebServiceSOAP("203.0.113.10:26081", "sreda", "globalservice", "<SERVICE_USER>", "<SERVICE_PASSWORD>");
+                    var webService = new WebServiceSOAP(Environment.GetEnvironmentVariable("EVDETRO_LICENCE_SERVER") ?? "203.0.113.10:26081", "sreda", "globalservice", "<SERVICE_USER>", "<SERVICE_PASSWORD>");
                     webService.Commanda = "SetAL";
                     if (РежимПолученияЛицензии)
                     {

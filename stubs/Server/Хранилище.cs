@@ -1,0 +1,173 @@
+// Stand-in for the office's back-end server: its operations and its store.
+// Starting data come from a plain file (Данные.txt); uploads are kept in memory and returned on the next read.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using KlientDB.API;
+
+namespace Server
+{
+    public class Сервер : СерверSOAP
+    {
+        public const string Продукт = "Изберательный штаб";
+        static readonly string[] Служебные = { "ИДБазы", "Версия", "ТипДокумента", "ИДКлиента", "ВерсияДанных", "Ids" };
+        static readonly string[] Ключи = { "Id", "ИД", "Имя" };
+
+        readonly Dictionary<string, List<Dictionary<string, string>>> таблицы = new Dictionary<string, List<Dictionary<string, string>>>();
+        long версия;
+
+        /// <summary>
+        /// Файл данных: строка "[Таблица]" начинает таблицу, каждая следующая строка - запись
+        /// "Поле#-#Значение#$#Поле#-#Значение". Запись без ИДБазы видна всем базам. "//" - комментарий.
+        /// </summary>
+        public Сервер(string файлДанных)
+        {
+            string таблица = "";
+            foreach (var строка in File.ReadAllLines(файлДанных))
+            {
+                var с = строка.Trim();
+                if (с == "" || с.StartsWith("//")) continue;
+                if (с.StartsWith("[") && с.EndsWith("]")) { таблица = с.Substring(1, с.Length - 2); continue; }
+                Записать(таблица, ПакетДанных.Разобрать(с));
+            }
+        }
+
+        List<Dictionary<string, string>> Таблица(string имя)
+        {
+            if (!таблицы.TryGetValue(имя, out var т)) таблицы[имя] = т = new List<Dictionary<string, string>>();
+            return т;
+        }
+
+        static string Ключ(Dictionary<string, string> запись)
+        {
+            foreach (var к in Ключи) if (запись.ContainsKey(к)) return к;
+            return "Id";
+        }
+
+        static string Поле(Dictionary<string, string> запись, string имя)
+        {
+            return запись.TryGetValue(имя, out var з) ? з : "";
+        }
+
+        static bool СвояБаза(Dictionary<string, string> запись, string база)
+        {
+            var б = Поле(запись, "ИДБазы");
+            return база == null || б == "" || б == база;
+        }
+
+        /// <summary>
+        /// Добавляет запись или заменяет поля записи с тем же ключом; возвращает ключ.
+        /// </summary>
+        public string Записать(string таблица, Dictionary<string, string> запись)
+        {
+            lock (таблицы)
+            {
+                var к = Ключ(запись);
+                if (Поле(запись, к) == "") запись[к] = Guid.NewGuid().ToString();
+                var т = Таблица(таблица);
+                var была = т.FirstOrDefault(з => Поле(з, к) == запись[к] && Поле(з, "ИДБазы") == Поле(запись, "ИДБазы"));
+                if (была == null) т.Add(была = new Dictionary<string, string>());
+                foreach (var п in запись) была[п.Key] = п.Value;
+                была["ВерсияДанных"] = (++версия).ToString();
+                return запись[к];
+            }
+        }
+
+        /// <summary>
+        /// Записи таблицы, видимые базе (база null - все записи).
+        /// </summary>
+        public List<Dictionary<string, string>> Найти(string таблица, string база, Func<Dictionary<string, string>, bool> отбор = null)
+        {
+            lock (таблицы)
+                return Таблица(таблица).Where(з => СвояБаза(з, база) && (отбор == null || отбор(з))).Select(з => new Dictionary<string, string>(з)).ToList();
+        }
+
+        protected override string Обработать(string операция, Dictionary<string, string> параметры, string путь, string пользователь, string пароль)
+        {
+            var доступ = Найти("Доступ", "");
+            if (доступ.Count > 0 && !доступ.Any(з => Поле(з, "Пользователь") == пользователь && Поле(з, "Пароль") == пароль))
+                throw new Exception("Ошибка авторизации: неверный пользователь или пароль");
+            var ключи = Найти("Ключи", "").FirstOrDefault();
+            string ключ = ключи == null ? "" : Поле(ключи, "Ключ"), ключШ = ключи == null ? "" : Поле(ключи, "КлючШ");
+            switch (операция)
+            {
+                case "SetAL":
+                    return SetAL(параметры.TryGetValue("Kod", out var код) ? код : "");
+                case "GetFiscalPacet":
+                    string текст = параметры.TryGetValue("Parametrs", out var п) ? п : "";
+                    int метод = текст.StartsWith("#$#КШ2#-#") ? 2 : текст.StartsWith("#$#КШ#-#") ? 1 : 0;
+                    if (метод > 0) текст = Шифрование0.Шифрование0.Расшифровать(текст, ключ, ключШ);
+                    string ответ = GetFiscalPacet(ПакетДанных.Разобрать(текст));
+                    return метод > 0 ? Шифрование0.Шифрование0.Зашифровать(ответ, ключ, ключШ, false, метод) : ответ;
+            }
+            throw new Exception("Неизвестная операция " + операция);
+        }
+
+        /// <summary>
+        /// "код#продукт": зарегистрированный код дает ид базы; незнакомый код - пустой ответ.
+        /// </summary>
+        string SetAL(string kod)
+        {
+            var ч = kod.Split('#');
+            if (ч.Length < 2 || ч[1] != Продукт) throw new Exception("Код выдан не для продукта " + Продукт);
+            var запись = Найти("Коды", null, з => Поле(з, "Код") == ч[0]).FirstOrDefault();
+            return запись == null ? "" : Поле(запись, "ИДБазы");
+        }
+
+        string GetFiscalPacet(Dictionary<string, string> п)
+        {
+            string база = Поле(п, "ИДБазы");
+            string тип = Поле(п, "ТипДокумента");
+            if (база == "" || Найти("Коды", null, з => Поле(з, "ИДБазы") == база).Count == 0)
+                throw new Exception("База не зарегистрирована: " + база);
+            if (тип == "ПолучитьНовостиISO")
+                return string.Join("#$#", Найти("НовостиISO", база).Select(з => string.Join("#-#", з.Where(ф => ф.Key != "ИДБазы" && ф.Key != "ВерсияДанных" && ф.Key != "Id").Select(ф => ф.Value))));
+            if (тип == "ОтчетДолги") return ОтчетДолги(п, база);
+            var условия = п.Where(ф => !Служебные.Contains(ф.Key)).ToList();
+            if (тип.StartsWith("Получить"))
+            {
+                var ids = Поле(п, "Ids").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                long.TryParse(Поле(п, "ВерсияДанных"), out var сВерсии);
+                var записи = Найти(тип.Substring(8), база, з =>
+                    (ids.Length == 0 || ids.Contains(Поле(з, Ключ(з))))
+                    && long.Parse(Поле(з, "ВерсияДанных")) > сВерсии
+                    && условия.All(у => Поле(з, у.Key) == у.Value));
+                return string.Join("#$#", записи.Select(з => ПакетДанных.Собрать(з.Where(ф => ф.Key != "ИДБазы"), "#-#")));
+            }
+            var запись = условия.ToDictionary(ф => ф.Key, ф => ф.Value);
+            запись["ИДБазы"] = база;
+            if (тип.StartsWith("Записать")) return Записать(тип.Substring(8), запись);
+            if (тип.StartsWith("Удалить"))
+            {
+                var к = Ключ(запись);
+                lock (таблицы) Таблица(тип.Substring(7)).RemoveAll(з => Поле(з, к) == Поле(запись, к) && Поле(з, "ИДБазы") == база);
+                return "";
+            }
+            throw new Exception("Неизвестный тип документа " + тип);
+        }
+
+        /// <summary>
+        /// Строки отчета "СТБ": Долги - [1] ссылка, [2] остаток, [3] сумма, [4] просрочено, первая строка - шапка;
+        /// Движения - [2] ссылка, [3..6] начало, приход, расход, конец, первые две строки - шапка и итог.
+        /// </summary>
+        string ОтчетДолги(Dictionary<string, string> п, string база)
+        {
+            string вид = Поле(п, "ВидОтчета"), контрагент = Поле(п, "Контрагент");
+            var строки = Найти("ОтчетДолги", база, з => Поле(з, "ВидОтчета") == вид && (контрагент == "" || Поле(з, "Контрагент") == контрагент));
+            var r = new List<string>();
+            if (вид == "Движения")
+            {
+                r.Add("СТБ#-#Контрагент#-#Документ#-#Начало#-#Приход#-#Расход#-#Конец");
+                r.Add("СТБ#-#" + контрагент + "#-#Итого#-#0#-#0#-#0#-#0");
+                r.AddRange(строки.Select(з => "СТБ#-#" + Поле(з, "Контрагент") + "#-#" + Поле(з, "Ссылка") + "#-#" + Поле(з, "Начало") + "#-#" + Поле(з, "Приход") + "#-#" + Поле(з, "Расход") + "#-#" + Поле(з, "Конец")));
+            }
+            else
+            {
+                r.Add("СТБ#-#Документ#-#Остаток#-#Сумма#-#Просрочено");
+                r.AddRange(строки.Select(з => "СТБ#-#" + Поле(з, "Ссылка") + "#-#" + Поле(з, "Остаток") + "#-#" + Поле(з, "Сумма") + "#-#" + Поле(з, "Просрочено")));
+            }
+            return string.Join("#$#", r);
+        }
+    }
+}
