@@ -124,6 +124,7 @@ namespace Server
             if (тип == "ПолучитьНовостиISO")
                 return string.Join("#$#", Найти("НовостиISO", база).Select(з => string.Join("#-#", з.Where(ф => ф.Key != "ИДБазы" && ф.Key != "ВерсияДанных" && ф.Key != "Id").Select(ф => ф.Value))));
             if (тип == "ОтчетДолги") return ОтчетДолги(п, база);
+            if (тип == "ПроверкаЛицензии") return "Этап 2";
             var условия = п.Where(ф => !Служебные.Contains(ф.Key)).ToList();
             if (тип.StartsWith("Получить"))
             {
@@ -132,11 +133,12 @@ namespace Server
                 var записи = Найти(тип.Substring(8), база, з =>
                     (ids.Length == 0 || ids.Contains(Поле(з, Ключ(з))))
                     && long.Parse(Поле(з, "ВерсияДанных")) > сВерсии
-                    && условия.All(у => Поле(з, у.Key) == у.Value));
+                    && условия.All(у => Подходит(з, у.Key, у.Value, Поле(п, "ИДКлиента"))));
                 return string.Join("#$#", записи.Select(з => ПакетДанных.Собрать(з.Where(ф => ф.Key != "ИДБазы"), "#-#")));
             }
             var запись = условия.ToDictionary(ф => ф.Key, ф => ф.Value);
             запись["ИДБазы"] = база;
+            if (!запись.ContainsKey("Автор")) запись["Автор"] = Поле(п, "ИДКлиента");
             if (тип.StartsWith("Записать")) return Записать(тип.Substring(8), запись);
             if (тип.StartsWith("Удалить"))
             {
@@ -145,6 +147,25 @@ namespace Server
                 return "";
             }
             throw new Exception("Неизвестный тип документа " + тип);
+        }
+
+        static readonly string[] Да = { "Да", "1", "true", "True" };
+
+        /// <summary>
+        /// Условие списка: поле=значение (булево "Да"/"1"/"true" - одно и то же) или условия выборки
+        /// ТолькоГруппы, ГруппаИД, Группировка, ТолькоЛичные (записи, выгруженные этим клиентом).
+        /// </summary>
+        static bool Подходит(Dictionary<string, string> з, string имя, string значение, string клиент)
+        {
+            switch (имя)
+            {
+                case "ТолькоГруппы": return Да.Contains(Поле(з, "ЭтоГруппа")) == Да.Contains(значение);
+                case "ГруппаИД": return Поле(з, "IdParent") == значение;
+                case "Группировка": return true;
+                case "ТолькоЛичные": return !Да.Contains(значение) || Поле(з, "Автор") == клиент;
+            }
+            string поле = Поле(з, имя);
+            return поле == значение || (Да.Contains(поле) && Да.Contains(значение));
         }
 
         /// <summary>
