@@ -80,7 +80,7 @@ namespace KlientDB.API
         /// </summary>
         public static ПакетДанных Пакет(object объект, params string[] пары)
         {
-            var п = new ПакетДанных();
+            var п = new ПакетДанныхКлиент();
             if (объект != null)
                 foreach (var св in ПоляТХТ.Свойства(объект.GetType())) п.ДобавитьТело(св.Name, ПоляТХТ.ВТекст(св.GetValue(объект)));
             for (int i = 0; i + 1 < пары.Length; i += 2) п.ДобавитьТело(пары[i], пары[i + 1]);
