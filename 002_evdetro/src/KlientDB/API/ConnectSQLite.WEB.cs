@@ -10,11 +10,6 @@ namespace KlientDB.API
     public partial class ConnectSQLite
     {
         public event Шифрование0.Событие Ответ;
-        /// <summary>
-        /// Счетчик опроса новых сообщений (главная страница сверяет его со своим).
-        /// </summary>
-        public static int СчеттчикКоличествоСообщений { get; set; }
-
         void OnОтвет(string данные, string ошибка)
         {
             Ответ?.Invoke(данные, ошибка);
@@ -76,7 +71,7 @@ namespace KlientDB.API
         {
             Task.Run(() =>
             {
-                var п = db.Find<ConnectParam>(id);
+                var п = GetItem(id);
                 if (п == null) OnОтвет("", "Подключение не найдено: " + id);
                 else OnОтвет(ПоляТХТ.Получить(п), "");
             });
@@ -118,11 +113,5 @@ namespace KlientDB.API
             int n = ошибка == "" ? ПакетДанных.РазобратьЗаписи(данные).Count : 0;
             return new ОтветоличествоНовыхСообщений { Количество = n, ТипОповещения = n == 0 ? 0 : фоново ? 1 : 2 };
         }
-    }
-
-    public class ОтветоличествоНовыхСообщений
-    {
-        public int Количество { get; set; }
-        public int ТипОповещения { get; set; }
     }
 }
