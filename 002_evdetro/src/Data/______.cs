@@ -8,6 +8,7 @@ using evdetro.Models;
 using System.ComponentModel;
 using Xamarin.Forms;
 using evdetro.Мероприятия.Data;
+using ВидыОплат = evdetro.Мероприятия.Data.ВидыОплат;
 
 namespace evdetro.Data
 {

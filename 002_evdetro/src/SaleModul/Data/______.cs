@@ -6,6 +6,7 @@ using SaleDB;
 using SQLite;
 using evdetro.Models;
 using evdetro.Мероприятия.Data;
+using ВидыОплат = evdetro.Мероприятия.Data.ВидыОплат;
 
 namespace evdetro.SaleModul.Data
 {

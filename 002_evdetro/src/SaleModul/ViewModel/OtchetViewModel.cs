@@ -4,6 +4,7 @@ using evdetro.Services;
 using evdetro.ViewModels;
 using KlientDB;
 using SaleDB;
+using ЭлементОтчета = evdetro.Models.ЭлементОтчета;
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;

@@ -1,5 +1,6 @@
 using evdetro.Models;
 using evdetro.SaleModul.Data;
+using evdetro.SaleModul.View;
 using evdetro.ViewModels;
 using KlientDB.API;
 using SaleDB.API;

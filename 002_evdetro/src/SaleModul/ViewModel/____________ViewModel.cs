@@ -6,6 +6,7 @@ using evdetro.ViewModels;
 using KlientDB.API;
 using SaleDB;
 using SaleDB.API;
+using ЗаявкиТовары = evdetro.SaleModul.Data.ЗаявкиТовары;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;

@@ -17,6 +17,7 @@ using evdetro.ViewModels;
 using evdetro.Мероприятия.Data;
 using evdetro.SaleModul.Data;
 using evdetro.SaleModul.View;
+using ЗаявкиТовары = evdetro.SaleModul.Data.ЗаявкиТовары;
 
 using evdetro.CaldeLin.Клавиатура;
 

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using SQLite;
+
+namespace SaleDB.API
+{
+    /// <summary>
+    /// Таблица покупателей. Загружается с сервера таблицей "Контрагенты".
+    /// </summary>
+    public class КонтрагентыSQLLite : ТаблицаSQLLite
+    {
+        public КонтрагентыSQLLite() { }
+        public КонтрагентыSQLLite(SQLiteConnection DB) : base(DB) { }
+
+        public void CreateTable() => db.CreateTable<Контрагенты>();
+
+        public void UpDate()
+        {
+            ЗагрузитьТаблицу<Контрагенты>("Контрагенты");
+        }
+
+        public Контрагенты GetItem(string id)
+        {
+            if (string.IsNullOrEmpty(id)) return null;
+            return db.Table<Контрагенты>().Where(i => i.Id == id).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Группы и элементы группы группаИд ("" - верхний уровень), или без группировок все
+        /// элементы; текстОтбора отбирает по вхождению в наименование.
+        /// </summary>
+        public IEnumerable<Контрагенты> GetItems(string группаИд, string текстОтбора, bool безГруппировок)
+        {
+            IEnumerable<Контрагенты> список = db.Table<Контрагенты>().ToList();
+            if (безГруппировок)
+                список = список.Where(i => !i.ЭтоГруппа);
+            else
+                список = список.Where(i => (i.IdParent ?? "") == (группаИд ?? ""));
+            if (!string.IsNullOrEmpty(текстОтбора))
+                список = список.Where(i => (i.Наименование ?? "").ToUpper().Contains(текстОтбора.ToUpper()));
+            return список.OrderByDescending(i => i.ЭтоГруппа).ThenBy(i => i.Наименование);
+        }
+    }
+}
