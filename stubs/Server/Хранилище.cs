@@ -125,6 +125,12 @@ namespace Server
                 return string.Join("#$#", Найти("НовостиISO", база).Select(з => string.Join("#-#", з.Where(ф => ф.Key != "ИДБазы" && ф.Key != "ВерсияДанных" && ф.Key != "Id").Select(ф => ф.Value))));
             if (тип == "ОтчетДолги") return ОтчетДолги(п, база);
             if (тип == "ПроверкаЛицензии") return "Этап 2";
+            if (тип == "Авторизация")
+            {
+                var с = Найти("Сотрудники", база, з => Поле(з, "Id") == Поле(п, "Id")).FirstOrDefault();
+                if (с == null || Поле(с, "Пароль") != Поле(п, "Пароль")) throw new Exception("Неверный пароль");
+                return Поле(с, "Id");
+            }
             var условия = п.Where(ф => !Служебные.Contains(ф.Key)).ToList();
             if (тип.StartsWith("Получить"))
             {
@@ -134,7 +140,7 @@ namespace Server
                     (ids.Length == 0 || ids.Contains(Поле(з, Ключ(з))))
                     && long.Parse(Поле(з, "ВерсияДанных")) > сВерсии
                     && условия.All(у => Подходит(з, у.Key, у.Value, Поле(п, "ИДКлиента"))));
-                return string.Join("#$#", записи.Select(з => ПакетДанных.Собрать(з.Where(ф => ф.Key != "ИДБазы"), "#-#")));
+                return string.Join("#$#", записи.Select(з => ПакетДанных.Собрать(з.Where(ф => ф.Key != "ИДБазы" && ф.Key != "Пароль"), "#-#")));
             }
             var запись = условия.ToDictionary(ф => ф.Key, ф => ф.Value);
             запись["ИДБазы"] = база;
