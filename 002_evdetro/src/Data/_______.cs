@@ -517,7 +517,7 @@ namespace evdetro.Data
                 using (System.IO.FileStream fStream = new System.IO.FileStream(имяФайл, System.IO.FileMode.Open))
                 {
                     Byte[] тип = new Byte[fStream.Length];
-                    fStream.Read(тип);
+                    fStream.Read(тип, 0, тип.Length);
                     fStream.Close();
                     return Convert.ToBase64String(тип);
                 }
@@ -687,6 +687,7 @@ namespace evdetro.Data
         /// <param name="сообщение"></param>
         public static void Добавить(string модуль, string функция, string метка, string сообщение)
         {
+            new ЛогиSQLite().SaveItem(new Логи(DateTime.Now, модуль, функция, метка, сообщение));
         }
         /// <summary>
         /// конструктор по умолчанию

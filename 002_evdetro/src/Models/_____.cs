@@ -155,6 +155,8 @@ namespace evdetro.Models
 
         
 
+        public Color РазделЦветТекста { get; set; }
+
         public string ГлавнаяНадпись1 { get; set; }
 
         public string ГлавнаяНадпись2 { get; set; }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using KlientDB;
+using KlientDB.API;
 using evdetro.Data;
 using SQLite;
 using Xamarin.Essentials;

@@ -152,6 +152,8 @@ namespace evdetro.Services
         {
             // Each call replaces the instance held in dataBase with one opened on the given file.
             dataBase = new SQLiteBase(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), база));
+            // A new base gets its tables here; existing tables are left as they are.
+            ((SQLiteBase)dataBase).СоздатьТаблицы();
         }
 
         /// <summary>

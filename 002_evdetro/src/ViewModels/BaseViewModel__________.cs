@@ -5,6 +5,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.ViewModels
 {

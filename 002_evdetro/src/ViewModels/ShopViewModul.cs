@@ -23,6 +23,8 @@ using static KlientDB.API.SQLiteBase;
 using ConnectSQLite = evdetro.Models.ConnectSQLite;
 using ConnectParam = evdetro.Data.ConnectParam;
 using SQLiteBase = evdetro.Services.SQLiteBase;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
+using Constant = evdetro.Data.Constant;
 
 namespace evdetro.ViewModels
 {
@@ -192,31 +194,31 @@ namespace evdetro.ViewModels
         }
         public bool ОпцияОбращения
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true) && ЕстьМодульОбращения; }
+            get { return new ConstantSQLite().ПолучитьБулево("ОпцияОбращения", true) && ЕстьМодульОбращения; }
         }
         public bool ОпцияОбсуждения
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true); }
+            get { return new ConstantSQLite().ПолучитьБулево("ОпцияОбсуждения", true); }
         }
         public bool ОпцияНовости
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true); }
+            get { return new ConstantSQLite().ПолучитьБулево("ОпцияНовости", true); }
         }
         public bool ОпцияИзбранное
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true); }
+            get { return new ConstantSQLite().ПолучитьБулево("ОпцияИзбранное", true); }
         }
         public bool ЕстьПредзаказы
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true); }
+            get { return new ConstantSQLite().ПолучитьБулево("ЕстьПредзаказы", true); }
         }
         public bool ЕстьМероприятия
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true); }
+            get { return new ConstantSQLite().ПолучитьБулево("ЕстьМероприятия", true); }
         }
         public bool ЕстьБилеты
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", true); }
+            get { return new ConstantSQLite().ПолучитьБулево("ЕстьБилеты", true); }
         }
         public string НаименованиеПредзаказы
         {
@@ -268,11 +270,11 @@ namespace evdetro.ViewModels
         public bool ЕстьСтатьяГлавная2 { get; set; }
         public bool ЕстьСтатьяГлавная10
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", false); }
+            get { return new ConstantSQLite().ПолучитьБулево("ЕстьСтатьяГлавная1", false); }
         }
         public bool ЕстьСтатьяГлавная20
         {
-            get { return new ConstantSQLite().ПолучитьБулево("", false); }
+            get { return new ConstantSQLite().ПолучитьБулево("ЕстьСтатьяГлавная2", false); }
         }
         public string ПредставлениеСтатьяГлавная1 { get; set; }
         public string ПредставлениеСтатьяГлавная2 { get; set; }

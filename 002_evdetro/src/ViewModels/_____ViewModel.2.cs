@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Constant = evdetro.Data.Constant;
 
 namespace evdetro.ViewModels
 {

@@ -7,6 +7,7 @@ using evdetro.Models;
 using KlientDB.API;
 using evdetro.Data;
 using Шифрование0;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.ViewModels
 {

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using Лицензии = evdetro.Data.Лицензии;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.ViewModels
 {

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.ViewModels
 {

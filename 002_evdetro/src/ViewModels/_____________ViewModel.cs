@@ -46,7 +46,7 @@ namespace evdetro.ViewModels
             get
             {
                 var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
-                bool Сохранение = КонстантыSQLite.ПолучитьБулево("", false);
+                bool Сохранение = КонстантыSQLite.ПолучитьБулево("СохранитьПараметрыВхода", false);
                 if (Сохранение && MainViewModel.Пользователь == null && КонстантыSQLite.Получить("ПользовательИД", "") != "") 
                 {
                     MainViewModel.Пользователь = new Сотрудники();
@@ -494,7 +494,7 @@ namespace evdetro.ViewModels
                 {
                     OnPropertyChanged("Пользователь");
                     var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
-                    if (КонстантыSQLite.ПолучитьБулево("", false))
+                    if (КонстантыSQLite.ПолучитьБулево("СохранитьПараметрыВхода", false))
                     {
                         КонстантыSQLite.SaveItem("ПользовательИД", Пользователь.Id);
                         КонстантыSQLite.SaveItem("ПользовательНаименование", Пользователь.Наименование);
@@ -517,7 +517,7 @@ namespace evdetro.ViewModels
             {
                 пароль = value;
                 var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
-                if (КонстантыSQLite.ПолучитьБулево("", false))
+                if (КонстантыSQLite.ПолучитьБулево("СохранитьПараметрыВхода", false))
                 {
                     КонстантыSQLite.SaveItem("Пароль", пароль);
                 }

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Шифрование0;
 using Xamarin.Forms;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.ViewModels
 {

@@ -16,6 +16,7 @@ using Шифрование0;
 using KlientDB.API;
 using Xamarin.CommunityToolkit.Extensions;
 using evdetro.Views;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.ViewModels
 {

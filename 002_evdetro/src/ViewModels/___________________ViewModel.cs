@@ -11,6 +11,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Шифрование0;
 using Xamarin.Forms;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
+using ConnectSQLite = evdetro.Models.ConnectSQLite;
 
 namespace evdetro.ViewModels
 {

@@ -12,6 +12,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using static KlientDB.API.ОпросWEB<evdetro.Data.Статьи, evdetro.Data.Картинка, evdetro.Data.Вопрос, evdetro.Data.Опрос, evdetro.Data.ОтветНаВопрос, evdetro.Models.Цвет>;
 using static KlientDB.API.СтатьиWEB<evdetro.Data.Статьи, evdetro.Data.Картинка, evdetro.Models.Цвет>;
+using Constant = evdetro.Data.Constant;
 
 namespace evdetro.ViewModels
 {

@@ -11,6 +11,7 @@ using System.Windows.Input;
 using KlientDB.API;
 using Шифрование0;
 using System.Threading.Tasks;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 
 namespace evdetro.ViewModels

@@ -15,6 +15,7 @@ using KlientDB;
 using KlientDB.API;
 using SaleDB.API;
 using evdetro.Мероприятия.Data;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.SaleModul.ViewModel
 {

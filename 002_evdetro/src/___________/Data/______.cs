@@ -12,7 +12,6 @@ using SQLite;
 using SaleDB.API;
 using System.Collections.ObjectModel;
 using KlientDB.API;
-using KlientDB.Окна;
 using Xamarin.Forms;
 
 namespace evdetro.Мероприятия.Data

@@ -5,8 +5,6 @@ using evdetro.Мероприятия.Data;
 using evdetro.Мероприятия.Models;
 using KlientDB;
 using KlientDB.API;
-using KlientDB.Loader;
-using KlientDB.Menu;
 using SaleDB.Мероприятия;
 using System;
 using System.Collections.Generic;

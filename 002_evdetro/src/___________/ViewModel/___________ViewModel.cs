@@ -16,6 +16,7 @@ using SaleDB.API;
 using Шифрование0;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.Мероприятия.ViewModel
 {

@@ -13,6 +13,7 @@ using Шифрование0;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using ConstantSQLite = evdetro.Models.ConstantSQLite;
 
 namespace evdetro.Мероприятия.ViewModel
 {
