@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using evdetro.Models;
 using System.Windows.Input;
 using Xamarin.Essentials;
+using evdetro.Services;
 using evdetro.Data;
 using evdetro.Images;
 

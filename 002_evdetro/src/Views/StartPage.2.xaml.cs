@@ -23,7 +23,7 @@ namespace evdetro.Views
                 { "FON", Color.FromHex("#E0E0E0") }
             };
 
-            SetBinding(TitleProperty, "ИмяКомплекса");
+            this.SetBinding(TitleProperty, "ИмяКомплекса");
             Shell.SetTitleColor(this, Color.White);
             BackgroundColor = Color.FromHex("#EFEFFF");
             Shell.SetTabBarBackgroundColor(this, darkRed);
@@ -109,7 +109,10 @@ namespace evdetro.Views
             var byCodeButton = new Button { Text = "По Коду" };
             byCodeButton.SetBinding(Button.CommandProperty, "OnВводКода");
             welcomePage.Children.Add(byCodeButton);
-            welcomePage.Children.Add(new Button { Text = "Из списка" });
+            var fromListButton = new Button { Text = "Из списка" };
+            fromListButton.SetBinding(Button.CommandProperty, "OnМеню");
+            fromListButton.CommandParameter = "Список";
+            welcomePage.Children.Add(fromListButton);
             pagesLayout.Children.Add(welcomePage);
 
             // Services page

@@ -18,9 +18,9 @@ namespace evdetro.Views
             // Each new StartPage overwrites this static reference, so it always points to the most
             // recently constructed page.
             БазовоеОкно = this;
-            // The handler runs for "UpdateStart0" messages sent by any BaseViewModel.
+            // The handler runs for "UpdateStart" messages sent by any BaseViewModel.
             MessagingCenter.Subscribe<BaseViewModel>
-              (this, "UpdateStart0",
+              (this, "UpdateStart",
            sender => ОбновитьФорму());
             (BindingContext as StartViewModel).notificationManager 
                 = DependencyService.Get<INotificationManager>();
