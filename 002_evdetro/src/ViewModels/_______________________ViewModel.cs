@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using static KlientDB.API.ОпросWEB<evdetro.Data.Статьи, evdetro.Data.Картинка, evdetro.Data.Вопрос, evdetro.Data.Опрос, evdetro.Data.ОтветНаВопрос, evdetro.Models.Цвет>;
 using static KlientDB.API.СтатьиWEB<evdetro.Data.Статьи, evdetro.Data.Картинка, evdetro.Models.Цвет>;
