@@ -125,7 +125,11 @@ namespace evdetro.ViewModels
             ЗаполнитьСписок();
             ОпределитьСтраницу();
             MessagingCenter.Subscribe<BaseViewModel>(this, "ConnectList", sender => ЗаполнитьСписок());
-            MessagingCenter.Subscribe<BaseViewModel>(this, "StartView", sender => ОпределитьСтраницу());
+            MessagingCenter.Subscribe<BaseViewModel>(this, "StartView", sender =>
+            {
+                ЗаполнитьСписок();
+                ОпределитьСтраницу();
+            });
         }
 
         static void ЗапуститьСборщикМусора()
@@ -154,7 +158,7 @@ namespace evdetro.ViewModels
         /// </summary>
         void ЗаполнитьСписок()
         {
-            Items = new ObservableCollection<ConnectParam>(KlientDB.API.SQLiteBase.DataBase0.database.Table<ConnectParam>().ToList());
+            Items = new ObservableCollection<ConnectParam>(new ConnectSQLite(KlientDB.API.SQLiteBase.DataBase0.database).GetItems());
             var ИДТекущего = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database).Получить("ИДТекущегоПодключения", null);
             ТекущийСервис = Items.FirstOrDefault(x => x.Id == ИДТекущего);
             OnPropertyChanged("Items");
@@ -190,7 +194,15 @@ namespace evdetro.ViewModels
         }
 
         Command onДобавитьСервис;
-        public ICommand OnДобавитьСервис => onДобавитьСервис ??= new Command(ВводКода);
+        public ICommand OnДобавитьСервис => onДобавитьСервис ??= new Command(() => ОткрытьПодключение(new ConnectViewModel()));
+
+        /// <summary>
+        /// Страница подключения к системе (ConnectViewModel): код, сервер лицензий или ручной ввод.
+        /// </summary>
+        void ОткрытьПодключение(ConnectViewModel подключение)
+        {
+            Navigation.PushAsync(new ConnectPage(подключение));
+        }
 
         Command onМеню;
         public ICommand OnМеню => onМеню ??= new Command(НажатиеМеню);
@@ -230,10 +242,10 @@ namespace evdetro.ViewModels
             OnPropertyChanged("Код");
         });
         public ICommand OnClickClose => onClickClose ??= new Command(ОпределитьСтраницу);
-        public ICommand OnClickOK => onClickOK ??= new Command(() => ПодключениеСервисаИД(Код));
+        public ICommand OnClickOK => onClickOK ??= new Command(() => ОткрытьПодключение(new ConnectViewModel { Kod = Код }));
 
         /// <summary>
-        /// Параметры сервиса по его коду (ИД) с сервера, затем его оформление и страница подключения.
+        /// Параметры сервиса по его ИД, затем его оформление и страница входа в сервис.
         /// </summary>
         void ПодключениеСервисаИД(string ИД)
         {
