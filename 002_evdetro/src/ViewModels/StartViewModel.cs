@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using SQLite;
 using evdetro.Views;
 using evdetro.ViewModels;
-using evdetro.SaleModul.ViewModel;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using evdetro.Models;
 using Xamarin.Essentials;
 using Шифрование0;
+using ОтветНаВопрос = evdetro.Data.ОтветНаВопрос;
 
 namespace evdetro.ViewModels
 {
