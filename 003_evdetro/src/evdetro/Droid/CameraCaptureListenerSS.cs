@@ -1,5 +1,4 @@
 using Android.Hardware.Camera2;
-using Android.Hardware.Camera2.Params;
 using System;
 
 namespace evdetro.Droid;

@@ -7,7 +7,6 @@ namespace evdetro.Droid {
     ///  Resource aplikaci 
     ///  Automaticky generovaná trída, která nemůže být upravována
     /// </summary>
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
     public partial class Resource {
 
         public partial class Style {

@@ -70,12 +70,12 @@ namespace evdetro.Droid
             evdetro.Data.Логи.Добавить("SS", "УстановитьКаналУведомлений", "", "");
         }
 
-        public void ВывестиСобытие(evdetro.KlientDB.API.ОтветоличествоНовыхСообщений данные)
+        public void ВывестиСобытие(KlientDB.API.ОтветоличествоНовыхСообщений данные)
         {
             UpdateWidgetJOB.ВывестиСобытие(данные);
         }
 
-        public void ВывестиМаркер(evdetro.KlientDB.API.ОтветоличествоНовыхСообщений данные)
+        public void ВывестиМаркер(KlientDB.API.ОтветоличествоНовыхСообщений данные)
         {
             UpdateWidgetJOB.ВывестиМаркер(данные);
         }

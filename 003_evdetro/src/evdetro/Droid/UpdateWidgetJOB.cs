@@ -70,7 +70,7 @@ namespace evdetro.Droid
             try
             {
                 evdetro.Data.Логи.Добавить("OnStartJob", "Update", "ОбновитьКоличествоНовыхСообщения", JobId.ToString());
-                var te = evdetro.KlientDB.API.ConnectSQLite.ОбновитьКоличествоНовыхСообщения(false);
+                var te = KlientDB.API.ConnectSQLite.ОбновитьКоличествоНовыхСообщения(false);
                 ВывестиСобытие(te);
             }
             catch (Exception exception)
@@ -93,7 +93,7 @@ namespace evdetro.Droid
         /// Unlike ВывестиСобытие, this posts even for ТипОповещения 0 (on the first channel) and
         /// always sets no sound. The widget update is sent even if posting the notification fails.
         /// </summary>
-        public static void ВывестиМаркер(evdetro.KlientDB.API.ОтветоличествоНовыхСообщений данные)
+        public static void ВывестиМаркер(KlientDB.API.ОтветоличествоНовыхСообщений данные)
         {
             evdetro.Data.Логи.Добавить("UpdateWidgetJOB", "ВывестиМаркер", "Начало", данные.Количество.ToString());
 
@@ -170,7 +170,7 @@ namespace evdetro.Droid
         /// Posts nothing for ТипОповещения 0. The widget broadcast runs only after Notify succeeds,
         /// unlike in ВывестиМаркер.
         /// </summary>
-        public static void ВывестиСобытие(evdetro.KlientDB.API.ОтветоличествоНовыхСообщений данные)
+        public static void ВывестиСобытие(KlientDB.API.ОтветоличествоНовыхСообщений данные)
         {
             evdetro.Data.Логи.Добавить("UpdateWidgetJOB", "ВывестиСобытие", "Начало", данные.Количество.ToString());
 

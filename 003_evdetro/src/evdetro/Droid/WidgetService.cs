@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Util;
 using AndroidX.Core.App;
 
 namespace evdetro.Droid
@@ -123,7 +122,7 @@ namespace evdetro.Droid
         /// </summary>
         public void updateWidget()
         {
-            var te = evdetro.KlientDB.ConnectParam.ПолучитьКоличествоСообщений().ToString();
+            var te = KlientDB.ConnectParam.ПолучитьКоличествоСообщений().ToString();
             Intent intentIcon = new Intent(this, typeof(MainWidget));
             intentIcon.SetAction(INI.NameEVENT + "UPDATE");
 

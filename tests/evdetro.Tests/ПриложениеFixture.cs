@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using Xamarin.Forms;
+using Xunit;
+
+namespace evdetro.Tests
+{
+    /// <summary>
+    /// Starts the app as example/ does (MainActivity.OnCreate on stubs/Android), its local data in a
+    /// temporary folder.
+    /// </summary>
+    public sealed class ПриложениеFixture : IDisposable
+    {
+        public ПриложениеFixture()
+        {
+            ПапкаДанных = Directory.CreateTempSubdirectory("evdetro").FullName;
+            Environment.SetEnvironmentVariable("HOME", ПапкаДанных);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(ПапкаДанных, ".local", "share"));
+            Страница = Пример.Запустить();
+        }
+
+        public string ПапкаДанных { get; }
+
+        /// <summary>The page shown after the start (for the Shell, its current page).</summary>
+        public Page Страница { get; }
+
+        public void Dispose() => Directory.Delete(ПапкаДанных, true);
+    }
+
+    [CollectionDefinition("Приложение")]
+    public class ПриложениеCollection : ICollectionFixture<ПриложениеFixture>
+    {
+    }
+}
