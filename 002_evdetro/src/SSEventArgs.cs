@@ -1,0 +1,11 @@
+using System;
+
+namespace evdetro
+{
+    /// <summary>
+    /// Что приносят события ISS (GetSpeech, GetShtrih, GetKey)
+    /// </summary>
+    public class SSEventArgs : EventArgs
+    {
+    }
+}
