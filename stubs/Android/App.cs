@@ -234,11 +234,6 @@ namespace Android.App.Job
 
         private readonly Dictionary<int, (JobInfo Задание, Timer Таймер)> задания = new Dictionary<int, (JobInfo, Timer)>();
 
-        public IList<JobInfo> AllPendingJobs
-        {
-            get { lock (задания) return new List<JobInfo>(System.Linq.Enumerable.Select(задания.Values, з => з.Задание)); }
-        }
-
         public int Schedule(JobInfo job)
         {
             var период = TimeSpan.FromMilliseconds(job.IntervalMillis);
