@@ -173,14 +173,22 @@ namespace Xamarin.Forms.Platform.Android
 
         public void OpenUriAction(Uri uri) { }
 
+        /// <summary>Timers that run, kept so the collector doesn't end them.</summary>
+        static readonly System.Collections.Generic.HashSet<Timer> Таймеры = new System.Collections.Generic.HashSet<Timer>();
+
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer таймер = null;
             таймер = new Timer(_ =>
             {
                 if (!callback())
+                {
+                    lock (Таймеры) Таймеры.Remove(таймер);
                     таймер.Dispose();
-            }, null, interval, interval);
+                }
+            }, null, Timeout.InfiniteTimeSpan, interval);
+            lock (Таймеры) Таймеры.Add(таймер);
+            таймер.Change(interval, interval);
         }
 
         public void QuitApplication() { }
