@@ -3,7 +3,7 @@ using System;
 namespace evdetro
 {
     /// <summary>
-    /// Данные событий GetSpeech, GetShtrih и GetKey платформенной службы ISS.
+    /// Что приносят события ISS (GetSpeech, GetShtrih, GetKey)
     /// </summary>
     public class SSEventArgs : EventArgs
     {
