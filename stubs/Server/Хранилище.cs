@@ -70,6 +70,7 @@ namespace Server
                 if (была == null) т.Add(была = new Dictionary<string, string>());
                 foreach (var п in запись) была[п.Key] = п.Value;
                 была["ВерсияДанных"] = (++версия).ToString();
+                была["ДатаСвязи"] = DateTime.Now.ToString("o");
                 return запись[к];
             }
         }
