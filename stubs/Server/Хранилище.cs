@@ -57,9 +57,10 @@ namespace Server
         }
 
         /// <summary>
-        /// Добавляет запись или заменяет поля записи с тем же ключом; возвращает ключ.
+        /// Добавляет запись или заменяет поля записи с тем же ключом (прочие поля остаются);
+        /// запись без автора получает автора - клиента, который ее выгрузил. Возвращает ключ.
         /// </summary>
-        public string Записать(string таблица, Dictionary<string, string> запись)
+        public string Записать(string таблица, Dictionary<string, string> запись, string автор = "")
         {
             lock (таблицы)
             {
@@ -69,6 +70,7 @@ namespace Server
                 var была = т.FirstOrDefault(з => Поле(з, к) == запись[к] && Поле(з, "ИДБазы") == Поле(запись, "ИДБазы"));
                 if (была == null) т.Add(была = new Dictionary<string, string>());
                 foreach (var п in запись) была[п.Key] = п.Value;
+                if (Поле(была, "Автор") == "") была["Автор"] = автор;
                 была["ВерсияДанных"] = (++версия).ToString();
                 была["ДатаСвязи"] = DateTime.Now.ToString("o");
                 return запись[к];
@@ -145,8 +147,7 @@ namespace Server
             }
             var запись = условия.ToDictionary(ф => ф.Key, ф => ф.Value);
             запись["ИДБазы"] = база;
-            if (!запись.ContainsKey("Автор")) запись["Автор"] = Поле(п, "ИДКлиента");
-            if (тип.StartsWith("Записать")) return Записать(тип.Substring(8), запись);
+            if (тип.StartsWith("Записать")) return Записать(тип.Substring(8), запись, Поле(п, "ИДКлиента"));
             if (тип.StartsWith("Удалить"))
             {
                 var к = Ключ(запись);
