@@ -1,7 +1,6 @@
 using evdetro;
 using KlientDB;
 using KlientDB.API;
-using KlientDB.Loader;
 using evdetro.Мероприятия.Data;
 using static KlientDB.API.СправочникиWEB<evdetro.Мероприятия.Data.Места>;
 using Xamarin.Forms;

@@ -1,13 +1,11 @@
 using evdetro;
 using KlientDB;
-using KlientDB.Loader;
 using KlientDB.API;
 using evdetro.Мероприятия.Data;
 using System;
 using static KlientDB.API.СправочникиWEB<evdetro.Мероприятия.Data.Билеты>;
 using Xamarin.Forms;
 using Шифрование0;
-using KlientDB.Интерфейс;
 
 namespace evdetro.Мероприятия.Models
 {
