@@ -44,7 +44,7 @@ namespace evdetro.CaldeLin.BorderSSControl
             // Converts layout units to canvas pixels, e.g. 300 px across a 100-unit view gives 3,
             // so Corner 10 becomes a 30 px radius.
             float scale = info.Width / (float)Width;
-            SKSize cornerSkaia = new SKSize(cx: (float)Corner * scale, cy: (float)Corner * scale);
+            SKSize cornerSkaia = new SKSize((float)Corner * scale, (float)Corner * scale);
 
 
             SKPaint borderPaint = new SKPaint() { Style = SKPaintStyle.Stroke };

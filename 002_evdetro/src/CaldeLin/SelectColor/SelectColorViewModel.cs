@@ -274,7 +274,7 @@ namespace evdetro.CaldeLin.SelectColor
             Количество = значение;
             // Each call makes a new keypad popup with the current value as its start. Execution
             // waits until the popup closes, then reads the result back.
-            Клавиатура popup = new Клавиатура();
+            Клавиатура.Клавиатура popup = new Клавиатура.Клавиатура();
             (popup.BindingContext as КлавиатураViewModel).КоличенствоПолучатель = Количество;
             await Navigation.ShowPopupAsync(popup);
             if (поле == "Красный")
