@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using evdetro.ViewModels;
 using evdetro.Models;
 
@@ -6,6 +7,7 @@ using evdetro.Models;
 #pragma warning disable CS0618 // Type or member is obsolete
 namespace evdetro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemDetailPage : ContentPage
     {
         public ItemDetailPage()

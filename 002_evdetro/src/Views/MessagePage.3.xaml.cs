@@ -6,7 +6,23 @@ using evdetro.ViewModels;
 
 namespace evdetro.Views {
 	public partial class MessagePage : ContentPage {
+		private sealed class ConversationTemplate {
+			internal object[] parentValues;
+			internal MessagePage root;
+
+			internal object LoadDataTemplate() => new gg { parentValues = parentValues }.LoadDataTemplate();
+		}
+
+		private sealed class MessageTemplate {
+			internal object[] parentValues;
+			internal MessagePage root;
+
+			internal object LoadDataTemplate() => new gg { parentValues = parentValues }.LoadDataTemplate();
+		}
+
 		private sealed partial class gg {
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate() {
 				var cell = new ViewCell();
 				// Rotated 180 degrees so the row reads upright inside a list that is itself

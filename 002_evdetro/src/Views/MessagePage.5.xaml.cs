@@ -5,6 +5,30 @@ namespace evdetro.Views
 {
     public partial class MessagePage : ContentPage
     {
+        private sealed class NewMessageImageTemplate
+        {
+            internal object[] parentValues;
+            internal MessagePage root;
+
+            internal object LoadDataTemplate() => root.CreateSelectableImageTemplate().CreateContent();
+        }
+
+        private sealed class ReplyImageTemplate
+        {
+            internal object[] parentValues;
+            internal MessagePage root;
+
+            internal object LoadDataTemplate() => root.CreateSelectableImageTemplate().CreateContent();
+        }
+
+        private sealed class ImageViewerTemplate
+        {
+            internal object[] parentValues;
+            internal MessagePage root;
+
+            internal object LoadDataTemplate() => root.CreateImageCellTemplate().CreateContent();
+        }
+
         private DataTemplate CreateSelectableImageTemplate()
         {
             return new DataTemplate(() =>

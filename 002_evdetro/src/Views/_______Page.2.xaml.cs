@@ -1,9 +1,11 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using evdetro.ViewModels;
 using evdetro.Views;
 
 namespace evdetro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ПрофильPage : ContentPage
     {
         public ПрофильPage ()

@@ -7,6 +7,7 @@ namespace evdetro.Views
     /// <summary>
     /// Страница для отображения списка лицензий
     /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ЛицензииPage : ContentPage
     {
         /// <summary>

@@ -2,10 +2,12 @@ using SkiaSharp;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 
 namespace evdetro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class КартинкаPopup : Popup
     {
         bool polling = true;

@@ -11,11 +11,18 @@ using evdetro.Models;
 namespace evdetro.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ОбсуждениеPage : ContentPage {
-        public ОбсуждениеPage() {
-            // Each call of this factory builds a fresh tile, so no view is shared between cells.
-            // Every binding path below resolves against the list item the cell is showing, not
-            // against the page's view model.
-            DataTemplate datatemplate = new DataTemplate(() =>
+        private sealed class MessageItemTemplate
+        {
+            internal object[] parentValues;
+            internal ОбсуждениеPage root;
+
+            internal object LoadDataTemplate() => root.СоздатьЯчейкуСообщения();
+        }
+
+        // Each call builds a fresh tile, so no view is shared between cells. Every binding path
+        // below resolves against the list item the cell is showing, not against the page's view
+        // model.
+        private ViewCell СоздатьЯчейкуСообщения()
             {
                 // The tile is turned 180 degrees. In a chat-style list that is itself rotated 180
                 // degrees, this turns each message back upright. The two rotations must stay
@@ -498,28 +505,6 @@ namespace evdetro.Views {
                 ViewCell viewcell = new ViewCell();
                 viewcell.View = gridframe;
                 return viewcell;
-            });
-
-            // The view model is created and made the binding context before InitializeComponent,
-            // so bindings declared in XAML resolve against it as soon as they are built. The view
-            // model receives this page and its Navigation.
-            BindingContext = viewmodel=new ОбсуждениеViewModel(client, this) { Navigation=this.Navigation, TextEditor=new(),
-                MyRefView=new()
-            };
-
-            // Named XAML elements such as MyRefView and TextEditor are assigned here. Anything
-            // that touches them has to come after this call.
-            InitializeComponent();
-            TextEditor.Text = "dsdsd";
-            // The item template is attached after InitializeComponent because MyRefView is only
-            // available from that point. Each list row is then built by the factory above.
-            MyRefView.ItemTemplate = datatemplate;
-        }
-
-        /// <summary>
-        /// The base handler runs first, then the page colour is set, then the view model's own
-        /// appearing logic runs.
-        /// </summary>
-        protected override void OnAppearing() { base.OnAppearing (); utility.setcolor(Color.White,this); viewmodel.OnAppearing(); }
+            }
     }
 }

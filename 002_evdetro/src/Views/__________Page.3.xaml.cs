@@ -4,6 +4,33 @@ namespace evdetro.Views
 {
   public partial class ОбсуждениеPage : ContentPage
   {
+    private ContentPage Page;
+    private ListView customListViewПр;
+
+    private sealed class BasisImageTemplate
+    {
+      internal object[] parentValues;
+      internal ОбсуждениеPage root;
+
+      internal object LoadDataTemplate() => root.CreateThumbnailTemplate().CreateContent();
+    }
+
+    private sealed class AttachmentImageTemplate
+    {
+      internal object[] parentValues;
+      internal ОбсуждениеPage root;
+
+      internal object LoadDataTemplate() => root.CreateSelectableImageTemplate().CreateContent();
+    }
+
+    private sealed class ViewerImageTemplate
+    {
+      internal object[] parentValues;
+      internal ОбсуждениеPage root;
+
+      internal object LoadDataTemplate() => root.CreateFullImageTemplate().CreateContent();
+    }
+
     /// <summary>
     /// Alpha 64 of 255 gives about a quarter-opaque black, so the picture stays visible under the
     /// buttons.

@@ -7,8 +7,10 @@ namespace evdetro.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class СписокЗадачPage : ContentPage
     {
-        private sealed partial class ШаблонЯчейкиЗадачи
+        private sealed partial class ШаблонСтроки
         {
+            internal object[] parentValues;
+            internal СписокЗадачPage root;
             private const string ПутьЦветаТекста = "СтильЗадачи.Текст.Цвет.Значение";
             private const string ПутьЦветаФона = "СтильЗадачи.ГрадиентФона.Цвет";
             private const string ПутьВидимости = "ПоказыватьВСпискеЗадачи";

@@ -1,9 +1,11 @@
 using evdetro.ViewModels;
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace evdetro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class КарточкаЗадачиPage : ContentPage
     {
         public КарточкаЗадачиPage()

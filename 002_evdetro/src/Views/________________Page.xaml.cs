@@ -1,8 +1,10 @@
 using evdetro.ViewModels;
 using Xamarin.Forms;
 
+using Xamarin.Forms.Xaml;
 namespace evdetro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ВыборВнешнегоВидPage : ContentPage
     {
         public ВыборВнешнегоВидPage()

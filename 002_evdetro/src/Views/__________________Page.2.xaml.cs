@@ -66,5 +66,13 @@ namespace evdetro.Views
 
             return new ViewCell { View = outer };
         }
+
+        private sealed class ШаблонВопроса
+        {
+            internal object[] parentValues;
+            internal КарточкаВидаОпросаPage root;
+
+            internal object LoadDataTemplate() => СоздатьЯчейкуПлитки();
+        }
     }
 }

@@ -79,5 +79,13 @@ namespace evdetro.Views
                 return new ViewCell { View = внешний };
             });
         }
+
+        private sealed class ШаблонОтвета
+        {
+            internal object[] parentValues;
+            internal КарточкаВидаОпросаPage root;
+
+            internal object LoadDataTemplate() => СоздатьШаблонОтвета().CreateContent();
+        }
     }
 }

@@ -2,6 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace evdetro.Views {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class СписокВидовОпросовPage : ContentPage {
         public СписокВидовОпросовPage() {
             this.InitializeComponent();

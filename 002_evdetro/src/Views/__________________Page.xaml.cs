@@ -5,6 +5,9 @@ namespace evdetro.Views
 {
     public partial class КарточкаВидаОпросаPage : ContentPage
     {
+        private ListView customListView;
+        private ListView customListView1;
+
         /// <summary>
         /// Builds the whole screen in code and sets a new view model as BindingContext before any
         /// binding, so every path below resolves against it. The grid layers its children in add

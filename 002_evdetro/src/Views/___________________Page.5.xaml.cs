@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace evdetro.Views
 {
+  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class СписокПользователейPage : ContentPage
   {
     public СписокПользователейPage(bool РежимВыбора = false)

@@ -1,7 +1,9 @@
 using Xamarin.Forms;
 
+using Xamarin.Forms.Xaml;
 namespace evdetro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class СписокОбратившихсяИзибирателейPage : ContentPage
     {
         /// <summary>

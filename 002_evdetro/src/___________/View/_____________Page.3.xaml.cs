@@ -8,6 +8,16 @@ namespace evdetro.Мероприятия.View
 {
     public partial class ГостиКарточкаPage : ContentPage
     {
+        private ContentPage Page;
+        private ListView customListView1;
+
+        private sealed class t
+        {
+            internal object[] parentValues;
+            internal ГостиКарточкаPage root;
+
+            internal object LoadDataTemplate() => СоздатьШаблонКарточки().CreateContent();
+        }
   
 
         /// <summary>

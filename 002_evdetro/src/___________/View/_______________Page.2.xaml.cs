@@ -1,7 +1,9 @@
 using Xamarin.Forms;
 
+using Xamarin.Forms.Xaml;
 namespace evdetro.Мероприятия.View
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ЗаказыПоГруппамPage : ContentPage
     {
         public ЗаказыПоГруппамPage()
