@@ -11,6 +11,9 @@ namespace evdetro.Views
         public НастройкиВнешнегоВидаPage()
         {
             InitializeComponent();
+            newsView.ItemTemplate = new DataTemplate(new ШаблонПлиткиНовости().LoadDataTemplate);
+            customListView.ItemTemplate = new DataTemplate(new ШаблонПлитки().LoadDataTemplate);
+            customListView1.ItemTemplate = СоздатьШаблонПлитки();
         }
 
         /// <summary>
