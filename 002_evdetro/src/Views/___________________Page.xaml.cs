@@ -10,7 +10,7 @@ namespace evdetro.Views
         {
             InitializeComponent();
             customListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
-            customListView1.ItemTemplate = new DataTemplate(СоздатьКартинкуЭлемента);
+            customListView1.ItemTemplate = new DataTemplate(new ElementGridTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
     }
 }
