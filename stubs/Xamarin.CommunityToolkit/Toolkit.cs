@@ -70,6 +70,8 @@ namespace Xamarin.CommunityToolkit.UI.Views
     {
         public View Content { get; set; }
         public Size Size { get; set; }
+        public LayoutOptions HorizontalOptions { get; set; }
+        public LayoutOptions VerticalOptions { get; set; }
         internal TaskCompletionSource<object> Result { get; } = new TaskCompletionSource<object>();
         /// <summary>The popup on show; null when none is.</summary>
         public static BasePopup Current { get; internal set; }
