@@ -1596,7 +1596,7 @@ namespace evdetro.ViewModels
         }
         private void ПолученыНовсти(string ответ, string ошибка)
         {
-            ВывестиОшибку(ошибка);
+            ВывестиОшибку(ошибка, "Новости");
             Новости = НовостиСвязь.Items;
             OnPropertyChanged("Новости");
             обновитьВидимость();

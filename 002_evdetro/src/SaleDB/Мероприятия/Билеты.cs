@@ -37,7 +37,10 @@ namespace SaleDB.Мероприятия
         public bool УведомлениеОбОплате { get; set; }
         public string ТекстПодтверждения { get; set; }
         public string НомерТелефона { get; set; }
-        public string Платильщик { get; set; }
+        public string ПлатильщикИД { get; set; }
+        Справочник платильщик;
+        [Ignore]
+        public Справочник Платильщик { get => платильщик; set { платильщик = value; ПлатильщикИД = value?.Id ?? ""; } }
 
         /// <summary>
         /// Связывает билет с мероприятием по ссылке и дате; переопределяется приложением.

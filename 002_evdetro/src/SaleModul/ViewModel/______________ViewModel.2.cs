@@ -175,7 +175,7 @@ namespace evdetro.SaleModul.ViewModel
                 // ОбновитьСумму sums the whole document for the guest.
                 CуммаЗаказа = car.Sum(i => i.Сумма);
                 OnPropertyChanged("CуммаЗаказа");
-                ОтветНаОбновить(car);
+                ОтветНаОбновить(car, "", ВерсияДанных);
                 // With an event the list is grouped by guest; without one the flat list is
                 // notified instead.
                 if (Мероприятие != null)

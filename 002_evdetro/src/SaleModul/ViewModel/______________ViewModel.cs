@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
-using static Xamarin.Essentials.Permissions;
 
 namespace evdetro.SaleModul.ViewModel
 {
