@@ -746,6 +746,12 @@ namespace evdetro.Data
         /// </summary>
         public int Скругление { get; set; }
         /// <summary>
+        /// цвета поста: фон, текст, рамка
+        /// </summary>
+        public Color ЦветФона { get; set; }
+        public Color ЦветТекста { get; set; }
+        public Color ЦветРамки { get; set; }
+        /// <summary>
         /// размер,шрифта
         /// размерШрифта
         /// </summary>

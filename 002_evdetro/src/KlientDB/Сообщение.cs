@@ -50,6 +50,10 @@ namespace KlientDB
         public bool Новые { get; set; }
         public bool Прочитан { get; set; }
         public bool НовыеВложения { get; set; }
+        /// <summary>
+        /// Сервер подтвердил получение отправленного сообщения.
+        /// </summary>
+        public bool Отправлен { get; set; }
         public DateTime ТребуетсяКДате { get; set; }
         public string Ответ { get; set; }
         public int СтатусМодерацииЧисло { get; set; }

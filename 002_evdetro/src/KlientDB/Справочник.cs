@@ -79,10 +79,10 @@ namespace KlientDB
         public void Заполнить<F>(F источник)
         {
             if (источник == null) return;
-            foreach (var pi in источник.GetType().GetRuntimeProperties())
+            foreach (var pi in ПоляТХТ.Открытые(источник.GetType()))
             {
                 if (!pi.CanRead || pi.GetIndexParameters().Length > 0) continue;
-                var цель = GetType().GetRuntimeProperty(pi.Name);
+                var цель = ПоляТХТ.Открытые(GetType()).FirstOrDefault(p => p.Name == pi.Name);
                 if (цель == null || !цель.CanWrite || цель.SetMethod == null || !цель.SetMethod.IsPublic) continue;
                 if (!цель.PropertyType.IsAssignableFrom(pi.PropertyType)) continue;
                 цель.SetValue(this, pi.GetValue(источник));
@@ -139,10 +139,20 @@ namespace KlientDB
 
         public static IEnumerable<PropertyInfo> Свойства(Type тип)
         {
-            return тип.GetRuntimeProperties().Where(p => p.CanRead && p.CanWrite && p.GetMethod.IsPublic && p.SetMethod != null
-                && p.SetMethod.IsPublic && !p.GetMethod.IsStatic && p.GetIndexParameters().Length == 0 && Простой(p.PropertyType)
-                && p.GetCustomAttribute<IgnoreAttribute>() == null)
-                .GroupBy(p => p.Name).Select(g => g.First()).OrderBy(p => p.Name, StringComparer.Ordinal);
+            return Открытые(тип).Where(p => p.CanRead && p.CanWrite && p.SetMethod != null && p.SetMethod.IsPublic
+                && p.GetIndexParameters().Length == 0 && Простой(p.PropertyType) && p.GetCustomAttribute<IgnoreAttribute>() == null)
+                .OrderBy(p => p.Name, StringComparer.Ordinal);
+        }
+
+        /// <summary>
+        /// Открытые свойства экземпляра, по одному на имя: из самого производного класса (скрытые new не повторяются).
+        /// </summary>
+        public static IEnumerable<PropertyInfo> Открытые(Type тип)
+        {
+            var имена = new HashSet<string>();
+            for (var т = тип; т != null; т = т.BaseType)
+                foreach (var p in т.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                    if (имена.Add(p.Name)) yield return p;
         }
 
         static bool Простой(Type t)

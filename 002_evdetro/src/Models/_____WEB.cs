@@ -2,6 +2,7 @@ using evdetro.Data;
 using Шифрование0;
 using KlientDB.API;
 using KlientDB;
+using ОтветНаВопрос = evdetro.Data.ОтветНаВопрос;
 
 namespace evdetro.Models
 {
