@@ -57,9 +57,10 @@ namespace Server
         }
 
         /// <summary>
-        /// Добавляет запись или заменяет поля записи с тем же ключом; возвращает ключ.
+        /// Добавляет запись или заменяет поля записи с тем же ключом (прочие поля остаются);
+        /// запись без автора получает автора - клиента, который ее выгрузил. Возвращает ключ.
         /// </summary>
-        public string Записать(string таблица, Dictionary<string, string> запись)
+        public string Записать(string таблица, Dictionary<string, string> запись, string автор = "")
         {
             lock (таблицы)
             {
@@ -69,7 +70,9 @@ namespace Server
                 var была = т.FirstOrDefault(з => Поле(з, к) == запись[к] && Поле(з, "ИДБазы") == Поле(запись, "ИДБазы"));
                 if (была == null) т.Add(была = new Dictionary<string, string>());
                 foreach (var п in запись) была[п.Key] = п.Value;
+                if (Поле(была, "Автор") == "") была["Автор"] = автор;
                 была["ВерсияДанных"] = (++версия).ToString();
+                была["ДатаСвязи"] = DateTime.Now.ToString("o");
                 return запись[к];
             }
         }
@@ -125,6 +128,12 @@ namespace Server
                 return string.Join("#$#", Найти("НовостиISO", база).Select(з => string.Join("#-#", з.Where(ф => ф.Key != "ИДБазы" && ф.Key != "ВерсияДанных" && ф.Key != "Id").Select(ф => ф.Value))));
             if (тип == "ОтчетДолги") return ОтчетДолги(п, база);
             if (тип == "ПроверкаЛицензии") return "Этап 2";
+            if (тип == "Авторизация")
+            {
+                var с = Найти("Сотрудники", база, з => Поле(з, "Id") == Поле(п, "Id")).FirstOrDefault();
+                if (с == null || Поле(с, "Пароль") != Поле(п, "Пароль")) throw new Exception("Неверный пароль");
+                return Поле(с, "Id");
+            }
             var условия = п.Where(ф => !Служебные.Contains(ф.Key)).ToList();
             if (тип.StartsWith("Получить"))
             {
@@ -134,12 +143,11 @@ namespace Server
                     (ids.Length == 0 || ids.Contains(Поле(з, Ключ(з))))
                     && long.Parse(Поле(з, "ВерсияДанных")) > сВерсии
                     && условия.All(у => Подходит(з, у.Key, у.Value, Поле(п, "ИДКлиента"))));
-                return string.Join("#$#", записи.Select(з => ПакетДанных.Собрать(з.Where(ф => ф.Key != "ИДБазы"), "#-#")));
+                return string.Join("#$#", записи.Select(з => ПакетДанных.Собрать(з.Where(ф => ф.Key != "ИДБазы" && ф.Key != "Пароль"), "#-#")));
             }
             var запись = условия.ToDictionary(ф => ф.Key, ф => ф.Value);
             запись["ИДБазы"] = база;
-            if (!запись.ContainsKey("Автор")) запись["Автор"] = Поле(п, "ИДКлиента");
-            if (тип.StartsWith("Записать")) return Записать(тип.Substring(8), запись);
+            if (тип.StartsWith("Записать")) return Записать(тип.Substring(8), запись, Поле(п, "ИДКлиента"));
             if (тип.StartsWith("Удалить"))
             {
                 var к = Ключ(запись);

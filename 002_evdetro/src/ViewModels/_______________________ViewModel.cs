@@ -13,6 +13,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using static KlientDB.API.ОпросWEB<evdetro.Data.Статьи, evdetro.Data.Картинка, evdetro.Data.Вопрос, evdetro.Data.Опрос, evdetro.Data.ОтветНаВопрос, evdetro.Models.Цвет>;
 using static KlientDB.API.СтатьиWEB<evdetro.Data.Статьи, evdetro.Data.Картинка, evdetro.Models.Цвет>;
+using Constant = evdetro.Data.Constant;
 
 namespace evdetro.ViewModels
 {
