@@ -33,7 +33,7 @@ namespace KlientDB.API
         public string Ключ { get; set; } = "";
         public string КлючШ { get; set; } = "";
 
-        public WebServiceSOAP() : this("127.0.0.1", "", "globalservice", "", "") { }
+        public WebServiceSOAP() : this("", "", "globalservice", "", "") { }
 
         public WebServiceSOAP(string SERVER, string NAMESERVER, string NAMESERVIC, string USER, string PASSWORD, string CLASTER, int TIMEOUT)
             : this(SERVER, NAMESERVER, NAMESERVIC, USER, PASSWORD)
