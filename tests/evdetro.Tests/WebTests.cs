@@ -78,6 +78,7 @@ namespace evdetro.Tests
         async Task<string> ПодключитьсяПоКоду()
         {
             KlientDB.API.SQLiteBase.dataBase = null;
+            KlientDB.API.SQLiteBase.dataBase0 = null;
             var константы0 = new Models.ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
             константы0.CreateTable();
             var ws = new WebServiceSOAP(f.Адрес, "office", "globalservice", "office", "office-pass");
@@ -126,6 +127,19 @@ namespace evdetro.Tests
             (_, ошибка) = await Ждать(о => чтение.Ответ += о, чтение.ПолучитьПрофиль);
             Assert.Equal("", ошибка);
             Assert.Equal("Иванова Анна", чтение.Получить("ФИО"));
+        }
+
+        /// <summary>
+        /// A code the server has not registered gives an empty reply without an error, which the
+        /// connection page shows as "Код подключения указан неверно!!!".
+        /// </summary>
+        [Fact]
+        public async Task НезарегистрированныйКодДаетПустойОтвет()
+        {
+            var ws = new WebServiceSOAP(f.Адрес, "office", "globalservice", "office", "office-pass");
+            ws.Commanda = "SetAL";
+            ws.ДобавитьПараметр("Kod", "0000-0000#Изберательный штаб");
+            Assert.Equal(("", ""), await Выполнить(ws));
         }
 
         [Fact]
