@@ -12,7 +12,7 @@ namespace Server
     {
         public const string Продукт = "Изберательный штаб";
         static readonly string[] Служебные = { "ИДБазы", "Версия", "ТипДокумента", "ИДКлиента", "ВерсияДанных", "Ids" };
-        static readonly string[] Ключи = { "Id", "ИД", "Имя" };
+        static readonly string[] Ключи = { "Id", "ИД", "ID", "Имя" };
 
         readonly Dictionary<string, List<Dictionary<string, string>>> таблицы = new Dictionary<string, List<Dictionary<string, string>>>();
         long версия;
