@@ -50,6 +50,7 @@ namespace KlientDB
         public bool Новые { get; set; }
         public bool Прочитан { get; set; }
         public bool НовыеВложения { get; set; }
+        public bool Отправлен { get; set; }
         public DateTime ТребуетсяКДате { get; set; }
         public string Ответ { get; set; }
         public int СтатусМодерацииЧисло { get; set; }

@@ -232,7 +232,7 @@ namespace evdetro.ViewModels
 
         }
 
-        Картинка selectedКартинка;
+        public Картинка selectedКартинка;
 
         public Картинка SelectedКартинка
         {

@@ -23,6 +23,21 @@ namespace evdetro.ViewModels
 
         public object Документ { get; set; }
 
+        /// <summary>
+        /// Группа, выбранная в списке групп, становится родителем карточки.
+        /// </summary>
+        void ОтветВыборРодителя(object данные, string ошибка)
+        {
+            if (данные is F родитель)
+            {
+                Item.Родитель = родитель;
+                Item.IdParent = родитель.Id;
+                НаименованиеРодителя = родитель.Наименование;
+                OnPropertyChanged("НаименованиеРодителя");
+            }
+            IsBusy = false;
+        }
+
         public BaseViewModelКарточка()
                                                                
         {

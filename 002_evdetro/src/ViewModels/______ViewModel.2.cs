@@ -444,7 +444,7 @@ namespace evdetro.ViewModels
 				if (result == "Отмена") { return; }
 				else if (result == "Обыкновенное")
 				{
-					Важность = ВидВажности.Обычное;
+					Важность = ВидВажности.Обыкновенное;
 				}
 				else if (result == "Важное")
 				{

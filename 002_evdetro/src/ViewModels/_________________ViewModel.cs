@@ -587,7 +587,7 @@ namespace evdetro.ViewModels
                 if (выбор == "Отмена") { return; }
                 // The action sheet labels map onto the three ВидВажности values; any other result
                 // keeps the previous importance.
-                if (выбор == "Обыкновенное") { Важность = ВидВажности.Обычное; }
+                if (выбор == "Обыкновенное") { Важность = ВидВажности.Обыкновенное; }
                 else if (выбор == "Важное") { Важность = ВидВажности.Важное; }
                 else if (выбор == "Архиважное") { Важность = ВидВажности.Архиважное; }
                 OnPropertyChanged("Важность");

@@ -12,6 +12,7 @@ using KlientDB.API;
 using Шифрование0;
 using System.Threading.Tasks;
 using ConstantSQLite = evdetro.Models.ConstantSQLite;
+using Страница = KlientDB.Страница;
 
 
 namespace evdetro.ViewModels

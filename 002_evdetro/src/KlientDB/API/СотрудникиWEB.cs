@@ -9,7 +9,7 @@ namespace KlientDB.API
     /// </summary>
     public class СотрудникиWEB<TСотрудники> where TСотрудники : Сотрудники, new()
     {
-        public delegate void СобытиеСотрудник(Сотрудники сотрудник, string ошибка);
+        public delegate void СобытиеСотрудник(TСотрудники сотрудник, string ошибка);
         public delegate void СобытиеСотрудники(List<TСотрудники> ответ, string ошибка);
         public event Шифрование0.Событие Ответ;
         public event СобытиеСотрудник ОтветСотрудник;
