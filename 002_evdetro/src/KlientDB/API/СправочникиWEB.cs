@@ -62,13 +62,39 @@ namespace KlientDB.API
         }
 
         /// <summary>
-        /// Записывает объект; ответ - его Id (новый объект получает Id от сервера).
+        /// Записывает объект и его строки; ответ - его Id (новый объект получает Id от сервера).
         /// </summary>
         public void Save(T item, string вариант)
         {
             var п = ЗапросWEB.Пакет(item);
             UpdateПараметры(п, вариант);
-            ЗапросWEB.Выполнить("Записать" + Таблица, п, (данные, ошибка) => ОтветНаСохранение?.Invoke(данные, ошибка));
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                string данные = ЗапросWEB.ВыполнитьСразу("Записать" + Таблица, п, out var ошибка);
+                if (ошибка == "") ошибка = ВыгрузитьСостав(item, данные);
+                ОтветНаСохранение?.Invoke(ошибка == "" ? данные : "", ошибка);
+            });
+        }
+
+        /// <summary>
+        /// Строки объекта (свойства-списки элементов справочника, как Состав заявки) - в таблицу
+        /// по имени их класса, с IdДокумента = Id объекта.
+        /// </summary>
+        static string ВыгрузитьСостав(T item, string id)
+        {
+            foreach (var св in typeof(T).GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0
+                && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>)
+                && typeof(Справочник).IsAssignableFrom(p.PropertyType.GetGenericArguments()[0])))
+            {
+                if (!(св.GetValue(item) is System.Collections.IEnumerable строки)) continue;
+                foreach (var строка in строки)
+                {
+                    var п = ЗапросWEB.Пакет(строка, "IdДокумента", id);
+                    ЗапросWEB.ВыполнитьСразу("Записать" + строка.GetType().Name, п, out var ошибка);
+                    if (ошибка != "") return ошибка;
+                }
+            }
+            return "";
         }
     }
 }
