@@ -1598,7 +1598,7 @@ namespace evdetro.ViewModels
         }
         private void ПолученыНовсти(string ответ, string ошибка)
         {
-            ВывестиОшибку(ошибка);
+            ВывестиОшибку(ошибка, "Новости");
             Новости = НовостиСвязь.Items;
             OnPropertyChanged("Новости");
             обновитьВидимость();
