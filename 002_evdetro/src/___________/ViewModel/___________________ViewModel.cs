@@ -770,7 +770,7 @@ namespace evdetro.Мероприятия.ViewModel
                 (d.BindingContext as SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel).БезКорзины = true;
             }
             (d.BindingContext as SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel).Гость = выбранныйГость;
-            (d.BindingContext as SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel).ОтветственныйИД = Models.ConstantSQLite.ПолучитьИДКлиента();
+            (d.BindingContext as SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel).ОтветственныйИД = evdetro.Models.ConstantSQLite.ПолучитьИДКлиента();
             (d.BindingContext as SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel).ВозвратНаГлавную += СбросОжидания;
             // Not awaited; IsBusy is cleared through ВозвратНаГлавную when the page returns.
             Navigation.PushModalAsync(d);
