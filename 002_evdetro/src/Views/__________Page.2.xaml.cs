@@ -9,7 +9,6 @@ using Xamarin.Forms.PlatformConfiguration;
 using evdetro.Models;
 
 namespace evdetro.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ОбсуждениеPage : ContentPage {
         private sealed class MessageItemTemplate
         {

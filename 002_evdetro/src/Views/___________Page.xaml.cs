@@ -201,7 +201,7 @@ namespace evdetro.Views
             var строка = new ШаблонСтроки();
             строка.parentValues = new object[] { шаблон, customListView, основной, сетка, страница, this };
             строка.root = this;
-            шаблон.LoadTemplate = строка.LoadDataTemplate;
+            ((Xamarin.Forms.Internals.IDataTemplate)шаблон).LoadTemplate = строка.LoadDataTemplate;
             customListView.ItemTemplate = шаблон;
             основной.Children.Add(customListView);
             сетка.Children.Add(основной);

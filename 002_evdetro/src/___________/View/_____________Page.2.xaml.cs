@@ -22,7 +22,7 @@ namespace evdetro.Мероприятия.View
         /// </summary>
         private void InitializeComponent()
         {
-            var nameScope = new NameScope();
+            INameScope nameScope = new NameScope();
             NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("Page", this);
 
