@@ -10,6 +10,7 @@ namespace evdetro
             InitializeComponent();
             // Страницы, которые открываются через Shell.GoToAsync.
             Routing.RegisterRoute(nameof(ItemDetailPage), typeof(ItemDetailPage));
+            Routing.RegisterRoute(nameof(NewItemPage), typeof(NewItemPage));
         }
     }
 }
