@@ -183,7 +183,7 @@ namespace evdetro.ViewModels
         /// Merges a reply into the list. Known threads get a new ДатаСвязи and refreshed counters;
         /// unknown ones go to the top. An empty list is replaced whole.
         /// </summary>
-        public void ОтветНаОбновить(List<Статьи> ответ, string дата, string ошибка)
+        public void ОтветНаОбновить(List<Статьи> ответ, string ошибка, string дата)
         {
             // The returned date becomes the starting point of the next request, so later refreshes
             // fetch only changes.

@@ -240,7 +240,7 @@ namespace evdetro.ViewModels
         /// Merges a reply into both lists. Known threads are found in СписокДанных, so threads
         /// hidden by a filter are still updated.
         /// </summary>
-        public void ОтветНаОбновить(List<Статьи> ответ, string дата, string ошибка)
+        public void ОтветНаОбновить(List<Статьи> ответ, string ошибка, string дата)
         {
             ДатаОбновленияТХТ = дата;
 
