@@ -112,7 +112,7 @@ namespace evdetro.ViewModels
                 ВнутренняяБазаДанных.Ответ += ПолученОтвет;
                 List<Constant> Constants = new List<Constant>();
                 Constants.Add(new Constant("ПричиныОтказаПубликации", СписокОтказов));
-                Constants.Add(new Constant("ПолитикаМодерации", ПолитикаМодерации));
+                Constants.Add(new Constant("Политика Модерации", ПолитикаМодерации));
                 Constants.Add(new Constant("РежимМедиа", РежимМедиа));
                 ВнутренняяБазаДанных.Ответ += ОтветНаУстановкуКонстант;
                 ВнутренняяБазаДанных.УстановитьКонстанты(Constants, "Обсуждения", "Проверять");
@@ -121,8 +121,6 @@ namespace evdetro.ViewModels
             else if (параметр as string == "Обновить")
             {
                 List<string> КонстантыИмя = new List<string>();
-                // Read under "Политика Модерации" with a space, while saving uses
-                // "ПолитикаМодерации"; the reply is read with the same spaced key.
                 КонстантыИмя.Add("Политика Модерации");
                 КонстантыИмя.Add("ПричиныОтказаПубликации");
                 КонстантыИмя.Add("РежимМедиа");

@@ -432,11 +432,11 @@ namespace evdetro.ViewModels
                 }
             }
         }
-        Data.Страница текущаяСтраница;
+        KlientDB.Страница текущаяСтраница;
         /// <summary>
         /// Choosing a page raises СчетчикОбновления.
         /// </summary>
-        public Data.Страница ТекущаяСтраница
+        public KlientDB.Страница ТекущаяСтраница
         {
             get { return текущаяСтраница; }
             set
@@ -486,14 +486,14 @@ namespace evdetro.ViewModels
             else
                 IsBusy = false;
         }
-        public ObservableCollection<Data.Страница> СписокСтраницПодчиненных { get; set; }
-        public ObservableCollection<Data.Страница> СписокСтраниц { get; set; }
+        public ObservableCollection<KlientDB.Страница> СписокСтраницПодчиненных { get; set; }
+        public ObservableCollection<KlientDB.Страница> СписокСтраниц { get; set; }
 
         string ДатаОбновленияТХТ { get; set; }
 
         public void ОтветИндексы(List<KlientDB.Страница> ответ,string ошибка)
         {
-            СписокСтраниц = new ObservableCollection<Data.Страница>((IEnumerable<Data.Страница>)ответ);
+            СписокСтраниц = new ObservableCollection<KlientDB.Страница>(ответ);
             OnPropertyChanged("СписокСтраниц");
         }
 
