@@ -25,14 +25,6 @@ namespace evdetro.Tests
             }
         }
 
-        public KlientDBTests()
-        {
-            new Models.ConstantSQLite(Базы.DataBase0.database).CreateTable();
-            new Models.ConnectSQLite(Базы.DataBase0.database).CreateTable();
-            new Models.ConstantSQLite(Базы.DataBase.database).CreateTable();
-            new Models.ConnectSQLite(Базы.DataBase.database).CreateTable();
-        }
-
         /// <summary>
         /// An option written as НастройкиГлавнойСтраницыViewModel writes it is read back under the same key;
         /// a key never written gives the default.
@@ -82,6 +74,58 @@ namespace evdetro.Tests
             var профиль = new Data.ConnectParam(Базы.DataBase0.database, "Id#-#" + ид + "#$#IPServer#-#127.0.0.1:9#$#IsServerLicenziy#-#1#$#Незнакомое#-#x");
             Assert.True(профиль.IsServerLicenziy);
             Assert.Equal("127.0.0.1:9", new Models.ConnectSQLite().GetItem(ид).IPServer);
+        }
+
+        /// <summary>
+        /// A camera shot becomes a picture as MediaPage makes it (ПолучитьКартинку: size and a 120×180
+        /// preview), is stored under its owner, and is read back by its id and by its owner.
+        /// </summary>
+        [Fact]
+        public void КартинкаСохраняетсяУменьшаетсяИЧитается()
+        {
+            byte[] снимок;
+            using (var b = new SkiaSharp.SKBitmap(800, 600))
+            {
+                using (var c = new SkiaSharp.SKCanvas(b)) c.Clear(SkiaSharp.SKColors.CornflowerBlue);
+                using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) снимок = d.ToArray();
+            }
+            var картинка = Data.Картинка.ПолучитьКартинку(снимок, 80);
+            var владелец = "o" + Guid.NewGuid();
+            картинка.Владелец = владелец;
+            картинка.Save();
+
+            var прочитанная = new Data.Картинка(картинка.ID);
+            Assert.False(прочитанная.ТребуетсяЗагрузка);
+            Assert.Equal(new[] { 800, 600 }, new[] { прочитанная.ШиринаКартинки, прочитанная.ВысотаКартинки });
+            Assert.Equal(new[] { 800, 600 }, прочитанная.ПолучитьРазмерBitmapИзСтроки());
+            using (var превью = SkiaSharp.SKBitmap.Decode(Convert.FromBase64String(прочитанная.КартинкаТХТ120)))
+                Assert.Equal(new[] { 120, 90 }, new[] { превью.Width, превью.Height });
+            Assert.Equal(картинка.ID, new KlientDB.API.КартинкаSQLite<Data.Картинка>().GetItems(владелец).Single().ID);
+        }
+
+        /// <summary>
+        /// An id with no stored picture gives an empty picture waiting for the server.
+        /// </summary>
+        [Fact]
+        public void НеизвестнаяКартинкаЖдетЗагрузки()
+        {
+            var картинка = new Data.Картинка(Guid.NewGuid().ToString());
+            Assert.True(картинка.ТребуетсяЗагрузка);
+            Assert.False(картинка.НеПустая);
+        }
+
+        /// <summary>
+        /// Логи.Добавить, called by the Android head's jobs, stores the entry; the log list shows it first.
+        /// </summary>
+        [Fact]
+        public void ЗаписьЖурналаДобавляетсяИВидна()
+        {
+            var метка = Guid.NewGuid().ToString();
+            Data.Логи.Добавить("BootReceiver", "OnReceive", метка, "3");
+            var первая = new Models.ЛогиSQLite().GetItems().First();
+            Assert.Equal(метка, первая.Метка);
+            Assert.Equal("BootReceiver", первая.Модуль);
+            Assert.Equal("3", первая.Сообщение);
         }
     }
 }

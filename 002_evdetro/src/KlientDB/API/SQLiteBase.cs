@@ -36,7 +36,7 @@ namespace KlientDB.API
         public static SQLiteBase dataBase0;
 
         /// <summary>
-        /// База текущей лицензии; если не открыта, открывается по ИД, записанному в DataBase0 под "ИДТекущейБазы".
+        /// База текущей лицензии; если не открыта, открывается (с таблицами) по ИД, записанному в DataBase0 под "ИДТекущейБазы".
         /// </summary>
         public static SQLiteBase DataBase
         {
@@ -45,14 +45,14 @@ namespace KlientDB.API
                 if (dataBase == null)
                 {
                     string ид = new ConstantSQLite(DataBase0.database).GetItem("ИДТекущейБазы");
-                    dataBase = new SQLiteBase(Путь("dd" + ид + ".db"));
+                    evdetro.Services.SQLiteBase.ПодключитьБазуПоИД(ид);
                 }
                 return dataBase;
             }
         }
 
         /// <summary>
-        /// Общая база; при первом обращении открывается и получает свои таблицы.
+        /// Общая база; при первом обращении открывается и получает свои таблицы (СоздатьТаблицы0).
         /// </summary>
         public static SQLiteBase DataBase0
         {
@@ -60,7 +60,9 @@ namespace KlientDB.API
             {
                 if (dataBase0 == null)
                 {
-                    dataBase0 = new SQLiteBase(Путь("dd0.db"));
+                    var база = new evdetro.Services.SQLiteBase(Путь("dd0.db"));
+                    evdetro.Services.SQLiteBase.СоздатьТаблицы0(база.database);
+                    dataBase0 = база;
                 }
                 return dataBase0;
             }
