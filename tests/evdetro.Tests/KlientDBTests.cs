@@ -26,19 +26,23 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// An option written as НастройкиГлавнойСтраницыViewModel writes it is read back under the same key;
-        /// a key never written gives the default.
+        /// Options are read back under the keys they are written with: the main-page settings screen shows
+        /// what the settings table holds under ОпцияОбращения, ЕстьБилеты ...; a key never written gives the default.
         /// </summary>
         [Fact]
         public void НастройкаЧитаетсяПодКлючомЗаписи()
         {
             var константы = new Models.ConstantSQLite();
-            константы.SaveItemBool("ОпцияОбращения", false);
+            константы.SaveItemBool("ОпцияОбращения", true);
+            константы.SaveItemBool("ЕстьБилеты", false);
             константы.SaveItem("НаименованиеОбращения", "Вопросы кандидату");
 
+            var экран = new CaldeLin.НастройкиГлавнойСтраницы.НастройкиГлавнойСтраницыViewModel();
+            Assert.True(экран.ОпцииОбращение);
+            Assert.False(экран.ЕстьБилеты);
+            Assert.Equal("Вопросы кандидату", экран.НаименованиеОбращения);
+
             var чтение = new Models.ConstantSQLite();
-            Assert.False(чтение.ПолучитьБулево("ОпцияОбращения", true));
-            Assert.Equal("Вопросы кандидату", чтение.Получить("НаименованиеОбращения", "Ваши вопросы"));
             Assert.True(чтение.ПолучитьБулево("КлючБезЗаписи" + Guid.NewGuid(), true));
             Assert.Null(чтение.GetItem("КлючБезЗаписи" + Guid.NewGuid()));
         }
