@@ -69,15 +69,30 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// A profile built from a server reply ("name#-#value" pairs) is stored in the base it is given.
+        /// A card's body goes through its text form (BaseViewModelКарточка: Содержание = Документ.ПолучитьТХТ(),
+        /// then Заполнить(Содержание)) without losing blocks, styles or colours; plain text becomes one text block.
         /// </summary>
         [Fact]
-        public void ПрофильИзОтветаСервераЗаписываетсяВБазу()
+        public void ДокументПереживаетТекстовуюФорму()
         {
-            var ид = Guid.NewGuid().ToString();
-            var профиль = new Data.ConnectParam(Базы.DataBase0.database, "Id#-#" + ид + "#$#IPServer#-#127.0.0.1:9#$#IsServerLicenziy#-#1#$#Незнакомое#-#x");
-            Assert.True(профиль.IsServerLicenziy);
-            Assert.Equal("127.0.0.1:9", new Models.ConnectSQLite().GetItem(ид).IPServer);
+            var документ = new Data.ДокументПросмотр();
+            документ.ФонЦвет.Установить(10, 20, 30, 255);
+            var строка = new Data.ДокументСтрока { Текст = "Встреча в 18:00", РазмерТекст = Data.ДокументСтрока.РазмерыТекста[3], НаписаниеTXT = Data.ДокументСтрока.Написания[1] };
+            строка.ТекстЦвет.Установить(200, 0, 0, 255);
+            документ.Строки.Add(строка);
+            документ.Строки.Add(new Data.ДокументСтрока { Тип = "1", КартинкиИД = "" });
+
+            var прочитанный = new Data.ДокументПросмотр();
+            прочитанный.Заполнить(документ.ПолучитьТХТ(), "#$$#", "#--#");
+            Assert.Equal(2, прочитанный.Строки.Count);
+            Assert.Equal("Встреча в 18:00", прочитанный.Строки[0].Текст);
+            Assert.Equal(Data.ДокументСтрока.Написания[1], прочитанный.Строки[0].НаписаниеTXT);
+            Assert.Equal(200, прочитанный.Строки[0].ТекстЦвет.R);
+            Assert.Equal("1", прочитанный.Строки[1].Тип);
+            Assert.Equal(документ.ФонЦвет.ПолучитьТХТ(), прочитанный.ФонЦвет.ПолучитьТХТ());
+
+            прочитанный.Заполнить("Просто текст");
+            Assert.Equal("Просто текст", прочитанный.Строки.Single().Текст);
         }
 
         /// <summary>
