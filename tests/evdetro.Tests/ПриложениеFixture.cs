@@ -7,15 +7,17 @@ namespace evdetro.Tests
 {
     /// <summary>
     /// Starts the app as example/ does (MainActivity.OnCreate on stubs/Android), its local data in a
-    /// temporary folder.
+    /// temporary folder, opened afresh as on a new phone.
     /// </summary>
-    public sealed class ПриложениеFixture : IDisposable
+    public sealed class ПриложениеFixture
     {
         public ПриложениеFixture()
         {
             ПапкаДанных = Directory.CreateTempSubdirectory("evdetro").FullName;
             Environment.SetEnvironmentVariable("HOME", ПапкаДанных);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(ПапкаДанных, ".local", "share"));
+            KlientDB.API.SQLiteBase.dataBase0 = null;
+            KlientDB.API.SQLiteBase.dataBase = null;
             Страница = Пример.Запустить();
         }
 
@@ -23,8 +25,6 @@ namespace evdetro.Tests
 
         /// <summary>The page shown after the start (for the Shell, its current page).</summary>
         public Page Страница { get; }
-
-        public void Dispose() => Directory.Delete(ПапкаДанных, true);
     }
 
     [CollectionDefinition("Приложение")]

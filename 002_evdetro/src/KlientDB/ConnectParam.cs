@@ -38,5 +38,13 @@ namespace KlientDB
         {
             db.InsertOrReplace(this);
         }
+
+        /// <summary>
+        /// Число новых сообщений для виджета (Android)
+        /// </summary>
+        public static int ПолучитьКоличествоСообщений()
+        {
+            return API.ConnectSQLite.ОбновитьКоличествоНовыхСообщения(true).Количество;
+        }
     }
 }

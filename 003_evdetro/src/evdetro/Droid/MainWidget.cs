@@ -18,7 +18,7 @@ namespace evdetro.Droid
         {
             if (intent.Action == INI.NameEVENT + "UPDATE" || intent.Action == INI.NameEVENT + "DATAUPDATE")
             {
-                Надпись = KlientDB.API.ConnectSQLite.ОбновитьКоличествоНовыхСообщения(true).Количество.ToString();
+                Надпись = KlientDB.ConnectParam.ПолучитьКоличествоСообщений().ToString();
             }
         }
 
