@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using evdetro.Services;
+using Xamarin.Forms;
 using Xunit;
 
 namespace evdetro.Tests
@@ -18,9 +19,8 @@ namespace evdetro.Tests
 
         public СерверыFixture()
         {
-            var папка = Path.Combine(Path.GetTempPath(), "evdetro-web-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(папка);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", папка);
+            // On a phone the app's data folder exists; ConnectViewModel opens bases under it.
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
             Сервер.Запустить();
             Лицензии.Запустить();
             Environment.SetEnvironmentVariable("EVDETRO_LICENCE_SERVER", "127.0.0.1:" + Лицензии.Порт);
@@ -33,6 +33,7 @@ namespace evdetro.Tests
         }
     }
 
+    [Collection("Приложение")]
     public class WebTests : IClassFixture<СерверыFixture>
     {
         const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
@@ -47,21 +48,6 @@ namespace evdetro.Tests
             return tcs.Task.WaitAsync(TimeSpan.FromSeconds(10));
         }
 
-        /// <summary>
-        /// The licence-server path of ConnectViewModel: its address comes from EVDETRO_LICENCE_SERVER, and
-        /// the stand-in refuses, so the reply is empty with the refusal as the error the page shows.
-        /// </summary>
-        [Fact]
-        public async Task СерверЛицензийОтказывает()
-        {
-            var ws = new WebServiceSOAP(Environment.GetEnvironmentVariable("EVDETRO_LICENCE_SERVER") ?? "203.0.113.10:26081", "sreda", "globalservice", "<SERVICE_USER>", "<SERVICE_PASSWORD>");
-            ws.Commanda = "SetAL";
-            ws.ДобавитьПараметр("Kod", "1234-5678#Изберательный штаб Активация");
-            var (данные, ошибка) = await Выполнить(ws);
-            Assert.Equal("", данные);
-            Assert.Equal(server::Server.СерверЛицензий.ТекстОтказа, ошибка);
-        }
-
         static Task<(string данные, string ошибка)> Ждать(Action<Шифрование0.Событие> подписать, Action вызвать)
         {
             var tcs = new TaskCompletionSource<(string, string)>();
@@ -71,45 +57,62 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// The manual path as ConnectViewModel runs it: the profile's server, service, user and password go
-        /// into the base's constants, SetAL with the code gives the base's id, the base dd&lt;id&gt;.db is
-        /// opened, and the main page's ПолучитьОсновныеНастройки brings the office's settings into it.
+        /// The connection page's button on the manual path: the profile's server, service, user and
+        /// password, and the code; done when the page sends "StartView" on its way to the main page.
         /// </summary>
-        async Task<string> ПодключитьсяПоКоду()
+        async Task<ViewModels.ConnectViewModel> ПодключитьсяПоКоду()
         {
-            KlientDB.API.SQLiteBase.dataBase = null;
-            KlientDB.API.SQLiteBase.dataBase0 = null;
-            var константы0 = new Models.ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
-            константы0.CreateTable();
-            var ws = new WebServiceSOAP(f.Адрес, "office", "globalservice", "office", "office-pass");
-            ws.Commanda = "SetAL";
-            ws.ДобавитьПараметр("Kod", "1234-5678#Изберательный штаб");
-            var (ид, ошибка) = await Выполнить(ws);
-            Assert.Equal("", ошибка);
-            константы0.SaveItem("ИДТекущейБазы", ид);
-            KlientDB.API.SQLiteBase.dataBase = null;
-            var константы = new Models.ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
-            константы.CreateTable();
-            константы.SaveItem("IPServer", f.Адрес);
-            константы.SaveItem("NameService", "office");
-            константы.SaveItem("User", "office");
-            константы.SaveItem("Password", "office-pass");
-            константы.SaveItem("ИДЛицензии", ид);
-            константы.SaveItem("ИДКлиента", "client-" + Guid.NewGuid());
-            return ид;
+            var страница = new ViewModels.ConnectViewModel();
+            страница.IsServerLicenziy = false;
+            страница.IPServer = f.Адрес;
+            страница.NameService = "office";
+            страница.User = "office";
+            страница.Password = "office-pass";
+            страница.Kod = "1234-5678";
+            var подписчик = new object();
+            var готово = new TaskCompletionSource();
+            MessagingCenter.Subscribe<ViewModels.BaseViewModel>(подписчик, "StartView", _ => готово.TrySetResult());
+            страница.OnClicConect.Execute(null);
+            await готово.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            MessagingCenter.Unsubscribe<ViewModels.BaseViewModel>(подписчик, "StartView");
+            return страница;
         }
 
+        /// <summary>
+        /// Connecting by code through the manual path gives the base its id (the local base dd&lt;id&gt;.db,
+        /// ИДЛицензии), and the main page's ПолучитьОсновныеНастройки brings the office's settings into it.
+        /// </summary>
         [Fact]
         public async Task ПодключениеПоКодуДаетБазеИДИНастройкиОфиса()
         {
-            var ид = await ПодключитьсяПоКоду();
+            var страница = await ПодключитьсяПоКоду();
+
+            Assert.Equal(База, страница.IDЛицении);
+            Assert.EndsWith("dd" + База + ".db", KlientDB.API.SQLiteBase.DataBase.database.DatabasePath);
+            Assert.Equal(База, new Models.ConstantSQLite().Получить("ИДЛицензии"));
             var константы = new Models.ConstantSQLite();
             var (_, ошибка) = await Ждать(о => константы.Ответ += о, константы.ПолучитьОсновныеНастройки);
-
             Assert.Equal("", ошибка);
-            Assert.EndsWith("dd" + ид + ".db", KlientDB.API.SQLiteBase.DataBase.database.DatabasePath);
             Assert.Equal("Штаб кандидата Петрова", new Models.ConstantSQLite().Получить("ТорговаяМарка"));
             Assert.True(new Models.ConstantSQLite().ПолучитьБулево("ОпцияОбращения"));
+        }
+
+        /// <summary>
+        /// Through the licence server (its address from EVDETRO_LICENCE_SERVER), the stand-in refuses and
+        /// the connection page shows the refusal.
+        /// </summary>
+        [Fact]
+        public async Task ПодключениеЧерезСерверЛицензийПоказываетОтказ()
+        {
+            var страница = new ViewModels.ConnectViewModel();
+            страница.Kod = "1234-5678";
+            var показано = new TaskCompletionSource();
+            страница.PropertyChanged += (s, e) => { if (e.PropertyName == "IsVisibleError" && страница.IsVisibleError) показано.TrySetResult(); };
+            страница.OnClicConect.Execute(null);
+            await показано.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            Assert.True(страница.IsServerLicenziy);
+            Assert.Equal(server::Server.СерверЛицензий.ТекстОтказа, страница.ТекстОшибки);
         }
 
         [Fact]
@@ -117,6 +120,7 @@ namespace evdetro.Tests
         {
             await ПодключитьсяПоКоду();
             var константы = new Models.ConstantSQLite();
+            константы.SaveItem("ИДКлиента", Guid.NewGuid().ToString());
             константы.SaveItem("ФИО", "Иванова Анна");
             константы.SaveItem("Телефон", "+7 900 000-00-01");
             var (_, ошибка) = await Ждать(о => константы.Ответ += о, константы.УстановитьПрофиль);
