@@ -77,14 +77,15 @@ namespace KlientDB.API
         }
 
         /// <summary>
-        /// Строки объекта (свойства-списки элементов справочника, как Состав заявки) - в таблицу
-        /// по имени их класса, с IdДокумента = Id объекта.
+        /// Строки документа (свойства-списки элементов с полем IdДокумента, как Состав заявки) - в
+        /// таблицу по имени их класса, с IdДокумента = Id объекта.
         /// </summary>
         static string ВыгрузитьСостав(T item, string id)
         {
             foreach (var св in typeof(T).GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0
                 && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>)
-                && typeof(Справочник).IsAssignableFrom(p.PropertyType.GetGenericArguments()[0])))
+                && typeof(Справочник).IsAssignableFrom(p.PropertyType.GetGenericArguments()[0])
+                && p.PropertyType.GetGenericArguments()[0].GetProperty("IdДокумента") != null))
             {
                 if (!(св.GetValue(item) is System.Collections.IEnumerable строки)) continue;
                 foreach (var строка in строки)
