@@ -115,22 +115,26 @@ namespace evdetro.Tests
             Assert.Equal(server::Server.СерверЛицензий.ТекстОтказа, страница.ТекстОшибки);
         }
 
+        /// <summary>
+        /// A voter's question in an article's discussion goes up to the server and comes back in the
+        /// discussion's list.
+        /// </summary>
         [Fact]
-        public async Task ПрофильВыгруженныйНаСерверВозвращаетсяПриЧтении()
+        public async Task СообщениеВыгруженноеНаСерверВозвращаетсяВОбсуждении()
         {
             await ПодключитьсяПоКоду();
-            var константы = new Models.ConstantSQLite();
-            константы.SaveItem("ИДКлиента", Guid.NewGuid().ToString());
-            константы.SaveItem("ФИО", "Иванова Анна");
-            константы.SaveItem("Телефон", "+7 900 000-00-01");
-            var (_, ошибка) = await Ждать(о => константы.Ответ += о, константы.УстановитьПрофиль);
-            Assert.Equal("", ошибка);
-            константы.SaveItem("ФИО", "");
+            var статья = new Data.Статьи { Id = "6a7b8c9d-0e1f-4a2b-8c3d-4e5f6a7b8c90" };
+            var вопрос = new Data.Сообщение { Содержание = "Будет ли освещение в парке?", ИДСтатья = статья.Id, ТипСообщения = "Входящий" };
+            var отправка = new Models.СообщенияWEB();
+            var (ид, ошибка) = await Ждать(о => отправка.Ответ += о, () => отправка.Отправить(вопрос, false));
+            Assert.Equal(("", вопрос.Id), (ошибка, ид));
 
-            var чтение = new Models.ConstantSQLite();
-            (_, ошибка) = await Ждать(о => чтение.Ответ += о, чтение.ПолучитьПрофиль);
-            Assert.Equal("", ошибка);
-            Assert.Equal("Иванова Анна", чтение.Получить("ФИО"));
+            var чтение = new Models.СообщенияWEB();
+            var список = new TaskCompletionSource<System.Collections.Generic.List<Data.Сообщение>>();
+            чтение.ОтветСообщенияСДатой += (с, дата, о) => список.TrySetResult(с);
+            чтение.СообщенияОбсуждения(статья, "");
+            var прочитано = (await список.Task.WaitAsync(TimeSpan.FromSeconds(10))).Find(с => с.Id == вопрос.Id);
+            Assert.Equal("Будет ли освещение в парке?", прочитано.Содержание);
         }
 
         /// <summary>
