@@ -65,6 +65,7 @@ namespace evdetro.Tests
             старт.SelectСервис = сервис;
             Ждать(() => Верхняя is ПодтверждениеPage);
             Assert.Same(сервис, ((ПодтверждениеViewModel)Верхняя.BindingContext).Подключение);
+            Assert.EndsWith("dd5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11.db", KlientDB.API.SQLiteBase.DataBase.database.DatabasePath);
         }
 
         /// <summary>

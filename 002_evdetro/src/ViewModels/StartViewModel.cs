@@ -281,7 +281,7 @@ namespace evdetro.ViewModels
             Стиль.СтильСервиса = null;
             var z = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
             z.SaveItem("ИДТекущегоПодключения", сервис.Id);
-            z.SaveItem("ИДТекущейБазы", сервис.Id);
+            z.SaveItem("ИДТекущейБазы", сервис.IDLicenzia);
             var t = new ConnectSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
             t.Ответ += ОтветСтильПодключения;
             t.ПолучитьСтильПодключения(сервис);

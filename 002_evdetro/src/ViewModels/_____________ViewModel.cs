@@ -300,7 +300,7 @@ namespace evdetro.ViewModels
             Подключение.КартинкаСтрока = СтильДанные.ЛоготипTXT;
             Подключение.КнопкаВходаТХТ = СтильДанные.ФормаВходаКнопка.ПолучитьТХТ("#k#");
             Подключение.Save(KlientDB.API.SQLiteBase.DataBase0.database);
-            SQLiteBase.ПодключитьБазу("dd" + Подключение.Id + ".db");
+            SQLiteBase.ПодключитьБазу("dd" + Подключение.IDLicenzia + ".db");
             var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
             Подключение.Save(KlientDB.API.SQLiteBase.DataBase.database);
             var ИДКлиента = КонстантыSQLite.Получить("ИДКлиента", null);
