@@ -1,0 +1,163 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using evdetro.SaleModul.View;
+using evdetro.SaleModul.ViewModel;
+using SaleDB.API;
+using Xamarin.Forms;
+using Xunit;
+
+namespace evdetro.Tests
+{
+    /// <summary>
+    /// The sales module through its view models and pages, on the base of the office's server stand-in
+    /// (its data file holds the customers, goods, prices and the debts report).
+    /// </summary>
+    [Collection("Приложение")]
+    public class SaleTests : IClassFixture<СерверыFixture>
+    {
+        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
+        static Task<string> обмен;
+        readonly СерверыFixture f;
+
+        public SaleTests(ПриложениеFixture приложение, СерверыFixture f)
+        {
+            this.f = f;
+            // The base as a connection by code leaves it: its file and the server's settings.
+            Services.SQLiteBase.ПодключитьБазуПоИД(База);
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("IPServer", f.Адрес);
+            к.SaveItem("NameService", "office");
+            к.SaveItem("User", "office");
+            к.SaveItem("Password", "office-pass");
+            к.SaveItem("ИДЛицензии", База);
+        }
+
+        /// <summary>
+        /// The full exchange, run once for the tests that need the goods and customers in the base.
+        /// </summary>
+        static Task<string> Обмен() => обмен ??= Обменяться();
+
+        static INavigation Навигация => Application.Current.MainPage.Navigation;
+
+        static T Верхняя<T>() => (T)Навигация.ModalStack.Last().BindingContext;
+
+        /// <summary>
+        /// The exchange page's "full exchange" command; the reply of the step that ends the chain.
+        /// </summary>
+        static Task<string> Обменяться()
+        {
+            var vm = new ОбменViewModel();
+            var конец = new TaskCompletionSource<string>();
+            vm.Ответ += (данные, ошибка) =>
+            {
+                if (ошибка != "" || vm.CтатусОбновления == "Загрузка завершена!!!") конец.TrySetResult(ошибка);
+            };
+            vm.UpData.Execute(null);
+            return конец.Task.WaitAsync(TimeSpan.FromSeconds(30));
+        }
+
+        /// <summary>
+        /// The journal page as the main menu and the customer card open it (0 orders, 1 returns).
+        /// </summary>
+        static ЖурналЗаявокViewModel Журнал(int тип, SaleDB.Контрагенты контрагент = null) =>
+            (ЖурналЗаявокViewModel)new ЖурналЗаявокPage(тип, контрагент).BindingContext;
+
+        /// <summary>
+        /// A new document from the journal for customer k1, the goods p1 and p2 picked in the catalogue
+        /// with their quantities, then saved: the editor as the journal opens it.
+        /// </summary>
+        static ЗаявкаViewModel Заполнить(int тип, params (string товар, decimal количество)[] строки)
+        {
+            Журнал(тип, new КонтрагентыSQLLite().GetItem("k1")).OnClicZayvka.Execute(null);
+            var заявка = Верхняя<ЗаявкаViewModel>();
+            заявка.ОnПодборНоменклатуры.Execute(null);
+            var подбор = Верхняя<ПодборНоменклатурыViewModel>();
+            подбор.SelectItem = подбор.Items.Single(i => i.ЭтоГруппа);
+            foreach (var (товар, количество) in строки)
+            {
+                подбор.SelectItem = подбор.Items.Single(i => i.Id == товар);
+                var ввод = Верхняя<ВводКоличестваViewModel>();
+                ввод.Количество = количество;
+                ввод.OnClickOK.Execute(null);
+            }
+            подбор.OnВыход.Execute(null);
+            заявка.OnClicSave.Execute(null);
+            return заявка;
+        }
+
+        [Fact]
+        public async Task ОбменЗагружаетКонтрагентовИТоварыВЛокальнуюБазу()
+        {
+            Assert.Equal("", await Обмен());
+
+            var контрагенты = new КонтрагентыViewModel();
+            var группа = Assert.Single(контрагенты.Items);
+            Assert.Equal("Магазины", группа.Наименование);
+            var товар = new Models.НоменклатураSQLLite().GetItem("p1");
+            Assert.Equal("Блокнот А5", товар.Наименование);
+            Assert.Equal(120, товар.Остаток);
+            Assert.Equal(new[] { "упак", "шт" }, товар.Единицы.Select(е => е.Наименование).OrderBy(н => н));
+            Assert.Equal(1500, new ДолгиSQLLite().GetItem("k1").Сумма);
+        }
+
+        /// <summary>
+        /// k1 buys at price type t1 (80 and 20) less 5 %: 3 × 76 + 10 × 19 = 418.
+        /// </summary>
+        [Fact]
+        public async Task ЗаявкаСоСтрокамиСохраняетсяИЧитаетсяИзЖурналаСИтогом()
+        {
+            Assert.Equal("", await Обмен());
+            var заявка = Заполнить(0, ("p1", 3), ("p2", 10));
+            Assert.Equal(418, заявка.Сумма);
+
+            var прочитан = Журнал(0);
+            var документ = Assert.Single(прочитан.Items, д => д.Id == заявка.Item.Id);
+            Assert.Equal("ООО Ромашка", документ.КонтрагентНаименование);
+            Assert.Equal(418, документ.СуммаДокумента);
+            Assert.Equal(прочитан.Items.Sum(д => д.СуммаДокумента), прочитан.СуммаДокументов);
+        }
+
+        /// <summary>
+        /// A return is kept in the returns journal only; sent, the server keeps it with its lines and
+        /// its reply becomes the document's number.
+        /// </summary>
+        [Fact]
+        public async Task ВозвратОтправляетсяНаСерверИПолучаетНомер()
+        {
+            Assert.Equal("", await Обмен());
+            var возврат = Заполнить(1, ("p1", 2));
+
+            var отправлен = new TaskCompletionSource<bool>();
+            возврат.PropertyChanged += (s, e) => { if (e.PropertyName == "Номер" && !string.IsNullOrEmpty(возврат.Номер)) отправлен.TrySetResult(true); };
+            возврат.OnClicMessage.Execute(null);
+            await отправлен.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            var наСервере = Assert.Single(f.Сервер.Найти("ВозвратОтПокупателя", База), з => з["Id"] == возврат.Item.Id);
+            Assert.Equal("k1", наСервере["Контрагент"]);
+            Assert.Contains("p1", наСервере["Состав"]);
+            var возвраты = Журнал(1);
+            var документ = Assert.Single(возвраты.Items, д => д.Id == возврат.Item.Id);
+            Assert.True(документ.Oтправлен);
+            Assert.Equal(возврат.Номер, документ.Номер);
+            var заявки = Журнал(0);
+            Assert.DoesNotContain(заявки.Items, д => д.Id == возврат.Item.Id);
+        }
+
+        /// <summary>
+        /// The debts report of k1 as the customer card opens it (asked at once): document sum,
+        /// remaining debt, overdue remainder from the server.
+        /// </summary>
+        [Fact]
+        public async Task ОтчетПоДолгамЗаполняетсяССервера()
+        {
+            Assert.Equal("", await Обмен());
+            var отчет = (OtchetViewModel)new OtchetPage(new КонтрагентыSQLLite().GetItem("k1"), "Долги").BindingContext;
+            for (int i = 0; i < 500 && отчет.ИдетФормированиеОтчета; i++) await Task.Delay(20);
+
+            var строка = Assert.Single(отчет.Items);
+            Assert.Equal("Реализация 12 от 01.12.2026", строка.Наименование);
+            Assert.Equal(new[] { 4000m, 1500m, 500m }, new[] { строка.Показатель1, строка.Показатель2, строка.Показатель3 });
+        }
+    }
+}
