@@ -9,8 +9,8 @@ namespace SaleDB.API
 {
     /// <summary>
     /// Общая часть хранилищ SaleDB: соединение (по умолчанию текущая база SQLiteBase.DataBase),
-    /// событие Ответ и обмен с сервером офиса: GetFiscalPacet с параметром Parametrs
-    /// (ИДБазы, ТипДокумента и пары имя#-#значение); "Получить"+таблица возвращает записи таблицы
+    /// событие Ответ и обмен с сервером офиса через ЗапросWEB (GetFiscalPacet: ИДБазы, ТипДокумента и
+    /// пары имя#-#значение); "Получить"+таблица возвращает записи таблицы
     /// (поля - одноименные свойства строк), "Записать"+таблица записывает запись и возвращает ее ключ.
     /// Обработка получает текст ответа и возвращает текст ошибки или "".
     /// </summary>
@@ -37,12 +37,8 @@ namespace SaleDB.API
         protected void Запрос(string типДокумента, IEnumerable<KeyValuePair<string, string>> параметры, Func<string, string> обработка)
         {
             var пакет = new ПакетДанных();
-            пакет.ДобавитьТело("ИДБазы", ConstantSQLite.ПолучитьДанные("ИДЛицензии"));
-            пакет.ДобавитьТело("ТипДокумента", типДокумента);
             foreach (var п in параметры) пакет.ДобавитьТело(п.Key, п.Value);
-            var web = new WebServiceSOAP(ConstantSQLite.ПолучитьДанные("IPServer"), ConstantSQLite.ПолучитьДанные("NameService"), "globalservice",
-                ConstantSQLite.ПолучитьДанные("User"), ConstantSQLite.ПолучитьДанные("Password"));
-            web.Ответ += (ответ, ошибка) =>
+            ЗапросWEB.Выполнить(типДокумента, пакет, (ответ, ошибка) =>
             {
                 if (!string.IsNullOrEmpty(ошибка))
                 {
@@ -59,10 +55,7 @@ namespace SaleDB.API
                     результат = ex.Message;
                 }
                 Ответ?.Invoke(ответ, результат ?? "");
-            };
-            web.Commanda = "GetFiscalPacet";
-            web.ДобавитьПараметр("Parametrs", пакет.ToString());
-            web.ВыполнитьФоново();
+            });
         }
 
         /// <summary>
