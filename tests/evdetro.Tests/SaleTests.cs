@@ -64,8 +64,8 @@ namespace evdetro.Tests
             (ЖурналЗаявокViewModel)new ЖурналЗаявокPage(тип, контрагент).BindingContext;
 
         /// <summary>
-        /// A new document from the journal for customer k1, the goods p1 and p2 picked in the catalogue
-        /// with their quantities, then saved: the editor as the journal opens it.
+        /// A new document from the journal for customer k1 and goods picked in the catalogue with their
+        /// quantities (each quantity saves the document); the editor as the journal opens it.
         /// </summary>
         static ЗаявкаViewModel Заполнить(int тип, params (string товар, decimal количество)[] строки)
         {
@@ -82,7 +82,6 @@ namespace evdetro.Tests
                 ввод.OnClickOK.Execute(null);
             }
             подбор.OnВыход.Execute(null);
-            заявка.OnClicSave.Execute(null);
             return заявка;
         }
 

@@ -18,8 +18,12 @@ namespace SaleDB.API
 
         public void CreateTable() => db.CreateTable<З>();
 
+        /// <summary>
+        /// Записывает заявку; ее сумма - сумма ее строк.
+        /// </summary>
         public void SaveItem(З item)
         {
+            item.СуммаДокумента = new ЗаявкиТоварыSQLLite<T>(db) { идДокумента = item.Id }.СуммаДокумента(null, null);
             db.RunInTransaction(() =>
             {
                 db.Execute("DELETE FROM " + Таблица + " WHERE Id = ?", item.Id);
