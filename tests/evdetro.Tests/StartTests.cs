@@ -13,10 +13,17 @@ namespace evdetro.Tests
     /// The start as a new user meets it: the app started as example/ does, in a fresh data folder,
     /// and the office's server stand-in for the connection by code.
     /// </summary>
-    public class StartTests : IClassFixture<СерверыFixture>
+    public class StartTests : IClassFixture<СерверыFixture>, IDisposable
     {
         readonly СерверыFixture f;
         public StartTests(СерверыFixture f) { this.f = f; }
+
+        /// <summary>The next start opens its own bases, not this test's.</summary>
+        public void Dispose()
+        {
+            KlientDB.API.SQLiteBase.dataBase = null;
+            KlientDB.API.SQLiteBase.dataBase0 = null;
+        }
 
         static Page Запустить()
         {
