@@ -114,8 +114,8 @@ namespace evdetro.ViewModels
             ПоказыватьВопрос = false;
             // Unsubscribing first keeps a repeated construction from registering a second handler
             // for the same message.
-            MessagingCenter.Unsubscribe<Object>(this, "UpdateBaseMessage0");
-            MessagingCenter.Subscribe<Object>(this, "UpdateBaseMessage0", (данные) =>
+            MessagingCenter.Unsubscribe<Object>(this, "UpdateBaseMessageОснование");
+            MessagingCenter.Subscribe<Object>(this, "UpdateBaseMessageОснование", (данные) =>
             {
                 УстановитьОснование(данные);
             });
