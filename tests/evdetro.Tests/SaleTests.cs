@@ -36,7 +36,7 @@ namespace evdetro.Tests
         /// <summary>
         /// The full exchange, run once for the tests that need the goods and customers in the base.
         /// </summary>
-        static Task<string> Обмен() => обмен ??= Обменяться();
+        static Task<string> Обмен() => обмен ??= Обменяться(new ОбменViewModel());
 
         static INavigation Навигация => Application.Current.MainPage.Navigation;
 
@@ -45,9 +45,8 @@ namespace evdetro.Tests
         /// <summary>
         /// The exchange page's "full exchange" command; the reply of the step that ends the chain.
         /// </summary>
-        static Task<string> Обменяться()
+        static Task<string> Обменяться(ОбменViewModel vm)
         {
-            var vm = new ОбменViewModel();
             var конец = new TaskCompletionSource<string>();
             vm.Ответ += (данные, ошибка) =>
             {
@@ -91,6 +90,7 @@ namespace evdetro.Tests
             Assert.Equal("", await Обмен());
 
             var контрагенты = new КонтрагентыViewModel();
+            контрагенты.ТекущаяГруппа = null;
             var группа = Assert.Single(контрагенты.Items);
             Assert.Equal("Магазины", группа.Наименование);
             var товар = new Models.НоменклатураSQLLite().GetItem("p1");
@@ -141,6 +141,48 @@ namespace evdetro.Tests
             Assert.Equal(возврат.Номер, документ.Номер);
             var заявки = Журнал(0);
             Assert.DoesNotContain(заявки.Items, д => д.Id == возврат.Item.Id);
+        }
+
+        /// <summary>
+        /// A refused request stops the exchange at its first step with the server's error.
+        /// </summary>
+        [Fact]
+        public async Task ОбменОстанавливаетсяНаОшибкеСервера()
+        {
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("Password", "wrong");
+            try
+            {
+                var vm = new ОбменViewModel();
+                Assert.Contains("авторизации", await Обменяться(vm));
+                Assert.Equal("Идет загрузка справочника Контрагентов", vm.CтатусОбновления);
+            }
+            finally
+            {
+                к.SaveItem("Password", "office-pass");
+            }
+        }
+
+        /// <summary>
+        /// Another customer reprices the draft's lines at his price type and discount: p1 × 3 at t2
+        /// (100, no discount) instead of t1 less 5 % (76).
+        /// </summary>
+        [Fact]
+        public async Task ДругойПокупательПереоцениваетСтрокиЗаявки()
+        {
+            Assert.Equal("", await Обмен());
+            var заявка = Заполнить(0, ("p1", 3));
+            Assert.Equal(228, заявка.Сумма);
+
+            заявка.OnВыборКонтрагента.Execute(null);
+            var выбор = Верхняя<КонтрагентыViewModel>();
+            выбор.ТекущаяГруппа = new КонтрагентыSQLLite().GetItem("g1");
+            выбор.SelectItem = выбор.Items.Single(к => к.Id == "k2");
+
+            Assert.Equal("ИП Сидоров", заявка.КонтрагентНаименование);
+            Assert.Equal("Розничная", заявка.ТипЦеныНаименование);
+            Assert.Equal(300, заявка.Сумма);
+            Assert.Equal(300, Журнал(0).Items.Single(д => д.Id == заявка.Item.Id).СуммаДокумента);
         }
 
         /// <summary>
