@@ -28,7 +28,8 @@ namespace SaleDB
         public string БазоваяЕдиницаИД { get; set; }
         public bool ДанныеЗагружены { get; set; }
         /// <summary>
-        /// Ссылки на картинки через запятую.
+        /// Ссылки на картинки через запятую (Картинка.ПолучитьСписокСсылок); картинка по ссылке - как
+        /// у СправочникКарточка.Картинка.
         /// </summary>
         public string картинки { get; set; }
 
@@ -74,7 +75,7 @@ namespace SaleDB
         {
             списокКартинок = new List<K>();
             foreach (var ид in (картинки ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                списокКартинок.Add(new K { ID = ид });
+                списокКартинок.Add((K)Activator.CreateInstance(typeof(K), ид.Split('#')[0]));
         }
 
         public void Обновить()

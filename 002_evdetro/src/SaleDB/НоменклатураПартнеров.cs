@@ -49,7 +49,7 @@ namespace SaleDB
             get
             {
                 if (основнаяКартинка == null && !string.IsNullOrEmpty(основнаяКартинкиИД))
-                    основнаяКартинка = new K { ID = основнаяКартинкиИД.Split('#')[0] };
+                    основнаяКартинка = (K)Activator.CreateInstance(typeof(K), основнаяКартинкиИД.Split('#')[0]);
                 return основнаяКартинка;
             }
             set { основнаяКартинка = value; OnPropertyChanged("ОсновнаяКартинка"); }
@@ -65,7 +65,7 @@ namespace SaleDB
         {
             списокКартинок = new List<K>();
             foreach (var ид in (картинки ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                списокКартинок.Add(new K { ID = ид.Split('#')[0] });
+                списокКартинок.Add((K)Activator.CreateInstance(typeof(K), ид.Split('#')[0]));
         }
 
         public void Обновить()
