@@ -1,0 +1,235 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using evdetro.ViewModels;
+using evdetro.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace evdetro.Tests
+{
+    /// <summary>
+    /// Voters and discussions through their pages' view models, on the base of the office's server
+    /// stand-in (its data file holds the voters Смирнов and Кузнецова with their appeals, an article
+    /// with a discussion).
+    /// </summary>
+    [Collection("Приложение")]
+    public class VotersTests : IClassFixture<СерверыFixture>
+    {
+        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
+        const string Смирнов = "8e1f0a2b-3c4d-4e5f-9a0b-1c2d3e4f5a61";
+        const string ОбращениеСмирнова = "3c9d2f10-5b7a-4e8c-9d21-7a6b5c4d3e01";
+        const string Статья = "6a7b8c9d-0e1f-4a2b-8c3d-4e5f6a7b8c90";
+        readonly СерверыFixture f;
+
+        public VotersTests(ПриложениеFixture приложение, СерверыFixture f)
+        {
+            this.f = f;
+            // The base as a connection by code leaves it, and the office's administrator remembered
+            // at the login page ("СохранитьПараметрыВхода").
+            Services.SQLiteBase.ПодключитьБазуПоИД(База);
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("IPServer", f.Адрес);
+            к.SaveItem("NameService", "office");
+            к.SaveItem("User", "office");
+            к.SaveItem("Password", "office-pass");
+            к.SaveItem("ИДЛицензии", База);
+            к.SaveItemBool("СохранитьПараметрыВхода", true);
+            к.SaveItem("ПользовательИД", "2b3c4d5e-6f70-4182-93a4-b5c6d7e8f901");
+            к.SaveItem("ПользовательНаименование", "Администратор штаба");
+            Assert.True(new ПодтверждениеViewModel().СохранитьПараметрыВхода);
+        }
+
+        static INavigation Навигация => Application.Current.MainPage.Navigation;
+
+        static object Верхняя => Навигация.NavigationStack.Last().BindingContext;
+
+        static async Task Ждать(Func<bool> условие)
+        {
+            for (int i = 0; i < 200 && !условие(); i++) await Task.Delay(50);
+            Assert.True(условие());
+        }
+
+        /// <summary>The office's designer opens the voters as the main menu does.</summary>
+        static async Task<СписокОбратившихсяИзбирателейViewModul> Избиратели()
+        {
+            var список = (СписокОбратившихсяИзбирателейViewModul)new СписокОбратившихсяИзибирателейPage().BindingContext;
+            await Ждать(() => !список.РежимОжидания);
+            return список;
+        }
+
+        /// <summary>The voter's conversations, as a tap on his row in the voters list opens them.</summary>
+        static async Task<СписокОбращенийИзбирателяViewModel> Обсуждения(string избиратель)
+        {
+            var список = await Избиратели();
+            список.SelectedMessage = список.Список.Single(л => л.Id == избиратель);
+            var обсуждения = (СписокОбращенийИзбирателяViewModel)Верхняя;
+            await Ждать(() => !обсуждения.IsBusy);
+            return обсуждения;
+        }
+
+        /// <summary>Смирнов's appeal, as a tap in his conversations opens it.</summary>
+        static async Task<ОбращениеИзбирателяViewModel> Обращение()
+        {
+            var обсуждения = await Обсуждения(Смирнов);
+            обсуждения.SelectedMessage = обсуждения.СписокСообщений.Single(с => с.Id == ОбращениеСмирнова);
+            var обращение = (ОбращениеИзбирателяViewModel)Верхняя;
+            await Ждать(() => !обращение.IsBusy);
+            return обращение;
+        }
+
+        System.Collections.Generic.Dictionary<string, string> НаСервере(string сообщение) =>
+            Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Id"] == сообщение));
+
+        /// <summary>
+        /// Answers the next action sheet a page shows with the given button, as the phone's dialog
+        /// does (the page on show sends its dialogs once the platform has taken it).
+        /// </summary>
+        static void Выбрать(string кнопка)
+        {
+            Application.Current.MainPage.IsPlatformEnabled = true;
+            var подписчик = new object();
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(подписчик, Page.ActionSheetSignalName, (p, a) =>
+            {
+                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(подписчик, Page.ActionSheetSignalName);
+                a.SetResult(кнопка);
+            });
+        }
+
+        [Fact]
+        public async Task ИзбирательЗадаетВопросИОнСтановитсяПерепиской()
+        {
+            Models.Стиль.РежимДизайна = false;
+            var чат = (MessageViewModel)new MessagePage().BindingContext;
+            чат.OnМеню.Execute("Вопрос");
+            Assert.Equal("Ввод", чат.РежимНовогоВопроса);
+            чат.Содержание = "Когда починят фонари во дворе?";
+            чат.OnОтправить.Execute(null);
+            await Ждать(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
+
+            var наСервере = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Id"] == чат.ИДОбъекта));
+            Assert.Equal("Когда починят фонари во дворе?", наСервере["Содержание"]);
+            Assert.True(new Models.СообщенияWEB().GetItem(чат.ИДОбъекта).Отправлен);
+            Assert.Contains(чат.СписокСообщений, с => с.Id == чат.ИДОбъекта);
+        }
+
+        [Fact]
+        public async Task СписокИзбирателейОтбираетсяПоНовымИЗакрытым()
+        {
+            var список = await Избиратели();
+            try
+            {
+                Assert.Equal(new[] { "Кузнецова Анна", "Смирнов Олег" }, список.Список.Select(л => л.Наименование).OrderBy(н => н));
+                Assert.Equal((1, 1), (список.КоличествоНовые, список.КоличествоЗакрытых));
+
+                список.OnМеню.Execute("ФильтрНовыеОбращения");
+                Assert.Equal("Смирнов Олег", Assert.Single(список.Список).Наименование);
+                список.OnМеню.Execute("ФильтрНовыеОбращения");
+                список.OnМеню.Execute("ФильтрЗакрытые");
+                Assert.Equal("Кузнецова Анна", Assert.Single(список.Список).Наименование);
+                список.OnМеню.Execute("ФильтрВРаботе");
+                Assert.Empty(список.Список);
+            }
+            finally
+            {
+                Data.Лицензии.ФильтрНовые = Data.Лицензии.ФильтрВРаботе = Data.Лицензии.ФильтрАрхив = false;
+            }
+        }
+
+        [Fact]
+        public async Task ОтветНаОбращениеУходитИзбирателю()
+        {
+            var обращение = await Обращение();
+            Assert.Contains(обращение.СписокСообщенийПереписка, с => с.Id == ОбращениеСмирнова);
+            обращение.Содержание = "Ремонт начнётся весной";
+            обращение.OnОтправить.Execute(null);
+            await Ждать(() => !обращение.IsBusy);
+
+            var ответ = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Ремонт начнётся весной"));
+            Assert.Equal((ОбращениеСмирнова, Смирнов, "Исходящие"), (ответ["ИДОбъекта"], ответ["ИДКонтрагента"], ответ["ТипСообщения"]));
+            Assert.Equal(ответ["Id"], обращение.СписокСообщенийПереписка[0].Id);
+            Assert.Equal("", обращение.Содержание);
+        }
+
+        [Fact]
+        public async Task ОбращениеСАдекватностьюИПричинойУходитВАрхив()
+        {
+            var обращение = await Обращение();
+            Выбрать("Адекватно");
+            обращение.OnМеню.Execute("ВыборАдекватности");
+            await Ждать(() => обращение.СообщениеПоручение.Адекватность == 1);
+            Выбрать("Ответ не требуется");
+            обращение.OnМеню.Execute("ВыборПричину");
+            await Ждать(() => обращение.СообщениеПоручение.Действие == "Ответ не требуется");
+
+            try
+            {
+                обращение.OnМеню.Execute("ОтправитАрхив");
+                await Ждать(() => обращение.ОснованиеСообщения.Архив);
+                Assert.False(обращение.ОснованиеСообщения.ВРаботе);
+                Assert.Equal("1", НаСервере(ОбращениеСмирнова)["Архив"]);
+
+                // The same tap on an archived appeal returns it to work.
+                обращение.OnМеню.Execute("ОтправитАрхив");
+                await Ждать(() => обращение.ОснованиеСообщения.ВРаботе);
+                Assert.Equal(("0", "1"), (НаСервере(ОбращениеСмирнова)["Архив"], НаСервере(ОбращениеСмирнова)["ВРаботе"]));
+            }
+            finally
+            {
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = ОбращениеСмирнова, ["Архив"] = "0", ["ВРаботе"] = "0" });
+            }
+        }
+
+        [Fact]
+        public async Task КарточкаИзбирателяБлокируетсяИСохраняется()
+        {
+            var обсуждения = await Обсуждения(Смирнов);
+            обсуждения.OnМеню.Execute("ОткрытьИзибирателя");
+            var карточка = (КарточкаИзбирателяViewModel)Верхняя;
+            await Ждать(() => !карточка.IsBusy);
+            Assert.Equal("Смирнов Олег", карточка.Item.Наименование);
+
+            Application.Current.MainPage.IsPlatformEnabled = true;
+            var уведомление = new TaskCompletionSource<string>();
+            var подписчик = new object();
+            MessagingCenter.Subscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName, (p, a) => уведомление.TrySetResult(a.Message));
+            try
+            {
+                карточка.OnМеню.Execute("Блокировать");
+                карточка.OnМеню.Execute("Сохранить");
+                Assert.Equal("Карточка избирателя успешно сохранена!!!", await уведомление.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName);
+            }
+            var наСервере = Assert.Single(f.Сервер.Найти("Лицензии", База, з => з["Id"] == Смирнов));
+            Assert.Equal("Смирнов Олег", наСервере["Наименование"]);
+            Assert.Contains(наСервере["Блокирован"], new[] { "1", "Да", "True", "true" });
+        }
+
+        [Fact]
+        public async Task ВОбсужденииСтатьиОтправляетсяСообщение()
+        {
+            var список = (СписокОбсужденийViewModel)new СписокОбсужденийPage().BindingContext;
+            await Ждать(() => список.СписокСообщений.Any(с => с.Id == Статья));
+            список.SelectedMessage = список.СписокСообщений.Single(с => с.Id == Статья);
+            var обсуждение = (ОбсужденияViewModel)Верхняя;
+            await Ждать(() => !обсуждение.IsBusy);
+            Assert.Contains(обсуждение.СписокСообщенийПереписка, с => с.Id == ОбращениеСмирнова);
+
+            обсуждение.OnМеню.Execute("Вопрос");
+            обсуждение.Содержание = "Черновик";
+            обсуждение.OnМеню.Execute("ОчиститьСодержание");
+            Assert.Equal("", обсуждение.Содержание);
+            обсуждение.Содержание = "А что с парковкой?";
+            обсуждение.OnОтправить.Execute(null);
+            await Ждать(() => !обсуждение.IsBusy);
+
+            var наСервере = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "А что с парковкой?"));
+            Assert.Equal(Статья, наСервере["ИДСтатья"]);
+            await Ждать(() => обсуждение.СписокСообщенийПереписка.Any(с => с.Id == наСервере["Id"]));
+        }
+    }
+}
