@@ -82,6 +82,27 @@ namespace evdetro.Tests
         System.Collections.Generic.Dictionary<string, string> НаСервере(string сообщение) =>
             Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Id"] == сообщение));
 
+        /// <summary>A member of a page's view model that the app keeps internal, read as the page's bindings read it.</summary>
+        static T Свойство<T>(object vm, string имя) => (T)Член(vm, имя).GetValue(vm);
+
+        static void Установить(object vm, string имя, object значение) => Член(vm, имя).SetValue(vm, значение);
+
+        static System.Reflection.PropertyInfo Член(object vm, string имя) =>
+            vm.GetType().GetProperty(имя, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
+
+        static void Нажать(object vm, string параметр) => Свойство<System.Windows.Input.ICommand>(vm, "OnМеню").Execute(параметр);
+
+        /// <summary>The designer opens the political discussions as the main menu does, and the article's thread from it.</summary>
+        static async Task<object> ОбсуждениеПолитик()
+        {
+            var список = new СписокОбсужденийПолитикPage().BindingContext;
+            await Ждать(() => Свойство<System.Collections.Generic.IList<Data.Статьи>>(список, "СписокСообщений").Any(с => с.Id == Статья));
+            Установить(список, "SelectedMessage", Свойство<System.Collections.Generic.IList<Data.Статьи>>(список, "СписокСообщений").Single(с => с.Id == Статья));
+            var обсуждение = Верхняя;
+            await Ждать(() => !((BaseViewModel)обсуждение).IsBusy);
+            return обсуждение;
+        }
+
         /// <summary>
         /// Answers the next action sheet a page shows with the given button, as the phone's dialog
         /// does (the page on show sends its dialogs once the platform has taken it).
@@ -230,6 +251,91 @@ namespace evdetro.Tests
             var наСервере = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "А что с парковкой?"));
             Assert.Equal(Статья, наСервере["ИДСтатья"]);
             await Ждать(() => обсуждение.СписокСообщенийПереписка.Any(с => с.Id == наСервере["Id"]));
+        }
+
+        [Fact]
+        public async Task СписокОбсужденийПолитикОтбираетсяПоОткрытымИЗакрытым()
+        {
+            var список = new СписокОбсужденийПолитикPage().BindingContext;
+            System.Collections.Generic.IList<Data.Статьи> Видно() => Свойство<System.Collections.Generic.IList<Data.Статьи>>(список, "СписокСообщений");
+            await Ждать(() => Видно().Any(с => с.Id == Статья));
+            try
+            {
+                Нажать(список, "ФильтрЗапрещено");
+                await Ждать(() => Видно().Count == 0);
+                Нажать(список, "ФильтрОткрыто");
+                await Ждать(() => Видно().Any(с => с.Id == Статья));
+            }
+            finally
+            {
+                Data.Статьи.ФлагФильтрЗапрещено = Data.Статьи.ФлагФильтрОткрыто = false;
+            }
+        }
+
+        [Fact]
+        public async Task ВОбсужденииПолитикОтвечаютИОтказываютВПубликацииСПричиной()
+        {
+            var обсуждение = await ОбсуждениеПолитик();
+            var вопрос = Свойство<System.Collections.ObjectModel.ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == ОбращениеСмирнова);
+            try
+            {
+                Установить(обсуждение, "SelectedMessage0", вопрос);
+                Нажать(обсуждение, "Ответить");
+                var vm = (BaseViewModelОбъект)обсуждение;
+                Assert.Same(вопрос, vm.ОснованиеСообщения);
+                vm.Содержание = "Дорогу отремонтируют в мае";
+                vm.OnОтправить.Execute(null);
+                await Ждать(() => f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Дорогу отремонтируют в мае").Count == 1);
+                var ответ = f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Дорогу отремонтируют в мае")[0];
+                Assert.Equal((ОбращениеСмирнова, Статья), (ответ["ИДОбъекта"], ответ["ИДСтатья"]));
+
+                Установить(обсуждение, "SelectedMessage0", вопрос);
+                Выбрать("Оскорбления");
+                Нажать(обсуждение, "МодерацияОтказ");
+                await Ждать(() => f.Сервер.Найти("ИсторияМодерации", База, з => з["ИДОбъекта"] == ОбращениеСмирнова).Count == 1);
+                Assert.Equal("1", НаСервере(ОбращениеСмирнова)["СтатусМодерацииЧисло"]);
+                Assert.Equal("Оскорбления", f.Сервер.Найти("ИсторияМодерации", База, з => з["ИДОбъекта"] == ОбращениеСмирнова)[0]["Содержание"]);
+            }
+            finally
+            {
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = ОбращениеСмирнова, ["СтатусМодерацииЧисло"] = "0" });
+            }
+        }
+
+        [Fact]
+        public async Task ЛичноеСообщениеАвторуИзОбсужденияПолитик()
+        {
+            var обсуждение = await ОбсуждениеПолитик();
+            var вопрос = Свойство<System.Collections.ObjectModel.ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == ОбращениеСмирнова);
+            Установить(обсуждение, "SelectedMessage0", вопрос);
+            Нажать(обсуждение, "ЛичноеСообщение");
+            var обращение = (ОбращениеИзбирателяViewModel)Верхняя;
+            Assert.Same(вопрос, обращение.ОснованиеСообщения);
+            await Ждать(() => !обращение.IsBusy);
+            обращение.Содержание = "Напишите нам адрес, уточним";
+            обращение.OnОтправить.Execute(null);
+            await Ждать(() => f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Напишите нам адрес, уточним").Count == 1);
+
+            var ответ = f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Напишите нам адрес, уточним")[0];
+            Assert.Equal((ОбращениеСмирнова, Смирнов), (ответ["ИДОбъекта"], ответ["ИДКонтрагента"]));
+        }
+
+        [Fact]
+        public async Task СтатистикаОбсужденияПоДнямВоВсплывающемОкне()
+        {
+            var главная = (СтатистикаViewModel)new СтатистикаГлавнаяPage().BindingContext;
+            главная.Обновить();
+            await Ждать(() => !главная.IsBusy);
+            Assert.Equal(f.Сервер.Найти("Сообщения", База).Count, главная.СписокДанных.Single(с => с.Id == "ВСЕГО").КоличествоВсего);
+            главная.ВыборВсего = главная.СписокОбсуждения.Single(с => с.Id == Статья);
+
+            var окно = (СтатистикаViewModel)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current.BindingContext;
+            Assert.Equal("Выбор детализации", окно.СтраницаМеню);
+            окно.OnМеню.Execute("День");
+            await Ждать(() => окно.СписокДанных.Count > 0);
+            var первый = окно.СписокДанных.First();
+            Assert.Equal(("01.12.2026", 1), (первый.Наименование, первый.КоличествоВсего));
+            Assert.Equal("По дням", окно.Период);
         }
     }
 }
