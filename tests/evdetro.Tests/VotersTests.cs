@@ -337,5 +337,94 @@ namespace evdetro.Tests
             Assert.Equal(("01.12.2026", 1), (первый.Наименование, первый.КоличествоВсего));
             Assert.Equal("По дням", окно.Период);
         }
+
+        [Fact]
+        public async Task ИзбирателюДобавляетсяНовоеСообщение()
+        {
+            var обсуждения = await Обсуждения(Смирнов);
+            обсуждения.OnМеню.Execute("ДобавитьСообщение");
+            var обращение = (ОбращениеИзбирателяViewModel)Верхняя;
+            await Ждать(() => !обращение.IsBusy);
+            обращение.Содержание = "Приглашаем вас на встречу в субботу";
+            обращение.OnОтправить.Execute(null);
+            await Ждать(() => !обращение.IsBusy);
+
+            var наСервере = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Приглашаем вас на встречу в субботу"));
+            Assert.Equal((Смирнов, ""), (наСервере["ИДКонтрагента"], наСервере["ИДОбъекта"]));
+            Assert.Equal(наСервере["Id"], обращение.ОснованиеСообщения.Id);
+        }
+
+        /// <summary>
+        /// A refresh of the voters list merges what the server returns into the rows shown: a voter's
+        /// first new appeal counts him among the voters with new appeals.
+        /// </summary>
+        [Fact]
+        public async Task ОбновлениеСпискаИзбирателейСчитаетПервоеНовоеОбращение()
+        {
+            const string Кузнецова = "4d5e6f70-8192-4a3b-9c4d-5e6f708192a3";
+            var список = await Избиратели();
+            var новые = список.КоличествоНовые;
+            var id = f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = "", ["Автор"] = Кузнецова, ["Содержание"] = "Когда будет встреча?", ["Новый"] = "Да" });
+            try
+            {
+                список.OnМеню.Execute("Обновить");
+                await Ждать(() => список.Список.Single(л => л.Id == Кузнецова).Новые == 1);
+                Assert.Equal(новые + 1, список.КоличествоНовые);
+            }
+            finally
+            {
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = id, ["Автор"] = "", ["Новый"] = "0" });
+            }
+        }
+
+        /// <summary>
+        /// A reply the server refuses is put back into the form (text), and nothing is added to the thread.
+        /// </summary>
+        [Fact]
+        public async Task ОтказанныйОтветВозвращаетсяВФорму()
+        {
+            var обращение = await Обращение();
+            var было = обращение.СписокСообщенийПереписка.Count;
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("Password", "wrong");
+            try
+            {
+                обращение.Содержание = "Ответ, который не дойдёт";
+                обращение.OnОтправить.Execute(null);
+                await Ждать(() => !обращение.IsBusy);
+            }
+            finally
+            {
+                к.SaveItem("Password", "office-pass");
+            }
+            Assert.Equal("Ответ, который не дойдёт", обращение.Содержание);
+            Assert.Equal(было, обращение.СписокСообщенийПереписка.Count);
+            Assert.Empty(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Ответ, который не дойдёт"));
+        }
+
+        /// <summary>A message without text or pictures is not sent.</summary>
+        [Fact]
+        public void ПустойВопросНеОтправляется()
+        {
+            Models.Стиль.РежимДизайна = false;
+            var чат = (MessageViewModel)new MessagePage().BindingContext;
+            чат.Содержание = "";
+            чат.OnОтправить.Execute(null);
+            Assert.False(чат.IsBusy);
+        }
+
+        /// <summary>Weeks of the statistics begin on Monday: 01.12.2026 (a Tuesday) falls in the week of 30.11.2026.</summary>
+        [Fact]
+        public async Task СтатистикаПоНеделямСНачаломВПонедельник()
+        {
+            var главная = (СтатистикаViewModel)new СтатистикаГлавнаяPage().BindingContext;
+            главная.Обновить();
+            await Ждать(() => !главная.IsBusy);
+            главная.ВыборВсего = главная.СписокОбсуждения.Single(с => с.Id == Статья);
+            var окно = (СтатистикаViewModel)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current.BindingContext;
+            окно.OnМеню.Execute("Неделя");
+            await Ждать(() => окно.СписокДанных.Count > 0);
+            Assert.Equal("30.11.2026", окно.СписокДанных.First().Наименование);
+        }
     }
 }
