@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using evdetro.ViewModels;
 using evdetro.Views;
@@ -79,7 +82,7 @@ namespace evdetro.Tests
             return обращение;
         }
 
-        System.Collections.Generic.Dictionary<string, string> НаСервере(string сообщение) =>
+        Dictionary<string, string> НаСервере(string сообщение) =>
             Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Id"] == сообщение));
 
         /// <summary>A member of a page's view model that the app keeps internal, read as the page's bindings read it.</summary>
@@ -87,8 +90,8 @@ namespace evdetro.Tests
 
         static void Установить(object vm, string имя, object значение) => Член(vm, имя).SetValue(vm, значение);
 
-        static System.Reflection.PropertyInfo Член(object vm, string имя) =>
-            vm.GetType().GetProperty(имя, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
+        static PropertyInfo Член(object vm, string имя) =>
+            vm.GetType().GetProperty(имя, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
 
         static void Нажать(object vm, string параметр) => Свойство<System.Windows.Input.ICommand>(vm, "OnМеню").Execute(параметр);
 
@@ -96,8 +99,8 @@ namespace evdetro.Tests
         static async Task<object> ОбсуждениеПолитик()
         {
             var список = new СписокОбсужденийПолитикPage().BindingContext;
-            await Ждать(() => Свойство<System.Collections.Generic.IList<Data.Статьи>>(список, "СписокСообщений").Any(с => с.Id == Статья));
-            Установить(список, "SelectedMessage", Свойство<System.Collections.Generic.IList<Data.Статьи>>(список, "СписокСообщений").Single(с => с.Id == Статья));
+            await Ждать(() => Свойство<IList<Data.Статьи>>(список, "СписокСообщений").Any(с => с.Id == Статья));
+            Установить(список, "SelectedMessage", Свойство<IList<Data.Статьи>>(список, "СписокСообщений").Single(с => с.Id == Статья));
             var обсуждение = Верхняя;
             await Ждать(() => !((BaseViewModel)обсуждение).IsBusy);
             return обсуждение;
@@ -121,7 +124,6 @@ namespace evdetro.Tests
         [Fact]
         public async Task ИзбирательЗадаетВопросИОнСтановитсяПерепиской()
         {
-            Models.Стиль.РежимДизайна = false;
             var чат = (MessageViewModel)new MessagePage().BindingContext;
             чат.OnМеню.Execute("Вопрос");
             Assert.Equal("Ввод", чат.РежимНовогоВопроса);
@@ -261,7 +263,7 @@ namespace evdetro.Tests
         public async Task СписокОбсужденийПолитикОтбираетсяПоОткрытымИЗакрытым()
         {
             var список = new СписокОбсужденийПолитикPage().BindingContext;
-            System.Collections.Generic.IList<Data.Статьи> Видно() => Свойство<System.Collections.Generic.IList<Data.Статьи>>(список, "СписокСообщений");
+            IList<Data.Статьи> Видно() => Свойство<IList<Data.Статьи>>(список, "СписокСообщений");
             await Ждать(() => Видно().Any(с => с.Id == Статья));
             try
             {
@@ -280,7 +282,7 @@ namespace evdetro.Tests
         public async Task ВОбсужденииПолитикОтвечаютИОтказываютВПубликацииСПричиной()
         {
             var обсуждение = await ОбсуждениеПолитик();
-            var вопрос = Свойство<System.Collections.ObjectModel.ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == ОбращениеСмирнова);
+            var вопрос = Свойство<ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == ОбращениеСмирнова);
             try
             {
                 Установить(обсуждение, "SelectedMessage0", вопрос);
@@ -310,7 +312,7 @@ namespace evdetro.Tests
         public async Task ЛичноеСообщениеАвторуИзОбсужденияПолитик()
         {
             var обсуждение = await ОбсуждениеПолитик();
-            var вопрос = Свойство<System.Collections.ObjectModel.ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == ОбращениеСмирнова);
+            var вопрос = Свойство<ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == ОбращениеСмирнова);
             Установить(обсуждение, "SelectedMessage0", вопрос);
             Нажать(обсуждение, "ЛичноеСообщение");
             var обращение = (ОбращениеИзбирателяViewModel)Верхняя;
@@ -410,7 +412,6 @@ namespace evdetro.Tests
         [Fact]
         public void ПустойВопросНеОтправляется()
         {
-            Models.Стиль.РежимДизайна = false;
             var чат = (MessageViewModel)new MessagePage().BindingContext;
             чат.Содержание = "";
             чат.OnОтправить.Execute(null);
