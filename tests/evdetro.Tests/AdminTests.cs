@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using evdetro.ViewModels;
@@ -37,6 +38,15 @@ namespace evdetro.Tests
 
         static Page Верхняя => Навигация.NavigationStack.Last();
 
+        /// <summary>
+        /// The view model of the page on top once the push has landed.
+        /// </summary>
+        static T Наверху<T>()
+        {
+            Ждать(() => Верхняя.BindingContext is T);
+            return (T)Верхняя.BindingContext;
+        }
+
         static void Ждать(Func<bool> условие)
         {
             for (int i = 0; i < 200 && !условие(); i++)
@@ -63,7 +73,7 @@ namespace evdetro.Tests
         static void ВыбратьПользователя(ПодтверждениеViewModel вход)
         {
             вход.OnМеню.Execute("Выбор пользователя");
-            var список = (СписокПользователейViewModel)Верхняя.BindingContext;
+            var список = Наверху<СписокПользователейViewModel>();
             Ждать(() => список.Список?.Count > 0);
             список.SelectedMessage = список.Список.Single(с => с.Id == Админ);
             Ждать(() => вход.Пользователь?.Id == Админ);
@@ -150,6 +160,127 @@ namespace evdetro.Tests
             MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert");
             MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert", (p, a) => a.SetResult(ответ));
             Application.Current.MainPage.IsPlatformEnabled = true;
+        }
+
+        /// <summary>
+        /// The user picked on the login page, and the tasks list as the
+        /// main menu's "Задачи" opens it, with its first reply in.
+        /// </summary>
+        СписокЗадачViewModel Задачи()
+        {
+            ВыбратьПользователя(Вход());
+            var страница = new СписокЗадачPage();
+            var vm = (СписокЗадачViewModel)страница.BindingContext;
+            vm.ТолькоИстория = false;
+            Навигация.PushAsync(страница);
+            Ждать(() => !vm.IsBusy);
+            return vm;
+        }
+
+        /// <summary>
+        /// A task's card as a tap on its row opens it.
+        /// </summary>
+        КарточкаЗадачиViewModel Карточка(string ид)
+        {
+            var задачи = Задачи();
+            задачи.ВыбранныйСотрудник = задачи.Список.Single(з => з.Id == ид);
+            return Наверху<КарточкаЗадачиViewModel>();
+        }
+
+        Dictionary<string, string> НаСервере(string ид) =>
+            f.Сервер.Найти("Сообщения", База, з => з["Id"] == ид).Single();
+
+        [Fact]
+        public void НоваяЗадачаСИсполнителемПоявляетсяВСписке()
+        {
+            var задачи = Задачи();
+            задачи.OnМеню.Execute("Создать");
+            var карточка = Наверху<КарточкаЗадачиViewModel>();
+            карточка.Содержание = "Расклеить листовки на ул. Садовой";
+            карточка.OnМеню.Execute("Выбор сотрудника");
+            var сотрудники = Наверху<СписокПользователейViewModel>();
+            Ждать(() => сотрудники.Список?.Count > 0);
+            сотрудники.SelectedMessage = сотрудники.Список.Single(с => с.Id == Админ);
+            Assert.Equal("Администратор штаба", карточка.Исполнитель);
+            карточка.OnОтправить.Execute(null);
+
+            Ждать(() => !карточка.ЭтоНовый);
+            задачи.OnМеню.Execute("Обновить");
+            Ждать(() => задачи.Список.Any(з => з.Id == карточка.ОснованиеСообщения.Id));
+            var задача = задачи.Список.Single(з => з.Id == карточка.ОснованиеСообщения.Id);
+            Assert.Equal(("Расклеить листовки на ул. Садовой", Админ), (задача.Содержание, задача.ИДИсполнитель));
+        }
+
+        /// <summary>
+        /// Status and owner filters: new tasks given to you; "Все" drops the owner filter.
+        /// </summary>
+        [Fact]
+        public void ФильтрыСтатусаИИсполнителяОтбираютЗадачи()
+        {
+            var задачи = Задачи();
+            bool Видна(string ид) => задачи.Список.Single(з => з.Id == ид).ПоказыватьВСпискеЗадачи;
+            задачи.OnМеню.Execute("ФлагНовые");
+            задачи.OnМеню.Execute("Задачи Вам");
+            Assert.Equal((true, false, false), (Видна("z1"), Видна("z2"), Видна("z6")));
+
+            задачи.OnМеню.Execute("Все");
+            Assert.Equal((true, false, true), (Видна("z1"), Видна("z2"), Видна("z6")));
+        }
+
+        /// <summary>
+        /// Every filter flag is shared by all lists; a newly opened list starts with none set.
+        /// </summary>
+        [Fact]
+        public void НовыйСписокЗадачБезФильтров()
+        {
+            var задачи = Задачи();
+            foreach (var флаг in new[] { "ФлагНовые", "ФлагРабочие", "ФлагУточнить", "ФлагВыполненые", "ФлагНаДоработку", "ФлагЗакрытые", "Задачи Вам", "Ваши задачи" })
+                задачи.OnМеню.Execute(флаг);
+
+            var новый = Задачи();
+            Assert.False(новый.ФлагНовые || новый.ФлагРабочие || новый.ФлагУточнить || новый.ФлагВыполненые
+                || новый.ФлагНаДоработку || новый.ФлагЗакрытые || новый.ФлагЗадачиВам || новый.ФлагЗадачиОтВас);
+        }
+
+        /// <summary>
+        /// «Уточнить задание» with a message: the message joins the task's thread and the task waits for
+        /// the clarification (state 2).
+        /// </summary>
+        [Fact]
+        public void УточнениеЗадачиДобавляетСообщениеВПереписку()
+        {
+            var карточка = Карточка("z3");
+            карточка.OnДействие.Execute("Уточнить задание");
+            карточка.Содержание = "Какие адреса нужны: все районы или только центр?";
+            карточка.OnОтправить.Execute(null);
+
+            Ждать(() => НаСервере("z3")["Адекватность"] == "2");
+            Ждать(() => карточка.СписокСообщенийПереписка.Any(с => с.Содержание == "Какие адреса нужны: все районы или только центр?"));
+            Assert.Equal(2, карточка.Адекватность);
+        }
+
+        [Fact]
+        public void ОтозваннаяЗадачаПолучаетСостояниеОтозвана()
+        {
+            var карточка = Карточка("z4");
+            карточка.OnМеню.Execute("Отозвать задачу");
+
+            Ждать(() => НаСервере("z4")["Адекватность"] == "4");
+            Ждать(() => карточка.Адекватность == 4);
+        }
+
+        /// <summary>
+        /// Sent to the archive, the task leaves the active list.
+        /// </summary>
+        [Fact]
+        public void ЗадачаВАрхивеУходитИзАктивных()
+        {
+            var карточка = Карточка("z5");
+            карточка.OnМеню.Execute("ОтправитАрхив");
+
+            Ждать(() => НаСервере("z5").GetValueOrDefault("Архив") == "1");
+            Assert.True(карточка.Основание.Архив);
+            Assert.DoesNotContain(Задачи().Список, з => з.Id == "z5");
         }
     }
 }

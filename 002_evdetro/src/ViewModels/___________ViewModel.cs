@@ -136,7 +136,7 @@ namespace evdetro.ViewModels
             Сообщение.ФлагУточнить = false;
             Сообщение.ФлагВыполненые = false;
             Сообщение.ФлагНаДоработку = false;
-            Сообщение.ФлагЗадачиВам = false;
+            Сообщение.ФлагЗакрытые = false;
             // Archive range defaults to one day either side of now, a window of two days.
             датаНачала = DateTime.Now.AddDays(-1);
             датаКонца = DateTime.Now.AddDays(1);
