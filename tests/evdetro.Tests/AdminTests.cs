@@ -374,5 +374,96 @@ namespace evdetro.Tests
             страница.SendBackButtonPressed();
             Ждать(() => Верхняя != страница);
         }
+
+        /// <summary>
+        /// A page as the main menu opens it, with its first reply in.
+        /// </summary>
+        static T Открыть<T>(Page страница) where T : BaseViewModel
+        {
+            var vm = (T)страница.BindingContext;
+            Навигация.PushAsync(страница);
+            Ждать(() => !vm.IsBusy);
+            return vm;
+        }
+
+        /// <summary>
+        /// A licence opened from the list and deleted leaves the list and the server; the count
+        /// follows.
+        /// </summary>
+        [Fact]
+        public void УдаленнаяЛицензияУходитИзСписка()
+        {
+            var лицензии = Открыть<ЛицензииViewModel>(new ЛицензииPage());
+            int было = лицензии.Список.Count;
+            лицензии.SelectedMessage = лицензии.Список.Single(л => л.Id == "l2");
+            Assert.True(лицензии.ПоказыватьЛицензию);
+            лицензии.OnМеню.Execute("УдалитьЛицензию");
+
+            Ждать(() => !лицензии.IsBusy);
+            Assert.DoesNotContain(лицензии.Список, л => л.Id == "l2");
+            Assert.StartsWith("Количество лицензий: " + (было - 1) + " из", лицензии.КоличествоЛицензий);
+            Assert.False(лицензии.ПоказыватьЛицензию);
+            Assert.Empty(f.Сервер.Найти("Лицензии", База, з => з["Id"] == "l2"));
+        }
+
+        [Fact]
+        public void ЗакрытаяЛицензияОстаетсяВСписке()
+        {
+            var лицензии = Открыть<ЛицензииViewModel>(new ЛицензииPage());
+            лицензии.SelectedMessage = лицензии.Список.First();
+            лицензии.OnМеню.Execute("ЗакрытьЛицензию");
+
+            Assert.False(лицензии.ПоказыватьЛицензию);
+            Assert.Contains(лицензии.ВыбранноеСообщение, лицензии.Список);
+        }
+
+        /// <summary>
+        /// A new licence request goes to the server, shows with the id it gave and joins the list;
+        /// revoked, it leaves both.
+        /// </summary>
+        [Fact]
+        public void ЗапросЛицензииОтправляетсяИОтзывается()
+        {
+            var запросы = Открыть<ЗапросыЛицензийViewModul>(new ЗвпросыЛицензийPage());
+            запросы.OnМеню.Execute("ДобавитьЗапросЛицензии");
+            Assert.True(запросы.НоваяЛицензия);
+            запросы.ВыбранноеСообщение.Наименование = "Планшет агитатора";
+            запросы.OnМеню.Execute("ЗапроситьЛицензию");
+
+            Ждать(() => запросы.ПоказыватьЛицензию);
+            var ид = запросы.ВыбранноеСообщение.Id;
+            Assert.False(запросы.НоваяЛицензия);
+            Ждать(() => запросы.Список.Any(з => з.Id == ид));
+            Assert.Equal("Планшет агитатора", f.Сервер.Найти("ЗапросыЛицензий", База, з => з["Id"] == ид).Single()["Наименование"]);
+
+            запросы.OnМеню.Execute("УдалитьЛицензию");
+            Ждать(() => !запросы.IsBusy);
+            Assert.Empty(f.Сервер.Найти("ЗапросыЛицензий", База, з => з["Id"] == ид));
+            Assert.DoesNotContain(запросы.Список, з => з.Id == ид);
+        }
+
+        [Fact]
+        public void ОтменаНовогоЗапросаНичегоНеОтправляет()
+        {
+            var запросы = Открыть<ЗапросыЛицензийViewModul>(new ЗвпросыЛицензийPage());
+            int было = f.Сервер.Найти("ЗапросыЛицензий", База).Count;
+            запросы.OnМеню.Execute("ДобавитьЗапросЛицензии");
+            запросы.OnМеню.Execute("ОтменитьЗапросЛицензию");
+
+            Assert.False(запросы.НоваяЛицензия);
+            Assert.Equal(было, f.Сервер.Найти("ЗапросыЛицензий", База).Count);
+        }
+
+        [Fact]
+        public void УдаленныйЗапросЛицензииУходитИзСписка()
+        {
+            var запросы = Открыть<ЗапросыЛицензийViewModul>(new ЗвпросыЛицензийPage());
+            запросы.SelectedMessage = запросы.Список.Single(з => з.Id == "q1");
+            запросы.OnМеню.Execute("УдалитьЛицензию");
+
+            Ждать(() => !запросы.IsBusy);
+            Assert.DoesNotContain(запросы.Список, з => з.Id == "q1");
+            Assert.Empty(f.Сервер.Найти("ЗапросыЛицензий", База, з => з["Id"] == "q1"));
+        }
     }
 }

@@ -3,6 +3,7 @@ using evdetro.Models;
 using evdetro.Services;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading;
 using System.Windows.Input;
 using Шифрование0;
@@ -162,9 +163,9 @@ namespace evdetro.ViewModels
         {
             if (ошибка == "")
             {
-                // Removes by reference the item that was selected when revoking; if the selection
-                // changed before the reply, a different item is removed.
-                Список.Remove(ВыбранноеСообщение);
+                // Removes the listed request with the revoked one's Id: after a new request the card
+                // shows the server's reply, not the listed item.
+                Список.Remove(Список.FirstOrDefault(з => з.Id == ВыбранноеСообщение.Id));
                 OnPropertyChanged(nameof(КоличествоЛицензий));
             }
             IsBusy = false;
