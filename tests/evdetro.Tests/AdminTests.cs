@@ -155,10 +155,17 @@ namespace evdetro.Tests
         /// <summary>
         /// What the platform does with a page's question: shows it and gives the user's answer.
         /// </summary>
+        static readonly List<string> Сообщения = new List<string>();
+
         static void Отвечать(bool ответ)
         {
+            lock (Сообщения) Сообщения.Clear();
             MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert");
-            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert", (p, a) => a.SetResult(ответ));
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert", (p, a) =>
+            {
+                lock (Сообщения) Сообщения.Add(a.Message);
+                a.SetResult(ответ);
+            });
             Application.Current.MainPage.IsPlatformEnabled = true;
         }
 
@@ -464,6 +471,48 @@ namespace evdetro.Tests
             Ждать(() => !запросы.IsBusy);
             Assert.DoesNotContain(запросы.Список, з => з.Id == "q1");
             Assert.Empty(f.Сервер.Найти("ЗапросыЛицензий", База, з => з["Id"] == "q1"));
+        }
+
+        /// <summary>
+        /// «Внешний Вид»: a new theme named and saved joins the theme list; opened from the list, its
+        /// editor holds it; deleted, it leaves the base.
+        /// </summary>
+        [Fact]
+        public void НоваяТемаСохраняетсяОткрываетсяИУдаляется()
+        {
+            var выбор = new ВыборВнешнегоВидPage();
+            var темы = Открыть<ВыборВнешнегоВидViewModel>(выбор);
+            темы.OnСоздать.Execute(null);
+            var редактор = Наверху<НастройкиВнешнегоВидаViewModel>();
+            редактор.СтильНастройки.Тема.Наименование = "Синяя тема штаба";
+            Отвечать(true);
+            редактор.OnСохранить.Execute(null);
+
+            Ждать(() => темы.СписокТем.Any(т => т.Наименование == "Синяя тема штаба"));
+            var тема = темы.СписокТем.Single(т => т.Наименование == "Синяя тема штаба");
+            Ждать(() => f.Сервер.Найти("Темы", База, з => з.GetValueOrDefault("Id") == тема.Id).Count == 1);
+            Навигация.PopAsync(false);
+            темы.ТекущаяТема = тема;
+            var открыта = Наверху<НастройкиВнешнегоВидаViewModel>();
+            Assert.NotSame(редактор, открыта);
+            Assert.Equal(тема.Id, открыта.СтильНастройки.Тема.Id);
+
+            открыта.OnУдалить.Execute(null);
+            Ждать(() => Верхняя == выбор);
+            Assert.Null(new Models.ТемыSQLite().GetItem(тема.Id));
+        }
+
+        [Fact]
+        public void ТемаБезНаименованияНеСохраняется()
+        {
+            var темы = Открыть<ВыборВнешнегоВидViewModel>(new ВыборВнешнегоВидPage());
+            int было = new Models.ТемыSQLite().GetItems().Count();
+            темы.OnСоздать.Execute(null);
+            Отвечать(true);
+            Наверху<НастройкиВнешнегоВидаViewModel>().OnСохранить.Execute(null);
+
+            Ждать(() => Сообщения.Contains("Не указано наименование!!!"));
+            Assert.Equal(было, new Models.ТемыSQLite().GetItems().Count());
         }
     }
 }
