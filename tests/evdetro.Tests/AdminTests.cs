@@ -514,5 +514,68 @@ namespace evdetro.Tests
             Ждать(() => Сообщения.Contains("Не указано наименование!!!"));
             Assert.Equal(было, new Models.ТемыSQLite().GetItems().Count());
         }
+
+        /// <summary>
+        /// The profile saved goes to the server under this phone's client id; «Обновить» brings back
+        /// what the server holds.
+        /// </summary>
+        [Fact]
+        public void ПрофильСохраняетсяИОбновляетсяССервера()
+        {
+            new Models.ConstantSQLite().SaveItem("ИДКлиента", "c-profile");
+            var профиль = (ПрофильViewModel)new ПрофильPage().BindingContext;
+            профиль.ФИО = "Орлова Мария";
+            профиль.Телефон = "+7 900 111-22-33";
+            профиль.OnСохранить.Execute(null);
+            Ждать(() => f.Сервер.Найти("Профили", База, з => з["Id"] == "c-profile").Count == 1);
+            Assert.Equal("Орлова Мария", f.Сервер.Найти("Профили", База, з => з["Id"] == "c-profile").Single()["ФИО"]);
+
+            f.Сервер.Записать("Профили", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "c-profile", ["ФИО"] = "Орлова Мария Ивановна" });
+            профиль.OnОбновить.Execute(null);
+            Ждать(() => профиль.ФИО == "Орлова Мария Ивановна");
+            Assert.Equal("+7 900 111-22-33", профиль.Телефон);
+        }
+
+        /// <summary>
+        /// Basic settings from the login page (the server gives the right to them, ПанельВхода): the
+        /// brand saved names the service in the start list too.
+        /// </summary>
+        [Fact]
+        public void ОсновныеНастройкиСохраняютсяИМеняютИмяСервиса()
+        {
+            var вход = Вход();
+            new Models.ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database).SaveItem("ИДТекущегоПодключения", "adm1");
+            вход.OnБазовыеНастройки.Execute(null);
+            var настройки = Наверху<ОсновныеНастройкиViewModel>();
+            Assert.Same(вход.Подключение, настройки.Подключение);
+            настройки.ТорговаяМарка = "Штаб Петрова: выборы 2027";
+            Отвечать(true);
+            настройки.OnCохранить.Execute(null);
+
+            Ждать(() => Сообщения.Contains("Информация сохранена!!!"));
+            Assert.Equal("Штаб Петрова: выборы 2027", new Models.ConstantSQLite().Получить("ТорговаяМарка"));
+            Assert.Equal("Штаб Петрова: выборы 2027", new KlientDB.API.ConnectSQLite(KlientDB.API.SQLiteBase.DataBase0.database).GetItem("adm1").NameConnect);
+        }
+
+        /// <summary>
+        /// The log behind the start page's logo: an entry added shows; «Очистить» empties it.
+        /// </summary>
+        [Fact]
+        public void ЖурналПоказываетЗаписиИОчищается()
+        {
+            Ждать(() => Навигация.NavigationStack.Count == 1);
+            Data.Логи.Добавить("AdminTests", "Журнал", "1", "Проверка журнала");
+            ((StartViewModel)Shell.Current.CurrentPage.BindingContext).OnМеню.Execute("Логи");
+            var журнал = Наверху<СписокЛоговViewModel>();
+            Ждать(() => !журнал.IsBusy);
+            Assert.Equal("Проверка журнала", журнал.Список.First().Сообщение);
+
+            Data.Логи.Добавить("AdminTests", "Журнал", "2", "Вторая запись");
+            журнал.OnМеню.Execute("Обновить");
+            Assert.Equal("Вторая запись", журнал.Список.First().Сообщение);
+            журнал.OnМеню.Execute("Очистить");
+            Assert.Empty(журнал.Список);
+            Assert.Empty(new Models.ЛогиSQLite().GetItems());
+        }
     }
 }
