@@ -577,5 +577,46 @@ namespace evdetro.Tests
             Assert.Empty(журнал.Список);
             Assert.Empty(new Models.ЛогиSQLite().GetItems());
         }
+
+        /// <summary>
+        /// A logo picked on the basic settings (as the file picker packs it) is what the server's login
+        /// settings get, for every phone of the base.
+        /// </summary>
+        [Fact]
+        public void ЛоготипОсновныхНастроекУходитНаСервер()
+        {
+            var вход = Вход();
+            вход.OnБазовыеНастройки.Execute(null);
+            var настройки = Наверху<ОсновныеНастройкиViewModel>();
+            var логотип = new ВыборВнешнегоВидViewModel().ДобавитьЦвет.КартинкаТХТ;
+            настройки.Логотип.КартинкаТХТ = логотип;
+            Отвечать(true);
+            настройки.OnCохранить.Execute(null);
+
+            Ждать(() => Сообщения.Contains("Информация сохранена!!!"));
+            Assert.Equal(логотип, f.Сервер.Найти("Константы", База, з => з["Имя"] == "Логотип").Single()["Значение"]);
+        }
+
+        /// <summary>
+        /// Without the server's ПанельВхода right the basic settings stay closed.
+        /// </summary>
+        [Fact]
+        public void БезПраваОсновныеНастройкиНеОткрываются()
+        {
+            f.Сервер.Записать("Константы", new Dictionary<string, string> { ["ИДБазы"] = База, ["Имя"] = "ПанельВхода", ["Значение"] = "Нет" });
+            try
+            {
+                var вход = Вход();
+                Отвечать(true);
+                вход.OnБазовыеНастройки.Execute(null);
+
+                Ждать(() => Сообщения.Contains("Доступ к изменению основных настроек отсутствует!!!"));
+                Assert.IsType<ПодтверждениеPage>(Верхняя);
+            }
+            finally
+            {
+                f.Сервер.Записать("Константы", new Dictionary<string, string> { ["ИДБазы"] = База, ["Имя"] = "ПанельВхода", ["Значение"] = "Да" });
+            }
+        }
     }
 }

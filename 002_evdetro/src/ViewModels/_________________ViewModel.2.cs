@@ -129,6 +129,8 @@ namespace evdetro.ViewModels
                 СтильДанные.ФормаВходаКнопка.ПолучитьТХТ("#k#")
                 );
 
+            // The server's login settings take the logo from the connection sent.
+            Подключение.КартинкаСтрока = Логотип.КартинкаТХТ;
             // The result message arrives through the Ответ event, so the busy flag is cleared and
             // the alert shown only when УстановитьНастройкиВхода answers.
             _connectSQLite.Ответ += СохранитьОтвет;
