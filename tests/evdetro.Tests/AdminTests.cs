@@ -618,5 +618,53 @@ namespace evdetro.Tests
                 f.Сервер.Записать("Константы", new Dictionary<string, string> { ["ИДБазы"] = База, ["Имя"] = "ПанельВхода", ["Значение"] = "Да" });
             }
         }
+
+        /// <summary>
+        /// «Запомнить»: the next login page comes with the user and password; switched off, they
+        /// are forgotten.
+        /// </summary>
+        [Fact]
+        public void ЗапомненныйВходВосстанавливаетсяИЗабывается()
+        {
+            var вход = Вход();
+            ВыбратьПользователя(вход);
+            вход.СохранитьПараметрыВхода = true;
+            вход.Пароль = "1111";
+
+            var снова = Вход();
+            Assert.True(снова.СохранитьПараметрыВхода);
+            Assert.Equal((Админ, "1111"), (снова.Пользователь?.Id, снова.Пароль));
+
+            снова.СохранитьПараметрыВхода = false;
+            var третий = Вход();
+            Assert.False(третий.СохранитьПараметрыВхода);
+            Assert.Null(третий.Пользователь);
+            Assert.Equal("", new Models.ConstantSQLite().Получить("Пароль"));
+        }
+
+        /// <summary>
+        /// A request the server refuses shows its error and keeps the new request open.
+        /// </summary>
+        [Fact]
+        public void ОтказСервераНаЗапросЛицензииПоказываетОшибку()
+        {
+            var запросы = Открыть<ЗапросыЛицензийViewModul>(new ЗвпросыЛицензийPage());
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("Password", "wrong");
+            try
+            {
+                запросы.OnМеню.Execute("ДобавитьЗапросЛицензии");
+                запросы.ВыбранноеСообщение.Наименование = "Ноутбук";
+                запросы.OnМеню.Execute("ЗапроситьЛицензию");
+
+                Ждать(() => запросы.ПоказатьОшибку);
+                Assert.Contains("авторизации", запросы.ТекстОшибки);
+                Assert.True(запросы.НоваяЛицензия);
+            }
+            finally
+            {
+                к.SaveItem("Password", "office-pass");
+            }
+        }
     }
 }
