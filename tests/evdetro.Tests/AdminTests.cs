@@ -14,7 +14,7 @@ namespace evdetro.Tests
     /// users, licences, licence requests, themes, profile, settings and the log, against the server stand-in.
     /// </summary>
     [Collection("Приложение")]
-    public class AdminTests : IClassFixture<СерверыFixture>
+    public class AdminTests : IClassFixture<СерверыFixture>, IDisposable
     {
         const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         const string Админ = "2b3c4d5e-6f70-4182-93a4-b5c6d7e8f901";
@@ -32,6 +32,15 @@ namespace evdetro.Tests
             к.SaveItem("Password", "office-pass");
             к.SaveItem("ИДЛицензии", База);
             Навигация.PopToRootAsync(false);
+        }
+
+        /// <summary>
+        /// Questions after this test wait for their answer again, as before it.
+        /// </summary>
+        public void Dispose()
+        {
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert");
+            Application.Current.MainPage.IsPlatformEnabled = false;
         }
 
         static INavigation Навигация => Application.Current.MainPage.Navigation;
@@ -150,6 +159,19 @@ namespace evdetro.Tests
             Ждать(() => вернулись);
             Assert.Null(new KlientDB.API.ConnectSQLite(KlientDB.API.SQLiteBase.DataBase0.database).GetItem("adm1"));
             Assert.IsNotType<ПодтверждениеPage>(Верхняя);
+        }
+
+        [Fact]
+        public void ОтказОтУдаленияОставляетСервис()
+        {
+            var вход = Вход();
+            вход.Подключение.Save(KlientDB.API.SQLiteBase.DataBase0.database);
+            Отвечать(false);
+            вход.OnНажатиеУдалить.Execute(null);
+
+            Ждать(() => Сообщения.Contains("Удалить данный сервис?"));
+            Assert.NotNull(new KlientDB.API.ConnectSQLite(KlientDB.API.SQLiteBase.DataBase0.database).GetItem("adm1"));
+            Assert.IsType<ПодтверждениеPage>(Верхняя);
         }
 
         /// <summary>
