@@ -666,7 +666,7 @@ namespace evdetro.ViewModels
             КартинкаВыбора = new Data.Картинка();
 
             Task.Run(() => { ИнициализацияФоновая(); });
-            MessagingCenter.Subscribe<BaseViewModel>(this, "UpdatePodobrano0", (sender) =>
+            MessagingCenter.Subscribe<BaseViewModel>(this, "UpdateKartochka", (sender) =>
             {
                 ОбновитьФорму();
             });

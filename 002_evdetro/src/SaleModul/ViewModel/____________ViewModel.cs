@@ -271,9 +271,12 @@ namespace evdetro.SaleModul.ViewModel
 
             ЗаявкиSQLLite<Заявки, ЗаявкиТовары> sQLLite = new();
             var Items = sQLLite.GetItems();
+            sQLLite.Ответ += (данные, ответ) => ОбновитьСписок();
 
             foreach (var item in Items)
             {
+                if (!item.Oтправлен)
+                    sQLLite.Отправить(item);
             }                       
         }
 
