@@ -33,6 +33,7 @@ namespace KlientDB
         public bool Выделен { get; set; }
         public TСтатьи Обсуждение { get; set; }
         public List<TВопрос> СписокВопросов { get; set; } = new List<TВопрос>();
+        public int КоличествоВопросов => СписокВопросов?.Count ?? 0;
 
         public Опрос() { }
         public Опрос(string данные)

@@ -31,9 +31,10 @@ namespace KlientDB
         where TЦвет : Цвет0, new()
     {
         /// <summary>
-        /// ИД основной картинки; у видео с суффиксом "#1".
+        /// ИД основной картинки; у видео с суффиксом "#1". Хранится и выгружается как КартинкиИД.
         /// </summary>
-        public string картинкиИД { get; set; }
+        public string картинкиИД;
+        public string КартинкиИД { get => картинкиИД ?? ""; set => картинкиИД = value; }
 
         [Ignore]
         public TSelf Родитель { get; set; }

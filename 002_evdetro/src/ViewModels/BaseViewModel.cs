@@ -76,6 +76,17 @@ namespace evdetro.ViewModels
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
         public bool ПоказыватьВопрос { get; set; }
+        /// <summary>
+        /// Кнопки "Нет" и "Да" вопроса страницы; страницы со своим ответом (фильтр по объекту) задают свои.
+        /// </summary>
+        Command onЗакрытьВопрос, onПрименитьВопрос;
+        public ICommand OnЗакрытьВопрос => onЗакрытьВопрос ??= new Command(СкрытьВопрос);
+        public ICommand OnПрименитьВопрос => onПрименитьВопрос ??= new Command(СкрытьВопрос);
+        void СкрытьВопрос()
+        {
+            ПоказыватьВопрос = false;
+            OnPropertyChanged("ПоказыватьВопрос");
+        }
         public string ВидОшибки { get; set; }
         public string ТекстВопроса { get; set; }
         public string ТекстОшибки { get; set; }

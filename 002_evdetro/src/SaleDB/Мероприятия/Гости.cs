@@ -22,6 +22,7 @@ namespace SaleDB.Мероприятия
         public string ОтветственныйИД { get; set; }
         public string ПартнерыИД { get; set; }
         public int КоличествоГостей { get; set; }
+        public string Комментарий { get; set; }
         [SQLite.Ignore]
         public decimal Сумма { get => сумма; set { сумма = value; OnPropertyChanged("Сумма"); } }
         [SQLite.Ignore]

@@ -6,6 +6,7 @@ using KlientDB;
 using SaleDB;
 using ЭлементОтчета = evdetro.Models.ЭлементОтчета;
 using System;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -130,6 +131,39 @@ namespace evdetro.SaleModul.ViewModel
         public bool Шапка4Видимоть { get => шапка4Видимоть; set => SetProperty(ref шапка4Видимоть, value); }
         public bool Шапка5Видимоть { get => шапка5Видимоть; set => SetProperty(ref шапка5Видимоть, value); }
 
+        #endregion
+
+        #region Сортировка
+        // Нажатие на заголовок колонки сортирует строки по ней, повторное - в обратном порядке;
+        // кисть выделяет колонку сортировки.
+        private string колонкаСортировки;
+        private bool поУбыванию;
+        public Brush КистьНаименования { get; set; }
+        public Brush КистьКоличества { get; set; }
+        public Brush КистьПрибыли { get; set; }
+        public Brush КистьПродаж { get; set; }
+        public Brush КистьНаценки { get; set; }
+        public ICommand OnClicName => new Command(() => Сортировать("Наименование", э => э.Наименование));
+        public ICommand OnClicKolvo => new Command(() => Сортировать("Количества", э => э.Показатель1));
+        public ICommand OnClicPribil => new Command(() => Сортировать("Прибыли", э => э.Показатель2));
+        public ICommand OnClicSale => new Command(() => Сортировать("Продаж", э => э.Показатель3));
+        public ICommand OnClicNacenka => new Command(() => Сортировать("Наценки", э => э.Показатель4));
+
+        private void Сортировать(string колонка, Func<ЭлементОтчета, object> ключ)
+        {
+            поУбыванию = колонкаСортировки == колонка && !поУбыванию;
+            колонкаСортировки = колонка;
+            Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета>(
+                поУбыванию ? Items.OrderByDescending(ключ) : Items.OrderBy(ключ));
+            var выделение = СтильДанные.Кнопка.ГрадиентФона.Значение;
+            КистьНаименования = колонка == "Наименование" ? выделение : null;
+            КистьКоличества = колонка == "Количества" ? выделение : null;
+            КистьПрибыли = колонка == "Прибыли" ? выделение : null;
+            КистьПродаж = колонка == "Продаж" ? выделение : null;
+            КистьНаценки = колонка == "Наценки" ? выделение : null;
+            foreach (var кисть in new[] { "КистьНаименования", "КистьКоличества", "КистьПрибыли", "КистьПродаж", "КистьНаценки" })
+                OnPropertyChanged(кисть);
+        }
         #endregion
 
         #region Методы
