@@ -6,5 +6,6 @@ namespace evdetro.Data
     public class Статистика :KlientDB.Статистика<Картинка,Models.Цвет,Статистика>
     {
         public Статистика() {}
+        public Models.СтильПлитка СтильПлитки => Models.Стиль.СтильСервиса.Элемент;
     }
 }

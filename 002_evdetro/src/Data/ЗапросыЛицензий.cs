@@ -7,5 +7,6 @@ namespace evdetro.Data
     {
         public ЗапросыЛицензий() : base() { }
         public ЗапросыЛицензий(string данные) : base(данные) { }
+        public Models.СтильПлитка СтильПлитки => Models.Стиль.СтильСервиса.Элемент;
     }
 }

@@ -31,7 +31,14 @@ namespace KlientDB
         public string Автор { get; set; }
         public DateTime Дата { get; set; }
         public DateTime ДатаСвязи { get; set; }
+        [Ignore]
+        public string ДатаТХТ => Дата == default ? "" : Дата.ToString("dd.MM.yyyy HH:mm");
         public string ТипСообщения { get; set; }
+        /// <summary>
+        /// Сообщение избирателя, не исходящее от штаба.
+        /// </summary>
+        [Ignore]
+        public bool ЭтоИзбиратель => ТипСообщения != "Исходящие";
         public string ТипОбъекта { get; set; }
         public string ИДОбъекта { get; set; }
         public string НаименованиеОбъекта { get; set; }
@@ -44,6 +51,12 @@ namespace KlientDB
         /// Статус задачи: 0 новая, 1 в работе, 2 уточнить, 3 на проверку, 4 и 10 применить, 5 стоп.
         /// </summary>
         public int Адекватность { get; set; }
+        /// <summary>
+        /// Шаг истории задачи словами операции, задавшей Адекватность (карточка задачи).
+        /// </summary>
+        [Ignore]
+        public string СостояниеИстория => Адекватность switch { 0 => "Новая", 1 => "В работу", 2 => "Уточнить задание", 3 => "Результат выполнения",
+            4 => "Задача отозвана", 5 => "Имеются замечания", 10 => "Проверка прошла успешно", _ => "" };
         public bool Архив { get; set; }
         public bool ВРаботе { get; set; }
         public bool Новый { get; set; }
@@ -55,6 +68,8 @@ namespace KlientDB
         /// </summary>
         public bool Отправлен { get; set; }
         public DateTime ТребуетсяКДате { get; set; }
+        [Ignore]
+        public string ТребуетсяКДатеТХТ => ТребуетсяКДате == default ? "" : ТребуетсяКДате.ToString("dd.MM.yyyy");
         public string Ответ { get; set; }
         public int СтатусМодерацииЧисло { get; set; }
         [Ignore]

@@ -15,6 +15,10 @@ namespace KlientDB
         public string НаименованиеПериодаТХТ => НаименованиеПериода ?? "";
         public bool ЭтоОбсуждение { get; set; }
         public int КоличествоВсего { get; set; }
+        /// <summary>
+        /// Уникальные: разные авторы среди КоличествоВсего.
+        /// </summary>
+        public int КоличествоНовых { get; set; }
         public int КоличествоСтатей { get; set; }
         public string Группировка { get; set; }
 

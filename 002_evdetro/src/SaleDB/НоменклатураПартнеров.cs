@@ -41,6 +41,8 @@ namespace SaleDB
         public string картинки { get; set; }
 
         [Ignore]
+        public bool ЭтоНеГруппа => !ЭтоГруппа;
+        [Ignore]
         public decimal Подобрано { get => подобрано; set { подобрано = value; OnPropertyChanged("Подобрано"); } }
 
         [Ignore]

@@ -103,6 +103,11 @@ namespace evdetro.ViewModels
 				OnPropertyChanged("SelectedMessage0");
 			}
 		}
+		/// <summary>
+		/// Кнопка удаления в поле ввода стирает набранное сообщение (как "ОчиститьСодержание" у соседних страниц).
+		/// </summary>
+		public ICommand OnУдалитьСообщение => onУдалитьСообщение ??= new Command(() => { Содержание = ""; OnPropertyChanged("Содержание"); });
+		Command onУдалитьСообщение;
 		public ICommand OnМеню
 		{
 			get

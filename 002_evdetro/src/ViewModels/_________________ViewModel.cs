@@ -96,7 +96,7 @@ namespace evdetro.ViewModels
         }
 
         public bool ПодготовитьЛичныйОтвет { get; set; }
-        public static string ФИОПолитика { get; set; }
+        public string ФИОПолитика { get; set; }
         public ОбсуждениеПолитикViewModel()
         {
             // The refresh delegate is assigned here and again below; both point to the same

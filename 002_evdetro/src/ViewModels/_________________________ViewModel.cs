@@ -52,6 +52,22 @@ namespace evdetro.ViewModels
 
         public ObservableCollection<Data.Сообщение> СписокСообщений { get; set; }
 
+        Картинка selectedКартинка0;
+        /// <summary>
+        /// Нажатие на картинку выбранного сообщения показывает ее, выбор сбрасывается (как в BaseViewModelОбъект).
+        /// </summary>
+        public Картинка SelectedКартинка0
+        {
+            get => selectedКартинка0;
+            set
+            {
+                SetProperty(ref selectedКартинка0, value);
+                if (value == null) return;
+                КартинкаViewModel.ПоказатьКартинку(value);
+                SetProperty(ref selectedКартинка0, null);
+            }
+        }
+
         private System.DateTime ДатаОтсечки { get; set; }
 
         /// <summary>

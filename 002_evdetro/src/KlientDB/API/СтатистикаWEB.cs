@@ -20,9 +20,11 @@ namespace KlientDB.API
 
         static string П(Dictionary<string, string> з, string имя) => з.TryGetValue(имя, out var v) ? v : "";
 
-        static TСтатистика Строка(string id, string наименование, string период, bool обсуждение, int всего)
+        static TСтатистика Строка(string id, string наименование, string период, bool обсуждение, IEnumerable<Dictionary<string, string>> сообщения)
         {
-            return new TСтатистика { Id = id, Наименование = наименование, НаименованиеПериода = период, ЭтоОбсуждение = обсуждение, КоличествоВсего = всего };
+            var свои = сообщения.ToList();
+            return new TСтатистика { Id = id, Наименование = наименование, НаименованиеПериода = период, ЭтоОбсуждение = обсуждение, КоличествоВсего = свои.Count,
+                КоличествоНовых = свои.Select(м => П(м, "Автор")).Distinct().Count() };
         }
 
         void Собрать(Func<List<Dictionary<string, string>>, List<Dictionary<string, string>>, List<TСтатистика>> сборка)
@@ -38,7 +40,7 @@ namespace KlientDB.API
         static List<TСтатистика> ПоСтатьям(List<Dictionary<string, string>> статьи, List<Dictionary<string, string>> сообщения, string вид, string id, string период)
         {
             return статьи.Where(с => id == "" || П(с, "Id") == id)
-                .Select(с => Строка(П(с, "Id"), П(с, "Наименование"), период, П(с, "ЕстьОбсуждение") == "1", сообщения.Count(м => П(м, "ИДСтатья") == П(с, "Id"))))
+                .Select(с => Строка(П(с, "Id"), П(с, "Наименование"), период, П(с, "ЕстьОбсуждение") == "1", сообщения.Where(м => П(м, "ИДСтатья") == П(с, "Id"))))
                 .Where(с => вид == "" || с.ЭтоОбсуждение == (вид == "Обсуждение")).ToList();
         }
 
@@ -50,7 +52,7 @@ namespace KlientDB.API
             Собрать((статьи, сообщения) =>
             {
                 var r = ПоСтатьям(статьи, сообщения, "", "", "ВСЕГО");
-                var всего = Строка("ВСЕГО", "Всего", "ВСЕГО", false, сообщения.Count);
+                var всего = Строка("ВСЕГО", "Всего", "ВСЕГО", false, сообщения);
                 всего.КоличествоСтатей = статьи.Count;
                 r.Insert(0, всего);
                 return r;
@@ -67,7 +69,7 @@ namespace KlientDB.API
                 if (группировка == "Статья") return ПоСтатьям(статьи, сообщения, вид, id, "ВСЕГО");
                 var свои = сообщения.Where(м => id == "" || П(м, "ИДСтатья") == id).ToList();
                 return свои.GroupBy(м => Начало(П(м, "Дата"), период)).OrderBy(г => г.Key)
-                    .Select(г => Строка(г.Key.ToString("dd.MM.yyyy"), г.Key.ToString("dd.MM.yyyy"), период == "" ? "День" : период, вид == "Обсуждение", г.Count())).ToList();
+                    .Select(г => Строка(г.Key.ToString("dd.MM.yyyy"), г.Key.ToString("dd.MM.yyyy"), период == "" ? "День" : период, вид == "Обсуждение", г)).ToList();
             });
         }
 

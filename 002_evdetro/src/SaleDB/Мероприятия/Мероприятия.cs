@@ -19,6 +19,8 @@ namespace SaleDB.Мероприятия
         public Мероприятия(string ссылка) { ЗаполнитьПоСсылке(ссылка); }
 
         public DateTime Дата { get; set; }
+        [Ignore]
+        public DateTime Время => Дата;
         public decimal Цена { get; set; }
         public string ВидыОплат { get; set; }
         public string Партнеры { get; set; }

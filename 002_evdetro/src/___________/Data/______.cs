@@ -91,6 +91,11 @@ namespace evdetro.Мероприятия.Data
             OnPropertyChanged(nameof(Сумма));
         }
 
+        [SQLite.Ignore]
+        public DateTime ДатаМероприятия => Мероприятие?.Дата ?? default;
+        [SQLite.Ignore]
+        public DateTime Время => ДатаМероприятия;
+
         public Мероприятия Мероприятие
         {
             get
