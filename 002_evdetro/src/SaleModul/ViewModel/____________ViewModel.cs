@@ -271,13 +271,17 @@ namespace evdetro.SaleModul.ViewModel
 
             ЗаявкиSQLLite<Заявки, ЗаявкиТовары> sQLLite = new();
             var Items = sQLLite.GetItems();
-            sQLLite.Ответ += (данные, ответ) => ОбновитьСписок();
+            // Unsent orders go one after another, each on the previous one's reply (the replies
+            // write to the same base).
+            var очередь = new System.Collections.Generic.Queue<Заявки>();
 
             foreach (var item in Items)
             {
                 if (!item.Oтправлен)
-                    sQLLite.Отправить(item);
+                    очередь.Enqueue(item);
             }                       
+            sQLLite.Ответ += (данные, ответ) => { ОбновитьСписок(); if (очередь.Count > 0) sQLLite.Отправить(очередь.Dequeue()); };
+            if (очередь.Count > 0) sQLLite.Отправить(очередь.Dequeue());
         }
 
         private async void ОчиститьрКонтрагента()
