@@ -68,13 +68,31 @@ namespace Xamarin.CommunityToolkit.UI.Views
     [ContentProperty(nameof(Content))]
     public abstract class BasePopup : VisualElement
     {
-        public View Content { get; set; }
+        View content;
+        /// <summary>The popup's view; it takes the popup's binding context, as on the phone.</summary>
+        public View Content
+        {
+            get => content;
+            set
+            {
+                content = value;
+                if (value != null)
+                    value.Parent = this;
+            }
+        }
         public Size Size { get; set; }
         public LayoutOptions HorizontalOptions { get; set; }
         public LayoutOptions VerticalOptions { get; set; }
         internal TaskCompletionSource<object> Result { get; } = new TaskCompletionSource<object>();
         /// <summary>The popup on show; null when none is.</summary>
         public static BasePopup Current { get; internal set; }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (content != null)
+                SetInheritedBindingContext(content, BindingContext);
+        }
 
         public void Dismiss(object result)
         {
