@@ -164,6 +164,15 @@ namespace evdetro.ViewModels
         }
         #endregion
 
+        /// <summary>
+        /// With a subscriber to OnВыборСтатьи the tapped article goes to it instead of opening.
+        /// </summary>
+        public override void ОткрытьКарточку()
+        {
+            if (OnВыборСтатьи == null) base.ОткрытьКарточку();
+            else OnВыборСтатьи(ВыбранныйЭлемент, "");
+        }
+
         public override ContentPage ПолучитьФормуКарточки()
         {
             return new СтатьяPage();

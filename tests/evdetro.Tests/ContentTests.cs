@@ -1,0 +1,176 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using evdetro.ViewModels;
+using evdetro.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace evdetro.Tests
+{
+    /// <summary>
+    /// Articles, news, favourites, polls and options through their pages' view models, on the base of
+    /// the office's server stand-in (its data file holds an article marked as news and favourite).
+    /// </summary>
+    [Collection("Приложение")]
+    public class ContentTests : IClassFixture<СерверыFixture>
+    {
+        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
+        const string Программа = "6a7b8c9d-0e1f-4a2b-8c3d-4e5f6a7b8c90";
+        readonly СерверыFixture f;
+
+        public ContentTests(ПриложениеFixture приложение, СерверыFixture f)
+        {
+            this.f = f;
+            // The base as a connection by code leaves it: its file and the server's settings.
+            Services.SQLiteBase.ПодключитьБазуПоИД(База);
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("IPServer", f.Адрес);
+            к.SaveItem("NameService", "office");
+            к.SaveItem("User", "office");
+            к.SaveItem("Password", "office-pass");
+            к.SaveItem("ИДЛицензии", База);
+        }
+
+        static INavigation Навигация => Application.Current.MainPage.Navigation;
+
+        static async Task Ждать(Func<bool> условие)
+        {
+            for (int i = 0; i < 200 && !условие(); i++) await Task.Delay(50);
+            Assert.True(условие());
+        }
+
+        /// <summary>The page on top (pushes land on the modal stack while a modal page is shown).</summary>
+        static Page Верх => Навигация.ModalStack.LastOrDefault() ?? Навигация.NavigationStack.LastOrDefault();
+
+        /// <summary>The view model of the page on top, once a page of type P is there.</summary>
+        static async Task<T> Верхняя<P, T>() where P : Page
+        {
+            await Ждать(() => Верх is P);
+            return (T)Верх.BindingContext;
+        }
+
+        [Fact]
+        public async Task НовостиПриходятССервераИОткрываютСтатью()
+        {
+            var vm = (НовостиViewModel)new НовостиPage().BindingContext;
+            await Ждать(() => !vm.РежимОжидания);
+            var статья = Assert.Single(vm.Список);
+            Assert.Equal("Программа кандидата", статья.Наименование);
+
+            vm.ВыбранныйСотрудник = статья;
+            var открыта = await Верхняя<СтатьяPage, СтатьяViewModel>();
+            Assert.Equal(Программа, открыта.Item.Id);
+            vm.Выход();
+        }
+
+        [Fact]
+        public async Task ИзбранноеПриходитССервера()
+        {
+            var vm = (ИзбранноеViewModel)new ИзбранноеPage().BindingContext;
+            await Ждать(() => !vm.РежимОжидания);
+            Assert.Contains(vm.Список, с => с.Id == Программа);
+            vm.Выход();
+        }
+
+        /// <summary>
+        /// The article list as the main menu opens it, asked at once; done when the server's reply is in.
+        /// </summary>
+        static async Task<СписокСтатейViewModel> СписокСтатей()
+        {
+            var vm = (СписокСтатейViewModel)new СписокСтатейPage().BindingContext;
+            vm.Обновить();
+            await Ждать(() => !vm.IsBusy && vm.СписокБазовый.Count > 0);
+            return vm;
+        }
+
+        /// <summary>
+        /// «Добавить» on the article list: the popup's «Элемент», the header typed in the article page
+        /// and «Сохранить Шапку» put a new article on the server, whose id the page then takes.
+        /// </summary>
+        [Fact]
+        public async Task НоваяСтатьяИзСпискаСохраняетсяНаСервере()
+        {
+            var список = await СписокСтатей();
+            список.OnМеню.Execute("ДобавитьСтатью");
+            await Ждать(() => Xamarin.CommunityToolkit.UI.Views.BasePopup.Current != null);
+            var окно = (CaldeLin.МодальноеОкноPop.МодальноеОкно)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current;
+            ((CaldeLin.МодальноеОкноPop.МодальноеОкноViewModel)окно.BindingContext).OnМеню.Execute("Элемент");
+            var статья = await Верхняя<СтатьяPage, СтатьяViewModel>();
+            Assert.Equal("РедактированиеСтатьи", статья.ТекущаяСтраница);
+
+            статья.Наименование = "Отчёт о встрече";
+            статья.КраткоеСодержание = "Итоги субботней встречи";
+            статья.OnМеню.Execute("Сохранить Шапку");
+            await Ждать(() => !string.IsNullOrEmpty(статья.Item.Id));
+
+            var наСервере = Assert.Single(f.Сервер.Найти("Статьи", База), з => з["Id"] == статья.Item.Id);
+            Assert.Equal("Отчёт о встрече", наСервере["Наименование"]);
+            Assert.Equal("Итоги субботней встречи", наСервере["КраткоеСодержание"]);
+            статья.Выход();
+        }
+
+        /// <summary>
+        /// The list's flag buttons keep only the articles with the flag; the search text narrows by name.
+        /// </summary>
+        [Fact]
+        public async Task ФлагиИПоискСпискаСтатейОтбирают()
+        {
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-flags", ["IdParent"] = "", ["Наименование"] = "Без флагов" });
+            var список = await СписокСтатей();
+            Assert.Contains(список.Список, с => с.Id == "a-flags");
+
+            список.OnМеню.Execute("ЭтоНовость");
+            Assert.DoesNotContain(список.Список, с => с.Id == "a-flags");
+            Assert.Contains(список.Список, с => с.Id == Программа);
+            список.OnМеню.Execute("ЭтоНовость");
+
+            список.OnМеню.Execute("Поиск");
+            список.ТекстОтбора = "без";
+            Assert.Equal("a-flags", Assert.Single(список.Список).Id);
+            список.OnМеню.Execute("Поиск");
+            Assert.Contains(список.Список, с => с.Id == Программа);
+        }
+
+        /// <summary>
+        /// An article opened from the list reads its text from the server; a rating goes to the server
+        /// and is kept as the article's rating.
+        /// </summary>
+        [Fact]
+        public async Task СтатьяОткрываетсяИОцениваетсяНаСервере()
+        {
+            var список = await СписокСтатей();
+            список.ВыделенныйЭлемент = список.Список.Single(с => с.Id == Программа);
+            var статья = await Верхняя<СтатьяPage, СтатьяViewModel>();
+            await Ждать(() => статья.Наименование == "Программа кандидата");
+
+            статья.OnМеню.Execute("Оценить");
+            Assert.Equal("Оценка", статья.ТекущаяСтраница);
+            статья.OnМеню.Execute("ОценкаХорошо");
+            await Ждать(() => статья.Оценка == "Хорошо");
+            var оценка = Assert.Single(f.Сервер.Найти("Оценки", База), з => з["ИДСтатьи"] == Программа);
+            Assert.Equal("Хорошо", оценка["Оценка"]);
+            статья.Выход();
+        }
+
+        /// <summary>
+        /// «ВыборСтатьи1» on the main page opens the article list for a choice; the tapped article
+        /// becomes the main page's first article.
+        /// </summary>
+        [Fact]
+        public async Task ВыборСтатьиГлавнойСтраницы()
+        {
+            // The style the login leaves for the main page.
+            Models.Стиль.СтильСервиса ??= new Models.Стиль();
+            var главная = new ShopViewModul();
+            await Ждать(() => !главная.IsBusy);
+            главная.OnМеню.Execute("ВыборСтатьи1");
+            var список = await Верхняя<СписокСтатейPage, СписокСтатейViewModel>();
+            await Ждать(() => !список.IsBusy && список.СписокБазовый.Count > 0);
+
+            список.ВыделенныйЭлемент = список.Список.Single(с => с.Id == Программа);
+            Assert.Equal(Программа, главная.ИДСтатьяГлавная1);
+            Assert.Equal("Программа кандидата", главная.НаименованиеСтатьяГлавная1);
+        }
+    }
+}
