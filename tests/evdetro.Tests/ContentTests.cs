@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using evdetro.ViewModels;
@@ -55,12 +56,30 @@ namespace evdetro.Tests
         {
             var vm = (НовостиViewModel)new НовостиPage().BindingContext;
             await Ждать(() => !vm.РежимОжидания);
-            var статья = Assert.Single(vm.Список);
+            var статья = vm.Список.Single(с => с.Id == Программа);
             Assert.Equal("Программа кандидата", статья.Наименование);
 
             vm.ВыбранныйСотрудник = статья;
             var открыта = await Верхняя<СтатьяPage, СтатьяViewModel>();
             Assert.Equal(Программа, открыта.Item.Id);
+            vm.Выход();
+        }
+
+        /// <summary>
+        /// «Обновить» on the news page brings in news the server got since the list was read.
+        /// </summary>
+        [Fact]
+        public async Task ОбновлениеНовостейДобавляетНовыеССервера()
+        {
+            var vm = (НовостиViewModel)new НовостиPage().BindingContext;
+            await Ждать(() => !vm.РежимОжидания);
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-news", ["IdParent"] = "", ["Наименование"] = "Субботник", ["ЭтоНовость"] = "Да" });
+
+            vm.OnМеню.Execute("Обновить");
+            Assert.True(vm.РежимОжидания);
+            await Ждать(() => !vm.РежимОжидания);
+            Assert.Contains(vm.Список, с => с.Id == "a-news");
+            Assert.Contains(vm.Список, с => с.Id == Программа);
             vm.Выход();
         }
 
@@ -139,10 +158,8 @@ namespace evdetro.Tests
         [Fact]
         public async Task СтатьяОткрываетсяИОцениваетсяНаСервере()
         {
-            var список = await СписокСтатей();
-            список.ВыделенныйЭлемент = список.Список.Single(с => с.Id == Программа);
-            var статья = await Верхняя<СтатьяPage, СтатьяViewModel>();
-            await Ждать(() => статья.Наименование == "Программа кандидата");
+            var статья = await ОткрытьСтатью(Программа);
+            Assert.Equal("Программа кандидата", статья.Наименование);
 
             статья.OnМеню.Execute("Оценить");
             Assert.Equal("Оценка", статья.ТекущаяСтраница);
@@ -151,6 +168,48 @@ namespace evdetro.Tests
             var оценка = Assert.Single(f.Сервер.Найти("Оценки", База), з => з["ИДСтатьи"] == Программа);
             Assert.Equal("Хорошо", оценка["Оценка"]);
             статья.Выход();
+        }
+
+        /// <summary>
+        /// The article's content in the document editor: a bold, centred text block made there comes
+        /// back to the article on leaving the editor, is saved with the article to the server and reads
+        /// back as the same block when the article is opened again.
+        /// </summary>
+        [Fact]
+        public async Task ТекстовыйБлокРедактораСохраняетсяВСтатье()
+        {
+            var ид = "a-doc";
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Наш район", ["ФорматСодержания"] = "ТХТ" });
+            var статья = await ОткрытьСтатью(ид);
+            статья.OnМеню.Execute("РедактироватьСодержимое");
+            var редактор = await Верхняя<РедакторPage, РедакторViewModel>();
+            редактор.OnМеню.Execute("Текст");
+            Assert.Equal("Текст", редактор.Режим);
+            редактор.ТекущаяСтрока.Текст = "Двор на Садовой благоустроен";
+            редактор.OnМеню.Execute("Жирный");
+            редактор.OnМеню.Execute("ВыравниваниеЦентр");
+            редактор.OnМеню.Execute("Скрыть");
+            редактор.OnВыход.Execute(null);
+            Assert.Contains("Двор на Садовой благоустроен", статья.Item.Содержание);
+
+            статья.OnМеню.Execute("Сохранить Шапку");
+            await Ждать(() => f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == ид).GetValueOrDefault("Содержание", "").Contains("Садовой"));
+            var снова = await ОткрытьСтатью(ид);
+            await Ждать(() => снова.Документ is Data.ДокументПросмотр д && д.Строки.Count == 1);
+            var блок = ((Data.ДокументПросмотр)снова.Документ).Строки[0];
+            Assert.Equal(("Двор на Садовой благоустроен", "Жирный", "Центр"), (блок.Текст, блок.НаписаниеTXT, блок.ГоризонтальTXT));
+        }
+
+        /// <summary>
+        /// An article tapped in the article list; done when its page has read it from the server.
+        /// </summary>
+        async Task<СтатьяViewModel> ОткрытьСтатью(string ид)
+        {
+            var список = await СписокСтатей();
+            список.ВыделенныйЭлемент = список.Список.Single(с => с.Id == ид);
+            var статья = await Верхняя<СтатьяPage, СтатьяViewModel>();
+            await Ждать(() => !статья.IsBusy && статья.Наименование != null);
+            return статья;
         }
 
         /// <summary>

@@ -205,9 +205,9 @@ namespace evdetro.ViewModels
             
             else if ((параметр as string) == "Обновить")
             {
-                // Raises the shared counter and shows the waiting indicator; this branch does not
-                // call Обновить itself.
-                Счетчик = 10000;
+                // Raises the refresh counter and shows the waiting indicator; this branch does not
+                // call Обновить itself, the refresh loop does on its next tick.
+                СчетчикОбновления = 10000;
                 РежимОжидания = true;
                 OnPropertyChanged("РежимОжидания");
             }
