@@ -31,6 +31,8 @@ namespace evdetro.Tests
             к.SaveItem("User", "office");
             к.SaveItem("Password", "office-pass");
             к.SaveItem("ИДЛицензии", База);
+            // The service's style, which the login leaves for the pages after it.
+            Models.Стиль.СтильСервиса ??= new Models.Стиль();
         }
 
         static INavigation Навигация => Application.Current.MainPage.Navigation;
@@ -219,8 +221,6 @@ namespace evdetro.Tests
         [Fact]
         public async Task ВыборСтатьиГлавнойСтраницы()
         {
-            // The style the login leaves for the main page.
-            Models.Стиль.СтильСервиса ??= new Models.Стиль();
             var главная = new ShopViewModul();
             await Ждать(() => !главная.IsBusy);
             главная.OnМеню.Execute("ВыборСтатьи1");
@@ -230,6 +230,75 @@ namespace evdetro.Tests
             список.ВыделенныйЭлемент = список.Список.Single(с => с.Id == Программа);
             Assert.Equal(Программа, главная.ИДСтатьяГлавная1);
             Assert.Equal("Программа кандидата", главная.НаименованиеСтатьяГлавная1);
+        }
+
+        // The poll cards' view models are internal: their members are reached by name, as bindings do.
+        static object Взять(object vm, string имя) => vm.GetType().GetProperty(имя).GetValue(vm);
+        static void Дать(object vm, string имя, object значение) => vm.GetType().GetProperty(имя).SetValue(vm, значение);
+        static void Нажать(object vm, string параметр) => ((System.Windows.Input.ICommand)Взять(vm, "OnМеню")).Execute(параметр);
+
+        /// <summary>
+        /// A question typed into a poll card with its answers, as the card's panels take them.
+        /// </summary>
+        static void ДобавитьВопрос(object карточка, string вопрос, params string[] ответы)
+        {
+            Нажать(карточка, "Добавить Вопрос");
+            ((Data.Вопрос)Взять(карточка, "ТекущийЭлемент")).Наименование = вопрос;
+            foreach (var ответ in ответы)
+            {
+                Нажать(карточка, "Добавить ответ");
+                ((Data.ОтветНаВопрос)Взять(карточка, "ТекущийОтвет")).Ответ = ответ;
+                Нажать(карточка, "ЗакрытьОтвет");
+            }
+            Нажать(карточка, "ЗакрытьВопрос");
+        }
+
+        /// <summary>
+        /// A new poll type made in its card (two questions, each with its own answers) is saved to the
+        /// server; leaving the card reloads the list of poll types with it.
+        /// </summary>
+        [Fact]
+        public async Task НовыйВидОпросаСВопросамиСохраняется()
+        {
+            var список = (СписокВидовОпросов)new СписокВидовОпросовPage().BindingContext;
+            await Ждать(() => !список.РежимОжидания);
+            список.OnМеню.Execute("Создать");
+            var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
+            Дать(карточка, "Наименование", "Оценка работы штаба");
+            ДобавитьВопрос(карточка, "Довольны ли вы работой штаба?", "Да", "Нет");
+            ДобавитьВопрос(карточка, "Что улучшить?", "Дворы");
+            var сохранено = new TaskCompletionSource<string>();
+            карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
+            Нажать(карточка, "Сохранить");
+            Assert.Equal("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+
+            ((System.Windows.Input.ICommand)Взять(карточка, "OnВыход")).Execute(null);
+            await Ждать(() => список.Список.Any(о => о.Наименование == "Оценка работы штаба"));
+            var вид = список.Список.Single(о => о.Наименование == "Оценка работы штаба");
+            Assert.Equal(new[] { "Довольны ли вы работой штаба?", "Что улучшить?" }, вид.СписокВопросов.Select(в => в.Наименование));
+            Assert.Equal(new[] { "Да", "Нет" }, вид.СписокВопросов[0].СписокОтветов.Select(о => о.Ответ));
+            Assert.Equal(new[] { "Дворы" }, вид.СписокВопросов[1].СписокОтветов.Select(о => о.Ответ));
+        }
+
+        /// <summary>
+        /// Leaving a poll type card with unsaved changes asks first; «Продолжить» leaves without saving.
+        /// </summary>
+        [Fact]
+        public async Task ВыходИзКарточкиВидаОпросаСИзменениямиСпрашиваетИПродолжает()
+        {
+            var список = (СписокВидовОпросов)new СписокВидовОпросовPage().BindingContext;
+            список.OnМеню.Execute("Создать");
+            var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
+            var страница = Верх;
+            Дать(карточка, "Наименование", "Черновик");
+            var выход = (System.Windows.Input.ICommand)Взять(карточка, "OnВыход");
+
+            выход.Execute(null);
+            Assert.True((bool)Взять(карточка, "ПоказатьЕстьИзменения"));
+            Assert.Same(страница, Верх);
+            Нажать(карточка, "ПродолжитьВыход");
+            await Ждать(() => Верх != страница);
+            Assert.DoesNotContain(f.Сервер.Найти("Опросы", База), з => з.GetValueOrDefault("Данные", "").Contains("Черновик"));
         }
     }
 }

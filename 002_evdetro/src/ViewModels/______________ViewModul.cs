@@ -372,6 +372,7 @@ namespace evdetro.ViewModels
 
                     ТекущийЭлемент = new Вопрос();
                     СписокВопросов.Add(ТекущийЭлемент);
+                    СписокОтветов = new ObservableCollection<ОтветНаВопрос>(ТекущийЭлемент.СписокОтветов);
                     OnPropertyChanged("СписокВопросов");
                     ПоказатьВопрос = true;
                     OnPropertyChanged("ПоказатьВопрос");
@@ -416,7 +417,7 @@ namespace evdetro.ViewModels
             {
                 ПоказатьЕстьИзменения = false;
                 OnPropertyChanged("ПоказатьЕстьИзменения");
-                Выход();
+                base.Выход();
                 return;
             }
 
@@ -612,8 +613,7 @@ namespace evdetro.ViewModels
         /// <summary>
         /// Exit first closes any open answer or question editor, each needing its own step. It then
         /// compares the current text hash with HS and shows the unsaved-changes prompt instead of
-        /// leaving if they differ. "ПродолжитьВыход" clears the prompt and calls this method again,
-        /// but the hash still differs, so the prompt reappears.
+        /// leaving if they differ. "ПродолжитьВыход" clears the prompt and leaves without saving.
         /// </summary>
         public new void Выход()
         {

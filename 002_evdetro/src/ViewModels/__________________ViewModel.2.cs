@@ -270,6 +270,7 @@ namespace evdetro.ViewModels
 			{
 				ТекущийЭлемент = new Вопрос();
 				СписокВопросов.Add(ТекущийЭлемент);
+				СписокОтветов = new ObservableCollection<ОтветНаВопрос>(ТекущийЭлемент.СписокОтветов);
 				OnPropertyChanged(nameof(СписокВопросов));
 				ПоказатьВопрос = true;
 				OnPropertyChanged(nameof(ПоказатьВопрос));
@@ -303,7 +304,7 @@ namespace evdetro.ViewModels
 			{
 				ПоказатьЕстьИзменения = false;
 				OnPropertyChanged(nameof(ПоказатьЕстьИзменения));
-				Выход();
+				base.Выход();
 				return;
 			}
 			if ((параметр as string) == "НазадВопрос")
@@ -408,5 +409,7 @@ namespace evdetro.ViewModels
 			base.Выход();
 		}
 		public bool ПоказатьЕстьИзменения { get; set; }
+		// The page's back button binds OnВыход; redeclared so it reaches this class's Выход.
+		public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
 	}
 }
