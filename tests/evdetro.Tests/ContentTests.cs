@@ -300,5 +300,72 @@ namespace evdetro.Tests
             await Ждать(() => Верх != страница);
             Assert.DoesNotContain(f.Сервер.Найти("Опросы", База), з => з.GetValueOrDefault("Данные", "").Contains("Черновик"));
         }
+
+        /// <summary>
+        /// A new poll made in its card on a poll type picked from the types' list, with a question and
+        /// its answers, is saved to the server and comes back in the list of polls.
+        /// </summary>
+        [Fact]
+        public async Task НовыйОпросПоВидуСохраняетсяИВозвращаетсяВСписке()
+        {
+            var вид = new Data.Опрос { ИД = "v-poll", Наименование = "Анкета двора" };
+            f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = вид.ИД, ["Вид"] = "ВидОпроса", ["Данные"] = вид.ПолучитьОпросТХТ() });
+            var список = new СписокОпросовPage().BindingContext;
+            await Ждать(() => !(bool)Взять(список, "РежимОжидания"));
+            Нажать(список, "Создать");
+            var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
+
+            карточка.OnМеню.Execute("ВыборВидаОпроса");
+            var виды = await Верхняя<СписокВидовОпросовPage, СписокВидовОпросов>();
+            await Ждать(() => !виды.РежимОжидания);
+            виды.ВыбранныйСотрудник = виды.Список.Single(о => о.ИД == "v-poll");
+            Assert.Equal(("v-poll", "Анкета двора"), (карточка.Item.ИДАнкеты, карточка.Наименование));
+            ДобавитьВопрос(карточка, "Где поставить лавочки?", "У подъезда", "У площадки");
+            карточка.OnМеню.Execute("Сохранить");
+            await Ждать(() => f.Сервер.Найти("Опросы", База).Any(з => з["ИД"] == карточка.Item.ИД));
+            Assert.Equal("Опрос", f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == карточка.Item.ИД)["Вид"]);
+
+            карточка.Выход();
+            await Ждать(() => ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Any(о => о.ИД == карточка.Item.ИД));
+            var опрос = ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Single(о => о.ИД == карточка.Item.ИД);
+            Assert.Equal("v-poll", опрос.ИДАнкеты);
+            Assert.Equal(new[] { "У подъезда", "У площадки" }, опрос.СписокВопросов.Single().СписокОтветов.Select(о => о.Ответ));
+        }
+
+        /// <summary>
+        /// On the main page's start the office's active poll opens; the voter answers, steps back and
+        /// forward, and the answers reach the server when the last question is answered.
+        /// </summary>
+        [Fact]
+        public async Task АктивныйОпросОткрываетсяНаГлавнойИОтветыУходятНаСервер()
+        {
+            // The base's keys as the exchange of keys leaves them: requests then go encrypted.
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("Ключ", "k3y-0ffice-A");
+            к.SaveItem("КлючШ", "k3y-0ffice-B");
+            к.SaveItem("КлючШ1", "k3y-0ffice-B");
+            ОпросViewModel.ИДПоследнегоОпроса = null;
+            try
+            {
+                new ShopViewModul();
+                var опрос = await Верхняя<ОпросPage, ОпросViewModel>();
+                Assert.Equal("Ваша оценка", опрос.ТекущийВопрос.Наименование);
+                опрос.Ответ = опрос.СписокОтветов.Single(о => о.Ответ == "Хорошо");
+                Assert.Equal(2, опрос.ТекущийВопросИндекс1);
+                опрос.OnМеню.Execute("Назад");
+                Assert.Equal("Хорошо", опрос.Ответ.Ответ);
+                опрос.OnМеню.Execute("Вперед");
+                Assert.Equal("Что важнее для района?", опрос.ТекущийВопрос.Наименование);
+                опрос.Ответ = опрос.СписокОтветов.Single(о => о.Ответ == "Парки");
+
+                await Ждать(() => f.Сервер.Найти("РезультатыОпросов", База).Any());
+                var результат = new Data.Опрос(f.Сервер.Найти("РезультатыОпросов", База).Last()["Данные"]);
+                Assert.Equal(new[] { "Хорошо", "Парки" }, результат.СписокВопросов.Select(в => в.Ответ.Ответ));
+            }
+            finally
+            {
+                к.SaveItem("КлючШ", "");
+            }
+        }
     }
 }
