@@ -367,5 +367,53 @@ namespace evdetro.Tests
                 к.SaveItem("КлючШ", "");
             }
         }
+
+        /// <summary>The office's constant on the server stand-in ("" when it has none).</summary>
+        string НаСервере(string имя) =>
+            f.Сервер.Найти("Константы", База).LastOrDefault(з => з.GetValueOrDefault("Имя") == имя)?.GetValueOrDefault("Значение") ?? "";
+
+        /// <summary>
+        /// The options page reads the moderation options from the server; saved, they reach the
+        /// server and a page opened afresh reads them back.
+        /// </summary>
+        [Fact]
+        public async Task ОпцииЧитаютсяССервераИСохраняются()
+        {
+            var опции = (ОпцииViewModel)new ОпцииPage().BindingContext;
+            await Ждать(() => опции.ПолитикаМодерации == "После проверки" && опции.СписокОтказов == "Оскорбления");
+
+            опции.ПолитикаМодерации = "Сразу";
+            опции.СписокОтказов = "Оскорбления\nРеклама";
+            опции.OnМеню.Execute("Сохранить");
+            await Ждать(() => НаСервере("Политика Модерации") == "Сразу" && НаСервере("ПричиныОтказаПубликации") != "Оскорбления");
+            Assert.Equal("Оскорбления\nРеклама", НаСервере("ПричиныОтказаПубликации"));
+
+            var снова = (ОпцииViewModel)new ОпцииPage().BindingContext;
+            await Ждать(() => снова.ПолитикаМодерации == "Сразу" && снова.СписокОтказов == "Оскорбления\nРеклама");
+        }
+
+        /// <summary>
+        /// «РежимОбщиеНастройки» on the main page shows the main-page settings popup with the base's
+        /// values; saved, the names and switches reach the server, and the popup closes.
+        /// </summary>
+        [Fact]
+        public async Task НастройкиГлавнойСтраницыСохраняютсяНаСервере()
+        {
+            new Models.ConstantSQLite().SaveItem("НаименованиеОбсуждения", "Обсуждения");
+            var главная = new ShopViewModul();
+            главная.OnМеню.Execute("РежимОбщиеНастройки");
+            var окно = Assert.IsType<CaldeLin.НастройкиГлавнойСтраницы.НастройкаГлавнойСтраницыPOP>(Xamarin.CommunityToolkit.UI.Views.BasePopup.Current);
+            var vm = (CaldeLin.НастройкиГлавнойСтраницы.НастройкиГлавнойСтраницыViewModel)окно.BindingContext;
+            Assert.Equal("Обсуждения", vm.НаименованиеОбсуждения);
+
+            vm.НаименованиеОбсуждения = "Диалог с кандидатом";
+            vm.ЕстьПредзаказы = true;
+            vm.OnМеню.Execute("СохранитьОбщиеНастройки");
+            окно.Dismiss(null);
+            await Ждать(() => НаСервере("ЕстьПредзаказы") != "");
+            Assert.Equal("Да", НаСервере("ЕстьПредзаказы"));
+            Assert.Equal("Диалог с кандидатом", НаСервере("НаименованиеОбсуждения"));
+            Assert.Null(Xamarin.CommunityToolkit.UI.Views.BasePopup.Current);
+        }
     }
 }
