@@ -173,6 +173,31 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// On the article page the favourite star and the news settings go to the server; the article
+        /// then stands in the favourites and in the news.
+        /// </summary>
+        [Fact]
+        public async Task ИзбранностьИНовостьСтатьиПопадаютВСпискиИзбранногоИНовостей()
+        {
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-flag2", ["IdParent"] = "", ["Наименование"] = "Лето в парке" });
+            var статья = await ОткрытьСтатью("a-flag2");
+            статья.OnМеню.Execute("ИзменитьИзбранность");
+            статья.OnМеню.Execute("РежимНовости");
+            Assert.True(статья.РежимНовости);
+            статья.ЭтоНовость = true;
+            статья.OnМеню.Execute("Сохранить Новость");
+            await Ждать(() => f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ЭтоНовость") == "1");
+            Assert.Equal("1", f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ГлавнаяСтраница"));
+
+            var избранное = (ИзбранноеViewModel)new ИзбранноеPage().BindingContext;
+            await Ждать(() => !избранное.РежимОжидания);
+            Assert.Contains(избранное.Список, с => с.Id == "a-flag2");
+            var новости = (НовостиViewModel)new НовостиPage().BindingContext;
+            await Ждать(() => !новости.РежимОжидания);
+            Assert.Contains(новости.Список, с => с.Id == "a-flag2");
+        }
+
+        /// <summary>
         /// The article's content in the document editor: a bold, centred text block made there comes
         /// back to the article on leaving the editor, is saved with the article to the server and reads
         /// back as the same block when the article is opened again.
@@ -414,6 +439,24 @@ namespace evdetro.Tests
             Assert.Equal("Да", НаСервере("ЕстьПредзаказы"));
             Assert.Equal("Диалог с кандидатом", НаСервере("НаименованиеОбсуждения"));
             Assert.Null(Xamarin.CommunityToolkit.UI.Views.BasePopup.Current);
+        }
+
+        /// <summary>
+        /// A question without answers cannot be closed: the card shows the error and keeps the question open.
+        /// </summary>
+        [Fact]
+        public async Task ВопросБезОтветовНеЗакрывается()
+        {
+            var список = (СписокВидовОпросов)new СписокВидовОпросовPage().BindingContext;
+            список.OnМеню.Execute("Создать");
+            var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
+            Нажать(карточка, "Добавить Вопрос");
+            ((Data.Вопрос)Взять(карточка, "ТекущийЭлемент")).Наименование = "Без ответов?";
+            Нажать(карточка, "ЗакрытьВопрос");
+
+            Assert.True((bool)Взять(карточка, "ПоказатьОшибку"));
+            Assert.Equal("Отсутствуют ответы!!!", Взять(карточка, "ТекстОшибки"));
+            Assert.True((bool)Взять(карточка, "ПоказатьВопрос"));
         }
     }
 }
