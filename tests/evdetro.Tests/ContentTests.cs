@@ -258,8 +258,10 @@ namespace evdetro.Tests
         }
 
         // The poll cards' view models are internal: their members are reached by name, as bindings do.
-        static object Взять(object vm, string имя) => vm.GetType().GetProperty(имя).GetValue(vm);
-        static void Дать(object vm, string имя, object значение) => vm.GetType().GetProperty(имя).SetValue(vm, значение);
+        static System.Reflection.PropertyInfo Свойство(object vm, string имя) =>
+            vm.GetType().GetProperty(имя, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
+        static object Взять(object vm, string имя) => Свойство(vm, имя).GetValue(vm);
+        static void Дать(object vm, string имя, object значение) => Свойство(vm, имя).SetValue(vm, значение);
         static void Нажать(object vm, string параметр) => ((System.Windows.Input.ICommand)Взять(vm, "OnМеню")).Execute(параметр);
 
         /// <summary>
@@ -355,6 +357,37 @@ namespace evdetro.Tests
             var опрос = ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Single(о => о.ИД == карточка.Item.ИД);
             Assert.Equal("v-poll", опрос.ИДАнкеты);
             Assert.Equal(new[] { "У подъезда", "У площадки" }, опрос.СписокВопросов.Single().СписокОтветов.Select(о => о.Ответ));
+        }
+
+        /// <summary>
+        /// A poll published in an article's discussion: the discussion picked in the card from the list
+        /// of discussions goes to the server with the poll, which then gives it as that discussion's
+        /// active poll.
+        /// </summary>
+        [Fact]
+        public async Task ОпросПубликуетсяВОбсужденииСтатьи()
+        {
+            var список = new СписокОпросовPage().BindingContext;
+            Нажать(список, "Создать");
+            var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
+            карточка.Наименование = "Опрос к программе";
+            ДобавитьВопрос(карточка, "Поддерживаете программу?", "Да", "Нет");
+            карточка.OnМеню.Execute("ВыборОбсуждения");
+            var обсуждения = await Верхняя<СписокОбсужденийПолитикPage, object>();
+            System.Collections.Generic.IEnumerable<Data.Статьи> Темы() => (System.Collections.Generic.IEnumerable<Data.Статьи>)Взять(обсуждения, "СписокСообщений");
+            await Ждать(() => Темы().Any(с => с.Id == Программа));
+            Дать(обсуждения, "SelectedMessage", Темы().Single(с => с.Id == Программа));
+            Assert.Equal(Программа, карточка.Item.Обсуждение.Id);
+            карточка.OnМеню.Execute("Сохранить");
+            await Ждать(() => f.Сервер.Найти("Опросы", База).Any(з => з["ИД"] == карточка.Item.ИД));
+
+            var активный = new TaskCompletionSource<Data.Опрос>();
+            var запрос = new Models.ОпросWEB();
+            запрос.ОтветОпрос += (о, ошибка) => активный.TrySetResult(о);
+            запрос.ПолучитьАктивныйОпрос("0", "0", Программа);
+            var опрос = await активный.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(карточка.Item.ИД, опрос.ИД);
+            Assert.Equal("Поддерживаете программу?", опрос.СписокВопросов.Single().Наименование);
         }
 
         /// <summary>
