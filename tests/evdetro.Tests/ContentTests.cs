@@ -360,6 +360,32 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A poll opened from the list reads its questions from the server; a question deleted in the
+        /// card and saved is gone from the poll on the server.
+        /// </summary>
+        [Fact]
+        public async Task УдаленныйВопросОпросаУходитССервера()
+        {
+            var опрос = new Data.Опрос { ИД = "p-del", Наименование = "Транспорт", МестоПубликации = 100 };
+            foreach (var в in new[] { "Автобусы?", "Трамваи?" })
+                опрос.СписокВопросов.Add(new Data.Вопрос { Наименование = в, СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Да" } } });
+            f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "100", ["Данные"] = опрос.ПолучитьОпросТХТ() });
+            var список = new СписокОпросовPage().BindingContext;
+            System.Collections.Generic.IEnumerable<Data.Опрос> Опросы() => (System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список");
+            await Ждать(() => Опросы().Any(о => о.ИД == "p-del"));
+            Дать(список, "ВыбранныйСотрудник", Опросы().Single(о => о.ИД == "p-del"));
+            var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
+            await Ждать(() => карточка.СписокВопросов.Count == 2);
+
+            карточка.ВыбранныйЭлемент = карточка.СписокВопросов.Single(в => в.Наименование == "Трамваи?");
+            карточка.OnМеню.Execute("Удалить вопрос");
+            карточка.OnМеню.Execute("Сохранить");
+            await Ждать(() => !f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == "p-del")["Данные"].Contains("Трамваи"));
+            var наСервере = new Data.Опрос(f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == "p-del")["Данные"]);
+            Assert.Equal("Автобусы?", наСервере.СписокВопросов.Single().Наименование);
+        }
+
+        /// <summary>
         /// A poll published in an article's discussion: the discussion picked in the card from the list
         /// of discussions goes to the server with the poll, which then gives it as that discussion's
         /// active poll.
