@@ -95,13 +95,14 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// The article list as the main menu opens it, asked at once; done when the server's reply is in.
+        /// The article list as the main menu opens it, asked at once; done when the server's reply is in
+        /// (its version is the reply's last step).
         /// </summary>
         static async Task<СписокСтатейViewModel> СписокСтатей()
         {
             var vm = (СписокСтатейViewModel)new СписокСтатейPage().BindingContext;
             vm.Обновить();
-            await Ждать(() => !vm.IsBusy && vm.СписокБазовый.Count > 0);
+            await Ждать(() => !string.IsNullOrEmpty(vm.ВерсияДанных));
             return vm;
         }
 
@@ -250,7 +251,7 @@ namespace evdetro.Tests
             await Ждать(() => !главная.IsBusy);
             главная.OnМеню.Execute("ВыборСтатьи1");
             var список = await Верхняя<СписокСтатейPage, СписокСтатейViewModel>();
-            await Ждать(() => !список.IsBusy && список.СписокБазовый.Count > 0);
+            await Ждать(() => !string.IsNullOrEmpty(список.ВерсияДанных));
 
             список.ВыделенныйЭлемент = список.Список.Single(с => с.Id == Программа);
             Assert.Equal(Программа, главная.ИДСтатьяГлавная1);
@@ -352,7 +353,9 @@ namespace evdetro.Tests
             await Ждать(() => f.Сервер.Найти("Опросы", База).Any(з => з["ИД"] == карточка.Item.ИД));
             Assert.Equal("Опрос", f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == карточка.Item.ИД)["Вид"]);
 
-            карточка.Выход();
+            // Until the save's reply is in, leaving asks about unsaved changes; the user closes the
+            // question and goes back again.
+            await Ждать(() => { карточка.OnМеню.Execute("ЗакрытьИзменения"); карточка.Выход(); return !карточка.ПоказатьЕстьИзменения; });
             await Ждать(() => ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Any(о => о.ИД == карточка.Item.ИД));
             var опрос = ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Single(о => о.ИД == карточка.Item.ИД);
             Assert.Equal("v-poll", опрос.ИДАнкеты);
@@ -373,9 +376,12 @@ namespace evdetro.Tests
             var список = new СписокОпросовPage().BindingContext;
             System.Collections.Generic.IEnumerable<Data.Опрос> Опросы() => (System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список");
             await Ждать(() => Опросы().Any(о => о.ИД == "p-del"));
-            Дать(список, "ВыбранныйСотрудник", Опросы().Single(о => о.ИД == "p-del"));
+            var изСписка = Опросы().Single(о => о.ИД == "p-del");
+            var прежние = изСписка.СписокВопросов;
+            Дать(список, "ВыбранныйСотрудник", изСписка);
             var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
-            await Ждать(() => карточка.СписокВопросов.Count == 2);
+            // The card reads the poll again from the server into the same object.
+            await Ждать(() => карточка.СписокВопросов.Count == 2 && карточка.Item.СписокВопросов != прежние && карточка.Item.СписокВопросов.Contains(карточка.СписокВопросов[0]));
 
             карточка.ВыбранныйЭлемент = карточка.СписокВопросов.Single(в => в.Наименование == "Трамваи?");
             карточка.OnМеню.Execute("Удалить вопрос");
