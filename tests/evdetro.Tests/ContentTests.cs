@@ -43,6 +43,13 @@ namespace evdetro.Tests
             Assert.True(условие());
         }
 
+        /// <summary>A page pushed as the menu opens it; its view model.</summary>
+        static T Открыть<T>(Page страница)
+        {
+            Навигация.PushAsync(страница);
+            return (T)страница.BindingContext;
+        }
+
         /// <summary>The page on top (pushes land on the modal stack while a modal page is shown).</summary>
         static Page Верх => Навигация.ModalStack.LastOrDefault() ?? Навигация.NavigationStack.LastOrDefault();
 
@@ -56,7 +63,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task НовостиПриходятССервераИОткрываютСтатью()
         {
-            var vm = (НовостиViewModel)new НовостиPage().BindingContext;
+            var vm = Открыть<НовостиViewModel>(new НовостиPage());
             await Ждать(() => !vm.РежимОжидания);
             var статья = vm.Список.Single(с => с.Id == Программа);
             Assert.Equal("Программа кандидата", статья.Наименование);
@@ -64,6 +71,7 @@ namespace evdetro.Tests
             vm.ВыбранныйСотрудник = статья;
             var открыта = await Верхняя<СтатьяPage, СтатьяViewModel>();
             Assert.Equal(Программа, открыта.Item.Id);
+            открыта.Выход();
             vm.Выход();
         }
 
@@ -73,7 +81,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task ОбновлениеНовостейДобавляетНовыеССервера()
         {
-            var vm = (НовостиViewModel)new НовостиPage().BindingContext;
+            var vm = Открыть<НовостиViewModel>(new НовостиPage());
             await Ждать(() => !vm.РежимОжидания);
             f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-news", ["IdParent"] = "", ["Наименование"] = "Субботник", ["ЭтоНовость"] = "Да" });
 
@@ -88,7 +96,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task ИзбранноеПриходитССервера()
         {
-            var vm = (ИзбранноеViewModel)new ИзбранноеPage().BindingContext;
+            var vm = Открыть<ИзбранноеViewModel>(new ИзбранноеPage());
             await Ждать(() => !vm.РежимОжидания);
             Assert.Contains(vm.Список, с => с.Id == Программа);
             vm.Выход();
@@ -100,7 +108,7 @@ namespace evdetro.Tests
         /// </summary>
         static async Task<СписокСтатейViewModel> СписокСтатей()
         {
-            var vm = (СписокСтатейViewModel)new СписокСтатейPage().BindingContext;
+            var vm = Открыть<СписокСтатейViewModel>(new СписокСтатейPage());
             vm.Обновить();
             await Ждать(() => !string.IsNullOrEmpty(vm.ВерсияДанных));
             return vm;
@@ -190,10 +198,10 @@ namespace evdetro.Tests
             await Ждать(() => f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ЭтоНовость") == "1");
             Assert.Equal("1", f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ГлавнаяСтраница"));
 
-            var избранное = (ИзбранноеViewModel)new ИзбранноеPage().BindingContext;
+            var избранное = Открыть<ИзбранноеViewModel>(new ИзбранноеPage());
             await Ждать(() => !избранное.РежимОжидания);
             Assert.Contains(избранное.Список, с => с.Id == "a-flag2");
-            var новости = (НовостиViewModel)new НовостиPage().BindingContext;
+            var новости = Открыть<НовостиViewModel>(new НовостиPage());
             await Ждать(() => !новости.РежимОжидания);
             Assert.Contains(новости.Список, с => с.Id == "a-flag2");
         }
@@ -288,7 +296,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task НовыйВидОпросаСВопросамиСохраняется()
         {
-            var список = (СписокВидовОпросов)new СписокВидовОпросовPage().BindingContext;
+            var список = Открыть<СписокВидовОпросов>(new СписокВидовОпросовPage());
             await Ждать(() => !список.РежимОжидания);
             список.OnМеню.Execute("Создать");
             var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
@@ -314,7 +322,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task ВыходИзКарточкиВидаОпросаСИзменениямиСпрашиваетИПродолжает()
         {
-            var список = (СписокВидовОпросов)new СписокВидовОпросовPage().BindingContext;
+            var список = Открыть<СписокВидовОпросов>(new СписокВидовОпросовPage());
             список.OnМеню.Execute("Создать");
             var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
             var страница = Верх;
@@ -338,7 +346,7 @@ namespace evdetro.Tests
         {
             var вид = new Data.Опрос { ИД = "v-poll", Наименование = "Анкета двора" };
             f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = вид.ИД, ["Вид"] = "ВидОпроса", ["Данные"] = вид.ПолучитьОпросТХТ() });
-            var список = new СписокОпросовPage().BindingContext;
+            var список = Открыть<object>(new СписокОпросовPage());
             await Ждать(() => !(bool)Взять(список, "РежимОжидания"));
             Нажать(список, "Создать");
             var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
@@ -373,7 +381,7 @@ namespace evdetro.Tests
             foreach (var в in new[] { "Автобусы?", "Трамваи?" })
                 опрос.СписокВопросов.Add(new Data.Вопрос { Наименование = в, СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Да" } } });
             f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "100", ["Данные"] = опрос.ПолучитьОпросТХТ() });
-            var список = new СписокОпросовPage().BindingContext;
+            var список = Открыть<object>(new СписокОпросовPage());
             System.Collections.Generic.IEnumerable<Data.Опрос> Опросы() => (System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список");
             await Ждать(() => Опросы().Any(о => о.ИД == "p-del"));
             var изСписка = Опросы().Single(о => о.ИД == "p-del");
@@ -399,7 +407,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task ОпросПубликуетсяВОбсужденииСтатьи()
         {
-            var список = new СписокОпросовPage().BindingContext;
+            var список = Открыть<object>(new СписокОпросовPage());
             Нажать(список, "Создать");
             var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
             карточка.Наименование = "Опрос к программе";
@@ -469,7 +477,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task ОпцииЧитаютсяССервераИСохраняются()
         {
-            var опции = (ОпцииViewModel)new ОпцииPage().BindingContext;
+            var опции = Открыть<ОпцииViewModel>(new ОпцииPage());
             await Ждать(() => опции.ПолитикаМодерации == "После проверки" && опции.СписокОтказов == "Оскорбления");
 
             опции.ПолитикаМодерации = "Сразу";
@@ -478,7 +486,7 @@ namespace evdetro.Tests
             await Ждать(() => НаСервере("Политика Модерации") == "Сразу" && НаСервере("ПричиныОтказаПубликации") != "Оскорбления");
             Assert.Equal("Оскорбления\nРеклама", НаСервере("ПричиныОтказаПубликации"));
 
-            var снова = (ОпцииViewModel)new ОпцииPage().BindingContext;
+            var снова = Открыть<ОпцииViewModel>(new ОпцииPage());
             await Ждать(() => снова.ПолитикаМодерации == "Сразу" && снова.СписокОтказов == "Оскорбления\nРеклама");
         }
 
@@ -512,7 +520,7 @@ namespace evdetro.Tests
         [Fact]
         public async Task ВопросБезОтветовНеЗакрывается()
         {
-            var список = (СписокВидовОпросов)new СписокВидовОпросовPage().BindingContext;
+            var список = Открыть<СписокВидовОпросов>(new СписокВидовОпросовPage());
             список.OnМеню.Execute("Создать");
             var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
             Нажать(карточка, "Добавить Вопрос");
