@@ -317,6 +317,21 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// «Обновить» on the poll types' list brings in the types the server got since it was read.
+        /// </summary>
+        [Fact]
+        public async Task ОбновлениеВидовОпросовДобавляетНовыеССервера()
+        {
+            var список = Открыть<СписокВидовОпросов>(new СписокВидовОпросовPage());
+            await Ждать(() => !список.РежимОжидания);
+            var вид = new Data.Опрос { ИД = "v-new", Наименование = "Анкета волонтёра" };
+            f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = вид.ИД, ["Вид"] = "ВидОпроса", ["Данные"] = вид.ПолучитьОпросТХТ() });
+
+            список.OnМеню.Execute("Обновить");
+            await Ждать(() => список.Список.Any(о => о.ИД == "v-new"));
+        }
+
+        /// <summary>
         /// Leaving a poll type card with unsaved changes asks first; «Продолжить» leaves without saving.
         /// </summary>
         [Fact]

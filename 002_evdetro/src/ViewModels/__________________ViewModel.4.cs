@@ -154,6 +154,8 @@ namespace evdetro.ViewModels
             }
             else if (параметр as string == "Обновить")
             {
+                // The refresh loop reads the counter and refreshes on its next tick.
+                СчетчикОбновления = 4000;
                 РежимОжидания = true;
                 OnPropertyChanged("РежимОжидания");
             }
