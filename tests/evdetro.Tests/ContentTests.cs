@@ -207,6 +207,25 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The article's discussion settings: hidden, the article loses its discussion on the server and
+        /// the settings panel closes on the server's answer.
+        /// </summary>
+        [Fact]
+        public async Task СкрытоеОбсуждениеСтатьиСохраняетсяНаСервере()
+        {
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-disc", ["IdParent"] = "", ["Наименование"] = "Вопросы о школе", ["ЕстьОбсуждение"] = "Да" });
+            var статья = await ОткрытьСтатью("a-disc");
+            статья.OnМеню.Execute("Обсуждение");
+            Assert.Equal(("Обсуждение", true), (статья.ТекущаяСтраница, статья.ЕстьОбсуждение));
+            статья.OnМеню.Execute("ИзменитьОтображение");
+            статья.OnМеню.Execute("ПрименитьНастройки");
+            await Ждать(() => статья.ТекущаяСтраница == "");
+
+            var наСервере = f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-disc");
+            Assert.Equal(("0", "1"), (наСервере["ЕстьОбсуждение"], наСервере["Скрыть"]));
+        }
+
+        /// <summary>
         /// The article's content in the document editor: a bold, centred text block made there comes
         /// back to the article on leaving the editor, is saved with the article to the server and reads
         /// back as the same block when the article is opened again.
