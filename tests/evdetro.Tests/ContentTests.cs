@@ -256,6 +256,28 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The phone's back button in the editor first closes the open block's panel, then leaves,
+        /// handing the document back to the article.
+        /// </summary>
+        [Fact]
+        public async Task КнопкаНазадРедактораЗакрываетПанельИОтдаетДокумент()
+        {
+            var статья = await ОткрытьСтатью(Программа);
+            статья.OnМеню.Execute("РедактироватьСодержимое");
+            var редактор = await Верхняя<РедакторPage, РедакторViewModel>();
+            var страница = Верх;
+            редактор.OnМеню.Execute("Текст");
+            редактор.ТекущаяСтрока.Текст = "Новый абзац";
+
+            страница.SendBackButtonPressed();
+            Assert.Equal("", редактор.Режим);
+            Assert.Same(страница, Верх);
+            страница.SendBackButtonPressed();
+            await Ждать(() => Верх != страница);
+            Assert.Contains("Новый абзац", статья.Item.Содержание);
+        }
+
+        /// <summary>
         /// An article tapped in the article list; done when its page has read it from the server.
         /// </summary>
         async Task<СтатьяViewModel> ОткрытьСтатью(string ид)

@@ -11,7 +11,7 @@ namespace evdetro.Views
         }
         protected override bool OnBackButtonPressed()
         {
-            (BindingContext as ViewModels.BaseViewModel).Выход();
+            (BindingContext as ViewModels.РедакторViewModel).Выход();
             // Returning true marks the back press handled, so the page stays open unless Выход
             // closes it.
             return true;
