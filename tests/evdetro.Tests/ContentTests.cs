@@ -123,10 +123,7 @@ namespace evdetro.Tests
         {
             var список = await СписокСтатей();
             список.OnМеню.Execute("ДобавитьСтатью");
-            await Ждать(() => Xamarin.CommunityToolkit.UI.Views.BasePopup.Current != null);
-            var окно = (CaldeLin.МодальноеОкноPop.МодальноеОкно)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current;
-            ((CaldeLin.МодальноеОкноPop.МодальноеОкноViewModel)окно.BindingContext).OnМеню.Execute("Элемент");
-            var статья = await Верхняя<СтатьяPage, СтатьяViewModel>();
+            var статья = await ДобавитьИзСписка("Элемент");
             Assert.Equal("РедактированиеСтатьи", статья.ТекущаяСтраница);
 
             статья.Наименование = "Отчёт о встрече";
@@ -138,6 +135,36 @@ namespace evdetro.Tests
             Assert.Equal("Отчёт о встрече", наСервере["Наименование"]);
             Assert.Equal("Итоги субботней встречи", наСервере["КраткоеСодержание"]);
             статья.Выход();
+        }
+
+        /// <summary>
+        /// «Добавить» in the list: the popup's answer (element or group); the article page it opens.
+        /// </summary>
+        static async Task<СтатьяViewModel> ДобавитьИзСписка(string ответ)
+        {
+            await Ждать(() => Xamarin.CommunityToolkit.UI.Views.BasePopup.Current is CaldeLin.МодальноеОкноPop.МодальноеОкно);
+            var окно = (CaldeLin.МодальноеОкноPop.МодальноеОкно)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current;
+            ((CaldeLin.МодальноеОкноPop.МодальноеОкноViewModel)окно.BindingContext).OnМеню.Execute(ответ);
+            return await Верхняя<СтатьяPage, СтатьяViewModel>();
+        }
+
+        /// <summary>
+        /// An article added while a group of the list is open is saved in that group.
+        /// </summary>
+        [Fact]
+        public async Task СтатьяДобавленнаяВГруппеСохраняетсяВНей()
+        {
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "g-art", ["IdParent"] = "", ["ЭтоГруппа"] = "Да", ["Наименование"] = "Округ 5" });
+            var список = await СписокСтатей();
+            список.ВыделенныйЭлемент = список.СписокБазовый.Single(с => с.Id == "g-art");
+            Assert.Equal("g-art", список.ТекущаяГруппаИД);
+            список.OnМеню.Execute("ДобавитьСтатью");
+            var статья = await ДобавитьИзСписка("Элемент");
+            статья.Наименование = "Встреча в округе";
+            статья.OnМеню.Execute("Сохранить Шапку");
+            await Ждать(() => !string.IsNullOrEmpty(статья.Item.Id));
+
+            Assert.Equal("g-art", f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == статья.Item.Id)["IdParent"]);
         }
 
         /// <summary>

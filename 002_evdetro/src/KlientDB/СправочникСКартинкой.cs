@@ -35,8 +35,16 @@ namespace KlientDB
         /// </summary>
         public string картинкиИД { get; set; }
 
+        /// <summary>
+        /// Группа элемента; заданная, она же дает IdParent (новый элемент создается в открытой группе).
+        /// </summary>
         [Ignore]
-        public TSelf Родитель { get; set; }
+        public TSelf Родитель
+        {
+            get => родитель;
+            set { родитель = value; if (value is Справочник группа) IdParent = группа.Id; }
+        }
+        TSelf родитель;
 
         /// <summary>
         /// Если картинка не задана, берется сохраненная по картинкиИД.
