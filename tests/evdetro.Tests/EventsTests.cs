@@ -31,6 +31,8 @@ namespace evdetro.Tests
             к.SaveItem("Password", "office-pass");
             к.SaveItem("ИДЛицензии", База);
             к.SaveItem("ИДКлиента", Клиент);
+            // The service's style, as the main page sets it once connected (tiles read it).
+            Models.Стиль.СтильСервиса ??= new Models.Стиль();
         }
 
         static INavigation Навигация => Application.Current.MainPage.Navigation;
@@ -61,7 +63,7 @@ namespace evdetro.Tests
         public void СписокМероприятийОткрываетКарточкуСМестомОплатамиИПартнерами()
         {
             var список = Мероприятия();
-            var событие = Assert.Single(список.Список);
+            var событие = Assert.Single(список.Список, м => м.Id == "ev1");
             Assert.Equal("Встреча с кандидатом", событие.Наименование);
 
             список.ВыделенныйЭлемент = событие;
@@ -70,6 +72,53 @@ namespace evdetro.Tests
             Ждать(() => карточка.Item.СписокПартеров.Count == 1 && карточка.Item.СписокВидовОплат.Count == 1);
             Assert.Equal(1000, карточка.Item.СписокПартеров[0].СуммаМинимальногоЗаказа);
             Assert.Equal("Наличные", карточка.Item.СписокВидовОплат[0].Наименование);
+        }
+
+        /// <summary>
+        /// The tap on a row of a list page as its ListView gives it (the selected item).
+        /// </summary>
+        static void Выбрать<T>(ViewModels.BaseViewModelСписокСправочник<T> список, Func<T, bool> какой) where T : KlientDB.Справочник, new()
+        {
+            Ждать(() => список.Список.Any(какой));
+            список.ВыделенныйЭлемент = список.Список.First(какой);
+        }
+
+        /// <summary>
+        /// The admin's "+" on the events list: the popup asks group or element, the admin card opens
+        /// for the new event; its place, payment type and partner are picked from the lists it opens,
+        /// and "Сохранить" uploads the event with them.
+        /// </summary>
+        [Fact]
+        public void НовоеМероприятиеСМестомОплатойИПартнеромСохраняетсяНаСервере()
+        {
+            var список = Мероприятия();
+            список.OnМеню.Execute("Создать");
+            Ждать(() => Xamarin.CommunityToolkit.UI.Views.BasePopup.Current != null);
+            ((CaldeLin.МодальноеОкноPop.МодальноеОкноViewModel)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current.BindingContext).OnМеню.Execute("Элемент");
+            Ждать(() => Верхняя is КарточкаМероприятияPage);
+            var карточка = (КарточкаМероприятияViewModel)Верхняя.BindingContext;
+            карточка.Item.Наименование = "Концерт во дворе";
+
+            карточка.OnМеню.Execute("ВыборМеста");
+            Ждать(() => Верхняя is Views.СписокМестаPage);
+            Выбрать((МестаСписокViewModel)Верхняя.BindingContext, м => м.Id == "m1");
+            Ждать(() => карточка.Item.Место != null);
+            Assert.Equal(300, карточка.Item.КоличествоМест);
+
+            карточка.OnМеню.Execute("ДобавитьВидОплвты");
+            Ждать(() => Верхняя is Views.ВидыОплатPage);
+            Выбрать((ViewModels.ВидыОплатViewModel)Верхняя.BindingContext, в => в.Id == "v2");
+            карточка.OnМеню.Execute("ДобавитьПартнера");
+            Ждать(() => Верхняя is SaleModul.View.ПартинерыСписокPage);
+            Выбрать((SaleModul.ViewModel.ПартнерыСписокViewModel)Верхняя.BindingContext, п => п.Id == "pt1");
+            Ждать(() => карточка.Item.СписокПартеров.Count == 1);
+            карточка.Item.СписокПартеров[0].СуммаМинимальногоЗаказа = 700;
+            карточка.OnМеню.Execute("Закрыть виды оплат");
+            карточка.OnМеню.Execute("Сохранить");
+
+            Ждать(() => f.Сервер.Найти("Мероприятия", База).Any(з => з["Наименование"] == "Концерт во дворе"));
+            var наСервере = f.Сервер.Найти("Мероприятия", База).Single(з => з["Наименование"] == "Концерт во дворе");
+            Assert.Equal(("m1", "300", "v2", "pt1", "pt1#700"), (наСервере["МестоИД"], наСервере["КоличествоМест"], наСервере["ВидыОплат"], наСервере["Партнеры"], наСервере["УсловияПартнеров"]));
         }
     }
 }

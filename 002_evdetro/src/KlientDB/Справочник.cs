@@ -16,7 +16,7 @@ namespace KlientDB
     public class Справочник : INotifyPropertyChanged
     {
         [PrimaryKey]
-        public string Id { get; set; }
+        public string Id { get; set; } = "";
         public string IdParent { get; set; }
         private string наименование;
         public string Наименование
