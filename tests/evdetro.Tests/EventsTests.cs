@@ -92,9 +92,7 @@ namespace evdetro.Tests
         public void НовоеМероприятиеСМестомОплатойИПартнеромСохраняетсяНаСервере()
         {
             var список = Мероприятия();
-            список.OnМеню.Execute("Создать");
-            Ждать(() => Xamarin.CommunityToolkit.UI.Views.BasePopup.Current != null);
-            ((CaldeLin.МодальноеОкноPop.МодальноеОкноViewModel)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current.BindingContext).OnМеню.Execute("Элемент");
+            Создать(список);
             Ждать(() => Верхняя is КарточкаМероприятияPage);
             var карточка = (КарточкаМероприятияViewModel)Верхняя.BindingContext;
             карточка.Item.Наименование = "Концерт во дворе";
@@ -119,6 +117,67 @@ namespace evdetro.Tests
             Ждать(() => f.Сервер.Найти("Мероприятия", База).Any(з => з["Наименование"] == "Концерт во дворе"));
             var наСервере = f.Сервер.Найти("Мероприятия", База).Single(з => з["Наименование"] == "Концерт во дворе");
             Assert.Equal(("m1", "300", "v2", "pt1", "pt1#700"), (наСервере["МестоИД"], наСервере["КоличествоМест"], наСервере["ВидыОплат"], наСервере["Партнеры"], наСервере["УсловияПартнеров"]));
+        }
+
+        /// <summary>
+        /// The "+" of a list page: the popup asks group or element, the element is taken.
+        /// </summary>
+        static void Создать<T>(ViewModels.BaseViewModelСписокСправочник<T> список) where T : KlientDB.Справочник, new()
+        {
+            список.OnМеню.Execute("Создать");
+            Ждать(() => Xamarin.CommunityToolkit.UI.Views.BasePopup.Current != null);
+            ((CaldeLin.МодальноеОкноPop.МодальноеОкноViewModel)Xamarin.CommunityToolkit.UI.Views.BasePopup.Current.BindingContext).OnМеню.Execute("Элемент");
+        }
+
+        /// <summary>
+        /// The record the server keeps under this name, once it is there.
+        /// </summary>
+        System.Collections.Generic.Dictionary<string, string> НаСервере(string таблица, string наименование)
+        {
+            Ждать(() => f.Сервер.Найти(таблица, База).Any(з => з["Наименование"] == наименование));
+            return f.Сервер.Найти(таблица, База).Single(з => з["Наименование"] == наименование);
+        }
+
+        /// <summary>
+        /// The main menu's "Места": the places list loads at once; "+" opens the admin card of a new
+        /// place, which "Сохранить" uploads with its seats.
+        /// </summary>
+        [Fact]
+        public void НовоеМестоСохраняетсяИзСпискаМест()
+        {
+            var список = (МестаСписокViewModel)new Views.СписокМестаPage().BindingContext;
+            Ждать(() => список.Список.Any(м => м.Id == "m1"));
+            Создать(список);
+            Ждать(() => Верхняя is Views.КарточкаМестаPage);
+            var карточка = (КарточкаМестаViewModel)Верхняя.BindingContext;
+            карточка.Item.Наименование = "Школа 5";
+            карточка.Item.КоличествоМест = 120;
+            карточка.OnМеню.Execute("Сохранить");
+
+            Assert.Equal("120", НаСервере("Места", "Школа 5")["КоличествоМест"]);
+        }
+
+        /// <summary>
+        /// The main menu's "Виды оплат": "+" opens the card of a new payment type, saved with its kind
+        /// of settlement and the field the payer fills in.
+        /// </summary>
+        [Fact]
+        public void НовыйВидОплатыСохраняетсяИзСпискаВидов()
+        {
+            var p = new Views.ВидыОплатPage();
+            var список = (ViewModels.ВидыОплатViewModel)p.BindingContext;
+            список.ВидыОплат = "";
+            Ждать(() => список.Список.Count >= 2);
+            список.OnМеню.Execute("Создать");
+            Ждать(() => Верхняя is Views.КарточкаВидОплатыPage);
+            var карточка = (ViewModels.КарточкаВидаОплатыViewModel)Верхняя.BindingContext;
+            карточка.Item.Наименование = "QR-код";
+            карточка.Item.ВидВзаиморасчетов = карточка.CписокВР[0];
+            карточка.Item.ПолеПодтверждения = "Номер операции";
+            карточка.OnМеню.Execute("Сохранить");
+
+            var наСервере = НаСервере("ВидыОплат", "QR-код");
+            Assert.Equal(("1", "Номер операции"), (наСервере["ВидВзаиморасчетов"], наСервере["ПолеПодтверждения"]));
         }
     }
 }
