@@ -229,5 +229,80 @@ namespace evdetro.Tests
             Assert.Equal(билет.Item.Группа.Id, наСервере["ГруппаИД"]);
             Assert.Contains("Иванова", наСервере["СписокГостейИД"]);
         }
+
+        /// <summary>
+        /// The main menu's "Партнеры": the list loads at once; a tap opens the partner's card.
+        /// </summary>
+        static SaleModul.ViewModel.ПартнерыКарточкаViewModel Партнер()
+        {
+            var список = (SaleModul.ViewModel.ПартнерыСписокViewModel)new SaleModul.View.ПартинерыСписокPage().BindingContext;
+            Выбрать(список, п => п.Id == "pt1");
+            список.СчетчикСтоп = true;
+            Ждать(() => Верхняя is SaleModul.View.ПартнерыКарточкаИзбирательPage);
+            return (SaleModul.ViewModel.ПартнерыКарточкаViewModel)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// The partner card's "Номенклатура": the partner's goods (modal).
+        /// </summary>
+        static SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel Товары()
+        {
+            Партнер().OnМеню.Execute("Номенклатура");
+            Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнеровСписокPage);
+            return (SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// A tap on a good opens its card at one piece; "+" up to the quantity, then "В корзину".
+        /// </summary>
+        static void ВКорзину(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары, string ид, int количество)
+        {
+            Выбрать(товары, т => т.Id == ид);
+            Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage);
+            var карточка = (SaleModul.ViewModel.НоменклатураПартнеровКарточкаViewModel)Верхняя.BindingContext;
+            for (int i = 1; i < количество; i++) карточка.OnМеню.Execute("ДобавитьКоличество");
+            карточка.OnМеню.Execute("В корзину");
+            Ждать(() => !(Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage));
+        }
+
+        /// <summary>
+        /// The partner card's "Виды оплат" shows the payment types the partner takes.
+        /// </summary>
+        [Fact]
+        public void КарточкаПартнераПоказываетЕгоВидыОплат()
+        {
+            var партнер = Партнер();
+            партнер.OnМеню.Execute("Виды оплат");
+            Ждать(() => партнер.Item.СписокВидовОплат.Count == 2);
+            Assert.Equal(new[] { "Наличные", "Перевод на карту" }, партнер.Item.СписокВидовОплат.Select(в => в.Наименование).OrderBy(н => н));
+        }
+
+        /// <summary>
+        /// Goods put into the cart from their cards are in the cart at their prices; the cart line's
+        /// popup takes one off; «Оформить заказ» opens the order at the cart's sum.
+        /// </summary>
+        [Fact]
+        public void ТоварыВКорзинеИзменяютсяИОформляютсяВЗаказ()
+        {
+            var товары = Товары();
+            ВКорзину(товары, "np1", 2);
+            ВКорзину(товары, "np2", 1);
+            Assert.Equal(820, товары.СуммаЗаказа);
+
+            товары.OnМеню.Execute("ОткрытьКорзину");
+            Ждать(() => Верхняя is SaleModul.View.КорзинаПокупокПокупательPage);
+            var корзина = (SaleModul.ViewModel.КорзинаПокупокViewModel)Верхняя.BindingContext;
+            Ждать(() => корзина.СписокБазовый.Count == 2);
+            корзина.ВыделенныйЭлемент = корзина.СписокБазовый.Single(с => с.Номенклатура == "np1");
+            var строка = Всплывающее<CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныPOP>();
+            ((CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныViewModel)строка.BindingContext).OnМеню.Execute("УбратьКоличество");
+            строка.Dismiss(null);
+            Ждать(() => корзина.CуммаЗаказа == 470);
+
+            корзина.OnМеню.Execute("Оформить заказ");
+            Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
+            var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+            Assert.Equal((470m, "ВыборМетода"), (заказ.Item.СуммаДокумента, заказ.РежимОплатить));
+        }
     }
 }

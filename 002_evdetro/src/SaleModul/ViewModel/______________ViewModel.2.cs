@@ -104,6 +104,8 @@ namespace evdetro.SaleModul.ViewModel
             await Navigation.ShowPopupAsync(popupPage);
 
             ВыбранныйЭлемент.ОбновитьОтображение();
+            // The popup changes the quantity only; the line's sum follows it before the line is saved.
+            ВыбранныйЭлемент.Сумма = ВыбранныйЭлемент.Количество * ВыбранныйЭлемент.Цена;
             var source = new ЗаявкиТоварыSQLLite<ЗаявкиТовары>();
             // A quantity of zero removes the line from storage instead of saving it.
             if (ВыбранныйЭлемент.Количество == 0)

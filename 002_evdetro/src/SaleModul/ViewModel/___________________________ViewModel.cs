@@ -175,7 +175,7 @@ namespace evdetro.SaleModul.ViewModel
             {
                 СправочникиWEB<НоменклатураПартнеров> снабжение = new СправочникиWEB<НоменклатураПартнеров>();
                 снабжение.ОтветСписок += ОтветНаОбновить;
-                string param = "ВладелецИД=" + Партнер.Id;
+                string param = "ПартнерыИД=" + Партнер.Id;
                 // This asks the server for groups only, with no products.
                 if (ТолькоГруппы) { param += ",ТолькоГруппы=Да"; }
                 снабжение.UpDate("", param, ВерсияДанных);
