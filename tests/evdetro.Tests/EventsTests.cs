@@ -33,6 +33,9 @@ namespace evdetro.Tests
             к.SaveItem("ИДКлиента", Клиент);
             // The service's style, as the main page sets it once connected (tiles read it).
             Models.Стиль.СтильСервиса ??= new Models.Стиль();
+            // Each test starts on the start page, as the back button would leave it.
+            while (Навигация.ModalStack.Count > 0) Навигация.PopModalAsync(false).Wait();
+            Навигация.PopToRootAsync(false).Wait();
         }
 
         static INavigation Навигация => Application.Current.MainPage.Navigation;
@@ -253,13 +256,15 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// A tap on a good opens its card at one piece; "+" up to the quantity, then "В корзину".
+        /// A tap on a good opens its card at one piece (its cart line is set up once the server
+        /// answers); "+" up to the quantity, then "В корзину".
         /// </summary>
         static void ВКорзину(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары, string ид, int количество)
         {
             Выбрать(товары, т => т.Id == ид);
             Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage);
             var карточка = (SaleModul.ViewModel.НоменклатураПартнеровКарточкаViewModel)Верхняя.BindingContext;
+            Ждать(() => карточка.СтрокаДокумента.Номенклатура == ид);
             for (int i = 1; i < количество; i++) карточка.OnМеню.Execute("ДобавитьКоличество");
             карточка.OnМеню.Execute("В корзину");
             Ждать(() => !(Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage));
@@ -285,24 +290,63 @@ namespace evdetro.Tests
         public void ТоварыВКорзинеИзменяютсяИОформляютсяВЗаказ()
         {
             var товары = Товары();
+            var было = товары.СуммаЗаказа;
             ВКорзину(товары, "np1", 2);
             ВКорзину(товары, "np2", 1);
-            Assert.Equal(820, товары.СуммаЗаказа);
+            Assert.Equal(было + 820, товары.СуммаЗаказа);
 
-            товары.OnМеню.Execute("ОткрытьКорзину");
-            Ждать(() => Верхняя is SaleModul.View.КорзинаПокупокПокупательPage);
-            var корзина = (SaleModul.ViewModel.КорзинаПокупокViewModel)Верхняя.BindingContext;
-            Ждать(() => корзина.СписокБазовый.Count == 2);
-            корзина.ВыделенныйЭлемент = корзина.СписокБазовый.Single(с => с.Номенклатура == "np1");
+            var корзина = Корзина(товары);
+            корзина.ВыделенныйЭлемент = корзина.СписокБазовый.First(с => с.Номенклатура == "np1");
             var строка = Всплывающее<CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныPOP>();
             ((CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныViewModel)строка.BindingContext).OnМеню.Execute("УбратьКоличество");
             строка.Dismiss(null);
-            Ждать(() => корзина.CуммаЗаказа == 470);
+            Ждать(() => корзина.CуммаЗаказа == было + 470);
 
+            var заказ = Оформить(корзина);
+            Assert.Equal((было + 470, "ВыборМетода"), (заказ.Item.СуммаДокумента, заказ.РежимОплатить));
+        }
+
+        /// <summary>
+        /// The goods list's cart (a buyer's cart, no event), once its lines are read.
+        /// </summary>
+        static SaleModul.ViewModel.КорзинаПокупокViewModel Корзина(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары)
+        {
+            товары.OnМеню.Execute("ОткрытьКорзину");
+            Ждать(() => Верхняя is SaleModul.View.КорзинаПокупокПокупательPage);
+            var корзина = (SaleModul.ViewModel.КорзинаПокупокViewModel)Верхняя.BindingContext;
+            Ждать(() => корзина.СписокБазовый.Count > 0);
+            return корзина;
+        }
+
+        static ОформлениеЗаявкиViewModel Оформить(SaleModul.ViewModel.КорзинаПокупокViewModel корзина)
+        {
             корзина.OnМеню.Execute("Оформить заказ");
             Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
-            var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
-            Assert.Equal((470m, "ВыборМетода"), (заказ.Item.СуммаДокумента, заказ.РежимОплатить));
+            return (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// The order from the cart: the payment type, the payer's confirmation and phone, and
+        /// «Уведомить об оплате» sends the order with its lines; the cart is then empty.
+        /// </summary>
+        [Fact]
+        public void ЗаказОплачиваетсяИУведомлениеОбОплатеУходитНаСервер()
+        {
+            var товары = Товары();
+            ВКорзину(товары, "np2", 3);
+            var заказ = Оформить(Корзина(товары));
+            var сумма = заказ.Item.СуммаДокумента;
+            заказ.ВыделенныйВидОплаты = заказ.СписокВидовОплат.Single(в => в.Id == "v2");
+            Assert.Equal("ОформлениеОплаты", заказ.РежимОплатить);
+            (заказ.Item.УведомлениеОбОплатеТекст, заказ.Item.НомерТелефона) = ("Перевод 4417", "+7 900 000-00-04");
+            заказ.OnМеню.Execute("УведомитьОбОплате");
+
+            var наСервере = f.Сервер.Найти("Заявки", База);
+            Ждать(() => (наСервере = f.Сервер.Найти("Заявки", База)).Any(з => з["УведомлениеОбОплатеТекст"] == "Перевод 4417"));
+            var з = наСервере.Single(з => з["УведомлениеОбОплатеТекст"] == "Перевод 4417");
+            Assert.Equal(("pt1", "v2", сумма.ToString(System.Globalization.CultureInfo.InvariantCulture)), (з["ПартнерИД"], з["ВидОплатыИД"], з["СуммаДокумента"]));
+            Assert.Contains(f.Сервер.Найти("ЗаявкиТовары", База), с => с["IdДокумента"] == з["Id"] && с["Номенклатура"] == "np2");
+            Ждать(() => товары.СуммаЗаказа == 0);
         }
     }
 }

@@ -77,13 +77,13 @@ namespace KlientDB.API
         }
 
         /// <summary>
-        /// Строки документа (свойства-списки элементов с полем IdДокумента, как Состав заявки) - в
+        /// Строки документа (свойства-коллекции элементов с полем IdДокумента, как Состав заявки) - в
         /// таблицу по имени их класса, с IdДокумента = Id объекта.
         /// </summary>
         static string ВыгрузитьСостав(T item, string id)
         {
             foreach (var св in typeof(T).GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0
-                && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>)
+                && p.PropertyType.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(p.PropertyType)
                 && typeof(Справочник).IsAssignableFrom(p.PropertyType.GetGenericArguments()[0])
                 && p.PropertyType.GetGenericArguments()[0].GetProperty("IdДокумента") != null))
             {
