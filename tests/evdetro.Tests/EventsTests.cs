@@ -349,5 +349,25 @@ namespace evdetro.Tests
             Assert.Contains(f.Сервер.Найти("ЗаявкиТовары", База), с => с["IdДокумента"] == з["Id"] && с["Номенклатура"] == "np2");
             Ждать(() => товары.СуммаЗаказа == 0);
         }
+
+        /// <summary>
+        /// The partner card's "Заказы": the user's orders with this partner; a tap opens the order,
+        /// whose «Оплата подтверждена» marks it paid on the server.
+        /// </summary>
+        [Fact]
+        public void ЗаказИзСпискаЗаказовПартнераПодтверждаетсяОплаченным()
+        {
+            Партнер().OnМеню.Execute("Заказы");
+            Ждать(() => Верхняя is SaleModul.View.ЗаявкиСписокPage);
+            var заказы = (SaleModul.ViewModel.ЗаявкиСписокViewModel)Верхняя.BindingContext;
+            Выбрать(заказы, з => з.Id == "z1");
+            заказы.СчетчикСтоп = true;
+            Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
+            var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+            Assert.Equal("Оплачу наличными", заказ.Item.УведомлениеОбОплатеТекст);
+            заказ.OnМеню.Execute("ОплатаПодтверждена");
+
+            Ждать(() => f.Сервер.Найти("Заявки", База).Single(з => з["Id"] == "z1")["Оплачен"] == "1");
+        }
     }
 }
