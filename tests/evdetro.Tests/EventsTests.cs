@@ -69,9 +69,7 @@ namespace evdetro.Tests
             var событие = Assert.Single(список.Список, м => м.Id == "ev1");
             Assert.Equal("Встреча с кандидатом", событие.Наименование);
 
-            список.ВыделенныйЭлемент = событие;
-            Ждать(() => Верхняя is КарточкаМероприятияИзбирательPage || Верхняя is КарточкаМероприятияPage);
-            var карточка = (КарточкаМероприятияViewModel)Верхняя.BindingContext;
+            var карточка = Мероприятие(список);
             Ждать(() => карточка.Item.СписокПартеров.Count == 1 && карточка.Item.СписокВидовОплат.Count == 1);
             Assert.Equal(1000, карточка.Item.СписокПартеров[0].СуммаМинимальногоЗаказа);
             Assert.Equal("Наличные", карточка.Item.СписокВидовОплат[0].Наименование);
@@ -346,7 +344,7 @@ namespace evdetro.Tests
             Ждать(() => (наСервере = f.Сервер.Найти("Заявки", База)).Any(з => з["УведомлениеОбОплатеТекст"] == "Перевод 4417"));
             var з = наСервере.Single(з => з["УведомлениеОбОплатеТекст"] == "Перевод 4417");
             Assert.Equal(("pt1", "v2", сумма.ToString(System.Globalization.CultureInfo.InvariantCulture)), (з["ПартнерИД"], з["ВидОплатыИД"], з["СуммаДокумента"]));
-            Assert.Contains(f.Сервер.Найти("ЗаявкиТовары", База), с => с["IdДокумента"] == з["Id"] && с["Номенклатура"] == "np2");
+            Ждать(() => f.Сервер.Найти("ЗаявкиТовары", База).Any(с => с["IdДокумента"] == з["Id"] && с["Номенклатура"] == "np2"));
             Ждать(() => товары.СуммаЗаказа == 0);
         }
 
@@ -368,6 +366,45 @@ namespace evdetro.Tests
             заказ.OnМеню.Execute("ОплатаПодтверждена");
 
             Ждать(() => f.Сервер.Найти("Заявки", База).Single(з => з["Id"] == "z1")["Оплачен"] == "1");
+        }
+
+        /// <summary>
+        /// A tap on the event ev1 of the events list opens its card.
+        /// </summary>
+        static КарточкаМероприятияViewModel Мероприятие(МероприятияСписокViewModel список)
+        {
+            список.ВыделенныйЭлемент = список.Список.Single(м => м.Id == "ev1");
+            Ждать(() => Верхняя is КарточкаМероприятияИзбирательPage);
+            return (КарточкаМероприятияViewModel)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// The event card's "Гости": the user's guests of the event, without their groups; a guest's
+        /// card shows the guest's partners, and a partner opens its goods for this guest, whose cart
+        /// line is the guest's.
+        /// </summary>
+        [Fact]
+        public void ГостьМероприятияПодбираетТоварыПартнера()
+        {
+            Мероприятие(Мероприятия()).OnМеню.Execute("Гости");
+            Ждать(() => Верхняя is ГостиСписокPage);
+            var гости = (ГостиСписокViewModel)Верхняя.BindingContext;
+            Ждать(() => гости.Список.Count > 0);
+            Assert.Equal("Петров Пётр Ильич", Assert.Single(гости.Список).Наименование);
+            гости.ВыделенныйЭлемент = гости.Список[0];
+            гости.СчетчикСтоп = true;
+            Ждать(() => Верхняя is ГостиКарточкаPage);
+            // ГостиКарточкаViewModel is internal: its members as the page's bindings reach them.
+            var гость = Верхняя.BindingContext;
+            System.Collections.Generic.IEnumerable<Data.Партнеры> Партнеры() => (System.Collections.Generic.IEnumerable<Data.Партнеры>)гость.GetType().GetProperty("СписокПартеров").GetValue(гость);
+            Ждать(() => Партнеры().Any());
+            гость.GetType().GetProperty("ВыделенныйПартнер").SetValue(гость, Партнеры().Single());
+            Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнеровСписокPage);
+            var товары = (SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel)Верхняя.BindingContext;
+            ВКорзину(товары, "np2", 2);
+
+            var строка = Assert.Single(new SaleDB.API.ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1ev1" }.GetItems("np2", "gs2"));
+            Assert.Equal(240, строка.Сумма);
         }
     }
 }
