@@ -406,5 +406,26 @@ namespace evdetro.Tests
             var строка = Assert.Single(new SaleDB.API.ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1ev1" }.GetItems("np2", "gs2"));
             Assert.Equal(240, строка.Сумма);
         }
+
+        /// <summary>
+        /// The event card's partner menu (its partner tile), then "ЗаказыПоГруппам": the lines
+        /// ordered for the event with this partner, grouped by guest, and their total.
+        /// </summary>
+        [Fact]
+        public void ЗаказыПоГруппамГруппируютСтрокиПоГостям()
+        {
+            var карточка = Мероприятие(Мероприятия());
+            Ждать(() => карточка.Item.СписокПартеров.Count == 1 && карточка.Item.СписокГостей.Count == 2);
+            карточка.OnПредложениеПартнера.Execute(карточка.Item.СписокПартеров[0]);
+            карточка.OnМеню.Execute("ЗаказыПоГруппам");
+            Ждать(() => Верхняя is ЗаказыПоГруппамPage);
+            var заказы = (ЗаказыПоГруппамViewModel)Верхняя.BindingContext;
+            Ждать(() => заказы.Группы?.Count > 0);
+
+            var группа = Assert.Single(заказы.Группы);
+            Assert.Equal("gs2", группа.Группа.Id);
+            Assert.Equal(new[] { "Кофе", "Обед" }, группа.Select(с => с.НоменклатураНаименование));
+            Assert.Equal(590, заказы.CуммаЗаказа);
+        }
     }
 }
