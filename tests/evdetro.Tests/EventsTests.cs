@@ -427,5 +427,27 @@ namespace evdetro.Tests
             Assert.Equal(new[] { "Кофе", "Обед" }, группа.Select(с => с.НоменклатураНаименование));
             Assert.Equal(590, заказы.CуммаЗаказа);
         }
+
+        /// <summary>
+        /// The event card's partner menu, "ОткрытьПредложенияПартнера": with several guests and no
+        /// named tickets the user picks a group of guests, whose partner goods then open for it.
+        /// </summary>
+        [Fact]
+        public void ПредложенияПартнераОткрываютсяДляВыбраннойГруппыГостей()
+        {
+            var карточка = Мероприятие(Мероприятия());
+            Ждать(() => карточка.Item.СписокПартеров.Count == 1 && карточка.Item.СписокГостей.Count == 2);
+            карточка.OnПредложениеПартнера.Execute(карточка.Item.СписокПартеров[0]);
+            карточка.OnМеню.Execute("ОткрытьПредложенияПартнера");
+            Ждать(() => Верхняя is ГостиСписокPage);
+            var группы = (ГостиСписокViewModel)Верхняя.BindingContext;
+            Выбрать(группы, г => г.Id == "gs1");
+            группы.СчетчикСтоп = true;
+
+            Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнеровСписокPage);
+            var товары = (SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel)Верхняя.BindingContext;
+            Assert.Equal(("gs1", "pt1", "ev1"), (товары.ГостьИД, товары.Партнер.Id, товары.Мероприятие.Id));
+            Ждать(() => товары.Список.Any(т => т.Id == "np1"));
+        }
     }
 }
