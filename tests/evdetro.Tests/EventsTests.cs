@@ -449,5 +449,37 @@ namespace evdetro.Tests
             Assert.Equal(("gs1", "pt1", "ev1"), (товары.ГостьИД, товары.Партнер.Id, товары.Мероприятие.Id));
             Ждать(() => товары.Список.Any(т => т.Id == "np1"));
         }
+
+        /// <summary>
+        /// The event card's "Билеты": the user's tickets of the event; in a ticket's card a guest is
+        /// deleted from its menu and the quantity typed on the keypad, and "Сохранить" keeps both.
+        /// </summary>
+        [Fact]
+        public void БилетМероприятияТеряетГостяИМеняетКоличество()
+        {
+            Мероприятие(Мероприятия()).OnМеню.Execute("Билеты");
+            Ждать(() => Верхняя is БилетыСписокPage);
+            var билеты = (БилетыСписокViewModel)Верхняя.BindingContext;
+            Выбрать(билеты, б => б.Id == "b1");
+            билеты.СчетчикСтоп = true;
+            Ждать(() => Верхняя is БилетыКарточкаPage);
+            var билет = (БилетКарточкаViewModel)Верхняя.BindingContext;
+            Ждать(() => билет.Item.СписокГостей.Count == 2);
+
+            билет.OnУдалитьМеню.Execute(билет.Item.СписокГостей.Single(г => г.Id == "gg2"));
+            билет.OnМеню.Execute("ВвестиКоличество");
+            var клавиатура = Всплывающее<CaldeLin.Клавиатура.Клавиатура>();
+            var цифры = (CaldeLin.Клавиатура.КлавиатураViewModel)клавиатура.BindingContext;
+            цифры.OnМеню.Execute("C");
+            цифры.OnМеню.Execute("3");
+            // "Ввод": its command, then its Clicked closes the popup.
+            цифры.OnМеню.Execute("ОК");
+            клавиатура.Dismiss("Close button tapped");
+            Ждать(() => билет.Item.Количество == 3);
+            билет.OnМеню.Execute("Сохранить");
+
+            Ждать(() => f.Сервер.Найти("Билеты", База).Single(з => з["Id"] == "b1")["Количество"] == "3");
+            Assert.Equal("gg1#-#Сидоров Сидор", f.Сервер.Найти("Билеты", База).Single(з => з["Id"] == "b1")["СписокГостейИД"]);
+        }
     }
 }

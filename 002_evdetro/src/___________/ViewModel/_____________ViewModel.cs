@@ -561,6 +561,8 @@ namespace evdetro.Мероприятия.ViewModel
         void НажатиеУдалитьМеню(object объект)
         {
             Item.СписокГостей.Remove(объект as Гости);
+            // The ticket keeps its guests as packed links: the removal is packed too, or the next read brings the guest back.
+            Item.УпаковатьСписокГостей();
         }
 
         /// <summary>
