@@ -460,11 +460,15 @@ namespace evdetro.Tests
             Мероприятие(Мероприятия()).OnМеню.Execute("Билеты");
             Ждать(() => Верхняя is БилетыСписокPage);
             var билеты = (БилетыСписокViewModel)Верхняя.BindingContext;
+            Ждать(() => билеты.Список.Any(б => б.Id == "b1"));
+            // The card shows the list's ticket and reads it afresh; its guests are unpacked then.
+            var прочитан = false;
+            билеты.Список.Single(б => б.Id == "b1").PropertyChanged += (о, е) => прочитан |= е.PropertyName == "СписокГостей";
             Выбрать(билеты, б => б.Id == "b1");
             билеты.СчетчикСтоп = true;
-            Ждать(() => Верхняя is БилетыКарточкаPage);
+            Ждать(() => Верхняя is БилетыКарточкаPage && прочитан);
             var билет = (БилетКарточкаViewModel)Верхняя.BindingContext;
-            Ждать(() => билет.Item.СписокГостей.Count == 2);
+            Assert.Equal(2, билет.Item.СписокГостей.Count);
 
             билет.OnУдалитьМеню.Execute(билет.Item.СписокГостей.Single(г => г.Id == "gg2"));
             билет.OnМеню.Execute("ВвестиКоличество");
