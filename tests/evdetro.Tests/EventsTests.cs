@@ -362,6 +362,8 @@ namespace evdetro.Tests
             заказы.СчетчикСтоп = true;
             Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
             var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+            // The card reads the order afresh; its groups of lines are formed once it is read.
+            Ждать(() => заказ.Группы != null);
             Assert.Equal("Оплачу наличными", заказ.Item.УведомлениеОбОплатеТекст);
             заказ.OnМеню.Execute("ОплатаПодтверждена");
 
@@ -521,6 +523,24 @@ namespace evdetro.Tests
             Assert.True(билет.ПоказатьОшибку);
             Assert.Empty(билет.Item.СписокГостей);
             Assert.True(билет.РежимДобавленияГость);
+        }
+
+        /// <summary>
+        /// The main menu's "Требуемые предзаказы": the events list without groups, of the user's own
+        /// events only.
+        /// </summary>
+        [Fact]
+        public void ТребуемыеПредзаказыПоказываютТолькоСвоиМероприятия()
+        {
+            var список = (МероприятияСписокViewModel)new СписокМероприятийPage().BindingContext;
+            список.БезГруппировок = true;
+            список.ПараметрыЗапроса = "ТолькоЛичные=Да";
+            список.ПередОткрытием();
+            Ждать(() => список.Список.Count > 0);
+            список.СчетчикСтоп = true;
+
+            Assert.Contains(список.Список, м => м.Id == "ev2");
+            Assert.DoesNotContain(список.Список, м => м.Id == "ev1");
         }
     }
 }
