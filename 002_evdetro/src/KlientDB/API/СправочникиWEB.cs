@@ -54,7 +54,8 @@ namespace KlientDB.API
             UpdateПараметры(п, вариант);
             ЗапросWEB.Выполнить("Получить" + Таблица, п, (данные, ошибка) =>
             {
-                var з = ПакетДанных.РазобратьЗаписи(данные).FirstOrDefault();
+                // Без Id объекта на сервере нет ("Ids" "" дал бы весь справочник).
+                var з = string.IsNullOrEmpty(item.Id) ? null : ПакетДанных.РазобратьЗаписи(данные).FirstOrDefault();
                 if (ошибка == "" && з == null) ошибка = "Объект не найден на сервере";
                 if (з != null) ЗапросWEB.Заполнить(item, з);
                 ОтветОбъект?.Invoke(item, ошибка);
@@ -77,13 +78,13 @@ namespace KlientDB.API
         }
 
         /// <summary>
-        /// Строки документа (свойства-списки элементов с полем IdДокумента, как Состав заявки) - в
+        /// Строки документа (свойства-коллекции элементов с полем IdДокумента, как Состав заявки) - в
         /// таблицу по имени их класса, с IdДокумента = Id объекта.
         /// </summary>
         static string ВыгрузитьСостав(T item, string id)
         {
             foreach (var св in typeof(T).GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0
-                && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>)
+                && p.PropertyType.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(p.PropertyType)
                 && typeof(Справочник).IsAssignableFrom(p.PropertyType.GetGenericArguments()[0])
                 && p.PropertyType.GetGenericArguments()[0].GetProperty("IdДокумента") != null))
             {
