@@ -6,6 +6,9 @@ using evdetro.ViewModels;
 using evdetro.Views;
 using Xamarin.Forms;
 using Xunit;
+using static evdetro.Tests.Диалоги;
+using static evdetro.Tests.Общее;
+using static evdetro.Tests.Ожидание;
 
 namespace evdetro.Tests
 {
@@ -16,21 +19,13 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class AdminTests : IClassFixture<СерверыFixture>, IDisposable
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         const string Админ = "2b3c4d5e-6f70-4182-93a4-b5c6d7e8f901";
         readonly СерверыFixture f;
 
         public AdminTests(ПриложениеFixture приложение, СерверыFixture f)
         {
             this.f = f;
-            // The base as a connection by code leaves it: its file and the server's settings.
-            Services.SQLiteBase.ПодключитьБазуПоИД(База);
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", f.Адрес);
-            к.SaveItem("NameService", "office");
-            к.SaveItem("User", "office");
-            к.SaveItem("Password", "office-pass");
-            к.SaveItem("ИДЛицензии", База);
+            f.ПодключитьБазу();
             Навигация.PopToRootAsync(false);
         }
 
@@ -39,11 +34,8 @@ namespace evdetro.Tests
         /// </summary>
         public void Dispose()
         {
-            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert");
-            Application.Current.MainPage.IsPlatformEnabled = false;
+            Перестать();
         }
-
-        static INavigation Навигация => Application.Current.MainPage.Navigation;
 
         static Page Верхняя => Навигация.NavigationStack.Last();
 
@@ -54,13 +46,6 @@ namespace evdetro.Tests
         {
             Ждать(() => Верхняя.BindingContext is T);
             return (T)Верхняя.BindingContext;
-        }
-
-        static void Ждать(Func<bool> условие)
-        {
-            for (int i = 0; i < 200 && !условие(); i++)
-                Thread.Sleep(50);
-            Assert.True(условие());
         }
 
         /// <summary>
@@ -172,23 +157,6 @@ namespace evdetro.Tests
             Ждать(() => Сообщения.Contains("Удалить данный сервис?"));
             Assert.NotNull(new KlientDB.API.ConnectSQLite(KlientDB.API.SQLiteBase.DataBase0.database).GetItem("adm1"));
             Assert.IsType<ПодтверждениеPage>(Верхняя);
-        }
-
-        /// <summary>
-        /// What the platform does with a page's question: shows it and gives the user's answer.
-        /// </summary>
-        static readonly List<string> Сообщения = new List<string>();
-
-        static void Отвечать(bool ответ)
-        {
-            lock (Сообщения) Сообщения.Clear();
-            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert");
-            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(typeof(AdminTests), "Xamarin.SendAlert", (p, a) =>
-            {
-                lock (Сообщения) Сообщения.Add(a.Message);
-                a.SetResult(ответ);
-            });
-            Application.Current.MainPage.IsPlatformEnabled = true;
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using evdetro.SaleModul.View;
 using evdetro.SaleModul.ViewModel;
 using SaleDB.API;
 using Xunit;
+using static evdetro.Tests.Общее;
 using Заявки = evdetro.SaleModul.Data.Заявки;
 using ЗаявкиТовары = evdetro.SaleModul.Data.ЗаявкиТовары;
 
@@ -16,19 +17,12 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class AuditTests : IClassFixture<СерверыFixture>
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         readonly СерверыFixture f;
 
         public AuditTests(ПриложениеFixture приложение, СерверыFixture f)
         {
             this.f = f;
-            Services.SQLiteBase.ПодключитьБазуПоИД(База);
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", f.Адрес);
-            к.SaveItem("NameService", "office");
-            к.SaveItem("User", "office");
-            к.SaveItem("Password", "office-pass");
-            к.SaveItem("ИДЛицензии", База);
+            f.ПодключитьБазу();
         }
 
         /// <summary>

@@ -6,6 +6,8 @@ using evdetro.ViewModels;
 using evdetro.Views;
 using Xamarin.Forms;
 using Xunit;
+using static evdetro.Tests.Общее;
+using static evdetro.Tests.ОжиданиеАсинхронное;
 
 namespace evdetro.Tests
 {
@@ -16,31 +18,15 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class ContentTests : IClassFixture<СерверыFixture>
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         const string Программа = "6a7b8c9d-0e1f-4a2b-8c3d-4e5f6a7b8c90";
         readonly СерверыFixture f;
 
         public ContentTests(ПриложениеFixture приложение, СерверыFixture f)
         {
             this.f = f;
-            // The base as a connection by code leaves it: its file and the server's settings.
-            Services.SQLiteBase.ПодключитьБазуПоИД(База);
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", f.Адрес);
-            к.SaveItem("NameService", "office");
-            к.SaveItem("User", "office");
-            к.SaveItem("Password", "office-pass");
-            к.SaveItem("ИДЛицензии", База);
+            f.ПодключитьБазу();
             // The service's style, which the login leaves for the pages after it.
             Models.Стиль.СтильСервиса ??= new Models.Стиль();
-        }
-
-        static INavigation Навигация => Application.Current.MainPage.Navigation;
-
-        static async Task Ждать(Func<bool> условие)
-        {
-            for (int i = 0; i < 200 && !условие(); i++) await Task.Delay(50);
-            Assert.True(условие());
         }
 
         /// <summary>A page pushed as the menu opens it; its view model.</summary>

@@ -5,6 +5,8 @@ using evdetro.Мероприятия.View;
 using evdetro.Мероприятия.ViewModel;
 using Xamarin.Forms;
 using Xunit;
+using static evdetro.Tests.Общее;
+using static evdetro.Tests.Ожидание;
 
 namespace evdetro.Tests
 {
@@ -16,20 +18,13 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class EventsTests : IClassFixture<СерверыFixture>
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         const string Клиент = "8e1f0a2b-3c4d-4e5f-9a0b-1c2d3e4f5a61";
         readonly СерверыFixture f;
 
         public EventsTests(ПриложениеFixture приложение, СерверыFixture f)
         {
             this.f = f;
-            Services.SQLiteBase.ПодключитьБазуПоИД(База);
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", f.Адрес);
-            к.SaveItem("NameService", "office");
-            к.SaveItem("User", "office");
-            к.SaveItem("Password", "office-pass");
-            к.SaveItem("ИДЛицензии", База);
+            var к = f.ПодключитьБазу();
             к.SaveItem("ИДКлиента", Клиент);
             // The service's style, as the main page sets it once connected (tiles read it).
             Models.Стиль.СтильСервиса ??= new Models.Стиль();
@@ -38,16 +33,7 @@ namespace evdetro.Tests
             Навигация.PopToRootAsync(false).Wait();
         }
 
-        static INavigation Навигация => Application.Current.MainPage.Navigation;
-
         static Page Верхняя => Навигация.ModalStack.LastOrDefault() ?? Навигация.NavigationStack.Last();
-
-        static void Ждать(Func<bool> условие)
-        {
-            for (int i = 0; i < 200 && !условие(); i++)
-                Thread.Sleep(50);
-            Assert.True(условие());
-        }
 
         /// <summary>
         /// The main menu's "СписокМероприятий": the page, then ПередОткрытием starts the refresh.

@@ -6,6 +6,7 @@ using evdetro.SaleModul.ViewModel;
 using SaleDB.API;
 using Xamarin.Forms;
 using Xunit;
+using static evdetro.Tests.Общее;
 
 namespace evdetro.Tests
 {
@@ -16,29 +17,19 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class SaleTests : IClassFixture<СерверыFixture>
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         static Task<string> обмен;
         readonly СерверыFixture f;
 
         public SaleTests(ПриложениеFixture приложение, СерверыFixture f)
         {
             this.f = f;
-            // The base as a connection by code leaves it: its file and the server's settings.
-            Services.SQLiteBase.ПодключитьБазуПоИД(База);
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", f.Адрес);
-            к.SaveItem("NameService", "office");
-            к.SaveItem("User", "office");
-            к.SaveItem("Password", "office-pass");
-            к.SaveItem("ИДЛицензии", База);
+            f.ПодключитьБазу();
         }
 
         /// <summary>
         /// The full exchange, run once for the tests that need the goods and customers in the base.
         /// </summary>
         static Task<string> Обмен() => обмен ??= Обменяться(new ОбменViewModel());
-
-        static INavigation Навигация => Application.Current.MainPage.Navigation;
 
         static T Верхняя<T>() => (T)Навигация.ModalStack.Last().BindingContext;
 

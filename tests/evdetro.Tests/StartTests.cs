@@ -6,6 +6,7 @@ using evdetro.ViewModels;
 using evdetro.Views;
 using Xamarin.Forms;
 using Xunit;
+using static evdetro.Tests.Ожидание;
 
 namespace evdetro.Tests
 {
@@ -35,13 +36,6 @@ namespace evdetro.Tests
         }
 
         static Page Верхняя => Shell.Current.Navigation.NavigationStack.Last();
-
-        static void Ждать(Func<bool> условие)
-        {
-            for (int i = 0; i < 200 && !условие(); i++)
-                Thread.Sleep(50);
-            Assert.True(условие());
-        }
 
         [Fact]
         public void НовыйПользовательПоКодуПодключаетсяИПопадаетНаСтраницуПодключения()

@@ -9,6 +9,9 @@ using evdetro.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
+using static evdetro.Tests.Диалоги;
+using static evdetro.Tests.Общее;
+using static evdetro.Tests.ОжиданиеАсинхронное;
 
 namespace evdetro.Tests
 {
@@ -20,7 +23,6 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class VotersTests : IClassFixture<СерверыFixture>
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         const string Смирнов = "8e1f0a2b-3c4d-4e5f-9a0b-1c2d3e4f5a61";
         const string ОбращениеСмирнова = "3c9d2f10-5b7a-4e8c-9d21-7a6b5c4d3e01";
         const string Статья = "6a7b8c9d-0e1f-4a2b-8c3d-4e5f6a7b8c90";
@@ -31,28 +33,14 @@ namespace evdetro.Tests
             this.f = f;
             // The base as a connection by code leaves it, and the office's administrator remembered
             // at the login page ("СохранитьПараметрыВхода").
-            Services.SQLiteBase.ПодключитьБазуПоИД(База);
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", f.Адрес);
-            к.SaveItem("NameService", "office");
-            к.SaveItem("User", "office");
-            к.SaveItem("Password", "office-pass");
-            к.SaveItem("ИДЛицензии", База);
+            var к = f.ПодключитьБазу();
             к.SaveItemBool("СохранитьПараметрыВхода", true);
             к.SaveItem("ПользовательИД", "2b3c4d5e-6f70-4182-93a4-b5c6d7e8f901");
             к.SaveItem("ПользовательНаименование", "Администратор штаба");
             Assert.True(new ПодтверждениеViewModel().СохранитьПараметрыВхода);
         }
 
-        static INavigation Навигация => Application.Current.MainPage.Navigation;
-
         static object Верхняя => Навигация.NavigationStack.Last().BindingContext;
-
-        static async Task Ждать(Func<bool> условие)
-        {
-            for (int i = 0; i < 200 && !условие(); i++) await Task.Delay(50);
-            Assert.True(условие());
-        }
 
         /// <summary>The office's designer opens the voters as the main menu does.</summary>
         static async Task<СписокОбратившихсяИзбирателейViewModul> Избиратели()
@@ -104,21 +92,6 @@ namespace evdetro.Tests
             var обсуждение = Верхняя;
             await Ждать(() => !((BaseViewModel)обсуждение).IsBusy);
             return обсуждение;
-        }
-
-        /// <summary>
-        /// Answers the next action sheet a page shows with the given button, as the phone's dialog
-        /// does (the page on show sends its dialogs once the platform has taken it).
-        /// </summary>
-        static void Выбрать(string кнопка)
-        {
-            Application.Current.MainPage.IsPlatformEnabled = true;
-            var подписчик = new object();
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(подписчик, Page.ActionSheetSignalName, (p, a) =>
-            {
-                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(подписчик, Page.ActionSheetSignalName);
-                a.SetResult(кнопка);
-            });
         }
 
         [Fact]
@@ -213,19 +186,17 @@ namespace evdetro.Tests
             await Ждать(() => !карточка.IsBusy);
             Assert.Equal("Смирнов Олег", карточка.Item.Наименование);
 
-            Application.Current.MainPage.IsPlatformEnabled = true;
-            var уведомление = new TaskCompletionSource<string>();
-            var подписчик = new object();
-            MessagingCenter.Subscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName, (p, a) => уведомление.TrySetResult(a.Message));
+            Отвечать(true);
             try
             {
                 карточка.OnМеню.Execute("Блокировать");
                 карточка.OnМеню.Execute("Сохранить");
-                Assert.Equal("Карточка избирателя успешно сохранена!!!", await уведомление.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+                await Ждать(() => Сообщения.Count > 0);
+                Assert.Equal("Карточка избирателя успешно сохранена!!!", Сообщения[0]);
             }
             finally
             {
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName);
+                Перестать();
             }
             var наСервере = Assert.Single(f.Сервер.Найти("Лицензии", База, з => з["Id"] == Смирнов));
             Assert.Equal("Смирнов Олег", наСервере["Наименование"]);

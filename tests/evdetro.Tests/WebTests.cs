@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using evdetro.Services;
 using Xamarin.Forms;
 using Xunit;
+using static evdetro.Tests.Общее;
 
 namespace evdetro.Tests
 {
@@ -26,6 +27,21 @@ namespace evdetro.Tests
             Environment.SetEnvironmentVariable("EVDETRO_LICENCE_SERVER", "127.0.0.1:" + Лицензии.Порт);
         }
 
+        /// <summary>
+        /// The base as a connection by code leaves it: its file and the server's settings.
+        /// </summary>
+        public Models.ConstantSQLite ПодключитьБазу()
+        {
+            Services.SQLiteBase.ПодключитьБазуПоИД(База);
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("IPServer", Адрес);
+            к.SaveItem("NameService", "office");
+            к.SaveItem("User", "office");
+            к.SaveItem("Password", "office-pass");
+            к.SaveItem("ИДЛицензии", База);
+            return к;
+        }
+
         public void Dispose()
         {
             Сервер.Остановить();
@@ -36,7 +52,6 @@ namespace evdetro.Tests
     [Collection("Приложение")]
     public class WebTests : IClassFixture<СерверыFixture>
     {
-        const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
         readonly СерверыFixture f;
         public WebTests(СерверыFixture f) { this.f = f; }
 

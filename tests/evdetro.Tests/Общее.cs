@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace evdetro.Tests
+{
+    /// <summary>
+    /// What the test classes on the office's base share: the base's id and the app's navigation.
+    /// </summary>
+    static class Общее
+    {
+        public const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
+
+        public static INavigation Навигация => Application.Current.MainPage.Navigation;
+    }
+
+    /// <summary>Waits on the test's thread, polling every 50 ms up to 10 s.</summary>
+    static class Ожидание
+    {
+        public static void Ждать(Func<bool> условие)
+        {
+            for (int i = 0; i < 200 && !условие(); i++)
+                Thread.Sleep(50);
+            Assert.True(условие());
+        }
+    }
+
+    /// <summary>Waits without holding the test's thread, polling every 50 ms up to 10 s.</summary>
+    static class ОжиданиеАсинхронное
+    {
+        public static async Task Ждать(Func<bool> условие)
+        {
+            for (int i = 0; i < 200 && !условие(); i++) await Task.Delay(50);
+            Assert.True(условие());
+        }
+    }
+
+    /// <summary>
+    /// What the platform does with a page's question: shows it and gives the user's answer.
+    /// </summary>
+    static class Диалоги
+    {
+        static readonly object подписчик = new object();
+
+        public static readonly List<string> Сообщения = new List<string>();
+
+        /// <summary>Answers each DisplayAlert with the given answer and keeps its message.</summary>
+        public static void Отвечать(bool ответ)
+        {
+            lock (Сообщения) Сообщения.Clear();
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName, (p, a) =>
+            {
+                lock (Сообщения) Сообщения.Add(a.Message);
+                a.SetResult(ответ);
+            });
+            Application.Current.MainPage.IsPlatformEnabled = true;
+        }
+
+        /// <summary>Questions after this wait for their answer again.</summary>
+        public static void Перестать()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(подписчик, Page.AlertSignalName);
+            Application.Current.MainPage.IsPlatformEnabled = false;
+        }
+
+        /// <summary>
+        /// Answers the next action sheet a page shows with the given button, as the phone's dialog
+        /// does (the page on show sends its dialogs once the platform has taken it).
+        /// </summary>
+        public static void Выбрать(string кнопка)
+        {
+            Application.Current.MainPage.IsPlatformEnabled = true;
+            var подписчик = new object();
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(подписчик, Page.ActionSheetSignalName, (p, a) =>
+            {
+                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(подписчик, Page.ActionSheetSignalName);
+                a.SetResult(кнопка);
+            });
+        }
+    }
+}
