@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xunit;
 using static evdetro.Tests.Общее;
 using static evdetro.Tests.ОжиданиеАсинхронное;
+using static evdetro.Tests.Члены;
 
 namespace evdetro.Tests
 {
@@ -320,12 +321,7 @@ namespace evdetro.Tests
             Assert.Equal("Программа кандидата", главная.НаименованиеСтатьяГлавная1);
         }
 
-        // The poll cards' view models are internal: their members are reached by name, as bindings do.
-        static System.Reflection.PropertyInfo Свойство(object vm, string имя) =>
-            vm.GetType().GetProperty(имя, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
-        static object Взять(object vm, string имя) => Свойство(vm, имя).GetValue(vm);
-        static void Дать(object vm, string имя, object значение) => Свойство(vm, имя).SetValue(vm, значение);
-        static void Нажать(object vm, string параметр) => ((System.Windows.Input.ICommand)Взять(vm, "OnМеню")).Execute(параметр);
+        // The poll cards' view models are internal: their members are reached by name, as bindings do (Члены).
 
         /// <summary>
         /// A question typed into a poll card with its answers, as the card's panels take them.
@@ -333,11 +329,11 @@ namespace evdetro.Tests
         static void ДобавитьВопрос(object карточка, string вопрос, params string[] ответы)
         {
             Нажать(карточка, "Добавить Вопрос");
-            ((Data.Вопрос)Взять(карточка, "ТекущийЭлемент")).Наименование = вопрос;
+            Свойство<Data.Вопрос>(карточка, "ТекущийЭлемент").Наименование = вопрос;
             foreach (var ответ in ответы)
             {
                 Нажать(карточка, "Добавить ответ");
-                ((Data.ОтветНаВопрос)Взять(карточка, "ТекущийОтвет")).Ответ = ответ;
+                Свойство<Data.ОтветНаВопрос>(карточка, "ТекущийОтвет").Ответ = ответ;
                 Нажать(карточка, "ЗакрытьОтвет");
             }
             Нажать(карточка, "ЗакрытьВопрос");
@@ -354,7 +350,7 @@ namespace evdetro.Tests
             await Ждать(() => !список.РежимОжидания);
             список.OnМеню.Execute("Создать");
             var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
-            Дать(карточка, "Наименование", "Оценка работы штаба");
+            Установить(карточка, "Наименование", "Оценка работы штаба");
             ДобавитьВопрос(карточка, "Довольны ли вы работой штаба?", "Да", "Нет");
             ДобавитьВопрос(карточка, "Что улучшить?", "Дворы");
             var сохранено = new TaskCompletionSource<string>();
@@ -362,7 +358,7 @@ namespace evdetro.Tests
             Нажать(карточка, "Сохранить");
             Assert.Equal("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
 
-            ((System.Windows.Input.ICommand)Взять(карточка, "OnВыход")).Execute(null);
+            Свойство<System.Windows.Input.ICommand>(карточка, "OnВыход").Execute(null);
             await Ждать(() => список.Список.Any(о => о.Наименование == "Оценка работы штаба"));
             var вид = список.Список.Single(о => о.Наименование == "Оценка работы штаба");
             Assert.Equal(new[] { "Довольны ли вы работой штаба?", "Что улучшить?" }, вид.СписокВопросов.Select(в => в.Наименование));
@@ -395,11 +391,11 @@ namespace evdetro.Tests
             список.OnМеню.Execute("Создать");
             var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
             var страница = Верх;
-            Дать(карточка, "Наименование", "Черновик");
-            var выход = (System.Windows.Input.ICommand)Взять(карточка, "OnВыход");
+            Установить(карточка, "Наименование", "Черновик");
+            var выход = Свойство<System.Windows.Input.ICommand>(карточка, "OnВыход");
 
             выход.Execute(null);
-            Assert.True((bool)Взять(карточка, "ПоказатьЕстьИзменения"));
+            Assert.True(Свойство<bool>(карточка, "ПоказатьЕстьИзменения"));
             Assert.Same(страница, Верх);
             Нажать(карточка, "ПродолжитьВыход");
             await Ждать(() => Верх != страница);
@@ -416,7 +412,7 @@ namespace evdetro.Tests
             var вид = new Data.Опрос { ИД = "v-poll", Наименование = "Анкета двора" };
             f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = вид.ИД, ["Вид"] = "ВидОпроса", ["Данные"] = вид.ПолучитьОпросТХТ() });
             var список = Открыть<object>(new СписокОпросовPage());
-            await Ждать(() => !(bool)Взять(список, "РежимОжидания"));
+            await Ждать(() => !Свойство<bool>(список, "РежимОжидания"));
             Нажать(список, "Создать");
             var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
 
@@ -433,8 +429,8 @@ namespace evdetro.Tests
             // Until the save's reply is in, leaving asks about unsaved changes; the user closes the
             // question and goes back again.
             await Ждать(() => { карточка.OnМеню.Execute("ЗакрытьИзменения"); карточка.Выход(); return !карточка.ПоказатьЕстьИзменения; });
-            await Ждать(() => ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Any(о => о.ИД == карточка.Item.ИД));
-            var опрос = ((System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список")).Single(о => о.ИД == карточка.Item.ИД);
+            await Ждать(() => Свойство<System.Collections.Generic.IEnumerable<Data.Опрос>>(список, "Список").Any(о => о.ИД == карточка.Item.ИД));
+            var опрос = Свойство<System.Collections.Generic.IEnumerable<Data.Опрос>>(список, "Список").Single(о => о.ИД == карточка.Item.ИД);
             Assert.Equal("v-poll", опрос.ИДАнкеты);
             Assert.Equal(new[] { "У подъезда", "У площадки" }, опрос.СписокВопросов.Single().СписокОтветов.Select(о => о.Ответ));
         }
@@ -451,11 +447,11 @@ namespace evdetro.Tests
                 опрос.СписокВопросов.Add(new Data.Вопрос { Наименование = в, СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Да" } } });
             f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "100", ["Данные"] = опрос.ПолучитьОпросТХТ() });
             var список = Открыть<object>(new СписокОпросовPage());
-            System.Collections.Generic.IEnumerable<Data.Опрос> Опросы() => (System.Collections.Generic.IEnumerable<Data.Опрос>)Взять(список, "Список");
+            System.Collections.Generic.IEnumerable<Data.Опрос> Опросы() => Свойство<System.Collections.Generic.IEnumerable<Data.Опрос>>(список, "Список");
             await Ждать(() => Опросы().Any(о => о.ИД == "p-del"));
             var изСписка = Опросы().Single(о => о.ИД == "p-del");
             var прежние = изСписка.СписокВопросов;
-            Дать(список, "ВыбранныйСотрудник", изСписка);
+            Установить(список, "ВыбранныйСотрудник", изСписка);
             var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
             // The card reads the poll again from the server into the same object.
             await Ждать(() => карточка.СписокВопросов.Count == 2 && карточка.Item.СписокВопросов != прежние && карточка.Item.СписокВопросов.Contains(карточка.СписокВопросов[0]));
@@ -483,9 +479,9 @@ namespace evdetro.Tests
             ДобавитьВопрос(карточка, "Поддерживаете программу?", "Да", "Нет");
             карточка.OnМеню.Execute("ВыборОбсуждения");
             var обсуждения = await Верхняя<СписокОбсужденийПолитикPage, object>();
-            System.Collections.Generic.IEnumerable<Data.Статьи> Темы() => (System.Collections.Generic.IEnumerable<Data.Статьи>)Взять(обсуждения, "СписокСообщений");
+            System.Collections.Generic.IEnumerable<Data.Статьи> Темы() => Свойство<System.Collections.Generic.IEnumerable<Data.Статьи>>(обсуждения, "СписокСообщений");
             await Ждать(() => Темы().Any(с => с.Id == Программа));
-            Дать(обсуждения, "SelectedMessage", Темы().Single(с => с.Id == Программа));
+            Установить(обсуждения, "SelectedMessage", Темы().Single(с => с.Id == Программа));
             Assert.Equal(Программа, карточка.Item.Обсуждение.Id);
             карточка.OnМеню.Execute("Сохранить");
             await Ждать(() => f.Сервер.Найти("Опросы", База).Any(з => з["ИД"] == карточка.Item.ИД));
@@ -593,12 +589,12 @@ namespace evdetro.Tests
             список.OnМеню.Execute("Создать");
             var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
             Нажать(карточка, "Добавить Вопрос");
-            ((Data.Вопрос)Взять(карточка, "ТекущийЭлемент")).Наименование = "Без ответов?";
+            Свойство<Data.Вопрос>(карточка, "ТекущийЭлемент").Наименование = "Без ответов?";
             Нажать(карточка, "ЗакрытьВопрос");
 
-            Assert.True((bool)Взять(карточка, "ПоказатьОшибку"));
-            Assert.Equal("Отсутствуют ответы!!!", Взять(карточка, "ТекстОшибки"));
-            Assert.True((bool)Взять(карточка, "ПоказатьВопрос"));
+            Assert.True(Свойство<bool>(карточка, "ПоказатьОшибку"));
+            Assert.Equal("Отсутствуют ответы!!!", Свойство<object>(карточка, "ТекстОшибки"));
+            Assert.True(Свойство<bool>(карточка, "ПоказатьВопрос"));
         }
     }
 }

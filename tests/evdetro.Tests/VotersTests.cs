@@ -12,6 +12,7 @@ using Xunit;
 using static evdetro.Tests.Диалоги;
 using static evdetro.Tests.Общее;
 using static evdetro.Tests.ОжиданиеАсинхронное;
+using static evdetro.Tests.Члены;
 
 namespace evdetro.Tests
 {
@@ -72,16 +73,6 @@ namespace evdetro.Tests
 
         Dictionary<string, string> НаСервере(string сообщение) =>
             Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Id"] == сообщение));
-
-        /// <summary>A member of a page's view model that the app keeps internal, read as the page's bindings read it.</summary>
-        static T Свойство<T>(object vm, string имя) => (T)Член(vm, имя).GetValue(vm);
-
-        static void Установить(object vm, string имя, object значение) => Член(vm, имя).SetValue(vm, значение);
-
-        static PropertyInfo Член(object vm, string имя) =>
-            vm.GetType().GetProperty(имя, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
-
-        static void Нажать(object vm, string параметр) => Свойство<System.Windows.Input.ICommand>(vm, "OnМеню").Execute(параметр);
 
         /// <summary>The designer opens the political discussions as the main menu does, and the article's thread from it.</summary>
         static async Task<object> ОбсуждениеПолитик()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -82,5 +83,20 @@ namespace evdetro.Tests
                 a.SetResult(кнопка);
             });
         }
+    }
+
+    /// <summary>
+    /// Members of a page's view model that the app keeps internal, reached by name as the page's bindings reach them.
+    /// </summary>
+    static class Члены
+    {
+        public static T Свойство<T>(object vm, string имя) => (T)Член(vm, имя).GetValue(vm);
+
+        public static void Установить(object vm, string имя, object значение) => Член(vm, имя).SetValue(vm, значение);
+
+        static PropertyInfo Член(object vm, string имя) =>
+            vm.GetType().GetProperty(имя, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) ?? vm.GetType().GetProperty(имя);
+
+        public static void Нажать(object vm, string параметр) => Свойство<System.Windows.Input.ICommand>(vm, "OnМеню").Execute(параметр);
     }
 }
