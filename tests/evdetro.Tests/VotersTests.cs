@@ -55,6 +55,7 @@ namespace evdetro.Tests
         static async Task<СписокОбращенийИзбирателяViewModel> Обсуждения(string избиратель)
         {
             var список = await Избиратели();
+            await Ждать(() => список.Список.Any(л => л.Id == избиратель));
             список.SelectedMessage = список.Список.Single(л => л.Id == избиратель);
             var обсуждения = (СписокОбращенийИзбирателяViewModel)Верхняя;
             await Ждать(() => !обсуждения.IsBusy);

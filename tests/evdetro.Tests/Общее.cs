@@ -22,11 +22,22 @@ namespace evdetro.Tests
     /// <summary>Waits on the test's thread, polling every 50 ms up to 10 s.</summary>
     static class Ожидание
     {
+        /// <summary>
+        /// The condition as it stands now; a list that the app's background refresh is rebuilding
+        /// while it is read counts as not yet.
+        /// </summary>
+        public static bool Верно(Func<bool> условие)
+        {
+            try { return условие(); }
+            catch (InvalidOperationException) { return false; }
+        }
+
         public static void Ждать(Func<bool> условие)
         {
-            for (int i = 0; i < 200 && !условие(); i++)
-                Thread.Sleep(50);
-            Assert.True(условие());
+            for (int i = 0; i < 200; i++, Thread.Sleep(50))
+                if (Верно(условие))
+                    return;
+            Assert.Fail("не дождались");
         }
     }
 
@@ -35,8 +46,10 @@ namespace evdetro.Tests
     {
         public static async Task Ждать(Func<bool> условие)
         {
-            for (int i = 0; i < 200 && !условие(); i++) await Task.Delay(50);
-            Assert.True(условие());
+            for (int i = 0; i < 200; i++, await Task.Delay(50))
+                if (Ожидание.Верно(условие))
+                    return;
+            Assert.Fail("не дождались");
         }
     }
 
