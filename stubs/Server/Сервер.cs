@@ -91,6 +91,8 @@ namespace Server
             var конверт = new XDocument(new XElement(soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", soap.NamespaceName), new XElement(soap + "Body", тело)));
             var байты = Encoding.UTF8.GetBytes(конверт.ToString(SaveOptions.DisableFormatting));
             к.Response.ContentType = "text/xml; charset=utf-8";
+            // Без keep-alive: HttpListener закрывает простаивающее соединение (15 с), и запрос клиента по нему же получал сброс.
+            к.Response.KeepAlive = false;
             к.Response.ContentLength64 = байты.Length;
             к.Response.OutputStream.Write(байты, 0, байты.Length);
             к.Response.Close();
