@@ -391,6 +391,7 @@ namespace evdetro.Tests
         public void УдаленнаяЛицензияУходитИзСписка()
         {
             var лицензии = Открыть<ЛицензииViewModel>(new ЛицензииPage());
+            Ждать(() => лицензии.Список.Any(л => л.Id == "l2"));
             int было = лицензии.Список.Count;
             лицензии.SelectedMessage = лицензии.Список.Single(л => л.Id == "l2");
             Assert.True(лицензии.ПоказыватьЛицензию);
@@ -407,6 +408,7 @@ namespace evdetro.Tests
         public void ЗакрытаяЛицензияОстаетсяВСписке()
         {
             var лицензии = Открыть<ЛицензииViewModel>(new ЛицензииPage());
+            Ждать(() => лицензии.Список.Any());
             лицензии.SelectedMessage = лицензии.Список.First();
             лицензии.OnМеню.Execute("ЗакрытьЛицензию");
 
@@ -455,6 +457,7 @@ namespace evdetro.Tests
         public void УдаленныйЗапросЛицензииУходитИзСписка()
         {
             var запросы = Открыть<ЗапросыЛицензийViewModul>(new ЗвпросыЛицензийPage());
+            Ждать(() => запросы.Список.Any(з => з.Id == "q1"));
             запросы.SelectedMessage = запросы.Список.Single(з => з.Id == "q1");
             запросы.OnМеню.Execute("УдалитьЛицензию");
 
