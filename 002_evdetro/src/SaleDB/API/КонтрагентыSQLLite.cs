@@ -31,14 +31,7 @@ namespace SaleDB.API
         /// </summary>
         public IEnumerable<Контрагенты> GetItems(string группаИд, string текстОтбора, bool безГруппировок)
         {
-            IEnumerable<Контрагенты> список = db.Table<Контрагенты>().ToList();
-            if (безГруппировок)
-                список = список.Where(i => !i.ЭтоГруппа);
-            else
-                список = список.Where(i => (i.IdParent ?? "") == (группаИд ?? ""));
-            if (!string.IsNullOrEmpty(текстОтбора))
-                список = список.Where(i => (i.Наименование ?? "").ToUpper().Contains(текстОтбора.ToUpper()));
-            return список.OrderByDescending(i => i.ЭтоГруппа).ThenBy(i => i.Наименование);
+            return Отобрать(db.Table<Контрагенты>().ToList(), группаИд, текстОтбора, безГруппировок);
         }
     }
 }

@@ -60,14 +60,7 @@ namespace SaleDB.API
         /// </summary>
         public IEnumerable<N> GetItems(string группаИд, string текстОтбора, bool безГруппировок, bool признак, string типЦеныИд, decimal скидка)
         {
-            IEnumerable<N> список = db.Table<N>().ToList();
-            if (безГруппировок)
-                список = список.Where(i => !i.ЭтоГруппа);
-            else
-                список = список.Where(i => (i.IdParent ?? "") == (группаИд ?? ""));
-            if (!string.IsNullOrEmpty(текстОтбора))
-                список = список.Where(i => (i.Наименование ?? "").ToUpper().Contains(текстОтбора.ToUpper()));
-            var результат = список.OrderByDescending(i => i.ЭтоГруппа).ThenBy(i => i.Наименование).ToList();
+            var результат = Отобрать(db.Table<N>().ToList(), группаИд, текстОтбора, безГруппировок).ToList();
             var цены = new ЦеныSQLLite(db);
             var остатки = new ОстаткиНоменклатурыSQLite<N, K, C>(db);
             var черновик = ЗаявкиТоварыSQLLite<ЗаявкиТовары>.ПолучитьТекущийЧерновик().ToList();
