@@ -407,6 +407,7 @@ namespace evdetro.ViewModels
         private void Поиск()
         {
         }
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         public async void Выход()
         {
             SQLiteBase.ClicKey();

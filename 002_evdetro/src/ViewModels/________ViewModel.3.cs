@@ -137,6 +137,7 @@ namespace evdetro.ViewModels
             }
         }
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Back closes an open licence view first; only a second back leaves the page.
         /// </summary>

@@ -371,6 +371,7 @@ namespace evdetro.ViewModels
         }
 
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Back is handled in steps: first closes the picture viewer, then shows the exit survey
         /// once, and only after that leaves and frees pictures.

@@ -740,6 +740,7 @@ public class КарточкаЗадачиViewModel : BaseViewModelОбъект
 		OnPropertyChanged("СписокСообщений");
 	}
 
+	public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
 	/// <summary>
 	/// Back navigation unwinds one layer per press. First the picture viewer closes, then the
 	/// object filter is dropped and the history reloaded, then the chosen operation is cancelled.

@@ -610,6 +610,7 @@ namespace evdetro.ViewModels
 
         public bool ПоказатьЕстьИзменения { get; set; }
         public bool ПоказатьНастойки { get; set; }
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Exit first closes any open answer or question editor, each needing its own step. It then
         /// compares the current text hash with HS and shows the unsaved-changes prompt instead of

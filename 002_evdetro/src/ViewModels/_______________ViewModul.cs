@@ -195,6 +195,7 @@ namespace evdetro.ViewModels
                 OnPropertyChanged(nameof(КоличествоЛицензий));
             }
         }
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Back handling takes one step at a time: first clears the busy state, then closes an open
         /// licence card, and only then leaves the page.

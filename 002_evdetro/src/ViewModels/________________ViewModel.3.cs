@@ -258,6 +258,7 @@ namespace evdetro.ViewModels
 
         }
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// On the first exit, a pending exit survey is shown instead of leaving. It is cleared, so
         /// the next exit or the survey answer closes the page.

@@ -703,6 +703,7 @@ namespace evdetro.ViewModels
             StartViewModel.СчетчикПотока = 4000;
         }
         public Thread Поток0 { get; set; }
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         public void Выход()
         {
             // Back navigation closes the innermost open panel first: settings, then the message

@@ -428,6 +428,7 @@ namespace evdetro.ViewModels
             }
         }
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Back action closes the innermost open layer first: role page, then the roles panel, then
         /// the password dialog, then the card. Only when none is open does it leave the screen.

@@ -599,6 +599,7 @@ namespace evdetro.ViewModels
             СписокСообщений.Remove(буфер);
             OnPropertyChanged("СписокСообщений");
         }
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Back steps out one level at a time: first the gallery, then the selected object, and
         /// only then leaves the page.

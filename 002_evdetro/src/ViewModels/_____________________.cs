@@ -298,10 +298,10 @@ namespace evdetro.ViewModels
             OnPropertyChanged("РежимЛоготип");
         }
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
-        /// Closes every dialog before leaving. Outside edit mode the page is popped, and inside it
-        /// the call steps out one level. That call is not awaited, so base.Выход runs while a save
-        /// prompt may still be open.
+        /// Closes every dialog before leaving; inside edit mode it first steps out one level. That
+        /// call is not awaited, so base.Выход pops the page while a save prompt may still be open.
         /// </summary>
         public void Выход()
         {
@@ -318,11 +318,7 @@ namespace evdetro.ViewModels
             
             Темы.СборкаМусораФоново();
             
-            if (ГлобаальнаяСтраница != "Редактировать")
-            {
-                Navigation.PopAsync();
-            }
-            else
+            if (ГлобаальнаяСтраница == "Редактировать")
             {
                 ВыйтиИзРежимаРедактирования();
             }

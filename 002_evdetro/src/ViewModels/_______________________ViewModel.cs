@@ -467,6 +467,7 @@ namespace evdetro.ViewModels
 
         }
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Same exit survey rule as the plain thread list: the first exit shows the pending survey
         /// and clears it.

@@ -271,6 +271,7 @@ namespace evdetro.ViewModels
             OnPropertyChanged(nameof(СписокСообщений));
             }
 
+        public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
         /// Back is handled in stages. The first press closes the picture view, the next clears the
         /// object filter and reloads, and only after that does the base exit run.

@@ -23,6 +23,16 @@ namespace evdetro.Views
         }
 
         /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as ОбсужденияViewModel).Выход();
+            return true;
+        }
+
+        /// <summary>
         /// Grid children added later draw on top, so the overlays must stay after the main layout
         /// and the busy overlay last.
         /// </summary>

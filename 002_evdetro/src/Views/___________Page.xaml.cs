@@ -36,6 +36,16 @@ namespace evdetro.Views
         }
 
         /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as СписокЗадачViewModel).Выход();
+            return true;
+        }
+
+        /// <summary>
         /// The layout is built in code. Children added later to the same grid cell draw on top, so
         /// the error overlay covers the list and the busy overlay covers both. Keep that order when
         /// adding layers.

@@ -20,7 +20,7 @@ namespace evdetro.Views
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            (BindingContext as BaseViewModel).Выход();
+            (BindingContext as ЗапросыЛицензийViewModul).Выход();
             return true;
         }
     }
