@@ -31,6 +31,16 @@ namespace evdetro.Views
             BindingContext = new ViewModels.MessageViewModel();
         }
 
+        /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as ViewModels.MessageViewModel).Выход();
+            return true;
+        }
+
         private void InitializeComponent()
         {
             Page = this;

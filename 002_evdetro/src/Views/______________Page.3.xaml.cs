@@ -17,6 +17,16 @@ namespace evdetro.Views
 			customListView1.ItemTemplate = new DataTemplate(new hd().LoadDataTemplate);
 		}
 
+        /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as КарточкаОпросаViewModul).Выход();
+            return true;
+        }
+
 		private ViewCell СоздатьЯчейкуОценки()
 		{
 			var наименование = new Label

@@ -13,6 +13,16 @@ namespace evdetro.Views
         }
 
         /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as КарточкаВидаОпросаViewModel).Выход();
+            return true;
+        }
+
+        /// <summary>
         /// Builds one list tile. Every binding path is relative to the cell's BindingContext, so
         /// each entry must expose Наименование and СтильПлитки; a missing path segment leaves that
         /// property at its default.

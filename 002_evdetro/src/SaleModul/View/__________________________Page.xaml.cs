@@ -16,5 +16,15 @@ namespace evdetro.SaleModul.View
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as ViewModels.BaseViewModel).Выход();
+            return true;
+        }
     }
 }

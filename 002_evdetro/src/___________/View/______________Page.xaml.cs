@@ -19,6 +19,16 @@ namespace evdetro.Мероприятия.View
         }
 
         /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as ViewModels.BaseViewModel).Выход();
+            return true;
+        }
+
+        /// <summary>
         /// Builds one list row per ticket card, with the card's tile style coming through its own
         /// bindings rather than being set here.
         /// </summary>

@@ -14,6 +14,16 @@ namespace evdetro.Мероприятия.View
             customListView2.ItemTemplate = ШаблонПлитки();
         }
 
+        /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as ViewModels.BaseViewModel).Выход();
+            return true;
+        }
+
         private static ViewCell CreateOrderLineCell()
         {
             var layout = new AbsoluteLayout

@@ -15,6 +15,16 @@ namespace evdetro.Мероприятия.View
         }
 
         /// <summary>
+        /// Returning true consumes the hardware back press so the view model's Выход decides
+        /// whether the page closes.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as global::evdetro.ViewModels.BaseViewModel).Выход();
+            return true;
+        }
+
+        /// <summary>
         /// Builds one tile row per item; each cell gets its own controls, so bindings resolve
         /// against that item's BindingContext.
         /// </summary>
