@@ -62,7 +62,7 @@ namespace evdetro.ViewModels
 
         public ДокументСтрока ВыбаннаяСтрока { get; set; }
         public ДокументСтрока ТекущаяСтрока { get; set; }
-        public string Режим { get; set; }
+        public string Режим { get; set; } = "";
         public Цвет ТекущийЦветТекста;
         public Цвет ТекущийЦветФона;
         public bool РазмерТекста { get; set; }
@@ -72,7 +72,7 @@ namespace evdetro.ViewModels
         {
             Документ = new ДокументПросмотр();
             // The remembered colours are filled from the new document's colours. New text blocks
-            // start from the text one.
+            // start from them.
             ТекущийЦветТекста = new Цвет(0, 0, 0);
             ТекущийЦветФона = new Цвет();
             ТекущийЦветФона.Заполнить(Документ.ФонЦвет);
@@ -87,10 +87,11 @@ namespace evdetro.ViewModels
             if (параметр as string == "Текст")
             {
                 Режим = "Текст";
-                // A new text block takes the last chosen text colour and is appended after all
-                // existing blocks.
+                // A new text block takes the last chosen text and background colours and is
+                // appended after all existing blocks.
                 ТекущаяСтрока = new ДокументСтрока();
                 ТекущаяСтрока.ТекстЦвет.Заполнить(ТекущийЦветТекста);
+                ТекущаяСтрока.ФонЦвет.Заполнить(ТекущийЦветФона);
                 ТекущаяСтрока.ЭтоНовый = true;
                 ТекущаяСтрока.Тип = "";
                 ТекущаяСтрока.Обновить();
@@ -106,7 +107,8 @@ namespace evdetro.ViewModels
                 ТекущаяСтрока.ЭтоНовый = true;
                 Документ.Строки.Add(ТекущаяСтрока);
                 OnPropertyChanged("ТекущаяСтрока");
-                // The picture block is already in the list before the picture source is asked for.
+                // The picture block is already in the list before the picture source is asked for;
+                // a cancel takes it out again.
                 НажатиеВыборКартинки();
             }
             else
@@ -298,8 +300,8 @@ namespace evdetro.ViewModels
             if (Картинка.Буфер != null)
                 списокСообщений = new string[] { "Файл", "Фото, Видео" , "Вставить" };
 
-            // Any answer other than the three options falls to the last branch and closes the
-            // panel.
+            // Any answer other than the three options falls to the last branch, which drops the
+            // new block and closes the panel.
             string ответ = await Application.Current.MainPage.DisplayActionSheet("Выберите действие", "Отмена", null, списокСообщений);
 
             if (ответ == "Файл")
@@ -312,11 +314,16 @@ namespace evdetro.ViewModels
             if (ответ == "Фото, Видео")
             {
                 Картинка кр = await Картинка.СнятьФото(800);
-                // A null photo closes the panel, the same as a cancel.
+                // The photo is marked as made here, so saving the document uploads it. A null
+                // photo drops the new block and closes the panel, the same as a cancel.
                 if (кр != null)
+                {
+                    кр.ЭтоСоздатель = true;
                     ДобавитьКартинку(кр);
+                }
                 else
                 {
+                    Документ.Строки.Remove(ТекущаяСтрока);
                     Режим = "";
                     OnPropertyChanged("Режим");
                 }
@@ -330,6 +337,7 @@ namespace evdetro.ViewModels
             }
             else
             {
+                Документ.Строки.Remove(ТекущаяСтрока);
                 Режим = "";
                 OnPropertyChanged("Режим");
             }
