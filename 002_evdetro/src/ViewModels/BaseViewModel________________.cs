@@ -397,6 +397,7 @@ namespace evdetro.ViewModels
 
         public void ОбновитьСписок()
         {
+            OnPropertyChanged("Список");
         }
 
         /// <summary>

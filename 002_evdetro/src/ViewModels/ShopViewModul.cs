@@ -637,7 +637,13 @@ namespace evdetro.ViewModels
         }
         public virtual void ОтветНаОбновитьПартнеры(List<Партнеры> ответ, string ошибка, string ДатаОбновленияТХТ)
         {
-            СписокПартнеров = new ObservableCollection<Партнеры>(ответ);
+            // Until ShopPage has taken ОбновитьЭлементы, the page builds the tiles itself when it
+            // takes it; the lock lets exactly one of the two build them.
+            lock (this)
+            {
+                СписокПартнеров = new ObservableCollection<Партнеры>(ответ);
+                if (ОбновитьЭлементы == null) return;
+            }
             try
             {
                 MainThread.BeginInvokeOnMainThread(() =>

@@ -276,11 +276,11 @@ namespace evdetro.ViewModels
 
 	
 				// Articles without an id have not been saved yet, so news dates cannot be set for
-				// them.
+				// them. A date the date pickers hold at their minimum (01.01.1900) counts as unset.
 				if (Item.Id == "") { return; }
-				if (НачалоПубликации ==new DateTime()) 
+				if (НачалоПубликации <= new DateTime(1900, 1, 1)) 
 				{ НачалоПубликации = DateTime.Now; }
-				if (ОкончаниеПубликации == new DateTime())
+				if (ОкончаниеПубликации <= new DateTime(1900, 1, 1))
 				{ ОкончаниеПубликации = DateTime.Now.AddDays(90); }
 
 				РежимНовости = true;
@@ -475,6 +475,7 @@ namespace evdetro.ViewModels
 				Item.Важность= Важность;
 				Item.Скрыть= Скрыть;
 				Item.ЕстьОбсуждение= ЕстьОбсуждение;
+				Item.РежимОценки = РежимОценки;
 				СтатьиWEB db = new СтатьиWEB();
 				db.Ответ += ОтветПрименить;
 				// Settings are applied only in Item here; the page closes when the server answers
@@ -543,6 +544,7 @@ namespace evdetro.ViewModels
             // The server answer becomes the article id, so a newly created article gets its id
             // here.
             Item.Id = ответ;
+            ItemBase.Id = ответ;
             OnPropertyChanged("Item");
             OnВозвратНаГлавную("", "");
         }

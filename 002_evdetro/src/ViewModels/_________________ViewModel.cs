@@ -518,7 +518,7 @@ namespace evdetro.ViewModels
                 OnPropertyChanged("ПоказатьМеню");
                 ОбращениеИзбирателяPage страницаОбращения = new ОбращениеИзбирателяPage();
                 (страницаОбращения.BindingContext as ОбращениеИзбирателяViewModel).ОснованиеСообщения = ВыбранноеСообщение;
-                (страницаОбращения.BindingContext as ОбращениеИзбирателяViewModel).Item = new evdetro.Data.Лицензии { Id = ВыбранноеСообщение.ИДКонтрагента };
+                (страницаОбращения.BindingContext as ОбращениеИзбирателяViewModel).Item = new evdetro.Data.Лицензии { Id = ВыбранноеСообщение.Автор };
                 Navigation.PushAsync(страницаОбращения);
             }
 

@@ -23,7 +23,12 @@ namespace evdetro.Views
         public ShopPage()
         {
             InitializeComponent();
-            (BindingContext as ShopViewModul).ОбновитьЭлементы = new Событие(ОбновитьЭлементы);
+            // The view model's requests may have answered already: the tiles are then built here.
+            lock (BindingContext)
+            {
+                (BindingContext as ShopViewModul).ОбновитьЭлементы = new Событие(ОбновитьЭлементы);
+                if ((BindingContext as ShopViewModul).СписокПартнеров != null) ОбновитьЭлементы("", "");
+            }
         }
 
 
