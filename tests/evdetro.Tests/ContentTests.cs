@@ -121,7 +121,28 @@ namespace evdetro.Tests
             var наСервере = Assert.Single(f.Сервер.Найти("Статьи", База), з => з["Id"] == статья.Item.Id);
             Assert.Equal("Отчёт о встрече", наСервере["Наименование"]);
             Assert.Equal("Итоги субботней встречи", наСервере["КраткоеСодержание"]);
+            // Saved, the article has no unsaved changes: leaving asks nothing.
+            var страница = Верх;
             статья.Выход();
+            await Ждать(() => Верх != страница);
+        }
+
+        /// <summary>
+        /// A new article, saved and opened in the news settings, gets today's date and 90 days on as its
+        /// publication dates (the page's date pickers hold 01.01.1900 until then).
+        /// </summary>
+        [Fact]
+        public async Task НоваяСтатьяВНовостяхПолучаетДатыСегодняИНаДевяностоДней()
+        {
+            var список = await СписокСтатей();
+            список.OnМеню.Execute("ДобавитьСтатью");
+            var статья = await ДобавитьИзСписка("Элемент");
+            статья.Наименование = "Приём граждан";
+            статья.OnМеню.Execute("Сохранить Шапку");
+            await Ждать(() => !string.IsNullOrEmpty(статья.Item.Id));
+
+            статья.OnМеню.Execute("РежимНовости");
+            Assert.Equal((DateTime.Today, DateTime.Today.AddDays(90)), (статья.НачалоПубликации.Date, статья.ОкончаниеПубликации.Date));
         }
 
         /// <summary>
@@ -155,25 +176,27 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// The list's flag buttons keep only the articles with the flag; the search text narrows by name.
+        /// The list's flag buttons keep only the articles with the flag; the search text, as the search
+        /// field hands it over, narrows the rows the page shows by name, and closing the search restores them.
         /// </summary>
         [Fact]
         public async Task ФлагиИПоискСпискаСтатейОтбирают()
         {
             f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-flags", ["IdParent"] = "", ["Наименование"] = "Без флагов" });
             var список = await СписокСтатей();
-            Assert.Contains(список.Список, с => с.Id == "a-flags");
+            var строки = (IEnumerable<Data.Статьи>)((ListView)Верх.FindByName("customListView")).ItemsSource;
+            Assert.Contains(строки, с => с.Id == "a-flags");
 
             список.OnМеню.Execute("ЭтоНовость");
-            Assert.DoesNotContain(список.Список, с => с.Id == "a-flags");
-            Assert.Contains(список.Список, с => с.Id == Программа);
+            Assert.DoesNotContain(строки, с => с.Id == "a-flags");
+            Assert.Contains(строки, с => с.Id == Программа);
             список.OnМеню.Execute("ЭтоНовость");
 
             список.OnМеню.Execute("Поиск");
             список.ТекстОтбора = "без";
-            Assert.Equal("a-flags", Assert.Single(список.Список).Id);
+            Assert.Equal("a-flags", Assert.Single(строки).Id);
             список.OnМеню.Execute("Поиск");
-            Assert.Contains(список.Список, с => с.Id == Программа);
+            Assert.Contains(строки, с => с.Id == Программа);
         }
 
         /// <summary>
@@ -221,22 +244,25 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// The article's discussion settings: hidden, the article loses its discussion on the server and
-        /// the settings panel closes on the server's answer.
+        /// The article's discussion settings: hidden, the article loses its discussion on the server, the
+        /// rating mode chosen in the panel is kept there, and the settings panel closes on the server's answer.
         /// </summary>
         [Fact]
-        public async Task СкрытоеОбсуждениеСтатьиСохраняетсяНаСервере()
+        public async Task СкрытоеОбсуждениеИРежимОценкиСтатьиСохраняютсяНаСервере()
         {
             f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-disc", ["IdParent"] = "", ["Наименование"] = "Вопросы о школе", ["ЕстьОбсуждение"] = "Да" });
             var статья = await ОткрытьСтатью("a-disc");
             статья.OnМеню.Execute("Обсуждение");
             Assert.Equal(("Обсуждение", true), (статья.ТекущаяСтраница, статья.ЕстьОбсуждение));
             статья.OnМеню.Execute("ИзменитьОтображение");
+            Диалоги.Выбрать("Только Оценка");
+            статья.OnМеню.Execute("ИзменитьРежимОценки");
+            await Ждать(() => статья.РежимОценки == "Только Оценка");
             статья.OnМеню.Execute("ПрименитьНастройки");
             await Ждать(() => статья.ТекущаяСтраница == "");
 
             var наСервере = f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-disc");
-            Assert.Equal(("0", "1"), (наСервере["ЕстьОбсуждение"], наСервере["Скрыть"]));
+            Assert.Equal(("0", "1", "Только Оценка"), (наСервере["ЕстьОбсуждение"], наСервере["Скрыть"], наСервере.GetValueOrDefault("РежимОценки")));
         }
 
         /// <summary>
@@ -267,6 +293,41 @@ namespace evdetro.Tests
             await Ждать(() => снова.Документ is Data.ДокументПросмотр д && д.Строки.Count == 1);
             var блок = ((Data.ДокументПросмотр)снова.Документ).Строки[0];
             Assert.Equal(("Двор на Садовой благоустроен", "Жирный", "Центр"), (блок.Текст, блок.НаписаниеTXT, блок.ГоризонтальTXT));
+        }
+
+        /// <summary>
+        /// «Картинка» in the editor: cancelled, it leaves no block; a photo taken for a block is uploaded
+        /// with the article, so the server holds it for a fresh app that opens the article.
+        /// </summary>
+        [Fact]
+        public async Task КартинкаБлокаРедактораОтменяетсяИВыгружаетсяСоСтатьей()
+        {
+            var ид = "a-photo";
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Двор после ремонта", ["ФорматСодержания"] = "ТХТ" });
+            var статья = await ОткрытьСтатью(ид);
+            статья.OnМеню.Execute("РедактироватьСодержимое");
+            var редактор = await Верхняя<РедакторPage, РедакторViewModel>();
+            Диалоги.Выбрать("Отмена");
+            редактор.OnМеню.Execute("Картинка");
+            await Ждать(() => редактор.Режим == "");
+            Assert.Empty(редактор.Документ.Строки);
+
+            Диалоги.Выбрать("Фото, Видео");
+            редактор.OnМеню.Execute("Картинка");
+            var камера = await Верхняя<MediaPage, MediaViewModel>();
+            byte[] снимок;
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) снимок = d.ToArray();
+            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(снимок, 80);
+            камера.OnМеню.Execute("ОК");
+            await Ждать(() => редактор.ТекущаяСтрока.КартинкиИД == камера.ТекущаяКартинка.ID);
+            редактор.OnМеню.Execute("Скрыть");
+            редактор.OnВыход.Execute(null);
+            статья.OnМеню.Execute("Сохранить Шапку");
+
+            await Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == камера.ТекущаяКартинка.ID));
+            var наСервере = f.Сервер.Найти("Картинки", База).Single(з => з.GetValueOrDefault("Id") == камера.ТекущаяКартинка.ID);
+            Assert.Equal(камера.ТекущаяКартинка.КартинкаТХТ, наСервере["КартинкаТХТ"]);
         }
 
         /// <summary>
