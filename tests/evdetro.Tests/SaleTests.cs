@@ -191,5 +191,38 @@ namespace evdetro.Tests
             Assert.Equal("Реализация 12 от 01.12.2026", строка.Наименование);
             Assert.Equal(new[] { 4000m, 1500m, 500m }, new[] { строка.Показатель1, строка.Показатель2, строка.Показатель3 });
         }
+
+        /// <summary>
+        /// The order page closed without sending («Нет»): the order its picked lines saved is in the
+        /// journal it came from, and so is a sent order's copy once its page closes.
+        /// </summary>
+        [Fact]
+        public async Task ЗаявкаИЕеКопияВЖурналеКогдаСтраницаЗакрыта()
+        {
+            Assert.Equal("", await Обмен());
+            var заявка = Заполнить(0, ("p1", 1));
+            var журнал = заявка.Журнал;
+            try
+            {
+                Диалоги.Отвечать(false);
+                заявка.OnClicClose.Execute(null);
+                Assert.Contains(журнал.Items, д => д.Id == заявка.Item.Id);
+
+                журнал.SelectItem = журнал.Items.Single(д => д.Id == заявка.Item.Id);
+                var открыта = Верхняя<ЗаявкаViewModel>();
+                открыта.OnClicMessage.Execute(null);
+                Ожидание.Ждать(() => !string.IsNullOrEmpty(открыта.Номер));
+                Диалоги.Отвечать(true);
+                открыта.OnClicCopy.Execute(null);
+                Ожидание.Ждать(() => открыта.Item.Id != заявка.Item.Id);
+                Диалоги.Отвечать(false);
+                открыта.OnClicClose.Execute(null);
+                Assert.Contains(журнал.Items, д => д.Id == открыта.Item.Id);
+            }
+            finally
+            {
+                Диалоги.Перестать();
+            }
+        }
     }
 }

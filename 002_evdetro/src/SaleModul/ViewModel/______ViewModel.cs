@@ -216,6 +216,7 @@ namespace evdetro.SaleModul.ViewModel
             if(Журнал!=null)
             { 
                 Журнал.ИдетРедактированиеДокумента = false;
+                Журнал.ОбновитьСписок();
             }
             await Navigation.PopModalAsync();
         }
