@@ -176,20 +176,30 @@ namespace evdetro.Tests
             Assert.Equal(300, Журнал(0).Items.Single(д => д.Id == заявка.Item.Id).СуммаДокумента);
         }
 
+        static System.Collections.Generic.IEnumerable<Element> Элементы(Element элемент) =>
+            new[] { элемент }.Concat(((IElementController)элемент).LogicalChildren.SelectMany(Элементы));
+
         /// <summary>
         /// The debts report of k1 as the customer card opens it (asked at once): document sum,
-        /// remaining debt, overdue remainder from the server.
+        /// remaining debt, overdue remainder from the server; the row opens its own document.
         /// </summary>
         [Fact]
         public async Task ОтчетПоДолгамЗаполняетсяССервера()
         {
             Assert.Equal("", await Обмен());
-            var отчет = (OtchetViewModel)new OtchetPage(new КонтрагентыSQLLite().GetItem("k1"), "Долги").BindingContext;
+            var страница = new OtchetPage(new КонтрагентыSQLLite().GetItem("k1"), "Долги");
+            var отчет = (OtchetViewModel)страница.BindingContext;
             for (int i = 0; i < 500 && отчет.ИдетФормированиеОтчета; i++) await Task.Delay(20);
 
             var строка = Assert.Single(отчет.Items);
             Assert.Equal("Реализация 12 от 01.12.2026", строка.Наименование);
             Assert.Equal(new[] { 4000m, 1500m, 500m }, new[] { строка.Показатель1, строка.Показатель2, строка.Показатель3 });
+
+            Элементы(страница).OfType<ListView>().Single().SelectedItem = строка;
+            var документ = (ДокументViewModel)Навигация.NavigationStack.Last().BindingContext;
+            await Навигация.PopAsync(false);
+            Assert.Equal("d12", документ.Item.ИДДокумента);
+            await ОжиданиеАсинхронное.Ждать(() => документ.Item.Контрагент == "ООО Ромашка");
         }
 
         /// <summary>

@@ -389,6 +389,7 @@ namespace evdetro.SaleModul.ViewModel
                         item = new ЭлементОтчета();
                         var dataисп = WebServiceSOAP.ПолучитьССылку(datа[1]);
                         item.Наименование = dataисп[0];
+                        item.РасшифровкаИД = dataисп[1];
 
 
                         item.Показатель1 = decimal.Parse(datа[3]);
@@ -398,6 +399,8 @@ namespace evdetro.SaleModul.ViewModel
 
                         item.Ширина4 = (GridLength)(int)Ширина4.Value;
                         item.Шапка4Видимоть = false;
+                        item.Шапка3Видимоть = true;
+                        item.Шапка2Видимоть = true;
                         
 
                         Items.Add(item);
