@@ -407,15 +407,12 @@ namespace evdetro.SaleModul.ViewModel
 
         }
         /// <summary>
-        /// Writes the "ДатаОбменаОстатки" key even though this step loads price types.
+        /// Saves no date of its own; Цены_Ответ saves the prices' date.
         /// </summary>
         void ТипЦен2_ОтветЗагрузкиТипЦен(string данные, string ошибка)
         {
             if (ошибка == null || ошибка == "")
             {
-                KlientDB.API.ConstantSQLite.УстановитьДанные(
-                            "ДатаОбменаОстатки",
-                           DateTime.Now.ToString());
                 ЦеныSQLLite цены = new ЦеныSQLLite();
                 цены.Ответ += Цены_Ответ;
                 цены.UpDate();
