@@ -89,7 +89,8 @@ namespace evdetro.ViewModels
             }
             if ((параметр as string) == "Обновить")
             {
-                // Only switches the waiting indicator on; no request is started here.
+                // The refresh loop reads the counter and refreshes on its next tick.
+                СчетчикОбновления = 4000;
                 РежимОжидания = true;
                 OnPropertyChanged(nameof(РежимОжидания));
             }

@@ -25,5 +25,12 @@ namespace evdetro.ViewModels
 		{
 			
 		}
+
+		public override void ОтветСохранить(string данные, string ошибка)
+		{
+			base.ОтветСохранить(данные, ошибка);
+			// The id the server gave, so a second save writes the same type.
+			Item.Id = ItemBase.Id = данные;
+		}
 	}
 }
