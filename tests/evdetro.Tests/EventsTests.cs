@@ -146,6 +146,28 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A place the list's refresh brings in after its first answer is listed once.
+        /// </summary>
+        [Fact]
+        public void НовоеМестоВСпискеОдинРаз()
+        {
+            var список = (МестаСписокViewModel)new Views.СписокМестаPage().BindingContext;
+            try
+            {
+                Ждать(() => список.Список.Any(м => м.Id == "m1"));
+                f.Сервер.Записать("Места", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "m-new", ["IdParent"] = "", ["ЭтоГруппа"] = "0", ["Наименование"] = "Библиотека" });
+                список.OnМеню.Execute("Обновить");
+                // The collection the page's list shows (reading Список would rebuild it).
+                Ждать(() => список.cписок.Any(м => м.Id == "m-new"));
+                Assert.Single(список.cписок, м => м.Id == "m-new");
+            }
+            finally
+            {
+                список.СчетчикСтоп = true;
+            }
+        }
+
+        /// <summary>
         /// The main menu's "Виды оплат": "+" opens the card of a new payment type, saved with its kind
         /// of settlement and the field the payer fills in.
         /// </summary>
@@ -166,6 +188,48 @@ namespace evdetro.Tests
 
             var наСервере = НаСервере("ВидыОплат", "QR-код");
             Assert.Equal(("1", "Номер операции"), (наСервере["ВидВзаиморасчетов"], наСервере["ПолеПодтверждения"]));
+        }
+
+        /// <summary>
+        /// The payment type card takes the id the server gave: saved again, the type stays one.
+        /// </summary>
+        [Fact]
+        public void ВидОплатыСохраненныйДваждыОстаетсяОдним()
+        {
+            var список = (ViewModels.ВидыОплатViewModel)new Views.ВидыОплатPage().BindingContext;
+            список.OnМеню.Execute("Создать");
+            Ждать(() => Верхняя is Views.КарточкаВидОплатыPage);
+            var карточка = (ViewModels.КарточкаВидаОплатыViewModel)Верхняя.BindingContext;
+            карточка.Item.Наименование = "Сертификат";
+            карточка.OnМеню.Execute("Сохранить");
+            var ид = НаСервере("ВидыОплат", "Сертификат")["Id"];
+            Ждать(() => карточка.Item.Id == ид);
+            карточка.Item.ПолеПодтверждения = "Номер сертификата";
+            карточка.OnМеню.Execute("Сохранить");
+
+            Ждать(() => f.Сервер.Найти("ВидыОплат", База).Any(з => з.GetValueOrDefault("ПолеПодтверждения") == "Номер сертификата"));
+            Assert.Single(f.Сервер.Найти("ВидыОплат", База), з => з["Наименование"] == "Сертификат");
+        }
+
+        /// <summary>
+        /// «Обновить» on the payment types brings at once a type another phone added.
+        /// </summary>
+        [Fact]
+        public void ОбновлениеВидовОплатПриноситНовыйВид()
+        {
+            var список = (ViewModels.ВидыОплатViewModel)new Views.ВидыОплатPage().BindingContext;
+            список.ВидыОплат = "";
+            try
+            {
+                Ждать(() => список.Список.Count >= 2);
+                f.Сервер.Записать("ВидыОплат", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "v-new", ["IdParent"] = "", ["ЭтоГруппа"] = "0", ["Наименование"] = "Перевод по СБП" });
+                список.OnМеню.Execute("Обновить");
+                Ждать(() => список.Список.Any(в => в.Id == "v-new"));
+            }
+            finally
+            {
+                список.СчетчикСтоп = true;
+            }
         }
 
         static BasePopupT Всплывающее<BasePopupT>() where BasePopupT : class

@@ -296,6 +296,7 @@ namespace evdetro.ViewModels
                 // Starts a new, empty account and opens its card; the list selection is left as it
                 // is.
                 ВыбранноеСообщение = new Сотрудники();
+                OnPropertyChanged("ВыбранноеСообщение");
                 ПросмотрКарточки = true;
                 OnPropertyChanged("ПросмотрКарточки");
             }

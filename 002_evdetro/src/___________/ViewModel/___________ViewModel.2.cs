@@ -6,6 +6,7 @@ using evdetro.Models;
 using evdetro.Views;
 
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -88,7 +89,8 @@ namespace evdetro.Мероприятия.ViewModel
                             СписокБазовый.Add(об);
                             if (ФункцияОтбора(об))
                             {
-                                Список.Add(об);
+                                if (Список.FirstOrDefault(i => i.Id == об.Id) == null)
+                                    Список.Add(об);
                             }
 
                         }
