@@ -342,19 +342,47 @@ namespace evdetro.Tests
         [Fact]
         public void ЗаказИзСпискаЗаказовПартнераПодтверждаетсяОплаченным()
         {
-            Партнер().OnМеню.Execute("Заказы");
-            Ждать(() => Верхняя is SaleModul.View.ЗаявкиСписокPage);
-            var заказы = (SaleModul.ViewModel.ЗаявкиСписокViewModel)Верхняя.BindingContext;
-            Выбрать(заказы, з => з.Id == "z1");
-            заказы.СчетчикСтоп = true;
-            Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
-            var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+            var заказ = ЗаказПартнера("z1");
             // The card reads the order afresh; its groups of lines are formed once it is read.
             Ждать(() => заказ.Группы != null);
             Assert.Equal("Оплачу наличными", заказ.Item.УведомлениеОбОплатеТекст);
             заказ.OnМеню.Execute("ОплатаПодтверждена");
 
             Ждать(() => f.Сервер.Найти("Заявки", База).Single(з => з["Id"] == "z1")["Оплачен"] == "1");
+        }
+
+        /// <summary>
+        /// The partner card's "Заказы", then a tap on the order: its card.
+        /// </summary>
+        static ОформлениеЗаявкиViewModel ЗаказПартнера(string ид)
+        {
+            Партнер().OnМеню.Execute("Заказы");
+            Ждать(() => Верхняя is SaleModul.View.ЗаявкиСписокPage);
+            var заказы = (SaleModul.ViewModel.ЗаявкиСписокViewModel)Верхняя.BindingContext;
+            Выбрать(заказы, з => з.Id == ид);
+            заказы.СчетчикСтоп = true;
+            Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
+            return (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// An order of the user's in the partner's "Заказы", not yet paid: it opens as the partner's,
+        /// with its lines as the server keeps them, and «Оплатить» offers the partner's payment types.
+        /// </summary>
+        [Fact]
+        public void ЗаказИзСпискаЗаказовПартнераОткрываетсяСПартнеромИСтрокамиИОплачивается()
+        {
+            f.Сервер.Записать("Заявки", new() { ["ИДБазы"] = База, ["Id"] = "z-unpaid", ["IdParent"] = "", ["Наименование"] = "Заказ 2", ["ПартнерИД"] = "pt1", ["СуммаДокумента"] = "240", ["Автор"] = Клиент });
+            f.Сервер.Записать("ЗаявкиТовары", new() { ["ИДБазы"] = База, ["Id"] = "zt-unpaid", ["IdДокумента"] = "z-unpaid", ["Номенклатура"] = "np2", ["НоменклатураНаименование"] = "Кофе", ["Количество"] = "2", ["Цена"] = "120", ["Сумма"] = "240" });
+            var заказ = ЗаказПартнера("z-unpaid");
+            Assert.Equal("pt1", заказ.Item.Партнер?.Id);
+            Ждать(() => заказ.Группы?.Count > 0);
+            var строка = Assert.Single(Assert.Single(заказ.Группы));
+            Assert.Equal(("np2", 2m, 240m), (строка.Номенклатура, строка.Количество, строка.Сумма));
+
+            заказ.OnМеню.Execute("Оплатить");
+            Assert.Equal("ВыборМетода", заказ.РежимОплатить);
+            Ждать(() => заказ.СписокВидовОплат.Count == 2);
         }
 
         /// <summary>
@@ -476,7 +504,35 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// «Убрать из корзины» in a cart line's popup deletes the line from the cart's base.
+        /// The cart lists each of its lines (the page's list), at the sum of them; the line popup's
+        /// «−» stops at zero, and the line taken to zero leaves the cart.
+        /// </summary>
+        [Fact]
+        public void КорзинаПоказываетСтрокиАМинусОстанавливаетсяНаНуле()
+        {
+            var товары = Товары();
+            ВКорзину(товары, "np1", 1);
+            ВКорзину(товары, "np2", 1);
+            var корзина = Корзина(товары);
+            Assert.Equal(new[] { "np1", "np2" }, корзина.Список.Select(с => с.Номенклатура).OrderBy(н => н));
+            Assert.Equal(корзина.Список.Sum(с => с.Сумма), корзина.CуммаЗаказа);
+
+            var строка = корзина.Список.Single(с => с.Номенклатура == "np2");
+            var (было, количество) = (корзина.CуммаЗаказа, строка.Количество);
+            корзина.ВыделенныйЭлемент = строка;
+            var окно = Всплывающее<CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныPOP>();
+            for (var i = 0; i <= количество; i++)
+                ((CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныViewModel)окно.BindingContext).OnМеню.Execute("УбратьКоличество");
+            Assert.Equal(0m, строка.Количество);
+            окно.Dismiss(null);
+
+            Ждать(() => корзина.CуммаЗаказа == было - количество * 120);
+            Assert.DoesNotContain(корзина.Список, с => с.Номенклатура == "np2");
+        }
+
+        /// <summary>
+        /// «Убрать из корзины» in a cart line's popup deletes the line from the cart's base, and the
+        /// order then made from the cart goes without it.
         /// </summary>
         [Fact]
         public void УбранаяИзКорзиныСтрокаУдаляется()
@@ -484,14 +540,16 @@ namespace evdetro.Tests
             var товары = Товары();
             ВКорзину(товары, "np1", 1);
             var корзина = Корзина(товары);
-            var было = корзина.CуммаЗаказа;
-            корзина.ВыделенныйЭлемент = корзина.СписокБазовый.First(с => с.Номенклатура == "np1");
+            var убрать = корзина.СписокБазовый.First(с => с.Номенклатура == "np1");
+            var (было, сумма) = (корзина.CуммаЗаказа, убрать.Сумма);
+            корзина.ВыделенныйЭлемент = убрать;
             var строка = Всплывающее<CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныPOP>();
             ((CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныViewModel)строка.BindingContext).OnМеню.Execute("УбратьИзКорзины");
             строка.Dismiss(null);
 
-            Ждать(() => корзина.CуммаЗаказа == было - 350);
+            Ждать(() => корзина.CуммаЗаказа == было - сумма);
             Assert.Empty(new SaleDB.API.ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1" }.GetItems("np1", ""));
+            Assert.DoesNotContain(Оформить(корзина).Item.Состав, с => с.Номенклатура == "np1");
         }
 
         /// <summary>

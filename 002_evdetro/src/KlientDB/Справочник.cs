@@ -17,7 +17,7 @@ namespace KlientDB
     {
         [PrimaryKey]
         public string Id { get; set; } = "";
-        public string IdParent { get; set; }
+        public string IdParent { get; set; } = "";
         private string наименование;
         public string Наименование
         {

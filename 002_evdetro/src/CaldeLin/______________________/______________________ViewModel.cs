@@ -20,9 +20,8 @@ namespace evdetro.CaldeLin.КарточкаПозицииКорзины
                     Item.Количество++;
                     break;
                 case "УбратьКоличество":
-                    // No lower bound is checked here, so repeated presses can take the quantity
-                    // below zero.
-                    Item.Количество--;
+                    // The quantity stops at zero; a line at zero leaves the cart when the popup closes.
+                    if (Item.Количество > 0) Item.Количество--;
                     break;
                 case "ИзменитьКоличество":
                     // The keypad is seeded with the current quantity first, so closing it without

@@ -110,6 +110,16 @@ namespace evdetro.SaleModul.ViewModel
             return true;
         }
 
+        /// <summary>
+        /// The order opens with the list's partner and event (its card reads the order's ids afresh).
+        /// </summary>
+        public override void ОткрытьКарточку()
+        {
+            ВыбранныйЭлемент.Партнер = Партнер;
+            ВыбранныйЭлемент.Мероприятие = Мероприятие;
+            base.ОткрытьКарточку();
+        }
+
         public override ContentPage ПолучитьФормуКарточки()
         {
             return new Мероприятия.View.ОформлениеЗаявкиPage();

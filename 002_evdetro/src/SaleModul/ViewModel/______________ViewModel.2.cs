@@ -107,10 +107,12 @@ namespace evdetro.SaleModul.ViewModel
             // The popup changes the quantity only; the line's sum follows it before the line is saved.
             ВыбранныйЭлемент.Сумма = ВыбранныйЭлемент.Количество * ВыбранныйЭлемент.Цена;
             var source = new ЗаявкиТоварыSQLLite<ЗаявкиТовары>();
-            // A quantity of zero removes the line from storage instead of saving it.
+            // A quantity of zero removes the line from storage and from the cart's lines (which the
+            // order is made of) instead of saving it.
             if (ВыбранныйЭлемент.Количество == 0)
             {
                 source.DeleteItem(ВыбранныйЭлемент.Id);
+                СписокБазовый.Remove(ВыбранныйЭлемент);
             }
             else
             {

@@ -275,6 +275,13 @@ namespace evdetro.Мероприятия.ViewModel
         {
             IsBusy = false;
             СформироватьГруппы();
+            // An order read from the server has its lines read too, by the order's id.
+            if (ошибка == "")
+            {
+                СправочникиWEB<ЗаявкиТовары> строки = new();
+                строки.ОтветСписок += (ответ, о, версия) => { Item.Состав = new ObservableCollection<ЗаявкиТовары>(ответ); СформироватьГруппы(); };
+                строки.UpDate("", "IdДокумента=" + Item.Id);
+            }
             OnPropertyChanged(nameof(Item));
         }
         /// <summary>
