@@ -314,42 +314,19 @@ namespace evdetro.SaleModul.ViewModel
         }
 
 
+        /// <summary>
+        /// The base list's "Создать" makes the new product or group; it is created in the current
+        /// group, bound to the current partner, and opened in the editable card.
+        /// </summary>
+        public override async Task<bool> ПередСозданием(НоменклатураПартнеров объект)
+        {
+            объект.Родитель = ТекущаяГруппа;
+            объект.ПартнерыИД = Партнер.Id;
+            return true;
+        }
+
         public override void Действие(object параметр)
         {
-            // A new product is created in the current group, bound to the current partner, and
-            // opened in the editable card.
-            if (параметр as string == "Создать")
-            {
-                ВыбранныйЭлемент = new НоменклатураПартнеров();
-                ВыбранныйЭлемент.ЭтоНовый = true;
-                ВыбранныйЭлемент.Родитель = ТекущаяГруппа;
-
-                ConstantSQLite константы = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
-                Справочник справочник = new Справочник();
-                if (evdetro.Models.Стиль.РежимДизайна)
-                {
-                    справочник = MainViewModel.Пользователь;
-                }
-                else
-                {
-                    справочник.Id = константы.Получить("ИДКлиента", null);
-                    справочник.Наименование = константы.Получить("ФИО", null);
-                }
-                ВыбранныйЭлемент.ПартнерыИД = Партнер.Id;
-                ОткрытьКарточку();
-            }
-
-            // A new group follows the same path as a product, but is flagged as a group.
-            if (параметр as string == "СоздатьГруппу")
-            {
-                ВыбранныйЭлемент = new НоменклатураПартнеров();
-                ВыбранныйЭлемент.Родитель = ТекущаяГруппа;
-                ВыбранныйЭлемент.ЭтоГруппа = true;
-                ВыбранныйЭлемент.ЭтоНовый = true;
-                ConstantSQLite константы = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
-                ВыбранныйЭлемент.ПартнерыИД = Партнер.Id;
-                ОткрытьКарточку();
-            }
             // Refresh only raises IsBusy here. The explicit notification lets the view react even
             // if the flag was already true.
             if (параметр as string == "Обновить")
