@@ -125,6 +125,15 @@ namespace evdetro.SaleModul.ViewModel
             OnPropertyChanged("Item");
 
         }
+        /// <summary>
+        /// «Удалить» on a payment kind of the list; "Закрыть виды оплат" applies the list to the item.
+        /// </summary>
+        public System.Windows.Input.ICommand OnУдалитьМеню => onУдалитьМеню ??= new Xamarin.Forms.Command(НажатиеУдалитьМеню);
+        Xamarin.Forms.Command onУдалитьМеню;
+        void НажатиеУдалитьМеню(object объект)
+        {
+            Item.СписокВидовОплат.Remove(объект as Мероприятия.Data.ВидыОплат);
+        }
         private void ПолучитьДокумент(evdetro.Data.ДокументПросмотр данные, string ошибка)
         {
             Документ = данные;
