@@ -96,7 +96,37 @@ namespace evdetro.Tests
             вход.OnМеню.Execute("Войти");
 
             Ждать(() => вход.ТекстОшибки == "Неверный пароль");
+            Assert.True(вход.ПоказыватьВопрос);
             Assert.IsType<ПодтверждениеPage>(Верхняя);
+        }
+
+        /// <summary>
+        /// «Внешний Вид» on a phone that remembers no user asks for the login first; logged in, the
+        /// theme list opens at once.
+        /// </summary>
+        [Fact]
+        public void ВнешнийВидПослеВходаОткрываетСписокТем()
+        {
+            var к = new Models.ConstantSQLite();
+            к.SaveItemBool("СохранитьПараметрыВхода", false);
+            к.SaveItem("ИДКлиента", к.Получить("ИДКлиента") ?? База);
+            Models.Стиль.РежимДизайна = true;
+            try
+            {
+                var вход = Вход();
+                вход.OnConnectНастройка.Execute(null);
+                Assert.True(вход.Авторизация);
+                ВыбратьПользователя(вход);
+                вход.Пароль = "1111";
+                вход.OnМеню.Execute("Войти");
+
+                Наверху<ВыборВнешнегоВидViewModel>();
+                Assert.False(вход.Авторизация);
+            }
+            finally
+            {
+                Models.Стиль.РежимДизайна = false;
+            }
         }
 
         /// <summary>

@@ -549,11 +549,11 @@ namespace evdetro.ViewModels
                 {
                     if (Режим == "Внешний вид")
                     {
-                        ОткрытьНастройкуВнешнегоВида();
                         Авторизация = false;
                         OnPropertyChanged("Авторизация");
                         IsBusy = false;
                         OnPropertyChanged("IsBusy");
+                        ОткрытьНастройкуВнешнегоВида();
                     }
                     else
                     {
@@ -583,9 +583,9 @@ namespace evdetro.ViewModels
                         ТекстОшибки = ответ;
 
                     OnPropertyChanged("ТекстОшибки");
-                    ПоказыватьВопрос = true;
-                    OnPropertyChanged("ПоказыватьВопрос");
                 }
+                ПоказыватьВопрос = true;
+                OnPropertyChanged("ПоказыватьВопрос");
             }
             IsBusy = false;
             OnPropertyChanged("IsBusy");
