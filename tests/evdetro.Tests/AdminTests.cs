@@ -525,6 +525,41 @@ namespace evdetro.Tests
             Assert.Null(new Models.ТемыSQLite().GetItem(тема.Id));
         }
 
+        /// <summary>
+        /// A theme is saved with its login-screen part, which the theme list shows; a second theme
+        /// saved after it joins the list too.
+        /// </summary>
+        [Fact]
+        public void ТемаСохраняетсяСЗаставкойИСписокОбновляется()
+        {
+            var темы = Открыть<ВыборВнешнегоВидViewModel>(new ВыборВнешнегоВидPage());
+            var ид = new List<string>();
+            try
+            {
+                foreach (var имя in new[] { "Тема агитатора", "Тема штаба" })
+                {
+                    темы.OnСоздать.Execute(null);
+                    var редактор = Наверху<НастройкиВнешнегоВидаViewModel>();
+                    редактор.СтильНастройки.Тема.Наименование = имя;
+                    Отвечать(true);
+                    редактор.OnСохранить.Execute(null);
+                    ид.Add(редактор.СтильНастройки.Тема.Id);
+
+                    Ждать(() => темы.СписокТем.Any(т => т.Наименование == имя));
+                    Навигация.PopAsync(false);
+                }
+                var тема = темы.СписокТем.Single(т => т.Id == ид[0]);
+                Assert.NotNull(тема.ФормаВхода);
+                Assert.StartsWith("ФормаВхода#-#", new Models.ТемыSQLite().GetItem(ид[0]).ДанныеЗаставка);
+                Ждать(() => f.Сервер.Найти("Темы", База, з => з.GetValueOrDefault("Id") == ид[1]).Count == 1);
+                Assert.StartsWith("ФормаВхода#-#", f.Сервер.Найти("Темы", База, з => з["Id"] == ид[1]).Single().GetValueOrDefault("ДанныеЗаставка"));
+            }
+            finally
+            {
+                foreach (var и in ид) new Models.ТемыSQLite().DeleteItem(и);
+            }
+        }
+
         [Fact]
         public void ТемаБезНаименованияНеСохраняется()
         {

@@ -396,6 +396,7 @@ namespace evdetro.ViewModels
                 return;
             }
             СтильНастройки.Тема.Данные = СтильНастройки.ПолучитьTXT();
+            СтильНастройки.Тема.ДанныеЗаставка = СтильНастройки.ПолучитьTXTВход();
             СтильНастройки.Тема.Версия = DateTime.Now.ToString();
             ТемыSQLite TemaSQLite = new ТемыSQLite(KlientDB.API.SQLiteBase.DataBase.database);
             TemaSQLite.Ответ += ПолученОтвет;
@@ -444,6 +445,7 @@ namespace evdetro.ViewModels
                 }
             }
             СтильНастройки.Тема.Данные = СтильНастройки.ПолучитьTXT();
+            СтильНастройки.Тема.ДанныеЗаставка = СтильНастройки.ПолучитьTXTВход();
             // Runs after Данные is set and before ДанныеЗаставка is written to the settings table
             // below.
             СтильНастройки.Тема.ЗаполнитьЭлементыЗаставки();
