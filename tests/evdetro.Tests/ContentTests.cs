@@ -557,26 +557,42 @@ namespace evdetro.Tests
 
         /// <summary>
         /// «РежимОбщиеНастройки» on the main page shows the main-page settings popup with the base's
-        /// values; saved, the names and switches reach the server, and the popup closes.
+        /// values, its switches as the main menu shows them (a module the base never set is on);
+        /// saved, the names and switches reach the server, the popup closes, and the main page,
+        /// re-reading the settings after the upload, keeps what was saved.
         /// </summary>
         [Fact]
         public async Task НастройкиГлавнойСтраницыСохраняютсяНаСервере()
         {
             new Models.ConstantSQLite().SaveItem("НаименованиеОбсуждения", "Обсуждения");
+            foreach (var имя in new[] { "ЕстьПредзаказы", "ЕстьМероприятия", "ЕстьБилеты" })
+                KlientDB.API.SQLiteBase.DataBase.database.Delete<KlientDB.Constant>(имя);
             var главная = new ShopViewModul();
+            var перечитана = false;
+            главная.PropertyChanged += (о, e) => перечитана |= e.PropertyName == "ОпцияНовости";
             главная.OnМеню.Execute("РежимОбщиеНастройки");
             var окно = Assert.IsType<CaldeLin.НастройкиГлавнойСтраницы.НастройкаГлавнойСтраницыPOP>(Xamarin.CommunityToolkit.UI.Views.BasePopup.Current);
             var vm = (CaldeLin.НастройкиГлавнойСтраницы.НастройкиГлавнойСтраницыViewModel)окно.BindingContext;
             Assert.Equal("Обсуждения", vm.НаименованиеОбсуждения);
+            Assert.Equal((главная.ЕстьПредзаказы, главная.ЕстьМероприятия, главная.ЕстьБилеты), (vm.ЕстьПредзаказы, vm.ЕстьМероприятия, vm.ЕстьБилеты));
 
-            vm.НаименованиеОбсуждения = "Диалог с кандидатом";
-            vm.ЕстьПредзаказы = true;
-            vm.OnМеню.Execute("СохранитьОбщиеНастройки");
-            окно.Dismiss(null);
-            await Ждать(() => НаСервере("ЕстьПредзаказы") != "");
-            Assert.Equal("Да", НаСервере("ЕстьПредзаказы"));
-            Assert.Equal("Диалог с кандидатом", НаСервере("НаименованиеОбсуждения"));
-            Assert.Null(Xamarin.CommunityToolkit.UI.Views.BasePopup.Current);
+            try
+            {
+                vm.НаименованиеОбсуждения = "Диалог с кандидатом";
+                vm.ОпцииНовость = false;
+                vm.OnМеню.Execute("СохранитьОбщиеНастройки");
+                окно.Dismiss(null);
+                await Ждать(() => перечитана);
+                Assert.Equal(("Да", "Нет", "Диалог с кандидатом"), (НаСервере("ЕстьПредзаказы"), НаСервере("ОпцияНовости"), НаСервере("НаименованиеОбсуждения")));
+                Assert.False(главная.ОпцияНовости);
+                Assert.True(главная.ЕстьПредзаказы && главная.ЕстьМероприятия && главная.ЕстьБилеты);
+                Assert.Null(Xamarin.CommunityToolkit.UI.Views.BasePopup.Current);
+            }
+            finally
+            {
+                f.Сервер.Записать("Константы", new Dictionary<string, string> { ["ИДБазы"] = База, ["Имя"] = "ОпцияНовости", ["Значение"] = "Да" });
+                new Models.ConstantSQLite().SaveItem("ОпцияНовости", "Да");
+            }
         }
 
         /// <summary>

@@ -991,6 +991,9 @@ namespace evdetro.ViewModels
                 OnPropertyChanged("КартинкаВыбора");
                 РедактированиеШапки = false;
                 OnPropertyChanged("РедактированиеШапки");
+                OnPropertyChanged("ТорговаяМарка");
+                OnPropertyChanged("Должность");
+                OnPropertyChanged("Девиз");
                 OnPropertyChanged("ОпцияОбращения");
                 OnPropertyChanged("ОпцияОбсуждения");
                 OnPropertyChanged("ОпцияНовости");
@@ -1143,8 +1146,8 @@ namespace evdetro.ViewModels
             {
                 РежимНастройкиОбщие = true;
                 НастройкаГлавнойСтраницыPOP p1 = new evdetro.CaldeLin.НастройкиГлавнойСтраницы.НастройкаГлавнойСтраницыPOP();
+                ((p1.BindingContext) as BaseViewModel).ВозвратНаГлавную += ОтветСохранения;
                 await Navigation.ShowPopupAsync(p1);
-                ЗапроНаОбновление();
                 СтраницаМеню = "";
                 OnPropertyChanged("СтраницаМеню");
             }
@@ -1197,6 +1200,7 @@ namespace evdetro.ViewModels
             else if (параметр as string == "СохранитьНасстройки")
             {
                 СтильДанные.ЛоготипTXT = КартинкаВыбора.КартинкаТХТ;
+                СтильДанные.ПодключениеОписаниеНадпись = Девиз;
                 List<Constant> s1 = new List<Constant>();
                 ConstantSQLite zz = new ConstantSQLite();
                 zz.Ответ += ОтветСохранения;
