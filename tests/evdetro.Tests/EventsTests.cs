@@ -176,11 +176,9 @@ namespace evdetro.Tests
 
         /// <summary>
         /// The main menu's "СписокБилетов": "+" asks the event in a popup and opens the new ticket's
-        /// card at the event's price; two guests, a group of one's own, the payment type and its
-        /// confirmation, and "ПодтвердитьОплату" saves the ticket with them.
+        /// card for ev1.
         /// </summary>
-        [Fact]
-        public void НовыйБилетСГостямиОплачиваетсяИСохраняется()
+        static БилетКарточкаViewModel НовыйБилет()
         {
             var p = new БилетыСписокОбщийPage();
             var список = (БилетыСписокViewModel)p.BindingContext;
@@ -190,7 +188,17 @@ namespace evdetro.Tests
             Выбрать((МероприятияСписокViewModel)выбор.BindingContext, м => м.Id == "ev1");
             Ждать(() => Верхняя is БилетыКарточкаPage);
             список.СчетчикСтоп = true;
-            var билет = (БилетКарточкаViewModel)Верхняя.BindingContext;
+            return (БилетКарточкаViewModel)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// The new ticket's card is at the event's price; two guests, a group of one's own, the
+        /// payment type and its confirmation, and "ПодтвердитьОплату" saves the ticket with them.
+        /// </summary>
+        [Fact]
+        public void НовыйБилетСГостямиОплачиваетсяИСохраняется()
+        {
+            var билет = НовыйБилет();
             Ждать(() => билет.СписокВидовОплат.Count == 1);
             Assert.Equal(500, билет.Item.Цена);
 
@@ -216,6 +224,36 @@ namespace evdetro.Tests
             Assert.Equal(("ev1", "2", "1000", "v1", Клиент), (наСервере["МероприятиеИД"], наСервере["Количество"], наСервере["Сумма"], наСервере["ВидОплатыИД"], наСервере["ПлатильщикИД"]));
             Assert.Equal(билет.Item.Группа.Id, наСервере["ГруппаИД"]);
             Assert.Contains("Иванова", наСервере["СписокГостейИД"]);
+        }
+
+        /// <summary>
+        /// A ticket the payer has paid for ("ПодтвердитьОплату" saves it with the payment notice):
+        /// «Оплата подтверждена» saves the same ticket, by the id the first save answered, marked
+        /// paid.
+        /// </summary>
+        [Fact]
+        public void ОплатаПодтвержденаОтмечаетТотЖеБилетОплаченным()
+        {
+            var билет = НовыйБилет();
+            Ждать(() => билет.СписокВидовОплат.Count == 1);
+            билет.OnМеню.Execute("Создать");
+            (билет.ВыбранныйГость.Фамилия, билет.ВыбранныйГость.Имя, билет.ВыбранныйГость.Отчество) = ("Орлов", "Олег", "О.");
+            билет.OnМеню.Execute("ДобавитьГостя");
+            билет.OnМеню.Execute("Оплатить");
+            билет.OnМеню.Execute("ГруппаРазмещенияСобственная");
+            билет.НаименованиеГруппы = "Орловы";
+            билет.OnМеню.Execute("ПодтвердитьНаименование");
+            билет.ВыделенныйВидОплаты = билет.СписокВидовОплат[0];
+            (билет.Item.ТекстПодтверждения, билет.Item.НомерТелефона) = ("Отдам кассиру", "+7 900 000-00-15");
+            билет.OnМеню.Execute("ПодтвердитьОплату");
+            // The save's answer (the ticket's id) is in before the next tap.
+            Ждать(() => билет.Item.Id != "");
+            билет.OnМеню.Execute("ОплатаПодтверждена");
+
+            bool Наш(Dictionary<string, string> з) => з.GetValueOrDefault("ТекстПодтверждения") == "Отдам кассиру";
+            Ждать(() => f.Сервер.Найти("Билеты", База).Any(з => Наш(з) && з["БилетОплачен"] == "1"));
+            var наСервере = Assert.Single(f.Сервер.Найти("Билеты", База), Наш);
+            Assert.Equal((билет.Item.Id, "1"), (наСервере["Id"], наСервере["УведомлениеОбОплате"]));
         }
 
         /// <summary>
@@ -441,7 +479,8 @@ namespace evdetro.Tests
 
         /// <summary>
         /// The event card's "Билеты": the user's tickets of the event; in a ticket's card a guest is
-        /// deleted from its menu and the quantity typed on the keypad, and "Сохранить" keeps both.
+        /// deleted from its menu and the quantity typed on the keypad, which reprices the ticket, and
+        /// "Сохранить" keeps both.
         /// </summary>
         [Fact]
         public void БилетМероприятияТеряетГостяИМеняетКоличество()
@@ -469,9 +508,11 @@ namespace evdetro.Tests
             цифры.OnМеню.Execute("ОК");
             клавиатура.Dismiss("Close button tapped");
             Ждать(() => билет.Item.Количество == 3);
+            Assert.Equal(1500, билет.Item.Сумма);
             билет.OnМеню.Execute("Сохранить");
 
             Ждать(() => f.Сервер.Найти("Билеты", База).Single(з => з["Id"] == "b1")["Количество"] == "3");
+            Assert.Equal("1500", f.Сервер.Найти("Билеты", База).Single(з => з["Id"] == "b1")["Сумма"]);
             Assert.Equal("gg1#-#Сидоров Сидор", f.Сервер.Найти("Билеты", База).Single(з => з["Id"] == "b1")["СписокГостейИД"]);
         }
 
@@ -495,7 +536,8 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// A guest without a name part is not added to the ticket; the card names what is missing.
+        /// A guest without a name part is not added to the ticket, whether nothing was typed or a
+        /// part was cleared; the card names what is missing.
         /// </summary>
         [Fact]
         public void ГостьБезИмениИФамилииНеДобавляетсяВБилет()
@@ -503,6 +545,10 @@ namespace evdetro.Tests
             var билет = (БилетКарточкаViewModel)new БилетыКарточкаPage().BindingContext;
             билет.Item = new Мероприятия.Data.Билеты { ЭтоНовый = true, Мероприятие = new Мероприятия.Data.Мероприятия { Id = "ev1", Цена = 500 } };
             билет.OnМеню.Execute("Создать");
+            билет.OnМеню.Execute("ДобавитьГостя");
+            Assert.Equal("Укажите: Имя ,Отчество ,Фамилия", билет.ТекстОшибки);
+            Assert.Empty(билет.Item.СписокГостей);
+
             (билет.ВыбранныйГость.Фамилия, билет.ВыбранныйГость.Имя, билет.ВыбранныйГость.Отчество) = ("", "", "Петрович");
             билет.OnМеню.Execute("ДобавитьГостя");
 

@@ -15,12 +15,12 @@ namespace SaleDB.Мероприятия
         where G : Справочник, new()
     {
         protected Справочник мероприятие;
-        decimal сумма;
+        decimal сумма, количество;
         G группа;
 
         public string МероприятиеИД { get; set; }
         public string СписокГостейИД { get; set; }
-        public decimal Количество { get; set; }
+        public decimal Количество { get => количество; set { количество = value; OnPropertyChanged("Количество"); } }
         public decimal Цена { get; set; }
         public decimal Сумма { get => сумма; set { сумма = value; OnPropertyChanged("Сумма"); } }
         public string ГруппаИД { get; set; }

@@ -16,11 +16,9 @@ namespace SaleDB.Мероприятия
         public Гости() { }
         public Гости(string ссылка) { ЗаполнитьПоСсылке(ссылка); }
 
-        string фамилия, имя, отчество;
-        // Editing a part of the name renames the guest (ИзменениеНаименования), as the card's fields do.
-        public string Фамилия { get => фамилия; set { фамилия = value; ИзменениеНаименования(); } }
-        public string Имя { get => имя; set { имя = value; ИзменениеНаименования(); } }
-        public string Отчество { get => отчество; set { отчество = value; ИзменениеНаименования(); } }
+        public string Фамилия { get; set; }
+        public string Имя { get; set; }
+        public string Отчество { get; set; }
         public string ОтветственныйИД { get; set; }
         public string ПартнерыИД { get; set; }
         public int КоличествоГостей { get; set; }

@@ -50,6 +50,11 @@ namespace evdetro.Мероприятия.ViewModel
             {
                 ВыбранныйЭлемент.Мероприятие = мероприятие;
             }
+            else if (ВыбранныйЭлемент.Мероприятие == null)
+            {
+                // A ticket of the common list knows only its event's id; the card reads the event by it.
+                ВыбранныйЭлемент.УстановитьМероприятие(ВыбранныйЭлемент.МероприятиеИД);
+            }
         }
         public БилетыСписокViewModel()
         {

@@ -230,26 +230,25 @@ namespace evdetro.Мероприятия.ViewModel
             }
             else if (параметр as string == "ДобавитьГостя")
             {
-                // Only empty strings are checked. A null name field does not trigger the error
-                // here.
-                if (ВыбранныйГость.Имя == "" || ВыбранныйГость.Отчество == "" || ВыбранныйГость.Фамилия == "")
+                // An untouched name field is null, a cleared one empty: both trigger the error.
+                if (string.IsNullOrEmpty(ВыбранныйГость.Имя) || string.IsNullOrEmpty(ВыбранныйГость.Отчество) || string.IsNullOrEmpty(ВыбранныйГость.Фамилия))
                 {
                     ПоказатьОшибку = true;
                     var ТекстОшибка = "Укажите: ";
                     var дел = "";
-                    if (ВыбранныйГость.Имя == "")
+                    if (string.IsNullOrEmpty(ВыбранныйГость.Имя))
                     {
                         ТекстОшибка += "Имя";
                         // The separator is written as " ," exactly. For example, missing Имя and
                         // Фамилия gives "Укажите: Имя ,Фамилия".
                         дел = " ,";
                     }
-                    if (ВыбранныйГость.Отчество == "")
+                    if (string.IsNullOrEmpty(ВыбранныйГость.Отчество))
                     {
                         ТекстОшибка = ТекстОшибка + дел + "Отчество";
                         дел = " ,";
                     }
-                    if (ВыбранныйГость.Фамилия == "")
+                    if (string.IsNullOrEmpty(ВыбранныйГость.Фамилия))
                     {
                         ТекстОшибка = ТекстОшибка + дел + "Фамилия";
                         дел = " ,";
@@ -260,6 +259,7 @@ namespace evdetro.Мероприятия.ViewModel
                     return;
                 }
                 РежимДобавленияГость = false;
+                ВыбранныйГость.ИзменениеНаименования();
                // An edited guest is already in the list and is not added twice. Only new guests
                // are appended.
                if( Item.СписокГостей.IndexOf(ВыбранныйГость) == -1)
@@ -306,8 +306,9 @@ namespace evdetro.Мероприятия.ViewModel
                 }
                 Item.ВидОплаты = ВыбранныйВидОплаты;
                 Item.ДатаОплаты = DateTime.Now;
-                // Validation runs after the method and date are written to Item. On failure those
-                // values stay on Item but are not saved.
+                Item.УведомлениеОбОплате = true;
+                // Validation runs after the method, date and notice are written to Item. On failure
+                // those values stay on Item but are not saved.
                 if (Item.ТекстПодтверждения == "" || Item.ТекстПодтверждения == null)
                 {
                     // The field name shown comes from the chosen method, so ВыбранныйВидОплаты
@@ -432,6 +433,7 @@ namespace evdetro.Мероприятия.ViewModel
                     (Клава.BindingContext as КлавиатураViewModel).КоличенствоПолучатель = Item.Количество;
                     await Navigation.ShowPopupAsync(Клава);
                     Item.Количество = (int)(Клава.BindingContext as КлавиатураViewModel).КоличенствоПолучатель;
+                    Item.Сумма = Item.Количество * Item.Цена;
                 }
 
             }
@@ -442,6 +444,9 @@ namespace evdetro.Мероприятия.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
+            // The save response text is the ticket's Id, so the next save updates the same ticket.
+            Item.Id = данные;
+            ItemBase.Id = данные;
             OnPropertyChanged("Item");
             Обновить();
         }
@@ -537,6 +542,8 @@ namespace evdetro.Мероприятия.ViewModel
                 Item.Цена = Item.Мероприятие.Цена;
                 Item.Сумма = Item.Количество * Item.Цена;
             }
+            // The event's payment types arrive after this answer: their change is announced again.
+            Item.Мероприятие.PropertyChanged += (о, е) => { if (е.PropertyName == "СписокВидовОплат") OnPropertyChanged("СписокВидовОплат"); };
             Item.Мероприятие.ОбновитьСписки();
         }
 
