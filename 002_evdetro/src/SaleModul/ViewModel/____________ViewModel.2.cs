@@ -41,10 +41,11 @@ namespace evdetro.SaleModul.ViewModel
           
             set 
             {
-                // Setting a non-null partner starts a reload on a worker thread, so the handlers
-                // that follow run off the UI thread.
+                // Setting a non-null partner, or any partner once the event is set (the event's
+                // orders), starts a reload on a worker thread, so the handlers that follow run off
+                // the UI thread.
                 SetProperty(ref партнер, value);
-                if (партнер != null)
+                if (партнер != null || мероприятие != null)
                 {
                     Task.Run(() =>  { ОбновитьДанные(); });
                 }

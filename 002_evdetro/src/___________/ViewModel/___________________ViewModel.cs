@@ -275,7 +275,7 @@ namespace evdetro.Мероприятия.ViewModel
             if (параметр as string == "ПросмотрМеста")
             {
                 КарточкаМестаИзбирательPage d = new КарточкаМестаИзбирательPage();
-                (d.BindingContext as КарточкаМестаViewModel).Item = Item.Место;
+                (d.BindingContext as КарточкаМестаViewModel).Item = Item.Место ?? new Места { Id = Item.МестоИД };
                 (d.BindingContext as КарточкаМестаViewModel).ВозвратНаГлавную += OnЗакрытиеКарточки;
 
                 // Not awaited, so this command returns before the push completes and IsBusy is not
@@ -288,8 +288,8 @@ namespace evdetro.Мероприятия.ViewModel
             {
                 РежимВидыОплат = false;
                 РежимПартнеры = false;
-                // Closing either list rebuilds the event's payment and partner data from the
-                // edited collections.
+                // Closing either list (and saving, ПередСохранением) rebuilds the event's payment
+                // and partner data from the edited collections.
                 Item.ЗаполнитьПоСпискуОплат();
                 Item.ЗаполнитьПоСпискуПартнеров();
                 OnPropertyChanged("РежимВидыОплат");
@@ -433,8 +433,18 @@ namespace evdetro.Мероприятия.ViewModel
 
                 return;
             }
+            // Offers of ВыбранныйПартнер0 picked guest by guest, every guest of the event listed.
             if (параметр as string == "Подбор по гостям")
             {
+                IsBusy = true;
+
+                ГостиСписокPage d = new ГостиСписокPage();
+                (d.BindingContext as ГостиСписокViewModel).ВозвратНаГлавную += СбросОжидания;
+                (d.BindingContext as ГостиСписокViewModel).Партнер = ВыбранныйПартнер0;
+                (d.BindingContext as ГостиСписокViewModel).РежимПредложениеПартнера = true;
+                (d.BindingContext as ГостиСписокViewModel).Мероприятие = Item;
+
+                await Navigation.PushAsync(d);
                 return;
             }
             if (параметр as string == "Заказы")
@@ -584,6 +594,13 @@ namespace evdetro.Мероприятия.ViewModel
         #endregion
 
         #region Интернет_запросы_internet
+
+        public override void ПередСохранением()
+        {
+            base.ПередСохранением();
+            Item.ЗаполнитьПоСпискуОплат();
+            Item.ЗаполнитьПоСпискуПартнеров();
+        }
 
         public override void ОтветСохранить(string данные, string ошибка)
         {
