@@ -300,11 +300,12 @@ namespace evdetro.Мероприятия.ViewModel
         }
 
         /// <summary>
-        /// Opens the cart for the current client as the responsible person, with the same event and
-        /// partner.
+        /// «ОткрытьКорзину» opens the cart for the current client as the responsible person, with
+        /// the same event and partner.
         /// </summary>
         public override async void Действие(object параметр)
         {
+            if (параметр as string != "ОткрытьКорзину") return;
             IsBusy = true;
             КорзинаПокупокPage корзинаПокупокPage = new();
             (корзинаПокупокPage.BindingContext as SaleModul.ViewModel.КорзинаПокупокViewModel).Мероприятие = Мероприятие;

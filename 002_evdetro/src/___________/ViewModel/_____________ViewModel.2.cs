@@ -70,6 +70,8 @@ namespace evdetro.Мероприятия.ViewModel
 
         public override void Действие(object параметр)
         {
+            // «Группа размещения» is the guest's parent: picked from the event's groups of guests.
+            if (параметр as string == "ГруппаРазмещения") base.Действие("ВыбратьРодителя");
         }
 
         public override void ОтветСохранить(string данные, string ошибка)
@@ -102,7 +104,11 @@ namespace evdetro.Мероприятия.ViewModel
 
         public override ContentPage ПолучитьФормуСписка()
         {
-            return new ГостиКарточкаPage();
+            // The event's groups of guests: set before the event, whose setter starts the load.
+            var Страница = new ГостиСписокPage();
+            (Страница.BindingContext as ГостиСписокViewModel).ТолькоГруппы = true;
+            (Страница.BindingContext as ГостиСписокViewModel).Мероприятие = Мероприятие;
+            return Страница;
         }
     }
 }
