@@ -29,7 +29,15 @@ namespace KlientDB
         /// </summary>
         [Ignore]
         public string НАИМЕНОВАНИЕ => (Наименование ?? "").ToUpper();
-        public string НаименованиеПолное { get; set; }
+        private string наименованиеПолное;
+        /// <summary>
+        /// Полное наименование плитки; у записи без своего - ее Наименование.
+        /// </summary>
+        public string НаименованиеПолное
+        {
+            get => string.IsNullOrEmpty(наименованиеПолное) ? Наименование : наименованиеПолное;
+            set => наименованиеПолное = value;
+        }
         public string Содержание { get; set; }
         public bool ЭтоГруппа { get; set; }
         /// <summary>

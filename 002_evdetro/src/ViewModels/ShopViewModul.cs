@@ -1749,7 +1749,6 @@ namespace evdetro.ViewModels
                 (p.BindingContext as evdetro.Мероприятия.ViewModel.КарточкаМероприятияViewModel).ВозвратНаГлавную += СбросОжидания;
 
                 Navigation.PushAsync(p);
-                evdetro.Мероприятия.View.КарточкаМероприятияИзбирательPage.Открыть(данные as evdetro.Мероприятия.Data.Мероприятия, СбросОжидания);
 
 
 
