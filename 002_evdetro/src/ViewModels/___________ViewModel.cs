@@ -67,6 +67,7 @@ namespace evdetro.ViewModels
                 (nCard.BindingContext as КарточкаЗадачиViewModel).ОткрытоИзКарточкм = true;
             }
             (nCard.BindingContext as КарточкаЗадачиViewModel).ОснованиеСообщения = ТекущийЭлемент;
+            (nCard.BindingContext as КарточкаЗадачиViewModel).ОснованиеЗадачи = ОснованиеЗадачи;
             (nCard.BindingContext as КарточкаЗадачиViewModel).ВозвратНаГлавную += ВозвратНаФорму;
             Navigation.PushAsync(nCard);
         }
