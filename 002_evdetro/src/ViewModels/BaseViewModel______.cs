@@ -322,6 +322,7 @@ namespace evdetro.ViewModels
                 var k = new Картинка();
                 k.КартинкаТХТ = Картинка.Буфер.КартинкаТХТ;
                 k.КартинкаТХТ120 = Картинка.Буфер.КартинкаТХТ120;
+                k.ID = System.Guid.NewGuid().ToString();
                 k.ЭтоСоздатель = true;
                 // k was just created, so this check always passes.
                 if (k != null)

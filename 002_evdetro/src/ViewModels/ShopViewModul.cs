@@ -1014,7 +1014,7 @@ namespace evdetro.ViewModels
 
         private void ПросмотрЛоготипа()
         {
-            КартинкаViewModel.ПоказатьКартинку(new Data.Картинка() { КартинкаТХТ = СтильДанные.ЛоготипTXT }, !ЭтоДизайн);
+            КартинкаViewModel.ПоказатьКартинку(new Data.Картинка() { ID = Guid.NewGuid().ToString(), КартинкаТХТ = СтильДанные.ЛоготипTXT }, !ЭтоДизайн);
         }
 
 
