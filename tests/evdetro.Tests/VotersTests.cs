@@ -38,6 +38,9 @@ namespace evdetro.Tests
             к.SaveItemBool("СохранитьПараметрыВхода", true);
             к.SaveItem("ПользовательИД", "2b3c4d5e-6f70-4182-93a4-b5c6d7e8f901");
             к.SaveItem("ПользовательНаименование", "Администратор штаба");
+            // The reader's pages on this phone write as Смирнов, already a voter of the base: a
+            // question from any other client id would make that client a voter too.
+            к.SaveItem("ИДКлиента", Смирнов);
             Assert.True(new ПодтверждениеViewModel().СохранитьПараметрыВхода);
         }
 
@@ -156,7 +159,9 @@ namespace evdetro.Tests
                 обращение.OnМеню.Execute("ОтправитАрхив");
                 await Ждать(() => обращение.ОснованиеСообщения.Архив);
                 Assert.False(обращение.ОснованиеСообщения.ВРаботе);
-                Assert.Equal("1", НаСервере(ОбращениеСмирнова)["Архив"]);
+                var архив = НаСервере(ОбращениеСмирнова);
+                Assert.Equal(("1", "1", "Ответ не требуется"), (архив["Архив"], архив["Адекватность"], архив["Действие"]));
+                Assert.Equal(1, (await Избиратели()).Список.Single(л => л.Id == Смирнов).АдекватностьДа);
 
                 // The same tap on an archived appeal returns it to work.
                 обращение.OnМеню.Execute("ОтправитАрхив");
@@ -165,7 +170,7 @@ namespace evdetro.Tests
             }
             finally
             {
-                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = ОбращениеСмирнова, ["Архив"] = "0", ["ВРаботе"] = "0" });
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = ОбращениеСмирнова, ["Архив"] = "0", ["ВРаботе"] = "0", ["Адекватность"] = "0", ["Действие"] = "" });
             }
         }
 
@@ -321,6 +326,58 @@ namespace evdetro.Tests
             var наСервере = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Приглашаем вас на встречу в субботу"));
             Assert.Equal((Смирнов, ""), (наСервере["ИДКонтрагента"], наСервере["ИДОбъекта"]));
             Assert.Equal(наСервере["Id"], обращение.ОснованиеСообщения.Id);
+
+            // Archived from its own card, it is the message that goes to the archive.
+            try
+            {
+                обращение.OnМеню.Execute("ОтправитАрхив");
+                await Ждать(() => НаСервере(наСервере["Id"]).GetValueOrDefault("Архив") == "1");
+            }
+            finally
+            {
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = наСервере["Id"], ["Архив"] = "0" });
+            }
+        }
+
+        /// <summary>
+        /// A reader on another phone asks a question: the office's server makes him a voter of the
+        /// base. The report's variants narrow the voters list: «АктивныхN» to those who wrote in the
+        /// last N days, «Блок» and «Действующие» to blocked and not blocked voters.
+        /// </summary>
+        [Fact]
+        public async Task ВопросЧитателяДелаетЕгоИзбирателемАВариантыОтбираютСписок()
+        {
+            const string Читатель = "0a1b2c3d-4e5f-4a6b-8c7d-9e0f1a2b3c4d";
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("ИДКлиента", Читатель);
+            var чат = (MessageViewModel)new MessagePage().BindingContext;
+            чат.OnМеню.Execute("Вопрос");
+            чат.Содержание = "Где ближайший агитпункт?";
+            чат.OnОтправить.Execute(null);
+            await Ждать(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
+            к.SaveItem("ИДКлиента", Смирнов);
+            var вопрос = чат.ИДОбъекта;
+            try
+            {
+                var список = await Избиратели();
+                Assert.Contains(список.Список, л => л.Id == Читатель);
+                async Task<bool> Виден(string вариант)
+                {
+                    список.OnМеню.Execute(вариант);
+                    await Ждать(() => !список.РежимОжидания);
+                    return список.Список.Any(л => л.Id == Читатель);
+                }
+                Assert.True(await Виден("Активных0"));
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = вопрос, ["Дата"] = DateTime.Now.AddDays(-10).ToString("o") });
+                Assert.Equal((false, true), (await Виден("Активных7"), await Виден("Активных14")));
+                Assert.Equal((true, false), (await Виден("Действующие"), await Виден("Блок")));
+                f.Сервер.Записать("Лицензии", new() { ["ИДБазы"] = База, ["Id"] = Читатель, ["Блокирован"] = "1" });
+                Assert.Equal((false, true), (await Виден("Действующие"), await Виден("Блок")));
+            }
+            finally
+            {
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = вопрос, ["Автор"] = "", ["Новый"] = "0" });
+            }
         }
 
         /// <summary>

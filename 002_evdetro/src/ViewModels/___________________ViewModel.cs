@@ -642,9 +642,11 @@ namespace evdetro.ViewModels
             else
             {
                 сообщение.ИДОбъекта = "";
-                // With no parent message the outgoing message becomes the parent and is written to
-                // the field without the setter's side effects.
+                // With no parent message the outgoing message becomes the parent. Only the field is
+                // set (the setter would reload the form's pictures before they are copied below), so
+                // the archive carrier is pointed at it here.
                 основаниеСообщения = сообщение;
+                СообщениеПоручение.ИДОбъекта = сообщение.Id;
             }
             сообщение.ИДКонтрагента = Item.Id;
             сообщение.Картинки = "";

@@ -172,7 +172,7 @@ namespace evdetro.ViewModels
 
             sMessageService.ОтветЛицензииСДатой += ОтветНаОбновить; ;
             sMessageService.СобытиеИндексы += ОтветИндексы;
-            sMessageService.ОбратившиесяИзбиратели(ТекущаяСтраница, "", ТекстОтбора, ДатаОбновленияТХТ);
+            sMessageService.ОбратившиесяИзбиратели(ТекущаяСтраница, ВариантОтчета, ТекстОтбора, ДатаОбновленияТХТ);
             }
         /// <summary>
         /// The page list is replaced as a whole rather than changed in place, so the view rebinds
@@ -447,11 +447,13 @@ namespace evdetro.ViewModels
 
         /// <summary>
         /// Choosing the variant that is already active clears it, so the same menu item switches a
-        /// variant on and off. Any change drops the chosen page and triggers a reload.
+        /// variant on and off. Any change drops the chosen page and the held list, so the reload
+        /// answer becomes the whole list.
         /// </summary>
         private void ОбновитьВариантОтчета(string Вариант)
             {
             ТекущаяСтраница = null;
+            СписокДанных.Clear();
             if (ВариантОтчета == Вариант)
                 {
                 ВариантОтчета = "";

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -52,7 +53,21 @@ namespace KlientDB.API
             ЗапросWEB.Выполнить("ЗаписатьЛицензии", ЗапросWEB.Пакет(лицензия), OnОтвет);
         }
 
-        static List<TЛицензии> Обратившиеся(string текстОтбора, out string ошибка)
+        /// <summary>
+        /// Вариант отчета: "Блок" - заблокированные, "Действующие" - незаблокированные, "АктивныхN" - писавшие
+        /// за последние N дней (0 - сегодня); прочие варианты не отбирают.
+        /// </summary>
+        static bool ПоВарианту(TЛицензии л, List<Dictionary<string, string>> свои, string вариант)
+        {
+            if (вариант == "Блок") return л.Блокирован;
+            if (вариант == "Действующие") return !л.Блокирован;
+            if ((вариант ?? "").StartsWith("Активных") && int.TryParse(вариант.Substring(8), out var дней))
+                return свои.Any(з => DateTime.TryParse(з.TryGetValue("Дата", out var д) ? д : "", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var дата)
+                    && дата >= DateTime.Today.AddDays(-дней));
+            return true;
+        }
+
+        static List<TЛицензии> Обратившиеся(string вариант, string текстОтбора, out string ошибка)
         {
             var лицензии = ЗапросWEB.Список<TЛицензии>(ЗапросWEB.ВыполнитьСразу("ПолучитьЛицензии", null, out ошибка));
             if (ошибка != "") return new List<TЛицензии>();
@@ -63,13 +78,13 @@ namespace KlientDB.API
             foreach (var л in лицензии)
             {
                 var свои = сообщения.Where(з => П(з, "Автор") == л.Id).ToList();
-                if (свои.Count == 0) continue;
+                if (свои.Count == 0 || !ПоВарианту(л, свои, вариант)) continue;
                 if (!string.IsNullOrEmpty(текстОтбора) && (л.Наименование ?? "").IndexOf(текстОтбора, StringComparison.OrdinalIgnoreCase) < 0) continue;
                 л.Новые = свои.Count(з => Да(з, "Новый"));
                 л.ВРаботе = свои.Count(з => Да(з, "ВРаботе"));
                 л.Архив = свои.Count(з => Да(з, "Архив"));
-                л.АдекватностьДа = свои.Count(з => П(з, "СтатусМодерацииЧисло") == "4");
-                л.АдекватностьНет = свои.Count(з => П(з, "СтатусМодерацииЧисло") == "3");
+                л.АдекватностьДа = свои.Count(з => П(з, "СтатусМодерацииЧисло") == "4" || П(з, "Адекватность") == "1");
+                л.АдекватностьНет = свои.Count(з => П(з, "СтатусМодерацииЧисло") == "3" || П(з, "Адекватность") == "-1");
                 л.КоличествоОбсуждений = свои.Count(з => П(з, "ИДСтатья") != "");
                 r.Add(л);
             }
@@ -77,13 +92,13 @@ namespace KlientDB.API
         }
 
         /// <summary>
-        /// Обратившиеся избиратели (одна страница - весь список), отбор по наименованию.
+        /// Обратившиеся избиратели (одна страница - весь список), отбор по варианту отчета и наименованию.
         /// </summary>
         public void ОбратившиесяИзбиратели(Страница страница, string вариант, string текстОтбора, string дата)
         {
             Task.Run(() =>
             {
-                var r = Обратившиеся(текстОтбора, out var ошибка);
+                var r = Обратившиеся(вариант, текстОтбора, out var ошибка);
                 ОтветЛицензииСДатой?.Invoke(r, DateTime.Now.ToString("o"), ошибка);
                 СобытиеИндексы?.Invoke(new List<Страница> { new Страница() }, ошибка);
             });
@@ -94,7 +109,7 @@ namespace KlientDB.API
         /// </summary>
         public string СтатистикаПоОбращениям()
         {
-            return Обратившиеся("", out _).Count.ToString();
+            return Обратившиеся("", "", out _).Count.ToString();
         }
     }
 }
