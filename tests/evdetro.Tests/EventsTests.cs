@@ -63,6 +63,25 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// An event with payment types and no partners: its card lists the payment types, and a save
+        /// keeps them on the server.
+        /// </summary>
+        [Fact]
+        public void МероприятиеБезПартнеровСохраняетВидыОплат()
+        {
+            f.Сервер.Записать("Мероприятия", new() { ["ИДБазы"] = База, ["Id"] = "ev3", ["IdParent"] = "", ["Наименование"] = "Сбор подписей", ["ВидыОплат"] = "v1", ["Партнеры"] = "", ["УсловияПартнеров"] = "" });
+            var список = Мероприятия();
+            Выбрать(список, м => м.Id == "ev3");
+            Ждать(() => Верхняя.BindingContext is КарточкаМероприятияViewModel);
+            var карточка = (КарточкаМероприятияViewModel)Верхняя.BindingContext;
+            Ждать(() => карточка.Item.СписокВидовОплат.Count == 1);
+
+            карточка.Item.Наименование = "Сбор подписей у метро";
+            карточка.OnМеню.Execute("Сохранить");
+            Assert.Equal("v1", НаСервере("Мероприятия", "Сбор подписей у метро")["ВидыОплат"]);
+        }
+
+        /// <summary>
         /// The tap on a row of a list page as its ListView gives it (the selected item).
         /// </summary>
         static void Выбрать<T>(ViewModels.BaseViewModelСписокСправочник<T> список, Func<T, bool> какой) where T : KlientDB.Справочник, new()

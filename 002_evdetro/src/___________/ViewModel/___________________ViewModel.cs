@@ -635,8 +635,8 @@ namespace evdetro.Мероприятия.ViewModel
 
         /// <summary>
         /// Start of the reload chain: event, then partners, then payment types and guests. The
-        /// partner request is sent only when Item.Партнеры is not empty, so with no partners the
-        /// payment types and guests are not reloaded either.
+        /// partner request is sent only when Item.Партнеры is not empty; with no partners the
+        /// chain goes on with an empty partner list.
         /// </summary>
         public override void ПолучитьОтвет(object данные, string ошибка)
         {
@@ -651,6 +651,7 @@ namespace evdetro.Мероприятия.ViewModel
                 ВебЗапрос1.ОтветСписок += ОтветНаОбновитьПартнеры;
                 ВебЗапрос1.UpDate(Item.Партнеры);
             }
+            else ОтветНаОбновитьПартнеры(new List<Партнеры>(), "");
 
         }
 
