@@ -204,7 +204,7 @@ namespace evdetro.Tests
 
         /// <summary>
         /// The order page closed without sending («Нет»): the order its picked lines saved is in the
-        /// journal it came from, and so is a sent order's copy once its page closes.
+        /// journal it came from, and so is a sent order's copy once the back key closes its page.
         /// </summary>
         [Fact]
         public async Task ЗаявкаИЕеКопияВЖурналеКогдаСтраницаЗакрыта()
@@ -226,8 +226,9 @@ namespace evdetro.Tests
                 открыта.OnClicCopy.Execute(null);
                 Ожидание.Ждать(() => открыта.Item.Id != заявка.Item.Id);
                 Диалоги.Отвечать(false);
-                открыта.OnClicClose.Execute(null);
+                Навигация.ModalStack.Last().SendBackButtonPressed();
                 Assert.Contains(журнал.Items, д => д.Id == открыта.Item.Id);
+                Assert.False(журнал.ИдетРедактированиеДокумента);
             }
             finally
             {

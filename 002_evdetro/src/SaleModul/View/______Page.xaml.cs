@@ -27,9 +27,9 @@ namespace evdetro.SaleModul.View
 
     protected override bool OnBackButtonPressed()
     {
-      (this.BindingContext as BaseViewModel).Выход();
+      (this.BindingContext as ЗаявкаViewModel).OnClicClose.Execute(null);
       // Returning true stops the platform's default back navigation, so leaving the page is
-      // handled only by the view model's Выход.
+      // handled only by the view model's close, as the «Закрыть» button does.
       return true;
     }
   }
