@@ -277,8 +277,8 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// A private message from the moderated discussion goes to the author of the chosen message; a
-        /// reader's message written from the app names him only as its Автор.
+        /// A private message from the moderated discussion goes to the author of the chosen message, and
+        /// «ПросмотретьАвтора» opens his card; a reader's message written from the app names him only as its Автор.
         /// </summary>
         [Fact]
         public async Task ЛичноеСообщениеАвторуИзОбсужденияПолитик()
@@ -286,6 +286,11 @@ namespace evdetro.Tests
             f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = "m-app", ["Автор"] = Смирнов, ["ИДСтатья"] = Статья, ["ИДОбъекта"] = "", ["Содержание"] = "А где будет встреча?", ["ТипСообщения"] = "Входящий", ["Дата"] = DateTime.Now.ToString("s") });
             var обсуждение = await ОбсуждениеПолитик();
             var вопрос = Свойство<ObservableCollection<Data.Сообщение>>(обсуждение, "СписокСообщенийПереписка").Single(с => с.Id == "m-app");
+            Установить(обсуждение, "SelectedMessage0", вопрос);
+            Нажать(обсуждение, "ПросмотретьАвтора");
+            var автор = Верхняя;
+            Assert.Equal(Смирнов, ((КарточкаИзбирателяViewModel)автор).Item.Id);
+            await Навигация.PopAsync(false);
             Установить(обсуждение, "SelectedMessage0", вопрос);
             Нажать(обсуждение, "ЛичноеСообщение");
             var обращение = (ОбращениеИзбирателяViewModel)Верхняя;

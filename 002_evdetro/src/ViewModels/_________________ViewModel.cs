@@ -439,7 +439,7 @@ namespace evdetro.ViewModels
                 OnPropertyChanged("ПоказатьМеню");
                 IsBusy = true;
                 КарточкаИзбирателяPage страница = new КарточкаИзбирателяPage();
-                (страница.BindingContext as КарточкаИзбирателяViewModel).ИДItem = ВыбранноеСообщение.ИДКонтрагента;
+                (страница.BindingContext as КарточкаИзбирателяViewModel).ИДItem = ВыбранноеСообщение.Автор;
                 (страница.BindingContext as КарточкаИзбирателяViewModel).ВозвратНаГлавную += СбросОжидания;
                 await Navigation.PushAsync(страница);
             }
