@@ -1013,6 +1013,8 @@ namespace evdetro.ViewModels
 
             OnPropertyChanged("ЕстьПредзаказы");
             OnPropertyChanged("ЕстьМероприятия");
+            OnPropertyChanged("ЕстьБилеты");
+            OnPropertyChanged("НаименованиеБилеты");
             OnPropertyChanged("НаименованиеПредзаказы");
             OnPropertyChanged("НаименованиеОбращения");
             OnPropertyChanged("НаименованиеОбсуждения");
