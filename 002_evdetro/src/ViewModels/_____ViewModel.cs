@@ -140,6 +140,10 @@ namespace evdetro.ViewModels
                     ОбновитьВопрос();
                 }
             }
+            else if (параметр as string == "ВашиВопросы")
+            {
+                Выход();
+            }
         }
         void ОбновитьВопрос()
         {

@@ -68,7 +68,7 @@ namespace evdetro.ViewModels
                 if (опрос.ИД != null && ОпросViewModel.ИДПоследнегоОпроса != опрос.ИД)
                 {
                     ОпросViewModel.ИДПоследнегоОпроса = опрос.ИД;
-                    ОткрытьОпрос(опрос,false);
+                    ОткрытьОпрос(опрос,true);
                 }
             });
             ОпросWEB OpWEB = new ОпросWEB();
