@@ -403,6 +403,45 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A poll type's question closed with «Назад» keeps its answers, which reach the server with the
+        /// type; the saved type opened again from the list and left unchanged leaves without a question.
+        /// </summary>
+        [Fact]
+        public async Task ОтветыВопросаВидаОпросаСохраняютсяАНеизмененныйВидЗакрываетсяБезВопроса()
+        {
+            var список = Открыть<СписокВидовОпросов>(new СписокВидовОпросовPage());
+            await Ждать(() => !список.РежимОжидания);
+            список.OnМеню.Execute("Создать");
+            var карточка = await Верхняя<КарточкаВидаОпросаPage, object>();
+            Установить(карточка, "Наименование", "Анкета жильца");
+            Нажать(карточка, "Добавить Вопрос");
+            Свойство<Data.Вопрос>(карточка, "ТекущийЭлемент").Наименование = "Есть ли парковка?";
+            foreach (var ответ in new[] { "Да", "Нет" })
+            {
+                Нажать(карточка, "Добавить ответ");
+                Свойство<Data.ОтветНаВопрос>(карточка, "ТекущийОтвет").Ответ = ответ;
+                Нажать(карточка, "ЗакрытьОтвет");
+            }
+            Нажать(карточка, "НазадВопрос");
+            var сохранено = new TaskCompletionSource<string>();
+            карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
+            Нажать(карточка, "Сохранить");
+            Assert.Equal("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            var ид = Свойство<Data.Опрос>(карточка, "Item").ИД;
+            var наСервере = new Data.Опрос(f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == ид)["Данные"]);
+            Assert.Equal(new[] { "Да", "Нет" }, наСервере.СписокВопросов.Single().СписокОтветов.Select(о => о.Ответ));
+
+            Свойство<System.Windows.Input.ICommand>(карточка, "OnВыход").Execute(null);
+            await Ждать(() => список.Список.Any(о => о.ИД == ид));
+            список.ВыбранныйСотрудник = список.Список.Single(о => о.ИД == ид);
+            var снова = await Верхняя<КарточкаВидаОпросаPage, object>();
+            var страница = Верх;
+            Свойство<System.Windows.Input.ICommand>(снова, "OnВыход").Execute(null);
+            Assert.False(Свойство<bool>(снова, "ПоказатьЕстьИзменения"));
+            await Ждать(() => Верх != страница);
+        }
+
+        /// <summary>
         /// A new poll made in its card on a poll type picked from the types' list, with a question and
         /// its answers, is saved to the server and comes back in the list of polls.
         /// </summary>
@@ -493,6 +532,65 @@ namespace evdetro.Tests
             var опрос = await активный.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(карточка.Item.ИД, опрос.ИД);
             Assert.Equal("Поддерживаете программу?", опрос.СписокВопросов.Single().Наименование);
+        }
+
+        /// <summary>
+        /// A poll in a discussion, opened again from the list of polls, reads back its discussion; saved
+        /// again, it keeps the discussion on the server.
+        /// </summary>
+        [Fact]
+        public async Task ОпросОткрытыйСноваСохраняетОбсуждение()
+        {
+            var опрос = new Data.Опрос { ИД = "p-link", Наименование = "Вопрос к программе", МестоПубликации = 200 };
+            опрос.СписокВопросов.Add(new Data.Вопрос { Наименование = "Поддерживаете?", СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Да" } } });
+            f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "200", ["ИДОбъекта"] = Программа, ["Данные"] = опрос.ПолучитьОпросТХТ() });
+            Dictionary<string, string> НаСервере() => f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == "p-link");
+            var список = Открыть<object>(new СписокОпросовPage());
+            IEnumerable<Data.Опрос> Опросы() => Свойство<IEnumerable<Data.Опрос>>(список, "Список");
+            await Ждать(() => Опросы().Any(о => о.ИД == "p-link"));
+            var изСписка = Опросы().Single(о => о.ИД == "p-link");
+            var прежние = изСписка.СписокВопросов;
+            Установить(список, "ВыбранныйСотрудник", изСписка);
+            var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
+            await Ждать(() => карточка.Item.СписокВопросов != прежние && карточка.Item.СписокВопросов.Contains(карточка.СписокВопросов[0]));
+            Assert.Equal(Программа, карточка.Item.Обсуждение?.Id);
+
+            var версия = НаСервере()["ВерсияДанных"];
+            карточка.OnМеню.Execute("Сохранить");
+            await Ждать(() => НаСервере()["ВерсияДанных"] != версия);
+            Assert.Equal(Программа, НаСервере()["ИДОбъекта"]);
+        }
+
+        /// <summary>
+        /// The list of polls shows how many were polled, counted from the poll's results on the server;
+        /// the poll's card shows how often each answer was chosen, its share, and the question's average
+        /// score.
+        /// </summary>
+        [Fact]
+        public async Task ИтогиОпросаСчитаютсяПоРезультатамНаСервере()
+        {
+            var опрос = new Data.Опрос { ИД = "p-res", Наименование = "Уборка дворов", МестоПубликации = 100 };
+            var вопрос = new Data.Вопрос { Наименование = "Как убирают?", СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Хорошо", Значение = 5 }, new Data.ОтветНаВопрос { Ответ = "Плохо", Значение = 1 } } };
+            опрос.СписокВопросов.Add(вопрос);
+            f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "100", ["Данные"] = опрос.ПолучитьОпросТХТ() });
+            foreach (var выбор in new[] { 0, 0, 1 })
+            {
+                вопрос.Ответ = вопрос.СписокОтветов[выбор];
+                f.Сервер.Записать("РезультатыОпросов", new() { ["ИДБазы"] = База, ["Id"] = "", ["ИДОпроса"] = опрос.ИД, ["Данные"] = опрос.ПолучитьОпросТХТ() });
+            }
+            var список = Открыть<object>(new СписокОпросовPage());
+            IEnumerable<Data.Опрос> Опросы() => Свойство<IEnumerable<Data.Опрос>>(список, "Список");
+            await Ждать(() => Опросы().Any(о => о.ИД == "p-res"));
+            Assert.Equal(3, Опросы().Single(о => о.ИД == "p-res").Количество);
+
+            var изСписка = Опросы().Single(о => о.ИД == "p-res");
+            var прежние = изСписка.СписокВопросов;
+            Установить(список, "ВыбранныйСотрудник", изСписка);
+            var карточка = await Верхняя<КарточкаОпросаPage, КарточкаОпросаViewModul>();
+            await Ждать(() => карточка.Item.СписокВопросов != прежние && карточка.Item.СписокВопросов.Contains(карточка.СписокВопросов[0]));
+            var наКарточке = карточка.СписокВопросов.Single();
+            Assert.Equal(3.7m, наКарточке.РезультатОценки);
+            Assert.Equal(new[] { (2, 66), (1, 33) }, наКарточке.СписокОтветов.Select(о => (о.Количество, о.Процент)));
         }
 
         /// <summary>

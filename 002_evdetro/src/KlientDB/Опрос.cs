@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SQLite;
 
 namespace KlientDB
 {
@@ -31,10 +32,16 @@ namespace KlientDB
         public DateTime ДатаКонца { get; set; }
         public string ДатаНачалаТХТ => ДатаНачала == default ? "" : ДатаНачала.ToString("dd.MM.yyyy");
         public string ДатаКонцаТХТ => ДатаКонца == default ? "" : ДатаКонца.ToString("dd.MM.yyyy");
+        [Ignore]
         public bool Выделен { get; set; }
         public TСтатьи Обсуждение { get; set; }
         public List<TВопрос> СписокВопросов { get; set; } = new List<TВопрос>();
         public int КоличествоВопросов => СписокВопросов?.Count ?? 0;
+        /// <summary>
+        /// Опрошено: число результатов опроса на сервере.
+        /// </summary>
+        [Ignore]
+        public int Количество { get; set; }
 
         public Опрос() { }
         public Опрос(string данные)
@@ -73,12 +80,18 @@ namespace KlientDB
         const string Запись = "#$$#", Поле = "#--#";
         public string ИД { get; set; }
         public string Наименование { get; set; }
+        [Ignore]
         public bool Выделен { get; set; }
         public List<TОтвет> СписокОтветов { get; set; } = new List<TОтвет>();
         /// <summary>
         /// Выбранный ответ.
         /// </summary>
         public TОтвет Ответ { get; set; }
+        /// <summary>
+        /// Средняя оценка (Значение) ответов, выбранных в результатах опроса.
+        /// </summary>
+        [Ignore]
+        public decimal РезультатОценки { get; set; }
 
         public Вопрос() { }
         public Вопрос(string данные)
@@ -110,7 +123,15 @@ namespace KlientDB
         public string ИД { get; set; }
         public string Ответ { get; set; }
         public int Значение { get; set; }
+        [Ignore]
         public bool Выделен { get; set; }
+        /// <summary>
+        /// Сколько раз ответ выбран в результатах опроса и их доля от опрошенных, %.
+        /// </summary>
+        [Ignore]
+        public int Количество { get; set; }
+        [Ignore]
+        public int Процент { get; set; }
 
         public ОтветНаВопрос() { }
         public ОтветНаВопрос(string данные)

@@ -21,10 +21,6 @@ namespace evdetro.ViewModels
 
         int HS;
 
-        /// <summary>
-        /// Static, so every instance shares it. "Обновить" sets it to 10000.
-        /// </summary>
-        public static int Счетчик;
         public bool ОтключениеПотоков;
 
         public Стиль СтильДанные
@@ -323,9 +319,13 @@ namespace evdetro.ViewModels
                 if (параметр as string == "Обновить")
                 {
                
-                    // Setting the shared counter to 10000 and showing the waiting mode is all this
-                    // branch does here.
-                    Счетчик = 10000;
+                    // Reads the poll again from the server into the card, as opening a saved poll does.
+                    if (Item.ИД != "" && Item.ИД != null)
+                    {
+                        ОпросWEB вебОбъект = new ОпросWEB();
+                        вебОбъект.Ответ += ОбновитьКарточку;
+                        вебОбъект.ОбновитьКарточкуОпроса(Item, false);
+                    }
 
                     РежимОжидания = true;
                     OnPropertyChanged("РежимОжидания");

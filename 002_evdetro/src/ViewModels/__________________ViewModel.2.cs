@@ -309,8 +309,7 @@ namespace evdetro.ViewModels
 			}
 			if ((параметр as string) == "НазадВопрос")
 			{
-				ПоказатьВопрос = false;
-				OnPropertyChanged(nameof(ПоказатьВопрос));
+				ЗакрытьВопрос();
 				return;
 			}
 		}
