@@ -90,8 +90,8 @@ namespace evdetro.ViewModels
             }
         }
         /// <summary>
-        /// When ЗакрыватьСтраницу is true, answering the survey also pops the discussion page,
-        /// which is how the exit survey ends the exit.
+        /// When ЗакрыватьСтраницу is true, answering the survey pops the page on top: the survey
+        /// page itself, shown modally.
         /// </summary>
         void ОткрытьОпрос(Опрос опрос, bool ЗакрыватьСтраницу)
         {
