@@ -536,12 +536,12 @@ namespace evdetro.Tests
 
         /// <summary>
         /// A poll in a discussion, opened again from the list of polls, reads back its discussion; saved
-        /// again, it keeps the discussion on the server.
+        /// again, it keeps the discussion on the server. (Finished, so no page opens it as its active poll.)
         /// </summary>
         [Fact]
         public async Task ОпросОткрытыйСноваСохраняетОбсуждение()
         {
-            var опрос = new Data.Опрос { ИД = "p-link", Наименование = "Вопрос к программе", МестоПубликации = 200 };
+            var опрос = new Data.Опрос { ИД = "p-link", Наименование = "Вопрос к программе", МестоПубликации = 200, ДатаНачала = new DateTime(2020, 3, 1), ДатаКонца = new DateTime(2020, 3, 31) };
             опрос.СписокВопросов.Add(new Data.Вопрос { Наименование = "Поддерживаете?", СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Да" } } });
             f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "200", ["ИДОбъекта"] = Программа, ["Данные"] = опрос.ПолучитьОпросТХТ() });
             Dictionary<string, string> НаСервере() => f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == "p-link");
@@ -564,12 +564,12 @@ namespace evdetro.Tests
         /// <summary>
         /// The list of polls shows how many were polled, counted from the poll's results on the server;
         /// the poll's card shows how often each answer was chosen, its share, and the question's average
-        /// score.
+        /// score. (Finished, so no page opens it as its active poll.)
         /// </summary>
         [Fact]
         public async Task ИтогиОпросаСчитаютсяПоРезультатамНаСервере()
         {
-            var опрос = new Data.Опрос { ИД = "p-res", Наименование = "Уборка дворов", МестоПубликации = 100 };
+            var опрос = new Data.Опрос { ИД = "p-res", Наименование = "Уборка дворов", МестоПубликации = 100, ДатаНачала = new DateTime(2020, 3, 1), ДатаКонца = new DateTime(2020, 3, 31) };
             var вопрос = new Data.Вопрос { Наименование = "Как убирают?", СписокОтветов = { new Data.ОтветНаВопрос { Ответ = "Хорошо", Значение = 5 }, new Data.ОтветНаВопрос { Ответ = "Плохо", Значение = 1 } } };
             опрос.СписокВопросов.Add(вопрос);
             f.Сервер.Записать("Опросы", new() { ["ИДБазы"] = База, ["ИД"] = опрос.ИД, ["Вид"] = "Опрос", ["МестоПубликации"] = "100", ["Данные"] = опрос.ПолучитьОпросТХТ() });
@@ -619,8 +619,8 @@ namespace evdetro.Tests
                 Assert.Equal("Что важнее для района?", опрос.ТекущийВопрос.Наименование);
                 опрос.Ответ = опрос.СписокОтветов.Single(о => о.Ответ == "Парки");
 
-                await Ждать(() => f.Сервер.Найти("РезультатыОпросов", База).Any());
-                var результат = new Data.Опрос(f.Сервер.Найти("РезультатыОпросов", База).Last()["Данные"]);
+                await Ждать(() => f.Сервер.Найти("РезультатыОпросов", База, з => з["ИДОпроса"] == опрос.Item.ИД).Any());
+                var результат = new Data.Опрос(f.Сервер.Найти("РезультатыОпросов", База, з => з["ИДОпроса"] == опрос.Item.ИД).Last()["Данные"]);
                 Assert.Equal(new[] { "Хорошо", "Парки" }, результат.СписокВопросов.Select(в => в.Ответ.Ответ));
             }
             finally
