@@ -128,7 +128,7 @@ namespace evdetro.ViewModels
                 if (опрос.ИД != null && ОпросViewModel.ИДПоследнегоОпроса != опрос.ИД)
                 {
                     ОпросViewModel.ИДПоследнегоОпроса = опрос.ИД;
-                    ОткрытьОпрос(опрос, false);
+                    ОткрытьОпрос(опрос, true);
                 }
             });
             // The exit survey is requested only after the opening survey has answered.
@@ -148,8 +148,8 @@ namespace evdetro.ViewModels
         }
 
         /// <summary>
-        /// When ЗакрыватьСтраницу is true, answering the survey also pops this page, which finishes
-        /// the delayed exit.
+        /// When ЗакрыватьСтраницу is true, answering the survey pops the page on top: the survey
+        /// page itself, shown modally.
         /// </summary>
         private void ОткрытьОпрос(Опрос опрос, bool ЗакрыватьСтраницу)
         {
