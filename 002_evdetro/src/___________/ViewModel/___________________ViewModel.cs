@@ -396,13 +396,7 @@ namespace evdetro.Мероприятия.ViewModel
                         return;
                     }
 
-                    ГостиСписокPage d1 = new ГостиСписокPage();
-                    (d1.BindingContext as ГостиСписокViewModel).ВозвратНаГлавную += СбросОжидания;
-                    (d1.BindingContext as ГостиСписокViewModel).Партнер = ВыбранныйПартнер0;
-                    (d1.BindingContext as ГостиСписокViewModel).РежимПредложениеПартнера = true;
-                    (d1.BindingContext as ГостиСписокViewModel).Мероприятие = Item;
-
-                    await Navigation.PushAsync(d1);
+                    await ОткрытьГостейДляПредложений();
 
                     return;
                 }
@@ -437,14 +431,7 @@ namespace evdetro.Мероприятия.ViewModel
             if (параметр as string == "Подбор по гостям")
             {
                 IsBusy = true;
-
-                ГостиСписокPage d = new ГостиСписокPage();
-                (d.BindingContext as ГостиСписокViewModel).ВозвратНаГлавную += СбросОжидания;
-                (d.BindingContext as ГостиСписокViewModel).Партнер = ВыбранныйПартнер0;
-                (d.BindingContext as ГостиСписокViewModel).РежимПредложениеПартнера = true;
-                (d.BindingContext as ГостиСписокViewModel).Мероприятие = Item;
-
-                await Navigation.PushAsync(d);
+                await ОткрытьГостейДляПредложений();
                 return;
             }
             if (параметр as string == "Заказы")
@@ -764,6 +751,20 @@ namespace evdetro.Мероприятия.ViewModel
         #endregion Команды
 
         #region Методы
+
+        /// <summary>
+        /// The event's guests, each guest listed, for ВыбранныйПартнер0's offers picked guest by guest.
+        /// </summary>
+        async Task ОткрытьГостейДляПредложений()
+        {
+            ГостиСписокPage d1 = new ГостиСписокPage();
+            (d1.BindingContext as ГостиСписокViewModel).ВозвратНаГлавную += СбросОжидания;
+            (d1.BindingContext as ГостиСписокViewModel).Партнер = ВыбранныйПартнер0;
+            (d1.BindingContext as ГостиСписокViewModel).РежимПредложениеПартнера = true;
+            (d1.BindingContext as ГостиСписокViewModel).Мероприятие = Item;
+
+            await Navigation.PushAsync(d1);
+        }
 
         /// <summary>
         /// Opens the partner's offer list for the event. With a guest the offers are bound to that
