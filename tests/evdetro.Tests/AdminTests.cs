@@ -728,5 +728,103 @@ namespace evdetro.Tests
                 к.SaveItem("Password", "office-pass");
             }
         }
+
+        // The back arrow and the phone's back key run the page's own view model's exit.
+
+        /// <summary>A tap on the page's back arrow: the first visible image button without a parameter.</summary>
+        static void Стрелка(Page страница) =>
+            Элементы(страница).OfType<ImageButton>().First(к => к.IsVisible && к.CommandParameter == null).Command.Execute(null);
+
+        static IEnumerable<Element> Элементы(Element элемент) =>
+            new[] { элемент }.Concat(((IElementController)элемент).LogicalChildren.SelectMany(Элементы));
+
+        [Fact]
+        public void СтрелкаГлавногоМенюСпрашиваетОВыходеАКлавишаНазадСпискаЗадачОсвобождаетМеню()
+        {
+            var вход = Вход();
+            ВыбратьПользователя(вход);
+            вход.Пароль = "1111";
+            вход.OnМеню.Execute("Войти");
+            Ждать(() => Верхняя is ShopPage);
+            var главная = Верхняя;
+            var меню = (ShopViewModul)главная.BindingContext;
+            Ждать(() => !меню.IsBusy);
+            меню.OnМеню.Execute("Задачи");
+            Ждать(() => Верхняя.BindingContext is СписокЗадачViewModel { IsBusy: false });
+            Верхняя.SendBackButtonPressed();
+            Ждать(() => Верхняя == главная && !меню.IsBusy);
+            меню.OnМеню.Execute("Задачи");
+            Ждать(() => Верхняя.BindingContext is СписокЗадачViewModel { IsBusy: false });
+            Верхняя.SendBackButtonPressed();
+            Ждать(() => Верхняя == главная);
+
+            Отвечать(false);
+            Стрелка(главная);
+            Ждать(() => Сообщения.Contains("Выйти из сервиса?"));
+            Assert.Same(главная, Верхняя);
+        }
+
+        /// <summary>
+        /// Cards close their open panel first: the poll card's answer and question, then it warns of
+        /// unsaved changes; the licence request; the theme editor asks about unsaved changes and leaves
+        /// one page.
+        /// </summary>
+        [Fact]
+        public void СтрелкаИКлавишаНазадЗакрываютОткрытуюПанель()
+        {
+            Models.Стиль.СтильСервиса ??= new Models.Стиль();
+            var опрос = new КарточкаОпросаPage();
+            Навигация.PushAsync(опрос);
+            var карточка = (КарточкаОпросаViewModul)опрос.BindingContext;
+            карточка.OnМеню.Execute("Добавить Вопрос");
+            карточка.ТекущийЭлемент.Наименование = "Где поставить урны?";
+            карточка.OnМеню.Execute("Добавить ответ");
+            карточка.ТекущийОтвет.Ответ = "Да";
+            Стрелка(опрос);
+            Assert.False(карточка.ПоказатьОтвет);
+            опрос.SendBackButtonPressed();
+            Assert.False(карточка.ПоказатьВопрос);
+            Стрелка(опрос);
+            Assert.True(карточка.ПоказатьЕстьИзменения);
+            Assert.Same(опрос, Верхняя);
+
+            f.Сервер.Записать("ЗапросыЛицензий", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "q-back", ["Наименование"] = "Ноутбук штаба" });
+            var страница = new ЗвпросыЛицензийPage();
+            var запросы = (ЗапросыЛицензийViewModul)страница.BindingContext;
+            Навигация.PushAsync(страница);
+            Ждать(() => !запросы.IsBusy && запросы.Список.Any(з => з.Id == "q-back"));
+            запросы.SelectedMessage = запросы.Список.Single(з => з.Id == "q-back");
+            Assert.True(запросы.ПоказыватьЛицензию);
+            страница.SendBackButtonPressed();
+            Assert.False(запросы.ПоказыватьЛицензию);
+            Assert.Same(страница, Верхняя);
+
+            var тема = new НастройкиВнешнегоВидаPage();
+            var редактор = (НастройкиВнешнегоВидаViewModel)тема.BindingContext;
+            редактор.СтильНастройки = new Models.Стиль();
+            Навигация.PushAsync(тема);
+            редактор.OnРедактироватьТему.Execute(null);
+            редактор.СтильНастройки.Тема.Данные = "";
+            Отвечать(false);
+            Стрелка(тема);
+            Ждать(() => Сообщения.Contains("Имеются Изменения. Сохранить?"));
+            Ждать(() => Верхняя == страница);
+        }
+
+        /// <summary>
+        /// The back key in a discussion frees the discussions' list, so the next discussion opens.
+        /// </summary>
+        [Fact]
+        public void КлавишаНазадВОбсужденииОсвобождаетСписок()
+        {
+            var список = (СписокОбсужденийViewModel)new СписокОбсужденийPage().BindingContext;
+            Ждать(() => список.СписокСообщений.Any());
+            список.SelectedMessage = список.СписокСообщений.First();
+            Ждать(() => Верхняя is ОбсуждениеPage);
+            var обсуждение = Верхняя;
+            Ждать(() => !((ОбсужденияViewModel)обсуждение.BindingContext).IsBusy);
+            обсуждение.SendBackButtonPressed();
+            Ждать(() => Верхняя != обсуждение && !список.IsBusy);
+        }
     }
 }
