@@ -766,8 +766,8 @@ namespace evdetro.Tests
 
         /// <summary>
         /// Cards close their open panel first: the poll card's answer and question, then it warns of
-        /// unsaved changes; the licence request; the theme editor asks about unsaved changes and leaves
-        /// one page.
+        /// unsaved changes; the licence request; the theme editor, from a section, asks about unsaved
+        /// changes and leaves one page.
         /// </summary>
         [Fact]
         public void СтрелкаИКлавишаНазадЗакрываютОткрытуюПанель()
@@ -804,6 +804,7 @@ namespace evdetro.Tests
             редактор.СтильНастройки = new Models.Стиль();
             Навигация.PushAsync(тема);
             редактор.OnРедактироватьТему.Execute(null);
+            редактор.OnСтраницаРедактирования.Execute("Главная");
             редактор.СтильНастройки.Тема.Данные = "";
             Отвечать(false);
             Стрелка(тема);

@@ -300,10 +300,10 @@ namespace evdetro.ViewModels
 
         public new ICommand OnВыход => onВыход ?? (onВыход = new Command(Выход));
         /// <summary>
-        /// Closes every dialog before leaving; inside edit mode it first steps out one level. That
-        /// call is not awaited, so base.Выход pops the page while a save prompt may still be open.
+        /// Closes every dialog before leaving; inside edit mode it first steps out level by level,
+        /// waiting for the save prompt, and only then base.Выход pops the page.
         /// </summary>
-        public void Выход()
+        public async void Выход()
         {
             РежимДиалогоОснова = false;
             РежимДиалогоКнопка = false;
@@ -318,9 +318,9 @@ namespace evdetro.ViewModels
             
             Темы.СборкаМусораФоново();
             
-            if (ГлобаальнаяСтраница == "Редактировать")
+            while (ГлобаальнаяСтраница == "Редактировать")
             {
-                ВыйтиИзРежимаРедактирования();
+                await ВыйтиИзРежимаРедактирования();
             }
             base.Выход();
         }
