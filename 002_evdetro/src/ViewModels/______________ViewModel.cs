@@ -656,7 +656,6 @@ public class КарточкаЗадачиViewModel : BaseViewModelОбъект
 
 	public void ОтветИндексы(List<KlientDB.Страница> ответ, string ошибка)
 	{
-		// Cast throws InvalidCastException if any returned page is not an iso.Data.Страница.
 		СписокСтраниц = new ObservableCollection<evdetro.Data.Страница>(ответ.Cast<evdetro.Data.Страница>());
 		OnPropertyChanged("СписокСтраниц");
 	}
