@@ -203,6 +203,25 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The counterparty card opened from a document is the stored k1: an order from its «Заявки»
+        /// takes k1's price type and discount.
+        /// </summary>
+        [Fact]
+        public async Task ЗаявкаОтКонтрагентаДокументаБеретЕгоТипЦеныИСкидку()
+        {
+            Assert.Equal("", await Обмен());
+            var документ = (ДокументViewModel)new ДокументPage("ДокументРеализация", "d12").BindingContext;
+            await ОжиданиеАсинхронное.Ждать(() => документ.Item.ИДКонтрагента == "k1");
+            документ.OnОткрытьКонтрагента.Execute(null);
+            ((КонтрагентViewModel)Навигация.NavigationStack.Last().BindingContext).OnClicZayvka.Execute(null);
+            ((ЖурналЗаявокViewModel)Навигация.NavigationStack.Last().BindingContext).OnClicZayvka.Execute(null);
+            var заявка = Верхняя<ЗаявкаViewModel>();
+            for (int i = 0; i < 3; i++) await Навигация.PopAsync(false);
+            Assert.Equal("Оптовая", заявка.ТипЦеныНаименование);
+            Assert.Equal(5, заявка.Скидка);
+        }
+
+        /// <summary>
         /// The order page closed without sending («Нет»): the order its picked lines saved is in the
         /// journal it came from, and so is a sent order's copy once the back key closes its page.
         /// </summary>

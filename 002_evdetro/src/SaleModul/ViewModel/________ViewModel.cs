@@ -110,13 +110,7 @@ namespace evdetro.SaleModul.ViewModel
 
         private void ОткрытьКонтрагента()
         {
-            // The client card gets a minimal object holding only the Id and name taken from the
-            // document.
-            SaleDB.Контрагенты ВыбраныйКонтрагент = new SaleDB.Контрагенты()
-            {
-                Id = Item.ИДКонтрагента,
-                Наименование = Item.Контрагент
-            };
+            SaleDB.Контрагенты ВыбраныйКонтрагент = new SaleDB.API.КонтрагентыSQLLite().GetItem(Item.ИДКонтрагента);
             КонтрагентPage КонтрагентPage=new КонтрагентPage(ВыбраныйКонтрагент);
             Navigation.PushAsync(КонтрагентPage);
 
