@@ -651,7 +651,7 @@ namespace evdetro.Tests
             окно.Dismiss(null);
 
             Ждать(() => корзина.CуммаЗаказа == было - количество * 120);
-            Assert.DoesNotContain(корзина.Список, с => с.Номенклатура == "np2");
+            Assert.DoesNotContain((IEnumerable<SaleModul.Data.ЗаявкиТовары>)((ListView)Верхняя.FindByName("customListView")).ItemsSource, с => с.Номенклатура == "np2");
         }
 
         /// <summary>

@@ -113,6 +113,7 @@ namespace evdetro.SaleModul.ViewModel
             {
                 source.DeleteItem(ВыбранныйЭлемент.Id);
                 СписокБазовый.Remove(ВыбранныйЭлемент);
+                OnPropertyChanged("Список");
             }
             else
             {
