@@ -92,9 +92,10 @@ namespace evdetro.SaleModul.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
-			// The id returned by the save becomes the item's id, so later lookups use the stored
-			// record.
+			// The id returned by the save becomes the item's id (and its unchanged copy's), so later
+			// lookups use the stored record and leaving finds nothing unsaved.
 			Item.Id = данные;
+			ItemBase.Id = данные;
         }
 
 
