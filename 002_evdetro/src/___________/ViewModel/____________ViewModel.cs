@@ -11,6 +11,7 @@ using KlientDB;
 using KlientDB.API;
 using Шифрование0;
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ConstantSQLite = evdetro.Models.ConstantSQLite;
@@ -52,7 +53,7 @@ namespace evdetro.Мероприятия.ViewModel
             }
             else if (ВыбранныйЭлемент.Мероприятие == null)
             {
-                // A ticket of the common list knows only its event's id; the card reads the event by it.
+                // A ticket whose event the list did not read knows only its event's id; the card reads the event by it.
                 ВыбранныйЭлемент.УстановитьМероприятие(ВыбранныйЭлемент.МероприятиеИД);
             }
         }
@@ -81,6 +82,19 @@ namespace evdetro.Мероприятия.ViewModel
             }
             Обновить.UpDate("", конд, ВерсияДанных);
 
+        }
+
+        /// <summary>
+        /// Each listed ticket gets its event (the row's name and date) by МероприятиеИД, read in one
+        /// request with the list; the card reads the rest of the event as before.
+        /// </summary>
+        public override void ПриОбновленииДанных(System.Collections.Generic.List<Билеты> ответ, string ошибка)
+        {
+            if (ответ.Count == 0) return;
+            var мероприятия = ЗапросWEB.Список<Data.Мероприятия>(ЗапросWEB.ВыполнитьСразу("ПолучитьМероприятия", ЗапросWEB.Пакет(null, "Ids", string.Join(",", ответ.Select(б => б.МероприятиеИД))), out _));
+            foreach (var м in мероприятия)
+                foreach (var билет in ответ.Where(б => б.МероприятиеИД == м.Id))
+                    билет.УстановитьМероприятие(м.ПолучитьСсылку(), м.Дата.ToString("o"));
         }
 
         public override void Действие(object параметр)
