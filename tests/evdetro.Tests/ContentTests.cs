@@ -331,6 +331,37 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// «Вставить» in the editor pastes a copy of the picture copied in the picture viewer (as the
+        /// logo's, not made here): the copy is made here, with its own id, so it is uploaded with the article.
+        /// </summary>
+        [Fact]
+        public async Task ВставленнаяКартинкаВыгружаетсяСоСтатьей()
+        {
+            var ид = "a-paste";
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Наш логотип", ["ФорматСодержания"] = "ТХТ" });
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
+                await КартинкаViewModel.ПоказатьКартинку(new Data.Картинка { ID = Guid.NewGuid().ToString(), КартинкаТХТ = Convert.ToBase64String(d.ToArray()) }, true);
+            var просмотр = await Верхняя<КартинкаПросмотрPage, КартинкаViewModel>();
+            просмотр.OnМеню.Execute("Копировать");
+            Верх.SendBackButtonPressed();
+            await Ждать(() => !(Верх is КартинкаПросмотрPage));
+            var статья = await ОткрытьСтатью(ид);
+            статья.OnМеню.Execute("РедактироватьСодержимое");
+            var редактор = await Верхняя<РедакторPage, РедакторViewModel>();
+            Диалоги.Выбрать("Вставить");
+            редактор.OnМеню.Execute("Картинка");
+            await Ждать(() => !string.IsNullOrEmpty(редактор.ТекущаяСтрока.КартинкиИД));
+            var вставлена = редактор.ТекущаяСтрока.Картинка;
+            редактор.OnМеню.Execute("Скрыть");
+            редактор.OnВыход.Execute(null);
+            статья.OnМеню.Execute("Сохранить Шапку");
+
+            await Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == вставлена.ID));
+            Assert.NotEqual(Data.Картинка.Буфер.ID, вставлена.ID);
+        }
+
+        /// <summary>
         /// The phone's back button in the editor first closes the open block's panel, then leaves,
         /// handing the document back to the article.
         /// </summary>

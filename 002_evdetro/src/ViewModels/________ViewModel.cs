@@ -332,8 +332,10 @@ namespace evdetro.ViewModels
             if (ответ == "Вставить")
             {
                 Картинка кр = Картинка.Буфер;
+                // A copy of the copied picture, made here with its own ID (as an appeal pastes),
+                // so saving the document uploads it.
                 if (кр != null)
-                    ДобавитьКартинку(кр);
+                    ДобавитьКартинку(кр.КартинкаТХТ);
             }
             else
             {
