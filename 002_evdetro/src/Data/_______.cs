@@ -439,7 +439,7 @@ namespace evdetro.Data
         /// процедура выбора картинки 
         /// </summary>
         /// <param name="процедура"></param>
-        public static async void ВыборКартинки(СобытиеОдинПараметр процедура)
+        public static async Task ВыборКартинки(СобытиеОдинПараметр процедура)
         {
             var customFileType = new FilePickerFileType(new Dictionary<DevicePlatform, IEnumerable<string>> {
                  { DevicePlatform.iOS, new[] { "jpeg", "png" }},

@@ -306,9 +306,15 @@ namespace evdetro.ViewModels
 
             if (ответ == "Файл")
             {
-                // The picker answers later through ДобавитьКартинку(string). The wait flag is
-                // cleared right after this call, not when a file arrives.
-                Картинка.ВыборКартинки(new evdetro.Data.СобытиеОдинПараметр(ДобавитьКартинку));
+                // The picker answers through ДобавитьКартинку(string) for each picked file. With no
+                // file back the new block is dropped and the panel closed, the same as a cancel.
+                await Картинка.ВыборКартинки(new evdetro.Data.СобытиеОдинПараметр(ДобавитьКартинку));
+                if (ТекущаяСтрока.СписокКартинок == null)
+                {
+                    Документ.Строки.Remove(ТекущаяСтрока);
+                    Режим = "";
+                    OnPropertyChanged("Режим");
+                }
             }
             else
             if (ответ == "Фото, Видео")
