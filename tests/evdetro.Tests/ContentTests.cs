@@ -129,7 +129,7 @@ namespace evdetro.Tests
 
         /// <summary>
         /// A new article, saved and opened in the news settings, gets today's date and 90 days on as its
-        /// publication dates (the page's date pickers hold 01.01.1900 until then).
+        /// publication dates, which the page's date pickers show at once (not 01.01.1900).
         /// </summary>
         [Fact]
         public async Task НоваяСтатьяВНовостяхПолучаетДатыСегодняИНаДевяностоДней()
@@ -142,7 +142,7 @@ namespace evdetro.Tests
             await Ждать(() => !string.IsNullOrEmpty(статья.Item.Id));
 
             статья.OnМеню.Execute("РежимНовости");
-            Assert.Equal((DateTime.Today, DateTime.Today.AddDays(90)), (статья.НачалоПубликации.Date, статья.ОкончаниеПубликации.Date));
+            Assert.Equal(new[] { DateTime.Today, DateTime.Today.AddDays(90) }, Верх.Descendants().OfType<DatePicker>().Select(д => д.Date));
         }
 
         /// <summary>

@@ -282,6 +282,8 @@ namespace evdetro.ViewModels
 				{ НачалоПубликации = DateTime.Now; }
 				if (ОкончаниеПубликации <= new DateTime(1900, 1, 1))
 				{ ОкончаниеПубликации = DateTime.Now.AddDays(90); }
+				OnPropertyChanged("НачалоПубликации");
+				OnPropertyChanged("ОкончаниеПубликации");
 
 				РежимНовости = true;
 			}else if (параметр as string == "РедактироватьСтатью")
