@@ -302,10 +302,11 @@ namespace evdetro.ViewModels
 			else if (параметр as string == "Сохранить Новость")
 			{
 				СтатьиWEB db = new СтатьиWEB();
-				Item.ЭтоНовость = ЭтоНовость;
-				Item.ДатаПубликации = НачалоПубликации;
-				Item.ДатаОкончания = ОкончаниеПубликации;	
-				Item.РежимОценки = РежимОценки;
+				// The unchanged copy takes the fields sent too, so leaving finds no unsaved changes in them.
+				Item.ЭтоНовость = ItemBase.ЭтоНовость = ЭтоНовость;
+				Item.ДатаПубликации = ItemBase.ДатаПубликации = НачалоПубликации;
+				Item.ДатаОкончания = ItemBase.ДатаОкончания = ОкончаниеПубликации;	
+				Item.РежимОценки = ItemBase.РежимОценки = РежимОценки;
 				OnPropertyChanged("Item");
 				// Only the listed fields are sent, so other edits to Item stay local.
 				db.Save(Item, "ЭтоНовость, ПубликацияНачало, ПубликацияЗавершение,РежимОценки");
