@@ -1,7 +1,9 @@
 // Stands in for Android.Graphics, Android.Media, Android.Net, Android.Views, Android.Widget and
 // Android.Hardware.Camera2 of Mono.Android: the types 003 names. Off the phone there are no decoders
-// and no views: decoding a resource or a video frame gives null, as Android does when it can't.
+// and no views: decoding a resource gives null, as Android does when it can't; a video's frame is a
+// plain blank placeholder (nothing is decoded), which Bitmap.Compress writes as a real JPEG (SkiaSharp).
 using System.IO;
+using SkiaSharp;
 
 namespace Android.Graphics
 {
@@ -14,8 +16,15 @@ namespace Android.Graphics
             public static CompressFormat Jpeg { get; } = new CompressFormat();
         }
 
-        /// <summary>No pixels stand behind a stand-in bitmap: nothing is written.</summary>
-        public bool Compress(CompressFormat format, int quality, Stream stream) => false;
+        /// <summary>A stand-in bitmap is a blank 320×240 frame: written as a real JPEG.</summary>
+        public bool Compress(CompressFormat format, int quality, Stream stream)
+        {
+            using (var frame = new SKBitmap(320, 240))
+            {
+                frame.Erase(SKColors.Black);
+                return frame.Encode(stream, SKEncodedImageFormat.Jpeg, quality);
+            }
+        }
     }
 
     public static class BitmapFactory
@@ -37,8 +46,8 @@ namespace Android.Media
 
         public void SetDataSource(string path) => DataSource = path;
 
-        /// <summary>No video decoder off the phone: null, as Android returns when retrieval fails.</summary>
-        public Android.Graphics.Bitmap GetFrameAtIndex(int frameIndex) => null;
+        /// <summary>No video decoder off the phone: a plain blank frame stands in for the video's.</summary>
+        public Android.Graphics.Bitmap GetFrameAtIndex(int frameIndex) => new Android.Graphics.Bitmap();
     }
 }
 
