@@ -129,7 +129,7 @@ namespace evdetro.Tests
 
         /// <summary>
         /// A new article, saved and opened in the news settings, gets today's date and 90 days on as its
-        /// publication dates (the page's date pickers hold 01.01.1900 until then).
+        /// publication dates, which the page's date pickers show at once (not 01.01.1900).
         /// </summary>
         [Fact]
         public async Task НоваяСтатьяВНовостяхПолучаетДатыСегодняИНаДевяностоДней()
@@ -142,7 +142,7 @@ namespace evdetro.Tests
             await Ждать(() => !string.IsNullOrEmpty(статья.Item.Id));
 
             статья.OnМеню.Execute("РежимНовости");
-            Assert.Equal((DateTime.Today, DateTime.Today.AddDays(90)), (статья.НачалоПубликации.Date, статья.ОкончаниеПубликации.Date));
+            Assert.Equal(new[] { DateTime.Today, DateTime.Today.AddDays(90) }, Верх.Descendants().OfType<DatePicker>().Select(д => д.Date));
         }
 
         /// <summary>
@@ -328,6 +328,37 @@ namespace evdetro.Tests
             await Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == камера.ТекущаяКартинка.ID));
             var наСервере = f.Сервер.Найти("Картинки", База).Single(з => з.GetValueOrDefault("Id") == камера.ТекущаяКартинка.ID);
             Assert.Equal(камера.ТекущаяКартинка.КартинкаТХТ, наСервере["КартинкаТХТ"]);
+        }
+
+        /// <summary>
+        /// «Вставить» in the editor pastes a copy of the picture copied in the picture viewer (as the
+        /// logo's, not made here): the copy is made here, with its own id, so it is uploaded with the article.
+        /// </summary>
+        [Fact]
+        public async Task ВставленнаяКартинкаВыгружаетсяСоСтатьей()
+        {
+            var ид = "a-paste";
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Наш логотип", ["ФорматСодержания"] = "ТХТ" });
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
+                await КартинкаViewModel.ПоказатьКартинку(new Data.Картинка { ID = Guid.NewGuid().ToString(), КартинкаТХТ = Convert.ToBase64String(d.ToArray()) }, true);
+            var просмотр = await Верхняя<КартинкаПросмотрPage, КартинкаViewModel>();
+            просмотр.OnМеню.Execute("Копировать");
+            Верх.SendBackButtonPressed();
+            await Ждать(() => !(Верх is КартинкаПросмотрPage));
+            var статья = await ОткрытьСтатью(ид);
+            статья.OnМеню.Execute("РедактироватьСодержимое");
+            var редактор = await Верхняя<РедакторPage, РедакторViewModel>();
+            Диалоги.Выбрать("Вставить");
+            редактор.OnМеню.Execute("Картинка");
+            await Ждать(() => !string.IsNullOrEmpty(редактор.ТекущаяСтрока.КартинкиИД));
+            var вставлена = редактор.ТекущаяСтрока.Картинка;
+            редактор.OnМеню.Execute("Скрыть");
+            редактор.OnВыход.Execute(null);
+            статья.OnМеню.Execute("Сохранить Шапку");
+
+            await Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == вставлена.ID));
+            Assert.NotEqual(Data.Картинка.Буфер.ID, вставлена.ID);
         }
 
         /// <summary>

@@ -282,6 +282,8 @@ namespace evdetro.ViewModels
 				{ НачалоПубликации = DateTime.Now; }
 				if (ОкончаниеПубликации <= new DateTime(1900, 1, 1))
 				{ ОкончаниеПубликации = DateTime.Now.AddDays(90); }
+				OnPropertyChanged("НачалоПубликации");
+				OnPropertyChanged("ОкончаниеПубликации");
 
 				РежимНовости = true;
 			}else if (параметр as string == "РедактироватьСтатью")
@@ -300,10 +302,11 @@ namespace evdetro.ViewModels
 			else if (параметр as string == "Сохранить Новость")
 			{
 				СтатьиWEB db = new СтатьиWEB();
-				Item.ЭтоНовость = ЭтоНовость;
-				Item.ДатаПубликации = НачалоПубликации;
-				Item.ДатаОкончания = ОкончаниеПубликации;	
-				Item.РежимОценки = РежимОценки;
+				// The unchanged copy takes the fields sent too, so leaving finds no unsaved changes in them.
+				Item.ЭтоНовость = ItemBase.ЭтоНовость = ЭтоНовость;
+				Item.ДатаПубликации = ItemBase.ДатаПубликации = НачалоПубликации;
+				Item.ДатаОкончания = ItemBase.ДатаОкончания = ОкончаниеПубликации;	
+				Item.РежимОценки = ItemBase.РежимОценки = РежимОценки;
 				OnPropertyChanged("Item");
 				// Only the listed fields are sent, so other edits to Item stay local.
 				db.Save(Item, "ЭтоНовость, ПубликацияНачало, ПубликацияЗавершение,РежимОценки");

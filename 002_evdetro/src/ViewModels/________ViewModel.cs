@@ -306,9 +306,15 @@ namespace evdetro.ViewModels
 
             if (ответ == "Файл")
             {
-                // The picker answers later through ДобавитьКартинку(string). The wait flag is
-                // cleared right after this call, not when a file arrives.
-                Картинка.ВыборКартинки(new evdetro.Data.СобытиеОдинПараметр(ДобавитьКартинку));
+                // The picker answers through ДобавитьКартинку(string) for each picked file. With no
+                // file back the new block is dropped and the panel closed, the same as a cancel.
+                await Картинка.ВыборКартинки(new evdetro.Data.СобытиеОдинПараметр(ДобавитьКартинку));
+                if (ТекущаяСтрока.СписокКартинок == null)
+                {
+                    Документ.Строки.Remove(ТекущаяСтрока);
+                    Режим = "";
+                    OnPropertyChanged("Режим");
+                }
             }
             else
             if (ответ == "Фото, Видео")
@@ -332,8 +338,10 @@ namespace evdetro.ViewModels
             if (ответ == "Вставить")
             {
                 Картинка кр = Картинка.Буфер;
+                // A copy of the copied picture, made here with its own ID (as an appeal pastes),
+                // so saving the document uploads it.
                 if (кр != null)
-                    ДобавитьКартинку(кр);
+                    ДобавитьКартинку(кр.КартинкаТХТ);
             }
             else
             {
