@@ -16,6 +16,9 @@ namespace evdetro.Tests
             ПапкаДанных = Directory.CreateTempSubdirectory("evdetro").FullName;
             Environment.SetEnvironmentVariable("HOME", ПапкаДанных);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(ПапкаДанных, ".local", "share"));
+            // Each list's refresh loop holds a pool thread for good (as on the phone); many lists stay
+            // open over the run, so the pool starts with room for them and a save's reply isn't queued.
+            System.Threading.ThreadPool.SetMinThreads(200, 200);
             KlientDB.API.SQLiteBase.dataBase0 = null;
             KlientDB.API.SQLiteBase.dataBase = null;
             Страница = Пример.Запустить();
