@@ -765,6 +765,42 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// Replies to the client reach the open app: a main menu opened after «Выйти из сервиса» and
+        /// «Войти» fetches them, and fetches again once its interval has passed. The counter is held
+        /// here 58 s past that fetch, as time would have moved it (pages earlier tests left open put
+        /// their 1000 back meanwhile); the app's own last seconds bring the fetch.
+        /// </summary>
+        [Fact]
+        public void ОтветыПриходятВОткрытоеПриложениеИПослеВыходаИзСервиса()
+        {
+            var клиент = new Models.ConstantSQLite().Получить("ИДКлиента", "");
+            string Ответ() => f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["Содержание"] = "Ответ штаба", ["ТипСообщения"] = "Исходящие" });
+            bool Пришел(string ид) => new Models.СообщенияWEB().GetItem(ид) != null;
+            var вход = Вход();
+            ВыбратьПользователя(вход);
+            вход.Пароль = "1111";
+            вход.OnМеню.Execute("Войти");
+            Ждать(() => Верхняя is ShopPage);
+            var страницаВхода = Навигация.NavigationStack[^2];
+            Ждать(() => !((ShopViewModul)Верхняя.BindingContext).IsBusy);
+            Отвечать(true);
+            Стрелка(Верхняя);
+            Ждать(() => Верхняя == страницаВхода);
+            Thread.Sleep(1500); // the loops of the main menus opened so far see the stop and end
+
+            var первый = Ответ();
+            вход.OnМеню.Execute("Войти");
+            Ждать(() => Пришел(первый));
+            var второй = Ответ();
+            Ждать(() =>
+            {
+                if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений < 1058)
+                    KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1058;
+                return Пришел(второй);
+            });
+        }
+
+        /// <summary>
         /// Cards close their open panel first: the poll card's answer and question, then it warns of
         /// unsaved changes; the licence request; the theme editor asks about unsaved changes and leaves
         /// one page.

@@ -846,6 +846,7 @@ namespace evdetro.ViewModels
         public static bool СчетчикСтоп { get; set; }
         private void ОбновитьСчеткики0()
         {
+            СчетчикСтоп = false;
             KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1000;
             int СчетчикSQ = 0;
             while (true)
