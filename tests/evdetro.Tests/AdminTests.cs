@@ -767,9 +767,10 @@ namespace evdetro.Tests
 
         /// <summary>
         /// Replies to the client reach the open app: a main menu opened after «Выйти из сервиса» and
-        /// «Войти» fetches them, and fetches again once its interval has passed. The counter is held
-        /// here 58 s past that fetch, as time would have moved it (pages earlier tests left open put
-        /// their 1000 back meanwhile); the app's own last seconds bring the fetch.
+        /// «Войти» fetches them, again when a screen asks (its 1000) and once its interval has passed.
+        /// The counter is held here 58 s past that fetch, as time would have moved it (the 1000 that
+        /// pages earlier tests left open put in meanwhile is taken back); the app's own last seconds
+        /// bring the fetch.
         /// </summary>
         [Fact]
         public void ОтветыПриходятВОткрытоеПриложениеИПослеВыходаИзСервиса()
@@ -793,11 +794,14 @@ namespace evdetro.Tests
             вход.OnМеню.Execute("Войти");
             Ждать(() => Пришел(первый));
             var второй = Ответ();
+            KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1000; // a screen asks for a fetch
+            Ждать(() => Пришел(второй));
+            var третий = Ответ();
             Ждать(() =>
             {
-                if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений < 1058)
-                    KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1058;
-                return Пришел(второй);
+                if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений is < 58 or > 70)
+                    KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 58;
+                return Пришел(третий);
             });
         }
 

@@ -858,7 +858,8 @@ namespace evdetro.ViewModels
                     СчетчикSQ > 60 || KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений -
                     СчетчикSQ < -60)
                 {
-                    СчетчикSQ = KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений;
+                    // Each fetch starts the minute again from 0, so a screen's 1000 always asks for the next one.
+                    СчетчикSQ = KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 0;
                     if (СчетчикСтоп)
                         break;
                     try

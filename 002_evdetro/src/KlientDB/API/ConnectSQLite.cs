@@ -13,7 +13,7 @@ namespace KlientDB.API
         protected SQLiteConnection db;
 
         /// <summary>
-        /// Счетчик опроса новых сообщений: растет на 1 в секунду, экраны ставят 1000, главная обновляет счетчики при сдвиге больше 60.
+        /// Счетчик опроса новых сообщений: растет на 1 в секунду, экраны ставят 1000, главная обновляет счетчики при сдвиге больше 60 и начинает отсчет с 0.
         /// </summary>
         public static int СчеттчикКоличествоСообщений;
         static readonly System.Threading.Timer ТаймерСообщений = new System.Threading.Timer(_ => System.Threading.Interlocked.Increment(ref СчеттчикКоличествоСообщений), null, 1000, 1000);
