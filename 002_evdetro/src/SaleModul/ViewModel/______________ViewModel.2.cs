@@ -126,6 +126,8 @@ namespace evdetro.SaleModul.ViewModel
 
             if (гр!=null)
             {
+                // The line removed above leaves the event cart's guest group on screen too.
+                if (ВыбранныйЭлемент.Количество == 0) гр.Remove(ВыбранныйЭлемент);
                 if (ВыбранныйЭлемент.Гость != null)
                     гр.Сумма = СписокБазовый.Where(i => i.ГостьИД == гр.ГруппаИД).Sum(i => i.Сумма);
                 else
