@@ -146,6 +146,7 @@ namespace evdetro.ViewModels
 
                 var Form = new СтатьяPage();
                 ((Form.BindingContext as evdetro.ViewModels.СтатьяViewModel)).ВозвратНаГлавную += СбросОжидания;
+                (Form.BindingContext as evdetro.ViewModels.СтатьяViewModel).ВозвратНаГлавную += OnЗакрытиеКарточки;
                 Статьи сообщение = new Статьи(); if (ответ == "Группа") сообщение.ЭтоГруппа = true;
                 сообщение.ФорматСодержания = "ТХТ";
                 // The new item is created in the group currently open in the list.
@@ -189,6 +190,15 @@ namespace evdetro.ViewModels
 
         public override void ПередОткрытием()
         {
+            Обновить();
+        }
+
+        /// <summary>
+        /// No refresh loop runs for this list, so a card it opened reads the list again on return.
+        /// </summary>
+        public override void OnЗакрытиеКарточки(string ответ, string ошибка)
+        {
+            base.OnЗакрытиеКарточки(ответ, ошибка);
             Обновить();
         }
 
