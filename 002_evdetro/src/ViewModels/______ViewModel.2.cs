@@ -474,15 +474,15 @@ namespace evdetro.ViewModels
 
 			else if (параметр as string == "ПрименитьНастройки")
 			{
-				Item.Архив = Архив;
-				Item.Важность= Важность;
-				Item.Скрыть= Скрыть;
-				Item.ЕстьОбсуждение= ЕстьОбсуждение;
-				Item.РежимОценки = РежимОценки;
+				Item.Архив = ItemBase.Архив = Архив;
+				Item.Важность= ItemBase.Важность = Важность;
+				Item.Скрыть= ItemBase.Скрыть = Скрыть;
+				Item.ЕстьОбсуждение= ItemBase.ЕстьОбсуждение = ЕстьОбсуждение;
+				Item.РежимОценки = ItemBase.РежимОценки = РежимОценки;
 				СтатьиWEB db = new СтатьиWEB();
 				db.Ответ += ОтветПрименить;
-				// Settings are applied only in Item here; the page closes when the server answers
-				// without error.
+				// Settings are applied in Item and its unchanged copy (so leaving finds no unsaved
+				// changes in them); the page closes when the server answers without error.
 				db.ДобавитьОбсуждение(Item);
 
 			}
@@ -641,6 +641,7 @@ namespace evdetro.ViewModels
         {
             // On error the settings page stays open and nothing is reported.
             if (ошибка!="") { return; }
+            OnPropertyChanged("Item");
             РежимНовости = false;
             ТекущаяСтраница = "";
             OnВозвратНаГлавную("", "");
