@@ -331,6 +331,38 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A clip recorded on «Фото, Видео» (its file where the camera leaves a video's clip) makes a video
+        /// block; saving the article puts the clip on the server too.
+        /// </summary>
+        [Fact]
+        public async Task КлипВидеоБлокаВыгружаетсяСоСтатьей()
+        {
+            var ид = "a-clip";
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Субботник на видео", ["ФорматСодержания"] = "ТХТ" });
+            var статья = await ОткрытьСтатью(ид);
+            статья.OnМеню.Execute("РедактироватьСодержимое");
+            var редактор = await Верхняя<РедакторPage, РедакторViewModel>();
+            Диалоги.Выбрать("Фото, Видео");
+            редактор.OnМеню.Execute("Картинка");
+            var камера = await Верхняя<MediaPage, MediaViewModel>();
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
+                камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(d.ToArray(), 80);
+            var видео = камера.ТекущаяКартинка;
+            видео.ТипМедиа = "1";
+            var клип = new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 };
+            System.IO.File.WriteAllBytes(видео.ПолучитьПутьКФайлуПоИД(), клип);
+            камера.OnМеню.Execute("ОК");
+            await Ждать(() => редактор.ТекущаяСтрока.КартинкиИД == видео.ID);
+            редактор.OnМеню.Execute("Скрыть");
+            редактор.OnВыход.Execute(null);
+            статья.OnМеню.Execute("Сохранить Шапку");
+
+            await Ждать(() => f.Сервер.Найти("Видео", База).Any(з => з.GetValueOrDefault("Id") == видео.ID));
+            Assert.Equal(Convert.ToBase64String(клип), f.Сервер.Найти("Видео", База).Single(з => з["Id"] == видео.ID)["Данные"]);
+        }
+
+        /// <summary>
         /// «Вставить» in the editor pastes a copy of the picture copied in the picture viewer (as the
         /// logo's, not made here): the copy is made here, with its own id, so it is uploaded with the article.
         /// </summary>

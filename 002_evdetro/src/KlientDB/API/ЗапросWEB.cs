@@ -84,6 +84,8 @@ namespace KlientDB.API
             {
                 ВыполнитьСразу("ЗаписатьКартинки", Пакет(к, "Id", к.ID), out var ошибка);
                 if (ошибка != "") return ошибка;
+                // A video's clip goes up too; ВыгрузитьВидео marks it uploaded once the server has it.
+                if (к.ТипМедиа == "1") { к.ВыгрузитьВидео(); continue; }
                 к.ВложениеВыгружено = true;
                 к.Save();
             }
