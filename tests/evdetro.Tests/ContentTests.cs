@@ -363,6 +363,30 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A video block's picture read from the server, as another phone uploaded it (with its own
+        /// flags), is not this phone's own: the article page downloads its clip.
+        /// </summary>
+        [Fact]
+        public async Task КартинкаССервераНеСвояИЗагружаетКлип()
+        {
+            var ид = Guid.NewGuid().ToString();
+            var клип = new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 };
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
+                f.Сервер.Записать("Картинки", new() { ["ИДБазы"] = База, ["Id"] = ид, ["КартинкаТХТ"] = Convert.ToBase64String(d.ToArray()), ["ТипМедиа"] = "1", ["ЭтоСоздатель"] = "1", ["ВложениеВыгружено"] = "0" });
+            f.Сервер.Записать("Видео", new() { ["ИДБазы"] = База, ["Id"] = ид, ["Данные"] = Convert.ToBase64String(клип) });
+            var документ = new Data.ДокументПросмотр { Строки = { new Data.ДокументСтрока { Тип = "1", КартинкиИД = ид } } };
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-other", ["IdParent"] = "", ["Наименование"] = "Видео с митинга", ["ФорматСодержания"] = "ТХТ", ["Содержание"] = документ.ПолучитьТХТ() });
+
+            var статья = await ОткрытьСтатью("a-other");
+            await Ждать(() => статья.Документ is Data.ДокументПросмотр д && д.Строки.Count == 1);
+            var картинка = ((Data.ДокументПросмотр)статья.Документ).Строки[0].Картинка;
+            await Ждать(() => картинка.ВложениеЗагружено);
+            Assert.False(картинка.ЭтоСоздатель);
+            Assert.Equal(клип, System.IO.File.ReadAllBytes(картинка.ПолучитьПутьКФайлуПоИД()));
+        }
+
+        /// <summary>
         /// «Вставить» in the editor pastes a copy of the picture copied in the picture viewer (as the
         /// logo's, not made here): the copy is made here, with its own id, so it is uploaded with the article.
         /// </summary>

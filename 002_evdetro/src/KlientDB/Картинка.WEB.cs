@@ -25,6 +25,8 @@ namespace KlientDB
                 if (запись != null)
                 {
                     ЗапросWEB.Заполнить(this, запись);
+                    // Read from the server, the picture was not made here: the uploader's own flags stay behind.
+                    ЭтоСоздатель = ВложениеВыгружено = false;
                     ТребуетсяЗагрузка = false;
                     Save();
                     ОбновитьImageВсе();
