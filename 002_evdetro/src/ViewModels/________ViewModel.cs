@@ -339,9 +339,16 @@ namespace evdetro.ViewModels
             {
                 Картинка кр = Картинка.Буфер;
                 // A copy of the copied picture, made here with its own ID (as an appeal pastes),
-                // so saving the document uploads it.
+                // so saving the document uploads it; a video's copy keeps its type and its clip.
                 if (кр != null)
+                {
                     ДобавитьКартинку(кр.КартинкаТХТ);
+                    Картинка копия = ТекущаяСтрока.СписокКартинок.Last();
+                    копия.ТипМедиа = кр.ТипМедиа;
+                    копия.Save();
+                    if (кр.ТипМедиа == "1")
+                        System.IO.File.WriteAllBytes(копия.ПолучитьПутьКФайлуПоИД(), Convert.FromBase64String(кр.ПолучитьВидео()));
+                }
             }
             else
             {
