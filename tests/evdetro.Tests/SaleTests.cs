@@ -31,7 +31,7 @@ namespace evdetro.Tests
         /// </summary>
         static Task<string> Обмен() => обмен ??= Обменяться(new ОбменViewModel());
 
-        static T Верхняя<T>() => (T)Навигация.ModalStack.Last().BindingContext;
+        static T Верхняя<T>() => (T)(Навигация.ModalStack.LastOrDefault() ?? Навигация.NavigationStack.Last()).BindingContext;
 
         /// <summary>
         /// The exchange page's "full exchange" command; the reply of the step that ends the chain.
@@ -219,6 +219,22 @@ namespace evdetro.Tests
             for (int i = 0; i < 3; i++) await Навигация.PopAsync(false);
             Assert.Equal("Оптовая", заявка.ТипЦеныНаименование);
             Assert.Equal(5, заявка.Скидка);
+        }
+
+        /// <summary>
+        /// A document's counterparty that the phone doesn't hold (no exchange brings k9) opens its card
+        /// with the document's Id and name.
+        /// </summary>
+        [Fact]
+        public async Task КонтрагентДокументаБезОбменаОткрываетКарточку()
+        {
+            f.Сервер.Записать("ДокументРеализация", new() { ["ИДБазы"] = База, ["Id"] = "d13", ["Номер"] = "13", ["ИДКонтрагента"] = "k9", ["Контрагент"] = "ООО Лютик" });
+            var документ = (ДокументViewModel)new ДокументPage("ДокументРеализация", "d13").BindingContext;
+            await ОжиданиеАсинхронное.Ждать(() => документ.Item.ИДКонтрагента == "k9");
+            документ.OnОткрытьКонтрагента.Execute(null);
+            var карточка = Верхняя<КонтрагентViewModel>();
+            await Навигация.PopAsync(false);
+            Assert.Equal(("k9", "ООО Лютик"), (карточка.SelectItem.Id, карточка.Наименование));
         }
 
         /// <summary>

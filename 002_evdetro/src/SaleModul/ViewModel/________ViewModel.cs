@@ -110,7 +110,7 @@ namespace evdetro.SaleModul.ViewModel
 
         private void ОткрытьКонтрагента()
         {
-            SaleDB.Контрагенты ВыбраныйКонтрагент = new SaleDB.API.КонтрагентыSQLLite().GetItem(Item.ИДКонтрагента);
+            SaleDB.Контрагенты ВыбраныйКонтрагент = new SaleDB.API.КонтрагентыSQLLite().GetItem(Item.ИДКонтрагента) ?? new SaleDB.Контрагенты() { Id = Item.ИДКонтрагента, Наименование = Item.Контрагент };
             КонтрагентPage КонтрагентPage=new КонтрагентPage(ВыбраныйКонтрагент);
             Navigation.PushAsync(КонтрагентPage);
 
