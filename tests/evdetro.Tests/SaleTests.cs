@@ -238,6 +238,32 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The good's card «Сумма:» is the sum of its lines in the partner's cart: «Обед» (350) put in
+        /// twice more reads 700 more when its card opens again.
+        /// </summary>
+        [Fact]
+        public async Task КарточкаТовараСуммируетЕгоСтрокиВКорзине()
+        {
+            var партнеры = (ПартнерыСписокViewModel)new ПартинерыСписокPage().BindingContext;
+            await ОжиданиеАсинхронное.Ждать(() => партнеры.Список.Any(п => п.Id == "pt1"));
+            партнеры.ВыделенныйЭлемент = партнеры.Список.First(п => п.Id == "pt1");
+            партнеры.СчетчикСтоп = true;
+            Верхняя<ПартнерыКарточкаViewModel>().OnМеню.Execute("Номенклатура");
+            var товары = Верхняя<НоменклатураПартнеровСписокViewModel>();
+            await ОжиданиеАсинхронное.Ждать(() => товары.Список.Any(т => т.Id == "np1"));
+            var было = new ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1" }.СуммаДокумента("np1", "");
+            товары.ВыделенныйЭлемент = товары.Список.First(т => т.Id == "np1");
+            var карточка = Верхняя<НоменклатураПартнеровКарточкаViewModel>();
+            await ОжиданиеАсинхронное.Ждать(() => карточка.СтрокаДокумента.Номенклатура == "np1");
+            карточка.OnМеню.Execute("ДобавитьКоличество");
+            карточка.OnМеню.Execute("В корзину");
+            товары.ВыделенныйЭлемент = товары.Список.First(т => т.Id == "np1");
+            карточка = Верхняя<НоменклатураПартнеровКарточкаViewModel>();
+            for (int i = 0; i < 3; i++) await Навигация.PopAsync(false);
+            await ОжиданиеАсинхронное.Ждать(() => карточка.CуммаЗаказа == было + 700);
+        }
+
+        /// <summary>
         /// The order page closed without sending («Нет»): the order its picked lines saved is in the
         /// journal it came from, and so is a sent order's copy once the back key closes its page.
         /// </summary>

@@ -154,6 +154,7 @@ namespace evdetro.SaleModul.ViewModel
 			// reopening.
 			СтрокаДокумента.ЦенаБазовая = Item.Цена;
 			СтрокаДокумента.Цена = Item.Цена;
+			ПолучитьРасшифровку();
 			OnPropertyChanged("Количество");
 			OnPropertyChanged("Item");
 			(Документ as ДокументПросмотр).Заполнить(Item.Описание, "#$$#", "#--#");
@@ -329,6 +330,7 @@ namespace evdetro.SaleModul.ViewModel
         private void OnЗакрытиеКарточки(string ответ, string ошибка)
         {
 			IsBusy = false;
+			ПолучитьРасшифровку();
 			OnPropertyChanged("Item");
 			OnPropertyChanged("Документ");
 		}
