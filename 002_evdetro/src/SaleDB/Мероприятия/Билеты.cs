@@ -30,6 +30,7 @@ namespace SaleDB.Мероприятия
         ВидыОплат видОплаты;
         [Ignore]
         public ВидыОплат ВидОплаты { get => видОплаты; set { видОплаты = value; ВидОплатыИД = value?.Id ?? ""; OnPropertyChanged("ВидОплаты"); } }
+        public DateTime Дата { get; set; }
         public DateTime ДатаОплаты { get; set; }
         public bool БилетОплачен { get; set; }
         public bool УведомлениеОБронировании { get; set; }
