@@ -31,7 +31,7 @@ namespace evdetro.Tests
         /// </summary>
         static Task<string> Обмен() => обмен ??= Обменяться(new ОбменViewModel());
 
-        static T Верхняя<T>() => (T)Навигация.ModalStack.Last().BindingContext;
+        static T Верхняя<T>() => (T)(Навигация.ModalStack.LastOrDefault() ?? Навигация.NavigationStack.Last()).BindingContext;
 
         /// <summary>
         /// The exchange page's "full exchange" command; the reply of the step that ends the chain.
@@ -219,6 +219,48 @@ namespace evdetro.Tests
             for (int i = 0; i < 3; i++) await Навигация.PopAsync(false);
             Assert.Equal("Оптовая", заявка.ТипЦеныНаименование);
             Assert.Equal(5, заявка.Скидка);
+        }
+
+        /// <summary>
+        /// A document's counterparty that the phone doesn't hold (no exchange brings k9) opens its card
+        /// with the document's Id and name.
+        /// </summary>
+        [Fact]
+        public async Task КонтрагентДокументаБезОбменаОткрываетКарточку()
+        {
+            f.Сервер.Записать("ДокументРеализация", new() { ["ИДБазы"] = База, ["Id"] = "d13", ["Номер"] = "13", ["ИДКонтрагента"] = "k9", ["Контрагент"] = "ООО Лютик" });
+            var документ = (ДокументViewModel)new ДокументPage("ДокументРеализация", "d13").BindingContext;
+            await ОжиданиеАсинхронное.Ждать(() => документ.Item.ИДКонтрагента == "k9");
+            документ.OnОткрытьКонтрагента.Execute(null);
+            var карточка = Верхняя<КонтрагентViewModel>();
+            await Навигация.PopAsync(false);
+            Assert.Equal(("k9", "ООО Лютик"), (карточка.SelectItem.Id, карточка.Наименование));
+        }
+
+        /// <summary>
+        /// The good's card «Сумма:» is the sum of its lines in the partner's cart: «Обед» (350) put in
+        /// twice more reads 700 more when its card opens again.
+        /// </summary>
+        [Fact]
+        public async Task КарточкаТовараСуммируетЕгоСтрокиВКорзине()
+        {
+            var партнеры = (ПартнерыСписокViewModel)new ПартинерыСписокPage().BindingContext;
+            await ОжиданиеАсинхронное.Ждать(() => партнеры.Список.Any(п => п.Id == "pt1"));
+            партнеры.ВыделенныйЭлемент = партнеры.Список.First(п => п.Id == "pt1");
+            партнеры.СчетчикСтоп = true;
+            Верхняя<ПартнерыКарточкаViewModel>().OnМеню.Execute("Номенклатура");
+            var товары = Верхняя<НоменклатураПартнеровСписокViewModel>();
+            await ОжиданиеАсинхронное.Ждать(() => товары.Список.Any(т => т.Id == "np1"));
+            var было = new ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1" }.СуммаДокумента("np1", "");
+            товары.ВыделенныйЭлемент = товары.Список.First(т => т.Id == "np1");
+            var карточка = Верхняя<НоменклатураПартнеровКарточкаViewModel>();
+            await ОжиданиеАсинхронное.Ждать(() => карточка.СтрокаДокумента.Номенклатура == "np1");
+            карточка.OnМеню.Execute("ДобавитьКоличество");
+            карточка.OnМеню.Execute("В корзину");
+            товары.ВыделенныйЭлемент = товары.Список.First(т => т.Id == "np1");
+            карточка = Верхняя<НоменклатураПартнеровКарточкаViewModel>();
+            for (int i = 0; i < 3; i++) await Навигация.PopAsync(false);
+            await ОжиданиеАсинхронное.Ждать(() => карточка.CуммаЗаказа == было + 700);
         }
 
         /// <summary>
