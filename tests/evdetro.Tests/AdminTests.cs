@@ -806,6 +806,57 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The main menu's «Обращения избирателей» counts the replies to this reader not yet read, each
+        /// once (not his own question): of 3 replies, the one in the thread he opened is read, so 2, also
+        /// after the next fetch of his messages' states.
+        /// </summary>
+        [Fact]
+        public void СчетчикОбращенийСчитаетНепрочитанныеОтветыЧитателю()
+        {
+            var к = new Models.ConstantSQLite();
+            var был = к.Получить("ИДКлиента", "");
+            var клиент = Guid.NewGuid().ToString(); // a reader with no replies yet
+            к.SaveItem("ИДКлиента", клиент);
+            void Ждать(Func<bool> условие) => Ожидание.Ждать(() =>
+            {
+                if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений < 58) KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1000;
+                return условие();
+            });
+            try
+            {
+                var вход = Вход();
+                ВыбратьПользователя(вход);
+                вход.Пароль = "1111";
+                вход.OnМеню.Execute("Войти");
+                Ждать(() => Верхняя is ShopPage);
+                var меню = (ShopViewModul)Верхняя.BindingContext;
+                var чат = (MessageViewModel)new MessagePage().BindingContext;
+                чат.OnМеню.Execute("Вопрос");
+                чат.Содержание = "Когда уберут снег?";
+                чат.OnОтправить.Execute(null);
+                Ждать(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
+                var вопрос = чат.ИДОбъекта;
+                string Ответ(string ветка) => f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = ветка, ["Содержание"] = "Ответ штаба", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
+                var ответы = new[] { Ответ(вопрос), Ответ(""), Ответ("") };
+                Ждать(() => ответы.All(о => new Models.СообщенияWEB().GetItem(о) != null));
+
+                var чтение = (MessageViewModel)new MessagePage().BindingContext;
+                Ждать(() => чтение.СписокСообщений.Any(с => с.Id == вопрос));
+                чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == вопрос);
+                Ждать(() => new Models.СообщенияWEB().GetItem(ответы[0]).Прочитан);
+                // The office moderates the question: its new state on the phone shows the states were fetched again.
+                f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = вопрос, ["СтатусМодерацииЧисло"] = "4" });
+                Ждать(() => new Models.СообщенияWEB().GetItem(вопрос).СтатусМодерацииЧисло == 4);
+                меню.ОбновитьКоличествоСообщений();
+                Assert.Equal("2", меню.КоличествоСообщений);
+            }
+            finally
+            {
+                к.SaveItem("ИДКлиента", был);
+            }
+        }
+
+        /// <summary>
         /// Cards close their open panel first: the poll card's answer and question, then it warns of
         /// unsaved changes; the licence request; the theme editor, from a section, asks about unsaved
         /// changes and leaves one page.
