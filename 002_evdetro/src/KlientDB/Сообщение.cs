@@ -60,7 +60,7 @@ namespace KlientDB
         public bool Архив { get; set; }
         public bool ВРаботе { get; set; }
         public bool Новый { get; set; }
-        public bool Новые { get; set; }
+        public int Новые { get; set; }
         public bool Прочитан { get; set; }
         public bool НовыеВложения { get; set; }
         /// <summary>
