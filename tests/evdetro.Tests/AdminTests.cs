@@ -841,7 +841,8 @@ namespace evdetro.Tests
                 Ждать(() => ответы.All(о => new Models.СообщенияWEB().GetItem(о) != null));
 
                 var чтение = (MessageViewModel)new MessagePage().BindingContext;
-                Ждать(() => чтение.СписокСообщений.Any(с => с.Id == вопрос));
+                // The list's first pass is over (its counter starts again) before the thread is opened.
+                Ждать(() => чтение.СписокСообщений.Any(с => с.Id == вопрос) && чтение.СчетчикОбновления < 200);
                 чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == вопрос);
                 Ждать(() => new Models.СообщенияWEB().GetItem(ответы[0]).Прочитан);
                 // The office moderates the question: its new state on the phone shows the states were fetched again.
