@@ -47,6 +47,13 @@ namespace evdetro.Tests
             return (T)Верх.BindingContext;
         }
 
+        /// <summary>A blank 80×60 JPEG, as a camera or a picked file gives.</summary>
+        static byte[] Снимок()
+        {
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) return d.ToArray();
+        }
+
         [Fact]
         public async Task НовостиПриходятССервераИОткрываютСтатью()
         {
@@ -315,10 +322,7 @@ namespace evdetro.Tests
             Диалоги.Выбрать("Фото, Видео");
             редактор.OnМеню.Execute("Картинка");
             var камера = await Верхняя<MediaPage, MediaViewModel>();
-            byte[] снимок;
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) снимок = d.ToArray();
-            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(снимок, 80);
+            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(Снимок(), 80);
             камера.OnМеню.Execute("ОК");
             await Ждать(() => редактор.ТекущаяСтрока.КартинкиИД == камера.ТекущаяКартинка.ID);
             редактор.OnМеню.Execute("Скрыть");
@@ -345,9 +349,7 @@ namespace evdetro.Tests
             Диалоги.Выбрать("Фото, Видео");
             редактор.OnМеню.Execute("Картинка");
             var камера = await Верхняя<MediaPage, MediaViewModel>();
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
-                камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(d.ToArray(), 80);
+            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(Снимок(), 80);
             var видео = камера.ТекущаяКартинка;
             видео.ТипМедиа = "1";
             var клип = new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 };
@@ -371,9 +373,7 @@ namespace evdetro.Tests
         {
             var ид = Guid.NewGuid().ToString();
             var клип = new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 };
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
-                f.Сервер.Записать("Картинки", new() { ["ИДБазы"] = База, ["Id"] = ид, ["КартинкаТХТ"] = Convert.ToBase64String(d.ToArray()), ["ТипМедиа"] = "1", ["ЭтоСоздатель"] = "1", ["ВложениеВыгружено"] = "0" });
+            f.Сервер.Записать("Картинки", new() { ["ИДБазы"] = База, ["Id"] = ид, ["КартинкаТХТ"] = Convert.ToBase64String(Снимок()), ["ТипМедиа"] = "1", ["ЭтоСоздатель"] = "1", ["ВложениеВыгружено"] = "0" });
             f.Сервер.Записать("Видео", new() { ["ИДБазы"] = База, ["Id"] = ид, ["Данные"] = Convert.ToBase64String(клип) });
             var документ = new Data.ДокументПросмотр { Строки = { new Data.ДокументСтрока { Тип = "1", КартинкиИД = ид } } };
             f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-other", ["IdParent"] = "", ["Наименование"] = "Видео с митинга", ["ФорматСодержания"] = "ТХТ", ["Содержание"] = документ.ПолучитьТХТ() });
@@ -395,9 +395,7 @@ namespace evdetro.Tests
         {
             var ид = "a-paste";
             f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Наш логотип", ["ФорматСодержания"] = "ТХТ" });
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90))
-                await КартинкаViewModel.ПоказатьКартинку(new Data.Картинка { ID = Guid.NewGuid().ToString(), КартинкаТХТ = Convert.ToBase64String(d.ToArray()) }, true);
+            await КартинкаViewModel.ПоказатьКартинку(new Data.Картинка { ID = Guid.NewGuid().ToString(), КартинкаТХТ = Convert.ToBase64String(Снимок()) }, true);
             var просмотр = await Верхняя<КартинкаПросмотрPage, КартинкаViewModel>();
             просмотр.OnМеню.Execute("Копировать");
             Верх.SendBackButtonPressed();
