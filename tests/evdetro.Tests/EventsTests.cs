@@ -420,7 +420,9 @@ namespace evdetro.Tests
             товары.OnМеню.Execute("ОткрытьКорзину");
             Ждать(() => Верхняя is SaleModul.View.КорзинаПокупокПокупательPage);
             var корзина = (SaleModul.ViewModel.КорзинаПокупокViewModel)Верхняя.BindingContext;
-            Ждать(() => корзина.СписокБазовый.Count > 0);
+            // Its first pass is over too (the counter starts again): a read of Список rebuilds it, so a
+            // read here while that pass announces Список would show its lines twice.
+            Ждать(() => корзина.СписокБазовый.Count > 0 && корзина.СчетчикОбновления < 200);
             return корзина;
         }
 
