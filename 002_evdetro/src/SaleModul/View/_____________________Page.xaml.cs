@@ -18,5 +18,11 @@ namespace evdetro.SaleModul.View
             InitializeComponent();
         }
 
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as evdetro.ViewModels.BaseViewModel).Выход();
+            return true;
+        }
+
     }
 }
