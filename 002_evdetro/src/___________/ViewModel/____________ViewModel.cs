@@ -128,6 +128,7 @@ namespace evdetro.Мероприятия.ViewModel
             }
             else
             {
+                выбранноеМероприятие = null;
                 var Список = new СписокВыбораМероприятия();
                 (Список.BindingContext as МероприятияСписокViewModel).OnВыбор += ОтветВыборМероприятия;
                 // The popup reports its choice through ОтветВыборМероприятия, so
