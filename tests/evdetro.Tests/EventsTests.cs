@@ -363,14 +363,23 @@ namespace evdetro.Tests
 
         /// <summary>
         /// A tap on a good opens its card at one piece (its cart line is set up once the server
-        /// answers); "+" up to the quantity, then "В корзину".
+        /// answers).
         /// </summary>
-        static void ВКорзину(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары, string ид, int количество)
+        static SaleModul.ViewModel.НоменклатураПартнеровКарточкаViewModel Карточка(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары, string ид)
         {
             Выбрать(товары, т => т.Id == ид);
             Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage);
             var карточка = (SaleModul.ViewModel.НоменклатураПартнеровКарточкаViewModel)Верхняя.BindingContext;
             Ждать(() => карточка.СтрокаДокумента.Номенклатура == ид);
+            return карточка;
+        }
+
+        /// <summary>
+        /// The good's card, "+" up to the quantity, then "В корзину".
+        /// </summary>
+        static void ВКорзину(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары, string ид, int количество)
+        {
+            var карточка = Карточка(товары, ид);
             for (int i = 1; i < количество; i++) карточка.OnМеню.Execute("ДобавитьКоличество");
             карточка.OnМеню.Execute("В корзину");
             Ждать(() => !(Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage));
@@ -676,6 +685,27 @@ namespace evdetro.Tests
             Ждать(() => корзина.CуммаЗаказа == было - сумма);
             Assert.Empty(new SaleDB.API.ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1" }.GetItems("np1", ""));
             Assert.DoesNotContain(Оформить(корзина).Item.Состав, с => с.Номенклатура == "np1");
+        }
+
+        /// <summary>
+        /// The good's card «Убрать из корзины» («Да») takes the good out of the cart and its «Сумма:»
+        /// to nothing; «В корзину» then puts in only the piece added after.
+        /// </summary>
+        [Fact]
+        public void УбранныйКарточкойТоварВозвращаетсяТолькоДобавленным()
+        {
+            var товары = Товары();
+            ВКорзину(товары, "np2", 3);
+            var карточка = Карточка(товары, "np2");
+            Ждать(() => карточка.CуммаЗаказа >= 360);
+            Диалоги.Отвечать(true);
+            try { карточка.OnМеню.Execute("УбратьИзКорзины"); }
+            finally { Диалоги.Перестать(); }
+            Ждать(() => карточка.CуммаЗаказа == 0);
+            карточка.OnМеню.Execute("В корзину");
+            Ждать(() => !(Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage));
+
+            Assert.Equal(1, Assert.Single(Корзина(товары).СписокБазовый, с => с.Номенклатура == "np2").Количество);
         }
 
         /// <summary>

@@ -243,6 +243,9 @@ namespace evdetro.SaleModul.ViewModel
 					// reset to zero rather than reduced.
 					item.DeleteItems(((KlientDB.Справочник)this.Item).Id, this.ГостьИД);
 					this.Item.Подобрано = 0;
+					// The card's line starts again as when the card opened on no line, and the sum is recounted.
+					СтрокаДокумента = new ЗаявкиТовары();
+					ПолучитьОтвет(null, "");
                     if (Гость != null)
                     {
 						// The guest's total is recalculated from what remains in the draft after
