@@ -422,12 +422,13 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// The goods list's cart (a buyer's cart, no event), once its lines are read.
+        /// The goods list's cart (a buyer's cart, or the event's when the list has one), once its
+        /// lines are read.
         /// </summary>
         static SaleModul.ViewModel.КорзинаПокупокViewModel Корзина(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары)
         {
             товары.OnМеню.Execute("ОткрытьКорзину");
-            Ждать(() => Верхняя is SaleModul.View.КорзинаПокупокПокупательPage);
+            Ждать(() => Верхняя.BindingContext is SaleModul.ViewModel.КорзинаПокупокViewModel);
             var корзина = (SaleModul.ViewModel.КорзинаПокупокViewModel)Верхняя.BindingContext;
             // Its first pass is over too (the counter starts again): a read of Список rebuilds it, so a
             // read here while that pass announces Список would show its lines twice.
@@ -453,10 +454,8 @@ namespace evdetro.Tests
             ВКорзину(товары, "np2", 3);
             var заказ = Оформить(Корзина(товары));
             var сумма = заказ.Item.СуммаДокумента;
-            Ждать(() => заказ.СписокВидовОплат.Any(в => в.Id == "v2"));
-            заказ.ВыделенныйВидОплаты = заказ.СписокВидовОплат.Single(в => в.Id == "v2");
+            Оплатить(заказ, "Перевод 4417");
             Assert.Equal("ОформлениеОплаты", заказ.РежимОплатить);
-            (заказ.Item.УведомлениеОбОплатеТекст, заказ.Item.НомерТелефона) = ("Перевод 4417", "+7 900 000-00-04");
             заказ.OnМеню.Execute("УведомитьОбОплате");
 
             var наСервере = f.Сервер.Найти("Заявки", База);
@@ -465,6 +464,16 @@ namespace evdetro.Tests
             Assert.Equal(("pt1", "v2", сумма.ToString(System.Globalization.CultureInfo.InvariantCulture)), (з["ПартнерИД"], з["ВидОплатыИД"], з["СуммаДокумента"]));
             Ждать(() => f.Сервер.Найти("ЗаявкиТовары", База).Any(с => с["IdДокумента"] == з["Id"] && с["Номенклатура"] == "np2"));
             Ждать(() => товары.СуммаЗаказа == 0);
+        }
+
+        /// <summary>
+        /// The order's payment type «Перевод на карту», its confirmation and the payer's phone.
+        /// </summary>
+        static void Оплатить(ОформлениеЗаявкиViewModel заказ, string подтверждение)
+        {
+            Ждать(() => заказ.СписокВидовОплат.Any(в => в.Id == "v2"));
+            заказ.ВыделенныйВидОплаты = заказ.СписокВидовОплат.Single(в => в.Id == "v2");
+            (заказ.Item.УведомлениеОбОплатеТекст, заказ.Item.НомерТелефона) = (подтверждение, "+7 900 000-00-04");
         }
 
         /// <summary>
@@ -518,11 +527,11 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// A tap on the event ev1 of the events list opens its card.
+        /// A tap on the event (ev1 unless named) of the events list opens its card.
         /// </summary>
-        static КарточкаМероприятияViewModel Мероприятие(МероприятияСписокViewModel список)
+        static КарточкаМероприятияViewModel Мероприятие(МероприятияСписокViewModel список, string ид = "ev1")
         {
-            список.ВыделенныйЭлемент = список.Список.Single(м => м.Id == "ev1");
+            список.ВыделенныйЭлемент = список.Список.Single(м => м.Id == ид);
             Ждать(() => Верхняя is КарточкаМероприятияИзбирательPage);
             return (КарточкаМероприятияViewModel)Верхняя.BindingContext;
         }
@@ -575,6 +584,34 @@ namespace evdetro.Tests
             Assert.Equal("gs2", группа.Группа.Id);
             Assert.Equal(new[] { "Кофе", "Обед" }, группа.Select(с => с.НоменклатураНаименование));
             Assert.Equal(590, заказы.CуммаЗаказа);
+        }
+
+        /// <summary>
+        /// An order sent from an event's cart is in the event's "ЗаказыПоГруппам" with its partner
+        /// (an event of its own, so ev1's orders stay as seeded).
+        /// </summary>
+        [Fact]
+        public void ЗаказыПоГруппамВключаютЗаказИзКорзиныМероприятия()
+        {
+            f.Сервер.Записать("Мероприятия", new() { ["ИДБазы"] = База, ["Id"] = "ev4", ["IdParent"] = "", ["Наименование"] = "Ярмарка", ["Партнеры"] = "pt1", ["УсловияПартнеров"] = "" });
+            f.Сервер.Записать("Гости", new() { ["ИДБазы"] = База, ["Id"] = "gs4", ["IdParent"] = "", ["Наименование"] = "Иванов Иван", ["МероприятиеИД"] = "ev4", ["Автор"] = Клиент });
+            var карточка = Мероприятие(Мероприятия(), "ev4");
+            Ждать(() => карточка.Item.СписокПартеров.Count == 1 && карточка.Item.СписокГостей.Count == 1);
+            карточка.OnПредложениеПартнера.Execute(карточка.Item.СписокПартеров[0]);
+            карточка.OnМеню.Execute("ОткрытьПредложенияПартнера");
+            Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнеровСписокPage);
+            var товары = (SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel)Верхняя.BindingContext;
+            ВКорзину(товары, "np2", 3);
+            var заказ = Оформить(Корзина(товары));
+            Оплатить(заказ, "Перевод 4418");
+            заказ.OnМеню.Execute("УведомитьОбОплате");
+            Ждать(() => товары.СуммаЗаказа == 0);
+
+            карточка.OnМеню.Execute("ЗаказыПоГруппам");
+            Ждать(() => Верхняя is ЗаказыПоГруппамPage);
+            var заказы = (ЗаказыПоГруппамViewModel)Верхняя.BindingContext;
+            Ждать(() => заказы.Группы?.Count > 0);
+            Assert.Equal(("gs4", 360m), (Assert.Single(заказы.Группы).Группа.Id, заказы.CуммаЗаказа));
         }
 
         /// <summary>
