@@ -73,6 +73,28 @@ namespace evdetro.Tests
             Ждать(() => вход.Пользователь?.Id == Админ);
         }
 
+        /// <summary>
+        /// The administrator logs in with his password: the main menu once it shows.
+        /// </summary>
+        ShopViewModul Войти()
+        {
+            var вход = Вход();
+            ВыбратьПользователя(вход);
+            вход.Пароль = "1111";
+            вход.OnМеню.Execute("Войти");
+            Ждать(() => Верхняя is ShopPage);
+            return (ShopViewModul)Верхняя.BindingContext;
+        }
+
+        /// <summary>
+        /// Waits, asking the main menu's loop for its next fetch of messages meanwhile, as a screen's 1000 does.
+        /// </summary>
+        static void ЖдатьВыборки(Func<bool> условие) => Ждать(() =>
+        {
+            if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений < 58) KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1000;
+            return условие();
+        });
+
         [Fact]
         public void ВходПользователяСПаролемОткрываетГлавноеМеню()
         {
@@ -817,39 +839,58 @@ namespace evdetro.Tests
             var был = к.Получить("ИДКлиента", "");
             var клиент = Guid.NewGuid().ToString(); // a reader with no replies yet
             к.SaveItem("ИДКлиента", клиент);
-            void Ждать(Func<bool> условие) => Ожидание.Ждать(() =>
-            {
-                if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений < 58) KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1000;
-                return условие();
-            });
             try
             {
-                var вход = Вход();
-                ВыбратьПользователя(вход);
-                вход.Пароль = "1111";
-                вход.OnМеню.Execute("Войти");
-                Ждать(() => Верхняя is ShopPage);
-                var меню = (ShopViewModul)Верхняя.BindingContext;
+                var меню = Войти();
                 var чат = (MessageViewModel)new MessagePage().BindingContext;
                 чат.OnМеню.Execute("Вопрос");
                 чат.Содержание = "Когда уберут снег?";
                 чат.OnОтправить.Execute(null);
-                Ждать(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
+                ЖдатьВыборки(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
                 var вопрос = чат.ИДОбъекта;
                 string Ответ(string ветка) => f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = ветка, ["Содержание"] = "Ответ штаба", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
                 var ответы = new[] { Ответ(вопрос), Ответ(""), Ответ("") };
-                Ждать(() => ответы.All(о => new Models.СообщенияWEB().GetItem(о) != null));
+                ЖдатьВыборки(() => ответы.All(о => new Models.СообщенияWEB().GetItem(о) != null));
 
                 var чтение = (MessageViewModel)new MessagePage().BindingContext;
                 // The list's first pass is over (its counter starts again) before the thread is opened.
-                Ждать(() => чтение.СписокСообщений.Any(с => с.Id == вопрос) && чтение.СчетчикОбновления < 200);
+                ЖдатьВыборки(() => чтение.СписокСообщений.Any(с => с.Id == вопрос) && чтение.СчетчикОбновления < 200);
                 чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == вопрос);
-                Ждать(() => new Models.СообщенияWEB().GetItem(ответы[0]).Прочитан);
+                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(ответы[0]).Прочитан);
                 // The office moderates the question: its new state on the phone shows the states were fetched again.
                 f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = вопрос, ["СтатусМодерацииЧисло"] = "4" });
-                Ждать(() => new Models.СообщенияWEB().GetItem(вопрос).СтатусМодерацииЧисло == 4);
+                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(вопрос).СтатусМодерацииЧисло == 4);
                 меню.ОбновитьКоличествоСообщений();
                 Assert.Equal("2", меню.КоличествоСообщений);
+            }
+            finally
+            {
+                к.SaveItem("ИДКлиента", был);
+            }
+        }
+
+        /// <summary>
+        /// A message the office starts (no thread) counts in the main menu until the reader opens it;
+        /// changed by the office and fetched again, it stays read.
+        /// </summary>
+        [Fact]
+        public void ОткрытоеСообщениеШтабаБольшеНеСчитается()
+        {
+            var к = new Models.ConstantSQLite();
+            var был = к.Получить("ИДКлиента", "");
+            var клиент = Guid.NewGuid().ToString(); // a reader with no messages yet
+            к.SaveItem("ИДКлиента", клиент);
+            try
+            {
+                var меню = Войти();
+                var сообщение = f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = "", ["Содержание"] = "Приглашаем на встречу", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
+                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(сообщение) != null);
+                var чтение = (MessageViewModel)new MessagePage().BindingContext;
+                ЖдатьВыборки(() => чтение.СписокСообщений.Any(с => с.Id == сообщение) && чтение.СчетчикОбновления < 200);
+                чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == сообщение);
+                f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = сообщение, ["Содержание"] = "Приглашаем на встречу в субботу" });
+                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(сообщение).Содержание == "Приглашаем на встречу в субботу");
+                ЖдатьВыборки(() => { меню.ОбновитьКоличествоСообщений(); return меню.КоличествоСообщений == ""; }); // none: the menu shows no count
             }
             finally
             {

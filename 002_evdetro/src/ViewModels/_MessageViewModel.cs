@@ -235,9 +235,9 @@ namespace evdetro.ViewModels
 		void ОбновитьСтатусы()
 		{
 			var ss = new СообщенияWEB();
-			// Every unread message in the open conversation is marked read and saved as soon as it
-			// is loaded; already-read ones are left untouched and not saved again.
-			foreach (var s in СписокСообщенийПереписка)
+			// Every unread message in the open conversation, and the opened message itself, is marked
+			// read and saved as soon as it is loaded; already-read ones are left untouched and not saved again.
+			foreach (var s in new List<Сообщение>(СписокСообщенийПереписка) { Основание })
 			{
 				if (!s.Прочитан)
 				{
