@@ -643,6 +643,28 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// «Общие настройки» saved unchanged on a new phone (connected by its code) leave the office's
+        /// slogan on the server, though the login page's style was built before the office's settings were read.
+        /// </summary>
+        [Fact]
+        public void ОбщиеНастройкиОставляютСлоганШтаба()
+        {
+            new Models.ConstantSQLite().SaveItem("ПодключениеОписаниеНадпись", ""); // not read from the office yet
+            Dictionary<string, string> Слоган() => f.Сервер.Найти("Константы", База, з => з["Имя"] == "ПодключениеОписаниеНадпись").Single();
+            var был = Слоган();
+            var вход = Вход();
+            foreach (var цифра in "24681357") вход.OnClick.Execute(цифра.ToString());
+            вход.OnАктивация.Execute(null);
+            Ждать(() => Верхняя is ShopPage);
+            ((ShopViewModul)Верхняя.BindingContext).OnМеню.Execute("РежимОбщиеНастройки");
+            var окно = Xamarin.CommunityToolkit.UI.Views.BasePopup.Current;
+            ((CaldeLin.НастройкиГлавнойСтраницы.НастройкиГлавнойСтраницыViewModel)окно.BindingContext).OnМеню.Execute("СохранитьОбщиеНастройки");
+            окно.Dismiss(null);
+            Ждать(() => Слоган()["ВерсияДанных"] != был["ВерсияДанных"]);
+            Assert.Equal(был["Значение"], Слоган()["Значение"]);
+        }
+
+        /// <summary>
         /// The log behind the start page's logo: an entry added shows; «Очистить» empties it.
         /// </summary>
         [Fact]
