@@ -548,6 +548,9 @@ namespace evdetro.ViewModels
             // here.
             Item.Id = ответ;
             ItemBase.Id = ответ;
+            // The save uploaded pictures of its own, read from the saved text: the blocks shown take their state.
+            foreach (var строка in (Документ as ДокументПросмотр).Строки)
+                строка.СписокКартинок?.ForEach(к => { к.ВложениеВыгружено = new Картинка(к.ID).ВложениеВыгружено; к.OnPropertyChanged("СтатусВидео"); });
             OnPropertyChanged("Item");
             OnВозвратНаГлавную("", "");
         }
