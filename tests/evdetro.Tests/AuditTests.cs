@@ -42,7 +42,7 @@ namespace evdetro.Tests
 
             ((ЖурналЗаявокViewModel)new ЖурналЗаявокPage(0, null).BindingContext).OnClicОтправить.Execute(null);
             Заявки Прочитать(string id) => заявки.GetItems().Single(з => з.Id == id);
-            for (int i = 0; i < 500 && !ids.All(id => Прочитать(id).Oтправлен); i++) await Task.Delay(20);
+            await ОжиданиеАсинхронное.Ждать(() => ids.All(id => Прочитать(id).Oтправлен));
 
             foreach (var id in ids)
             {
