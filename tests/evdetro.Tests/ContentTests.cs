@@ -240,7 +240,7 @@ namespace evdetro.Tests
             статья.ЭтоНовость = true;
             статья.OnМеню.Execute("Сохранить Новость");
             await Ждать(() => f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ЭтоНовость") == "1");
-            Assert.Equal("1", f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ГлавнаяСтраница"));
+            await Ждать(() => f.Сервер.Найти("Статьи", База).Single(з => з["Id"] == "a-flag2").GetValueOrDefault("ГлавнаяСтраница") == "1");
 
             var избранное = Открыть<ИзбранноеViewModel>(new ИзбранноеPage());
             await Ждать(() => !избранное.РежимОжидания);
