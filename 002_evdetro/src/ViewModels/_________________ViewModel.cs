@@ -757,10 +757,10 @@ namespace evdetro.ViewModels
             НовоеСообщение.списокКартинок = new List<Картинка>(СписокКартинок);
             сервис.Ответ += ПолучитьРезультатОтправки;
             СообщениеНаОтправку = НовоеСообщение;
-            сервис.Отправить0(НовоеСообщение, false);
-            // The form is cleared right away; on a failed send ПолучитьРезультатОтправки restores
+            // The form is cleared before sending; on a failed send ПолучитьРезультатОтправки restores
             // it from the saved data.
             СбросДанныхСообщения();
+            сервис.Отправить0(НовоеСообщение, false);
         }
 
         private async void ПолучитьРезультатОтправки(string ответ, string ошибка)

@@ -285,11 +285,9 @@ namespace evdetro.ViewModels
             }
             if (параметр as string == "Удалить")
             {
-                // The handler is subscribed after Удалить is called, so a reply raised during that
-                // call would not reach it.
                 evdetro.Models.СотрудникиWEB _СотрудникиSQL = new evdetro.Models.СотрудникиWEB();
-                _СотрудникиSQL.Удалить(ВыбранноеСообщение);
                 _СотрудникиSQL.Ответ += ПолучитьРезультатУдаления;
+                _СотрудникиSQL.Удалить(ВыбранноеСообщение);
             }
             if (параметр as string == "Добавить")
             {
@@ -384,14 +382,14 @@ namespace evdetro.ViewModels
         #region Запись
 
         /// <summary>
-        /// The Ответ handler is subscribed after Save is called, as in the delete path.
+        /// The Ответ handler is subscribed before Save is called, as in the delete path.
         /// </summary>
         void Записать()
         {
             IsBusy = true;
             evdetro.Models.СотрудникиWEB _СотрудникиSQL = new evdetro.Models.СотрудникиWEB();
-            _СотрудникиSQL.Save(ВыбранноеСообщение);
             _СотрудникиSQL.Ответ += ПолучитьРезультатСохранения;
+            _СотрудникиSQL.Save(ВыбранноеСообщение);
         }
 
         void ПолучитьРезультатСохранения(string ответ, string ошибка)

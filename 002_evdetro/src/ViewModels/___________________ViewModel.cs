@@ -665,10 +665,10 @@ namespace evdetro.ViewModels
             СообщениеНаОтправку = сообщение;
             см.Ответ += ПолучитьРезультатОтправки;
 
-            см.Отправить0(сообщение);
-            // The form is cleared straight away; if sending fails, ВостановлениеДанныхСообщения
+            // The form is cleared before sending; if sending fails, ВостановлениеДанныхСообщения
             // restores it in the callback.
             СбросДанныхСообщения();
+            см.Отправить0(сообщение);
             
         }
         

@@ -104,6 +104,7 @@ namespace evdetro.ViewModels
             СписокСообщений = new ObservableCollection<Статьи>();
             ИДОбъекта = "";
             OnPropertyChanged("СписокСообщений");
+            IsBusy = true;
             Task.Run(() =>
             {
                 ОбновитьДанные();
@@ -112,8 +113,6 @@ namespace evdetro.ViewModels
             ОпросWEB Опрос = new ОпросWEB();
             Опрос.ОтветОпрос += ОтветНаОпрос;
             Опрос.ПолучитьАктивныйОпрос("100", "0", "");
-
-            IsBusy = true;
         }
         /// <summary>
         /// Each set is written back to the stored constants at once, as well as being shown.
