@@ -854,69 +854,63 @@ namespace evdetro.Tests
         /// after the next fetch of his messages' states.
         /// </summary>
         [Fact]
-        public void СчетчикОбращенийСчитаетНепрочитанныеОтветыЧитателю()
+        public void СчетчикОбращенийСчитаетНепрочитанныеОтветыЧитателю() => НовымЧитателем((клиент, меню) =>
         {
-            var к = new Models.ConstantSQLite();
-            var был = к.Получить("ИДКлиента", "");
-            var клиент = Guid.NewGuid().ToString(); // a reader with no replies yet
-            к.SaveItem("ИДКлиента", клиент);
-            try
-            {
-                var меню = Войти();
-                var чат = (MessageViewModel)new MessagePage().BindingContext;
-                чат.OnМеню.Execute("Вопрос");
-                чат.Содержание = "Когда уберут снег?";
-                чат.OnОтправить.Execute(null);
-                ЖдатьВыборки(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
-                var вопрос = чат.ИДОбъекта;
-                string Ответ(string ветка) => f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = ветка, ["Содержание"] = "Ответ штаба", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
-                var ответы = new[] { Ответ(вопрос), Ответ(""), Ответ("") };
-                ЖдатьВыборки(() => ответы.All(о => new Models.СообщенияWEB().GetItem(о) != null));
+            var чат = (MessageViewModel)new MessagePage().BindingContext;
+            чат.OnМеню.Execute("Вопрос");
+            чат.Содержание = "Когда уберут снег?";
+            чат.OnОтправить.Execute(null);
+            ЖдатьВыборки(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
+            var вопрос = чат.ИДОбъекта;
+            string Ответ(string ветка) => f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = ветка, ["Содержание"] = "Ответ штаба", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
+            var ответы = new[] { Ответ(вопрос), Ответ(""), Ответ("") };
+            ЖдатьВыборки(() => ответы.All(о => new Models.СообщенияWEB().GetItem(о) != null));
 
-                var чтение = (MessageViewModel)new MessagePage().BindingContext;
-                // The list's first pass is over (its counter starts again) before the thread is opened.
-                ЖдатьВыборки(() => чтение.СписокСообщений.Any(с => с.Id == вопрос) && чтение.СчетчикОбновления < 200);
-                чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == вопрос);
-                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(ответы[0]).Прочитан);
-                // The office moderates the question: its new state on the phone shows the states were fetched again.
-                f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = вопрос, ["СтатусМодерацииЧисло"] = "4" });
-                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(вопрос).СтатусМодерацииЧисло == 4);
-                меню.ОбновитьКоличествоСообщений();
-                Assert.Equal("2", меню.КоличествоСообщений);
-            }
-            finally
-            {
-                к.SaveItem("ИДКлиента", был);
-            }
-        }
+            ОткрытьСообщение(вопрос);
+            ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(ответы[0]).Прочитан);
+            // The office moderates the question: its new state on the phone shows the states were fetched again.
+            f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = вопрос, ["СтатусМодерацииЧисло"] = "4" });
+            ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(вопрос).СтатусМодерацииЧисло == 4);
+            меню.ОбновитьКоличествоСообщений();
+            Assert.Equal("2", меню.КоличествоСообщений);
+        });
 
         /// <summary>
         /// A message the office starts (no thread) counts in the main menu until the reader opens it;
         /// changed by the office and fetched again, it stays read.
         /// </summary>
         [Fact]
-        public void ОткрытоеСообщениеШтабаБольшеНеСчитается()
+        public void ОткрытоеСообщениеШтабаБольшеНеСчитается() => НовымЧитателем((клиент, меню) =>
+        {
+            var сообщение = f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = "", ["Содержание"] = "Приглашаем на встречу", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
+            ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(сообщение) != null);
+            ОткрытьСообщение(сообщение);
+            f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = сообщение, ["Содержание"] = "Приглашаем на встречу в субботу" });
+            ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(сообщение).Содержание == "Приглашаем на встречу в субботу");
+            ЖдатьВыборки(() => { меню.ОбновитьКоличествоСообщений(); return меню.КоличествоСообщений == ""; }); // none: the menu shows no count
+        });
+
+        /// <summary>
+        /// The steps as a new reader (no messages yet) logged in to the main menu; the reader before is put back.
+        /// </summary>
+        void НовымЧитателем(Action<string, ShopViewModul> шаги)
         {
             var к = new Models.ConstantSQLite();
             var был = к.Получить("ИДКлиента", "");
-            var клиент = Guid.NewGuid().ToString(); // a reader with no messages yet
+            var клиент = Guid.NewGuid().ToString();
             к.SaveItem("ИДКлиента", клиент);
-            try
-            {
-                var меню = Войти();
-                var сообщение = f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = "", ["ИДКонтрагента"] = клиент, ["ИДОбъекта"] = "", ["Содержание"] = "Приглашаем на встречу", ["ТипСообщения"] = "Исходящие", ["Новый"] = "1" });
-                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(сообщение) != null);
-                var чтение = (MessageViewModel)new MessagePage().BindingContext;
-                ЖдатьВыборки(() => чтение.СписокСообщений.Any(с => с.Id == сообщение) && чтение.СчетчикОбновления < 200);
-                чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == сообщение);
-                f.Сервер.Записать("Сообщения", new Dictionary<string, string> { ["ИДБазы"] = База, ["Id"] = сообщение, ["Содержание"] = "Приглашаем на встречу в субботу" });
-                ЖдатьВыборки(() => new Models.СообщенияWEB().GetItem(сообщение).Содержание == "Приглашаем на встречу в субботу");
-                ЖдатьВыборки(() => { меню.ОбновитьКоличествоСообщений(); return меню.КоличествоСообщений == ""; }); // none: the menu shows no count
-            }
-            finally
-            {
-                к.SaveItem("ИДКлиента", был);
-            }
+            try { шаги(клиент, Войти()); }
+            finally { к.SaveItem("ИДКлиента", был); }
+        }
+
+        /// <summary>
+        /// A new messages page opens the message's row once its list's first pass is over (its counter starts again).
+        /// </summary>
+        static void ОткрытьСообщение(string сообщение)
+        {
+            var чтение = (MessageViewModel)new MessagePage().BindingContext;
+            ЖдатьВыборки(() => чтение.СписокСообщений.Any(с => с.Id == сообщение) && чтение.СчетчикОбновления < 200);
+            чтение.SelectedMessage = чтение.СписокСообщений.Single(с => с.Id == сообщение);
         }
 
         /// <summary>
