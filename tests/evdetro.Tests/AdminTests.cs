@@ -406,6 +406,27 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A new user saved, renamed in the same card and saved again stays one user; «Удалить» then removes him.
+        /// </summary>
+        [Fact]
+        public void НовыйПользовательСохраненныйДваждыОстаетсяОдним()
+        {
+            var (_, список) = Пользователи();
+            список.OnМеню.Execute("Добавить");
+            foreach (var имя in new[] { "Водитель Громов", "Водитель Громов Иван" })
+            {
+                список.ВыбранноеСообщение.Наименование = имя;
+                список.OnМеню.Execute("Сохранить");
+                Ждать(() => список.Список.Any(с => с.Наименование == имя));
+            }
+            Assert.Single(f.Сервер.Найти("Сотрудники", База, з => з["Наименование"].StartsWith("Водитель Громов")));
+
+            список.OnМеню.Execute("Удалить");
+            Ждать(() => !список.ПросмотрКарточки);
+            Assert.Empty(f.Сервер.Найти("Сотрудники", База, з => з["Наименование"].StartsWith("Водитель Громов")));
+        }
+
+        /// <summary>
         /// Access roles: a role's page inside the roles panel inside the card; the back button closes
         /// them one at a time, then the card, then the page.
         /// </summary>

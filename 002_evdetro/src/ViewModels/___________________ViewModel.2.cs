@@ -404,6 +404,7 @@ namespace evdetro.ViewModels
                 return;
             }
 
+            ВыбранноеСообщение.Id = ответ;
             Обновить();
             IsBusy = false;
 
