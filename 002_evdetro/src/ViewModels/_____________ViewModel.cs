@@ -365,6 +365,9 @@ namespace evdetro.ViewModels
                 {
                     var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
                     СтильДанные.ЗагрузитьTXT( КонстантыSQLite.Получить("ДанныеВходаТемы", null));
+                    СтильДанные.ЛоготипTXT = КонстантыSQLite.Получить("Логотип", null);
+                    OnPropertyChanged("СтильДанные");
+                    OnPropertyChanged("Логотип");
 
                     KlientDB.API.ConnectSQLite.ОбновитьОФормлениеПодключения(СтильДанные.ЛоготипTXT, СтильДанные.ТорговаяМарка, СтильДанные.ФормаВходаКнопка.ПолучитьТХТ("#k#"));
                     Стиль.СтильСервиса = СтильДанные;
