@@ -425,9 +425,15 @@ namespace evdetro.Tests
         /// The goods list's cart (a buyer's cart, or the event's when the list has one), once its
         /// lines are read.
         /// </summary>
-        static SaleModul.ViewModel.КорзинаПокупокViewModel Корзина(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары)
+        static SaleModul.ViewModel.КорзинаПокупокViewModel Корзина(SaleModul.ViewModel.НоменклатураПартнеровСписокViewModel товары) => Корзина(товары.OnМеню, "ОткрытьКорзину");
+
+        /// <summary>
+        /// The cart's lines page a menu command opens (the good card's «Расшифровка подобранного» is
+        /// "Корзина"), once its lines are read.
+        /// </summary>
+        static SaleModul.ViewModel.КорзинаПокупокViewModel Корзина(System.Windows.Input.ICommand меню, string команда)
         {
-            товары.OnМеню.Execute("ОткрытьКорзину");
+            меню.Execute(команда);
             Ждать(() => Верхняя.BindingContext is SaleModul.ViewModel.КорзинаПокупокViewModel);
             var корзина = (SaleModul.ViewModel.КорзинаПокупокViewModel)Верхняя.BindingContext;
             // Its first pass is over too (the counter starts again): a read of Список rebuilds it, so a
@@ -743,6 +749,31 @@ namespace evdetro.Tests
             Ждать(() => !(Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage));
 
             Assert.Equal(1, Assert.Single(Корзина(товары).СписокБазовый, с => с.Номенклатура == "np2").Количество);
+        }
+
+        /// <summary>
+        /// The good's card «Расшифровка подобранного»: its line's popup «+», back by the arrow, then
+        /// «В корзину» adds to what the cart holds, not to what the card read when it opened.
+        /// </summary>
+        [Fact]
+        public void ВКорзинуПослеРасшифровкиДобавляетКТомуЧтоВКорзине()
+        {
+            var товары = Товары();
+            ВКорзину(товары, "np1", 1);
+            var карточка = Карточка(товары, "np1");
+            var было = карточка.СтрокаДокумента.Количество;
+            var строки = Корзина(карточка.OnМеню, "Корзина");
+            строки.ВыделенныйЭлемент = строки.СписокБазовый[0];
+            var окно = Всплывающее<CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныPOP>();
+            ((CaldeLin.КарточкаПозицииКорзины.КарточкаПозицииКорзиныViewModel)окно.BindingContext).OnМеню.Execute("ДобавитьКоличество");
+            окно.Dismiss(null);
+            Ждать(() => new SaleDB.API.ЗаявкиТоварыSQLLite<SaleModul.Data.ЗаявкиТовары> { идДокумента = "pt1" }.GetItems("np1", "").Single().Количество == было + 1);
+            строки.OnВыход.Execute(null);
+            Ждать(() => Верхняя.BindingContext == карточка);
+            карточка.OnМеню.Execute("В корзину");
+            Ждать(() => !(Верхняя is SaleModul.View.НоменклатураПартнерКарточкаИзбирательPage));
+
+            Assert.Equal(было + 2, Assert.Single(Корзина(товары).СписокБазовый, с => с.Номенклатура == "np1").Количество);
         }
 
         /// <summary>

@@ -132,6 +132,21 @@ namespace evdetro.SaleModul.ViewModel
             {
 				Title = "Карточка номенклатуры партнера";
             }
+			ПрочитатьСтроку();
+			ПолучитьРасшифровку();
+			OnPropertyChanged("Количество");
+			OnPropertyChanged("Item");
+			(Документ as ДокументПросмотр).Заполнить(Item.Описание, "#$$#", "#--#");
+			Item.РаспаковатьКартинки();
+			OnPropertyChanged("Документ");
+			Item.Обновить();
+		}
+
+		/// <summary>
+		/// The card's line: the draft's line for this product and guest, or a new one.
+		/// </summary>
+		void ПрочитатьСтроку()
+		{
             ЗаявкиТоварыSQLLite<ЗаявкиТовары> строкиЗаявка = new ЗаявкиТоварыSQLLite<ЗаявкиТовары>();
 			строкиЗаявка.идДокумента = ПолучитьИДЧерновика();
 			// Reuses an existing line of this draft for the product and guest, so a repeat "В
@@ -154,13 +169,6 @@ namespace evdetro.SaleModul.ViewModel
 			// reopening.
 			СтрокаДокумента.ЦенаБазовая = Item.Цена;
 			СтрокаДокумента.Цена = Item.Цена;
-			ПолучитьРасшифровку();
-			OnPropertyChanged("Количество");
-			OnPropertyChanged("Item");
-			(Документ as ДокументПросмотр).Заполнить(Item.Описание, "#$$#", "#--#");
-			Item.РаспаковатьКартинки();
-			OnPropertyChanged("Документ");
-			Item.Обновить();
 		}
 
 		public override async void Действие(object параметр)
@@ -333,6 +341,9 @@ namespace evdetro.SaleModul.ViewModel
         private void OnЗакрытиеКарточки(string ответ, string ошибка)
         {
 			IsBusy = false;
+			// The lines page may have changed or removed the card's line: read it again as at opening.
+			СтрокаДокумента = new ЗаявкиТовары();
+			ПрочитатьСтроку();
 			ПолучитьРасшифровку();
 			OnPropertyChanged("Item");
 			OnPropertyChanged("Документ");
