@@ -105,6 +105,37 @@ namespace evdetro.Tests
             Assert.Contains(чат.СписокСообщений, с => с.Id == чат.ИДОбъекта);
         }
 
+        /// <summary>
+        /// A question with a pasted photo, sent while the server can't be reached, is sent again later
+        /// (as the main menu's loop does) with its photo.
+        /// </summary>
+        [Fact]
+        public async Task ВопросСФотоОтправленныйПозжеНесетФото()
+        {
+            var чат = (MessageViewModel)new MessagePage().BindingContext;
+            чат.OnМеню.Execute("Вопрос");
+            чат.Содержание = "Яма у подъезда, фото приложено";
+            Data.Картинка.Буфер = new Data.Картинка { КартинкаТХТ = "ZmFrZQ==" };
+            Выбрать("Вставить");
+            чат.OnНажатиеВыборКартинки.Execute(null);
+            await Ждать(() => чат.СписокКартинок.Count == 1);
+            var фото = чат.СписокКартинок[0].ID;
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("IPServer", "127.0.0.1:1");
+            try
+            {
+                чат.OnОтправить.Execute(null);
+                await Ждать(() => !чат.IsBusy);
+            }
+            finally
+            {
+                к.SaveItem("IPServer", f.Адрес);
+            }
+            Assert.Empty(f.Сервер.Найти("Сообщения", База, з => з.GetValueOrDefault("Содержание") == "Яма у подъезда, фото приложено"));
+            new Models.СообщенияWEB().ОтправитьОтложенныеСообщения();
+            Assert.Single(f.Сервер.Найти("Картинки", База, з => з.GetValueOrDefault("Id") == фото));
+        }
+
         [Fact]
         public async Task СписокИзбирателейОтбираетсяПоНовымИЗакрытым()
         {
