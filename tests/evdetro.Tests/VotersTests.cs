@@ -105,6 +105,22 @@ namespace evdetro.Tests
             Assert.Contains(чат.СписокСообщений, с => с.Id == чат.ИДОбъекта);
         }
 
+        /// <summary>«Отправить» on a page while the office's server can't be reached; done when the page has the refusal.</summary>
+        async Task ОтправитьБезСервера(BaseViewModelОбъект страница)
+        {
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("IPServer", "127.0.0.1:1");
+            try
+            {
+                страница.OnОтправить.Execute(null);
+                await Ждать(() => !страница.IsBusy);
+            }
+            finally
+            {
+                к.SaveItem("IPServer", f.Адрес);
+            }
+        }
+
         /// <summary>
         /// A question with a pasted photo, sent while the server can't be reached, is sent again later
         /// (as the main menu's loop does) with its photo.
@@ -120,17 +136,7 @@ namespace evdetro.Tests
             чат.OnНажатиеВыборКартинки.Execute(null);
             await Ждать(() => чат.СписокКартинок.Count == 1);
             var фото = чат.СписокКартинок[0].ID;
-            var к = new Models.ConstantSQLite();
-            к.SaveItem("IPServer", "127.0.0.1:1");
-            try
-            {
-                чат.OnОтправить.Execute(null);
-                await Ждать(() => !чат.IsBusy);
-            }
-            finally
-            {
-                к.SaveItem("IPServer", f.Адрес);
-            }
+            await ОтправитьБезСервера(чат);
             Assert.Empty(f.Сервер.Найти("Сообщения", База, з => з.GetValueOrDefault("Содержание") == "Яма у подъезда, фото приложено"));
             new Models.СообщенияWEB().ОтправитьОтложенныеСообщения();
             Assert.Single(f.Сервер.Найти("Картинки", База, з => з.GetValueOrDefault("Id") == фото));
@@ -436,6 +442,26 @@ namespace evdetro.Tests
             {
                 f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = наСервере["Id"], ["Архив"] = "0" });
             }
+        }
+
+        /// <summary>
+        /// The designer's new message («+») refused while the server can't be reached, then sent again,
+        /// starts its own thread.
+        /// </summary>
+        [Fact]
+        public async Task ОтказанноеНовоеСообщениеОтправленноеСноваНачинаетСвоюВетку()
+        {
+            var обсуждения = await Обсуждения(Смирнов);
+            обсуждения.OnМеню.Execute("ДобавитьСообщение");
+            var обращение = (ОбращениеИзбирателяViewModel)Верхняя;
+            await Ждать(() => !обращение.IsBusy);
+            обращение.Содержание = "Ждём вас на встрече во вторник";
+            await ОтправитьБезСервера(обращение);
+            обращение.OnОтправить.Execute(null);
+            await Ждать(() => !обращение.IsBusy);
+
+            var наСервере = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Ждём вас на встрече во вторник"));
+            Assert.Equal("", наСервере["ИДОбъекта"]);
         }
 
         /// <summary>
