@@ -27,9 +27,11 @@ namespace KlientDB
                     ЗапросWEB.Заполнить(this, запись);
                     // Read from the server, the picture was not made here: the uploader's own flags stay behind.
                     ЭтоСоздатель = ВложениеВыгружено = false;
+                    ВложениеЗагружено = ТипМедиа != "1";
                     ТребуетсяЗагрузка = false;
                     Save();
                     ОбновитьImageВсе();
+                    OnPropertyChanged(nameof(СтатусВидео));
                 }
                 ИдетЗагрузка = false;
                 Ответ?.Invoke(данные, ошибка);
