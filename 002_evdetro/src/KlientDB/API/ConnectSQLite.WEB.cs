@@ -110,7 +110,7 @@ namespace KlientDB.API
         {
             var к = new ConstantSQLite(SQLiteBase.DataBase.database);
             var данные = ЗапросWEB.ВыполнитьСразу("ПолучитьСообщения", ЗапросWEB.Пакет(null, "ИДКонтрагента", к.GetItem("ИДКлиента") ?? "", "Новый", "1", "ВерсияДанных", к.GetItem("ВерсияСообщений") ?? ""), out var ошибка);
-            int n = ошибка == "" ? ПакетДанных.РазобратьЗаписи(данные).Count : 0;
+            int n = ошибка == "" ? ПакетДанных.РазобратьЗаписи(данные).Count(з => SQLiteBase.DataBase.database.Find<evdetro.Data.Сообщение>(з["Id"]) == null) : 0;
             return new ОтветоличествоНовыхСообщений { Количество = n, ТипОповещения = n == 0 ? 0 : фоново ? 1 : 2 };
         }
     }
