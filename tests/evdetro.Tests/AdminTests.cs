@@ -27,6 +27,9 @@ namespace evdetro.Tests
             this.f = f;
             f.ПодключитьБазу();
             Навигация.PopToRootAsync(false);
+            // The office's active poll counts as shown: a menu opened by a code asks for it at once, and with no main
+            // thread here to queue its opening after the menu's push, it could open first and the menu land over it, modal.
+            ОпросViewModel.ИДПоследнегоОпроса = "7d8e9f00-1a2b-4c3d-8e4f-5a6b7c8d9e02";
         }
 
         /// <summary>
