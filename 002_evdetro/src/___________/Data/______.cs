@@ -49,13 +49,14 @@ namespace evdetro.Мероприятия.Data
                 if (списокГостей.Count == 0)
                     if ((СписокГостейИД != "") && (СписокГостейИД != null))
                     {
-                        списокГостей = new ObservableCollection<Гости>();
+                        var список = new ObservableCollection<Гости>();
                         foreach (String Идентификато in СписокГостейИД.Split(new[] { "#--#", }, System.StringSplitOptions.None))
                         {
                             Гости группа = new Гости(Идентификато);
                             группа.ИзменениеНаименования();
-                            списокГостей.Add(группа);
+                            список.Add(группа);
                         }
+                        списокГостей = список;
                     }
                 return списокГостей;
             }
