@@ -833,8 +833,8 @@ namespace evdetro.Tests
         /// Replies to the client reach the open app: a main menu opened after «Выйти из сервиса» and
         /// «Войти» fetches them, again when a screen asks (its 1000) and once its interval has passed.
         /// The counter is held here 58 s past that fetch, as time would have moved it (the 1000 that
-        /// pages earlier tests left open put in meanwhile is taken back); the app's own last seconds
-        /// bring the fetch.
+        /// pages earlier tests left open put in meanwhile is taken back to the seconds it had reached);
+        /// the app's own last seconds bring the fetch.
         /// </summary>
         [Fact]
         public void ОтветыПриходятВОткрытоеПриложениеИПослеВыходаИзСервиса()
@@ -861,10 +861,14 @@ namespace evdetro.Tests
             KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 1000; // a screen asks for a fetch
             Ждать(() => Пришел(второй));
             var третий = Ответ();
+            var было = 58;
             Ждать(() =>
             {
-                if (KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений is < 58 or > 70)
-                    KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = 58;
+                var счетчик = KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений;
+                if (счетчик is < 58 or > 70)
+                    KlientDB.API.ConnectSQLite.СчеттчикКоличествоСообщений = было;
+                else
+                    было = счетчик;
                 return Пришел(третий);
             });
         }
