@@ -430,6 +430,24 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A user saved and «Добавить» tapped before the reply: the new card saved next is a second user.
+        /// </summary>
+        [Fact]
+        public void ДобавитьДоОтветаНаСохранениеДаетВторогоПользователя()
+        {
+            var (_, список) = Пользователи();
+            список.OnМеню.Execute("Добавить");
+            список.ВыбранноеСообщение.Наименование = "Почтальон Орехов";
+            список.OnМеню.Execute("Сохранить");
+            список.OnМеню.Execute("Добавить");
+            Ждать(() => список.Список.Any(с => с.Наименование == "Почтальон Орехов"));
+            список.ВыбранноеСообщение.Наименование = "Дворник Савельев";
+            список.OnМеню.Execute("Сохранить");
+            Ждать(() => список.Список.Any(с => с.Наименование == "Дворник Савельев"));
+            Assert.Single(f.Сервер.Найти("Сотрудники", База, з => з["Наименование"] == "Почтальон Орехов"));
+        }
+
+        /// <summary>
         /// Access roles: a role's page inside the roles panel inside the card; the back button closes
         /// them one at a time, then the card, then the page.
         /// </summary>

@@ -382,17 +382,19 @@ namespace evdetro.ViewModels
         #region Запись
 
         /// <summary>
-        /// The Ответ handler is subscribed before Save is called, as in the delete path.
+        /// The Ответ handler is subscribed before Save is called, as in the delete path. The reply's id
+        /// goes to the account sent, not to the card shown when it comes («Добавить» may have replaced it).
         /// </summary>
         void Записать()
         {
             IsBusy = true;
             evdetro.Models.СотрудникиWEB _СотрудникиSQL = new evdetro.Models.СотрудникиWEB();
-            _СотрудникиSQL.Ответ += ПолучитьРезультатСохранения;
-            _СотрудникиSQL.Save(ВыбранноеСообщение);
+            var сотрудник = ВыбранноеСообщение;
+            _СотрудникиSQL.Ответ += (ответ, ошибка) => ПолучитьРезультатСохранения(сотрудник, ответ, ошибка);
+            _СотрудникиSQL.Save(сотрудник);
         }
 
-        void ПолучитьРезультатСохранения(string ответ, string ошибка)
+        void ПолучитьРезультатСохранения(Сотрудники сотрудник, string ответ, string ошибка)
         {
             if (ошибка != "")
             {
@@ -404,7 +406,7 @@ namespace evdetro.ViewModels
                 return;
             }
 
-            ВыбранноеСообщение.Id = ответ;
+            сотрудник.Id = ответ;
             Обновить();
             IsBusy = false;
 
