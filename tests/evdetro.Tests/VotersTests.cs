@@ -295,6 +295,24 @@ namespace evdetro.Tests
             Assert.Contains(наСервере["Блокирован"], new[] { "1", "Да", "True", "true" });
         }
 
+        /// <summary>
+        /// The voter's card opened by her id alone, as «Автор» in a discussion opens it, shows the counts of her
+        /// messages that her row in the voters' list shows.
+        /// </summary>
+        [Fact]
+        public async Task КарточкаИзбирателяПоИдПоказываетСчетчики()
+        {
+            var список = await Избиратели();
+            await Ждать(() => список.Список.Any(л => л.Id == Смирнов));
+            var вСписке = список.Список.Single(л => л.Id == Смирнов);
+            var карточка = (КарточкаИзбирателяViewModel)new КарточкаИзбирателяPage().BindingContext;
+            карточка.ИДItem = Смирнов;
+            await Ждать(() => !карточка.IsBusy);
+            Assert.True(вСписке.КоличествоОбращений > 0 && вСписке.КоличествоОбсуждений > 0);
+            Assert.Equal((вСписке.КоличествоОбращений, вСписке.КоличествоОбсуждений, вСписке.Лояльность),
+                (карточка.Item.КоличествоОбращений, карточка.Item.КоличествоОбсуждений, карточка.Item.Лояльность));
+        }
+
         [Fact]
         public async Task ВОбсужденииСтатьиОтвечаютНаСообщение()
         {
