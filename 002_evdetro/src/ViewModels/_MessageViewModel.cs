@@ -404,6 +404,8 @@ namespace evdetro.ViewModels
 			сообщ.Отправить(oObject, false);
 			Содержание = "";
 			OnPropertyChanged("Содержание");
+			СписокКартинок.Clear();
+			ИнициализироватьКартинки();
 		}
 		String ИД;
 		void  ПолучитьРезультатОтправки(string ответ, string ошибка)
