@@ -370,6 +370,7 @@ namespace evdetro.ViewModels
                     OnPropertyChanged("Логотип");
 
                     KlientDB.API.ConnectSQLite.ОбновитьОФормлениеПодключения(СтильДанные.ЛоготипTXT, СтильДанные.ТорговаяМарка, СтильДанные.ФормаВходаКнопка.ПолучитьТХТ("#k#"));
+                    MessagingCenter.Send<BaseViewModel>(this, "ConnectList");
                     Стиль.СтильСервиса = СтильДанные;
                     
                     if (Стиль.РежимДизайна)
