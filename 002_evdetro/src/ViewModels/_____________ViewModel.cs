@@ -369,6 +369,8 @@ namespace evdetro.ViewModels
                     OnPropertyChanged("СтильДанные");
                     OnPropertyChanged("Логотип");
 
+                    Подключение.NameConnect = СтильДанные.ТорговаяМарка;
+                    Подключение.КартинкаСтрока = СтильДанные.ЛоготипTXT;
                     KlientDB.API.ConnectSQLite.ОбновитьОФормлениеПодключения(СтильДанные.ЛоготипTXT, СтильДанные.ТорговаяМарка, СтильДанные.ФормаВходаКнопка.ПолучитьТХТ("#k#"));
                     MessagingCenter.Send<BaseViewModel>(this, "ConnectList");
                     Стиль.СтильСервиса = СтильДанные;
