@@ -731,6 +731,29 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A photo added to the pictures of a good on its designer's card («Изменить») goes to the
+        /// server with the good's «Сохранить».
+        /// </summary>
+        [Fact]
+        public void КартинкаТовараВыгружаетсяСТоваром()
+        {
+            f.Сервер.Записать("НоменклатураПартнеров", new() { ["ИДБазы"] = База, ["Id"] = "np5", ["IdParent"] = "", ["Наименование"] = "Пирог", ["ПартнерыИД"] = "pt1", ["Цена"] = "90" });
+            Карточка(Товары(), "np5").OnМеню.Execute("РедактироватьКарточку");
+            Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнерКарточкаPage);
+            var карточка = (SaleModul.ViewModel.НоменклатураПартнеровКарточкаViewModel)Верхняя.BindingContext;
+            Диалоги.Выбрать("Фото, Видео");
+            карточка.OnМеню.Execute("СоздатьКартинку");
+            Ждать(() => Верхняя is Views.MediaPage);
+            var камера = (ViewModels.MediaViewModel)Верхняя.BindingContext;
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(d.ToArray(), 80);
+            камера.OnМеню.Execute("ОК");
+            Ждать(() => карточка.Item.СписокКартинок.Count == 1);
+            карточка.OnМеню.Execute("Сохранить");
+            Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == камера.ТекущаяКартинка.ID));
+        }
+
+        /// <summary>
         /// The good's card «Убрать из корзины» («Да») takes the good out of the cart and its «Сумма:»
         /// to nothing; «В корзину» then puts in only the piece added after.
         /// </summary>

@@ -73,7 +73,8 @@ namespace KlientDB.API
             UpdateПараметры(п, вариант);
             System.Threading.Tasks.Task.Run(() =>
             {
-                string данные = ЗапросWEB.ВыполнитьСразу("Записать" + Таблица, п, out var ошибка);
+                string ошибка = ВыгрузитьКартинки(item);
+                string данные = ошибка == "" ? ЗапросWEB.ВыполнитьСразу("Записать" + Таблица, п, out ошибка) : "";
                 if (ошибка == "") ошибка = ВыгрузитьСостав(item, данные);
                 ОтветНаСохранение?.Invoke(ошибка == "" ? данные : "", ошибка);
             });
@@ -97,6 +98,26 @@ namespace KlientDB.API
                     ЗапросWEB.ВыполнитьСразу("Записать" + строка.GetType().Name, п, out var ошибка);
                     if (ошибка != "") return ошибка;
                 }
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Картинки объекта (его свойства-картинки и списки картинок), созданные здесь и еще не
+        /// выгруженные - на сервер, как у статьи и сообщения.
+        /// </summary>
+        static string ВыгрузитьКартинки(T item)
+        {
+            foreach (var св in typeof(T).GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+            {
+                var тип = св.PropertyType.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(св.PropertyType)
+                    ? св.PropertyType.GetGenericArguments()[0] : св.PropertyType;
+                while (тип != null && !(тип.IsGenericType && тип.GetGenericTypeDefinition() == typeof(Картинка<>))) тип = тип.BaseType;
+                if (тип == null || !(св.GetValue(item) is object значение)) continue;
+                var тк = тип.GetGenericArguments()[0];
+                var картинки = typeof(Enumerable).GetMethod("Cast").MakeGenericMethod(тк).Invoke(null, new[] { значение as System.Collections.IEnumerable ?? new[] { значение } });
+                var ошибка = (string)typeof(ЗапросWEB).GetMethod("ВыгрузитьКартинки").MakeGenericMethod(тк).Invoke(null, new[] { картинки });
+                if (ошибка != "") return ошибка;
             }
             return "";
         }
