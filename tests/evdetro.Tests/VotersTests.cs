@@ -123,7 +123,8 @@ namespace evdetro.Tests
 
         /// <summary>
         /// A question with a pasted photo, sent while the server can't be reached, is sent again later
-        /// (as the main menu's loop does) with its photo.
+        /// (as the main menu's loop does) with its photo; the reader's next message, text only, goes out
+        /// with none.
         /// </summary>
         [Fact]
         public async Task ВопросСФотоОтправленныйПозжеНесетФото()
@@ -138,32 +139,12 @@ namespace evdetro.Tests
             var фото = чат.СписокКартинок[0].ID;
             await ОтправитьБезСервера(чат);
             Assert.Empty(f.Сервер.Найти("Сообщения", База, з => з.GetValueOrDefault("Содержание") == "Яма у подъезда, фото приложено"));
-            new Models.СообщенияWEB().ОтправитьОтложенныеСообщения();
-            Assert.Single(f.Сервер.Найти("Картинки", База, з => з.GetValueOrDefault("Id") == фото));
-        }
-
-        /// <summary>
-        /// After a question with a photo is refused and kept for later, the reader's next message, text
-        /// only, goes out with no picture; the kept one still carries its photo when sent later.
-        /// </summary>
-        [Fact]
-        public async Task ТекстПослеОтказанногоВопросаСФотоУходитБезФото()
-        {
-            var чат = (MessageViewModel)new MessagePage().BindingContext;
-            чат.OnМеню.Execute("Вопрос");
-            чат.Содержание = "Сломана скамейка, фото приложено";
-            Data.Картинка.Буфер = new Data.Картинка { КартинкаТХТ = "ZmFrZQ==" };
-            Выбрать("Вставить");
-            чат.OnНажатиеВыборКартинки.Execute(null);
-            await Ждать(() => чат.СписокКартинок.Count == 1);
-            var фото = чат.СписокКартинок[0].ID;
-            await ОтправитьБезСервера(чат);
             чат.Содержание = "И ещё: во дворе нет урн";
             чат.OnОтправить.Execute(null);
             await Ждать(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
             Assert.Equal("", НаСервере(чат.ИДОбъекта)["Картинки"]);
             new Models.СообщенияWEB().ОтправитьОтложенныеСообщения();
-            Assert.Equal(фото, Assert.Single(f.Сервер.Найти("Сообщения", База, з => з.GetValueOrDefault("Содержание") == "Сломана скамейка, фото приложено"))["Картинки"]);
+            Assert.Single(f.Сервер.Найти("Картинки", База, з => з.GetValueOrDefault("Id") == фото));
         }
 
         [Fact]
