@@ -82,6 +82,44 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A photo put in the event card's description («Редактировать», «Картинка») is uploaded with the event.
+        /// </summary>
+        [Fact]
+        public void ФотоОписанияМероприятияВыгружаетсяСМероприятием()
+        {
+            f.Сервер.Записать("Мероприятия", new() { ["ИДБазы"] = База, ["Id"] = "ev5", ["IdParent"] = "", ["Наименование"] = "Выставка рисунков", ["ВидыОплат"] = "v1", ["Партнеры"] = "", ["УсловияПартнеров"] = "" });
+            Выбрать(Мероприятия(), м => м.Id == "ev5");
+            Ждать(() => Верхняя.BindingContext is КарточкаМероприятияViewModel);
+            var карточка = (КарточкаМероприятияViewModel)Верхняя.BindingContext;
+            Ждать(() => карточка.Item.СписокВидовОплат.Count == 1);
+            карточка.OnМеню.Execute("Редактировать");
+            Ждать(() => Верхняя is Views.РедакторPage);
+            var редактор = (ViewModels.РедакторViewModel)Верхняя.BindingContext;
+            var фото = Сфотографировать(редактор.OnМеню, "Картинка");
+            Ждать(() => редактор.ТекущаяСтрока.КартинкиИД == фото.ID);
+            редактор.OnМеню.Execute("Скрыть");
+            редактор.OnВыход.Execute(null);
+            карточка.OnМеню.Execute("Сохранить");
+
+            Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == фото.ID));
+        }
+
+        /// <summary>
+        /// «Фото, Видео» on the command that asks for a picture: the camera page's photo, taken.
+        /// </summary>
+        static Data.Картинка Сфотографировать(System.Windows.Input.ICommand меню, string параметр)
+        {
+            Диалоги.Выбрать("Фото, Видео");
+            меню.Execute(параметр);
+            Ждать(() => Верхняя is Views.MediaPage);
+            var камера = (ViewModels.MediaViewModel)Верхняя.BindingContext;
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(d.ToArray(), 80);
+            камера.OnМеню.Execute("ОК");
+            return камера.ТекущаяКартинка;
+        }
+
+        /// <summary>
         /// The tap on a row of a list page as its ListView gives it (the selected item).
         /// </summary>
         static void Выбрать<T>(ViewModels.BaseViewModelСписокСправочник<T> список, Func<T, bool> какой) where T : KlientDB.Справочник, new()
@@ -741,16 +779,11 @@ namespace evdetro.Tests
             Карточка(Товары(), "np5").OnМеню.Execute("РедактироватьКарточку");
             Ждать(() => Верхняя is SaleModul.View.НоменклатураПартнерКарточкаPage);
             var карточка = (SaleModul.ViewModel.НоменклатураПартнеровКарточкаViewModel)Верхняя.BindingContext;
-            Диалоги.Выбрать("Фото, Видео");
-            карточка.OnМеню.Execute("СоздатьКартинку");
-            Ждать(() => Верхняя is Views.MediaPage);
-            var камера = (ViewModels.MediaViewModel)Верхняя.BindingContext;
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(d.ToArray(), 80);
-            камера.OnМеню.Execute("ОК");
+            Ждать(() => карточка.Title == "Карточка номенклатуры партнера");
+            var фото = Сфотографировать(карточка.OnМеню, "СоздатьКартинку");
             Ждать(() => карточка.Item.СписокКартинок.Count == 1);
             карточка.OnМеню.Execute("Сохранить");
-            Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == камера.ТекущаяКартинка.ID));
+            Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == фото.ID));
         }
 
         /// <summary>

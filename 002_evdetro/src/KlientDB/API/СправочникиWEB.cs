@@ -119,7 +119,25 @@ namespace KlientDB.API
                 var ошибка = (string)typeof(ЗапросWEB).GetMethod("ВыгрузитьКартинки").MakeGenericMethod(тк).Invoke(null, new[] { картинки });
                 if (ошибка != "") return ошибка;
             }
+            // Картинки блоков описания карточки (Содержание, у товара Описание), как у статьи.
+            var баз = typeof(T);
+            while (баз != null && !(баз.IsGenericType && баз.GetGenericTypeDefinition() == typeof(СправочникСКартинкой<,>))) баз = баз.BaseType;
+            if (баз == null) return "";
+            var метод = typeof(СправочникиWEB<T>).GetMethod(nameof(ВыгрузитьКартинкиДокумента), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .MakeGenericMethod(баз.GetGenericArguments());
+            foreach (var имя in new[] { "Содержание", "Описание" })
+            {
+                var ошибка = (string)метод.Invoke(null, new[] { typeof(T).GetProperty(имя)?.GetValue(item) });
+                if (ошибка != "") return ошибка;
+            }
             return "";
+        }
+
+        static string ВыгрузитьКартинкиДокумента<TК, TЦ>(string текст) where TК : Картинка<TК>, new() where TЦ : Цвет0, new()
+        {
+            var документ = new ДокументПросмотр<ДокументСтрока<TК, TЦ>, TК, TЦ>();
+            документ.Заполнить(текст);
+            return ЗапросWEB.ВыгрузитьКартинки(документ.Строки.Where(с => с.СписокКартинок != null).SelectMany(с => с.СписокКартинок));
         }
     }
 }
