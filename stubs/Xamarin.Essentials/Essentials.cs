@@ -34,11 +34,12 @@ namespace Xamarin.Essentials
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
     }
 
-    /// <summary>The phone's file picker: here nobody picks, so nothing is returned.</summary>
+    /// <summary>The phone's file picker: here nobody picks, so nothing is returned but the files a test has put in Picked.</summary>
     public static class FilePicker
     {
+        public static List<string> Picked { get; } = new List<string>();
         public static Task<FileResult> PickAsync(PickOptions options = null) => Task.FromResult<FileResult>(null);
-        public static Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options = null) => Task.FromResult<IEnumerable<FileResult>>(new FileResult[0]);
+        public static Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options = null) => Task.FromResult<IEnumerable<FileResult>>(Picked.ConvertAll(p => new FileResult(p)));
     }
 
     /// <summary>The phone's camera: here no photo or video is taken.</summary>

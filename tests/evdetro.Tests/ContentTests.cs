@@ -331,6 +331,35 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The article's picture picked from «Файл» is uploaded with the article.
+        /// </summary>
+        [Fact]
+        public async Task КартинкаСтатьиИзФайлаВыгружаетсяСоСтатьей()
+        {
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = "a-file", ["IdParent"] = "", ["Наименование"] = "Афиша встречи", ["ФорматСодержания"] = "ТХТ" });
+            var статья = await ОткрытьСтатью("a-file");
+            var прежняя = статья.Картинка;
+            var файл = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".jpg");
+            System.IO.File.WriteAllBytes(файл, Снимок());
+            Xamarin.Essentials.FilePicker.Picked.Add(файл);
+            Models.Стиль.РежимДизайна = true;
+            Диалоги.Выбрать("Файл");
+            try
+            {
+                статья.OnМеню.Execute("ВыборКартинки");
+                await Ждать(() => статья.Картинка != прежняя);
+            }
+            finally
+            {
+                Xamarin.Essentials.FilePicker.Picked.Clear();
+                Models.Стиль.РежимДизайна = false;
+            }
+            статья.OnМеню.Execute("Сохранить Шапку");
+
+            await Ждать(() => f.Сервер.Найти("Картинки", База).Any(з => з.GetValueOrDefault("Id") == статья.Картинка.ID));
+        }
+
+        /// <summary>
         /// A clip recorded on «Фото, Видео» (its file where the camera leaves a video's clip) makes a video
         /// block; saving the article puts the clip on the server too.
         /// </summary>

@@ -631,6 +631,7 @@ namespace evdetro.ViewModels
             // Every picture chosen from a file gets a new GUID, so choosing the same file twice
             // makes two records.
             новая.ID = Guid.NewGuid().ToString();
+            новая.ЭтоСоздатель = true;
             var длина = новая.КартинкаТХТ.Length;
 
             новая.Save();
