@@ -365,7 +365,7 @@ namespace evdetro.ViewModels
                 {
                     var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
                     СтильДанные.ЗагрузитьTXT( КонстантыSQLite.Получить("ДанныеВходаТемы", null));
-                    СтильДанные.ЛоготипTXT = КонстантыSQLite.Получить("Логотип", null);
+                    СтильДанные.ЛоготипTXT = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database).Получить("Логотип", null);
                     OnPropertyChanged("СтильДанные");
                     OnPropertyChanged("Логотип");
 
