@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Essentials, whose netstandard build throws for these calls: they belong to
-// the phone. MainThread runs the action; the device members do nothing or pick nothing.
+// the phone. MainThread runs the action; the device members do nothing or pick nothing (the file
+// picker gives only what a test has put in FilePicker.Picked).
 using System;
 using System.Collections.Generic;
 using System.IO;
