@@ -97,6 +97,39 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// A favourite's picture (from «Файл», no thumbnail) is read from the server by the list's row:
+        /// the phone's base keeps its text, and the row and the article page opened from it show it,
+        /// also after the row has decoded it.
+        /// </summary>
+        [Fact]
+        public async Task КартинкаССервераСохраняетсяИПоказываетсяВИзбранномИСтатье()
+        {
+            var ид = Guid.NewGuid().ToString();
+            var кид = Guid.NewGuid().ToString();
+            var текст = Convert.ToBase64String(Снимок());
+            f.Сервер.Записать("Картинки", new() { ["ИДБазы"] = База, ["Id"] = кид, ["КартинкаТХТ"] = текст });
+            f.Сервер.Записать("Статьи", new() { ["ИДБазы"] = База, ["Id"] = ид, ["IdParent"] = "", ["Наименование"] = "Встреча во дворе", ["ГлавнаяСтраница"] = "Да", ["КартинкиИД"] = кид, ["ФорматСодержания"] = "ТХТ" });
+            var страница = new ИзбранноеPage();
+            var vm = Открыть<ИзбранноеViewModel>(страница);
+            await Ждать(() => vm.Список.Any(с => с.Id == ид));
+            var статья = vm.Список.Single(с => с.Id == ид);
+            var строка = (ViewCell)страница.Descendants().OfType<ListView>().Single().ItemTemplate.CreateContent();
+            строка.BindingContext = статья;
+            var картинкаСтроки = строка.View.Descendants().OfType<Image>().First();
+
+            vm.ВыбранныйСотрудник = статья;
+            var открыта = await Верхняя<СтатьяPage, СтатьяViewModel>();
+            var картинкаСтатьи = Верх.Descendants().OfType<Image>().Single(к => к.HeightRequest == 200);
+            await Ждать(() => картинкаСтроки.Source != null && картинкаСтатьи.Source != null && картинкаСтатьи.IsVisible);
+            await Task.Delay(500);
+            Assert.NotNull(картинкаСтроки.Source);
+            Assert.True(картинкаСтатьи.IsVisible);
+            Assert.Equal(текст, KlientDB.API.SQLiteBase.DataBase.database.Find<Data.Картинка>(кид).КартинкаТХТ);
+            открыта.Выход();
+            vm.Выход();
+        }
+
+        /// <summary>
         /// The article list as the main menu opens it, asked at once; done when the server's reply is in
         /// (its version is the reply's last step).
         /// </summary>

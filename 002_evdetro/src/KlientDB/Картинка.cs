@@ -30,8 +30,10 @@ namespace KlientDB
             {
                 if (картинкаТХТ == value) return;
                 картинкаТХТ = value;
+                естьТекст = !string.IsNullOrEmpty(value);
                 OnPropertyChanged(nameof(НеПустая));
-                ОбновитьImageВсе();
+                // A download refreshes the picture itself, once its record is saved.
+                if (!ИдетЗагрузка) ОбновитьImageВсе();
             }
         }
         public string КартинкаТХТ120 { get; set; }
@@ -58,7 +60,11 @@ namespace KlientDB
             set { идетЗагрузка = value; OnPropertyChanged(); }
         }
         [Ignore]
-        public bool НеПустая => !string.IsNullOrEmpty(картинкаТХТ) || !string.IsNullOrEmpty(КартинкаТХТ120);
+        public bool НеПустая => естьТекст || !string.IsNullOrEmpty(КартинкаТХТ120);
+        /// <summary>
+        /// The text was given, though a decode or ОсвободитьРессурсы may have freed it since.
+        /// </summary>
+        bool естьТекст;
         private bool выделен;
         [Ignore]
         public bool Выделен
@@ -118,6 +124,7 @@ namespace KlientDB
                 return;
             }
             картинкаТХТ = сохраненная.картинкаТХТ;
+            естьТекст = сохраненная.естьТекст;
             КартинкаТХТ120 = сохраненная.КартинкаТХТ120;
             ТипМедиа = сохраненная.ТипМедиа;
             ШиринаКартинки = сохраненная.ШиринаКартинки;
