@@ -363,9 +363,9 @@ namespace evdetro.ViewModels
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase0.database);
+                    var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
                     СтильДанные.ЗагрузитьTXT( КонстантыSQLite.Получить("ДанныеВходаТемы", null));
-                    СтильДанные.ЛоготипTXT = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database).Получить("Логотип", null);
+                    СтильДанные.ЛоготипTXT = КонстантыSQLite.Получить("Логотип", null);
                     OnPropertyChanged("СтильДанные");
                     OnPropertyChanged("Логотип");
 
