@@ -47,13 +47,6 @@ namespace evdetro.Tests
             return (T)Верх.BindingContext;
         }
 
-        /// <summary>A blank 80×60 JPEG, as a camera or a picked file gives.</summary>
-        static byte[] Снимок()
-        {
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) return d.ToArray();
-        }
-
         [Fact]
         public async Task НовостиПриходятССервераИОткрываютСтатью()
         {

@@ -113,8 +113,7 @@ namespace evdetro.Tests
             меню.Execute(параметр);
             Ждать(() => Верхняя is Views.MediaPage);
             var камера = (ViewModels.MediaViewModel)Верхняя.BindingContext;
-            using (var b = new SkiaSharp.SKBitmap(80, 60))
-            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(d.ToArray(), 80);
+            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(Снимок(), 80);
             камера.OnМеню.Execute("ОК");
             return камера.ТекущаяКартинка;
         }

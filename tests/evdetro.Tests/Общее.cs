@@ -17,6 +17,13 @@ namespace evdetro.Tests
         public const string База = "5f0c7d3e-8a41-4c2b-9e15-2d6a7b9c0e11";
 
         public static INavigation Навигация => Application.Current.MainPage.Navigation;
+
+        /// <summary>A blank 80×60 JPEG, as a camera or a picked file gives.</summary>
+        public static byte[] Снимок()
+        {
+            using (var b = new SkiaSharp.SKBitmap(80, 60))
+            using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) return d.ToArray();
+        }
     }
 
     /// <summary>Waits on the test's thread, polling every 50 ms up to 10 s.</summary>
