@@ -132,11 +132,7 @@ namespace evdetro.Tests
             var чат = (MessageViewModel)new MessagePage().BindingContext;
             чат.OnМеню.Execute("Вопрос");
             чат.Содержание = "Яма у подъезда, фото приложено";
-            Data.Картинка.Буфер = new Data.Картинка { КартинкаТХТ = "ZmFrZQ==" };
-            Выбрать("Вставить");
-            чат.OnНажатиеВыборКартинки.Execute(null);
-            await Ждать(() => чат.СписокКартинок.Count == 1);
-            var фото = чат.СписокКартинок[0].ID;
+            var фото = await Вставить(чат);
             await ОтправитьБезСервера(чат);
             Assert.Empty(f.Сервер.Найти("Сообщения", База, з => з.GetValueOrDefault("Содержание") == "Яма у подъезда, фото приложено"));
             чат.Содержание = "И ещё: во дворе нет урн";
@@ -183,6 +179,45 @@ namespace evdetro.Tests
             Assert.Equal((ОбращениеСмирнова, Смирнов, "Исходящие"), (ответ["ИДОбъекта"], ответ["ИДКонтрагента"], ответ["ТипСообщения"]));
             Assert.Equal(ответ["Id"], обращение.СписокСообщенийПереписка[0].Id);
             Assert.Equal("", обращение.Содержание);
+        }
+
+        /// <summary>
+        /// The office's reply form, opened on an appeal whose photo is in the phone's base, holds none of
+        /// its photos; a reply carries only what was attached to it, and the appeal keeps its own.
+        /// </summary>
+        [Fact]
+        public async Task ФормаОтветаНеБеретФотоОбращения()
+        {
+            var чат = (MessageViewModel)new MessagePage().BindingContext;
+            чат.OnМеню.Execute("Вопрос");
+            чат.Содержание = "Сломана скамейка, фото приложено";
+            var фото = await Вставить(чат);
+            чат.OnОтправить.Execute(null);
+            await Ждать(() => !string.IsNullOrEmpty(чат.ИДОбъекта));
+
+            var обсуждения = await Обсуждения(Смирнов);
+            обсуждения.SelectedMessage = обсуждения.СписокСообщений.Single(с => с.Id == чат.ИДОбъекта);
+            var обращение = (ОбращениеИзбирателяViewModel)Верхняя;
+            await Ждать(() => !обращение.IsBusy);
+            Assert.Empty(обращение.СписокКартинок);
+            обращение.Содержание = "Скамейку заменят";
+            var фотоОтвета = await Вставить(обращение);
+            обращение.OnОтправить.Execute(null);
+            await Ждать(() => !обращение.IsBusy);
+
+            var ответ = Assert.Single(f.Сервер.Найти("Сообщения", База, з => з["Содержание"] == "Скамейку заменят"));
+            Assert.Equal(фотоОтвета, ответ["Картинки"]);
+            Assert.Equal(чат.ИДОбъекта, Assert.Single(f.Сервер.Найти("Картинки", База, з => з["Id"] == фото))["Владелец"]);
+        }
+
+        /// <summary>A photo pasted into a page's form, as «Вставить» adds it; its ID.</summary>
+        static async Task<string> Вставить(BaseViewModelОбъект страница)
+        {
+            Data.Картинка.Буфер = new Data.Картинка { КартинкаТХТ = "ZmFrZQ==" };
+            Выбрать("Вставить");
+            страница.OnНажатиеВыборКартинки.Execute(null);
+            await Ждать(() => страница.СписокКартинок.Count == 1);
+            return страница.СписокКартинок[0].ID;
         }
 
         /// <summary>The adequacy and reason picked on «Архив», as its two menus set them on the carrier.</summary>

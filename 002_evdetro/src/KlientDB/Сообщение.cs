@@ -164,7 +164,7 @@ namespace KlientDB
             {
                 if (string.IsNullOrEmpty(к.ID)) к.ID = Guid.NewGuid().ToString();
                 к.ЭтоСоздатель = true;
-                к.Владелец = "o" + Id;
+                к.Владелец = Id;
                 к.Save();
             }
             Картинки = Картинка<TКартинка>.ПолучитьСписокСсылок(список);
