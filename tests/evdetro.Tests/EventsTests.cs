@@ -105,20 +105,6 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// «Фото, Видео» on the command that asks for a picture: the camera page's photo, taken.
-        /// </summary>
-        static Data.Картинка Сфотографировать(System.Windows.Input.ICommand меню, string параметр)
-        {
-            Диалоги.Выбрать("Фото, Видео");
-            меню.Execute(параметр);
-            Ждать(() => Верхняя is Views.MediaPage);
-            var камера = (ViewModels.MediaViewModel)Верхняя.BindingContext;
-            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(Снимок(), 80);
-            камера.OnМеню.Execute("ОК");
-            return камера.ТекущаяКартинка;
-        }
-
-        /// <summary>
         /// The tap on a row of a list page as its ListView gives it (the selected item).
         /// </summary>
         static void Выбрать<T>(ViewModels.BaseViewModelСписокСправочник<T> список, Func<T, bool> какой) where T : KlientDB.Справочник, new()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -23,6 +24,21 @@ namespace evdetro.Tests
         {
             using (var b = new SkiaSharp.SKBitmap(80, 60))
             using (var d = b.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90)) return d.ToArray();
+        }
+
+        /// <summary>
+        /// «Фото, Видео» on the command that asks for a picture: the camera page's photo, taken.
+        /// </summary>
+        public static Data.Картинка Сфотографировать(System.Windows.Input.ICommand меню, string параметр)
+        {
+            Диалоги.Выбрать("Фото, Видео");
+            меню.Execute(параметр);
+            Page Верх() => Навигация.ModalStack.LastOrDefault() ?? Навигация.NavigationStack.Last();
+            Ожидание.Ждать(() => Верх() is Views.MediaPage);
+            var камера = (ViewModels.MediaViewModel)Верх().BindingContext;
+            камера.ТекущаяКартинка = Data.Картинка.ПолучитьКартинку(Снимок(), 80);
+            камера.OnМеню.Execute("ОК");
+            return камера.ТекущаяКартинка;
         }
     }
 
