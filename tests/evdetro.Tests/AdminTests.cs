@@ -315,6 +315,21 @@ namespace evdetro.Tests
             Assert.Equal(2, карточка.Адекватность);
         }
 
+        /// <summary>
+        /// A picture attached on a task's card and left unsent is that task's draft: another task's card
+        /// doesn't hold it, and its own task's card holds it again.
+        /// </summary>
+        [Fact]
+        public void ЧерновикКартинкиОстаетсяУСвоейЗадачи()
+        {
+            var z1 = Карточка("z1");
+            var фото = Сфотографировать(z1.OnНажатиеВыборКартинки, null);
+            Ждать(() => z1.СписокКартинок?.Count == 1);
+
+            Assert.Empty(Карточка("z2").СписокКартинок);
+            Assert.Equal(фото.ID, Assert.Single(Карточка("z1").СписокКартинок).ID);
+        }
+
         [Fact]
         public void ОтозваннаяЗадачаПолучаетСостояниеОтозвана()
         {

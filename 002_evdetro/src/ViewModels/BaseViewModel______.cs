@@ -352,6 +352,7 @@ namespace evdetro.ViewModels
 
             // Saved to the store before being listed, so ВостановитьКартинки can reload it by
             // owner.
+            кр.Владелец = "o" + ИДКарточки;
             кр.Save();
 
             if (СписокКартинок == null) СписокКартинок = new ObservableCollection<Картинка>();

@@ -185,7 +185,7 @@ public class КарточкаЗадачиViewModel : BaseViewModelОбъект
 				OnPropertyChanged("ОснованиеСообщения");
 				// Pictures are restored under the base message's Id, so they follow the task
 				// shown.
-				КартинкиИД = ОснованиеСообщения.Id;
+				ИДКарточки = ОснованиеСообщения.Id;
 				ВостановитьКартинки();
 			}
 		}
@@ -934,7 +934,7 @@ public class КарточкаЗадачиViewModel : BaseViewModelОбъект
 			ОснованиеСообщения.Id = ответ;
 			OnPropertyChanged("ОснованиеСообщения");
 			СообщениеОтвет = new Сообщение();
-			СообщениеОтвет.Содержание = "";
+			Содержание = "";
 			СписокКартинок.Clear();
 			СообщениеПоручение.Содержание = "";
 			СообщениеПоручение.ИДИсполнитель = "";
