@@ -342,7 +342,6 @@ namespace evdetro.ViewModels
             Картинка k = new Картинка();
             k.КартинкаТХТ = s;
             k.Заполнить120();
-            k.Владелец = "o" + ИДКарточки;
             k.ID = System.Guid.NewGuid().ToString();
             ДобавитьКартинку(k);
         }
