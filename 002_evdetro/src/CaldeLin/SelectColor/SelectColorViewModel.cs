@@ -39,13 +39,24 @@ namespace evdetro.CaldeLin.SelectColor
             {
                 цветТекущийR = value;
                 // Writes straight into the shared current color object and raises ЦветТекущий by
-                // hand, because SetProperty would see the same reference and stay silent. H, S and
-                // V are not recomputed here, so after a change to R they can lag behind until
-                // ОбновитьПолзунки runs.
+                // hand, because SetProperty would see the same reference and stay silent. The H, S
+                // and V fields are then refreshed from the color, so a later slider move starts
+                // from the new R.
                 цветТекущий.R = цветТекущийR;
                 OnPropertyChanged(nameof(ЦветТекущий));
                 OnPropertyChanged(nameof(ЦветТекущийR));
+                ОбновитьHSVИзЦвета();
             }
+        }
+
+        private void ОбновитьHSVИзЦвета()
+        {
+            цветТекущийH = цветТекущий.H;
+            цветТекущийS = цветТекущий.S;
+            цветТекущийV = цветТекущий.V;
+            OnPropertyChanged(nameof(ЦветТекущийH));
+            OnPropertyChanged(nameof(ЦветТекущийS));
+            OnPropertyChanged(nameof(ЦветТекущийV));
         }
 
         private int цветТекущийG;
@@ -59,6 +70,7 @@ namespace evdetro.CaldeLin.SelectColor
                 цветТекущий.G = цветТекущийG;
                 OnPropertyChanged(nameof(ЦветТекущий));
                 OnPropertyChanged(nameof(ЦветТекущийG));
+                ОбновитьHSVИзЦвета();
             }
         }
 
@@ -73,6 +85,7 @@ namespace evdetro.CaldeLin.SelectColor
                 цветТекущий.B = цветТекущийB;
                 OnPropertyChanged(nameof(ЦветТекущий));
                 OnPropertyChanged(nameof(ЦветТекущийB));
+                ОбновитьHSVИзЦвета();
             }
         }
 
