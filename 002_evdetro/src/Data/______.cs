@@ -221,9 +221,8 @@ namespace evdetro.Data
         {
             ВидыОплат = "";
             string ЗП = "";
-            // This reads the backing field directly, so СписокВидовОплат must have been read or
-            // assigned first. Otherwise the loop meets null.
-            foreach (var id in списокВидовОплат)
+            // This reads through the property, so an unread list is created empty first.
+            foreach (var id in СписокВидовОплат)
             {
                 ВидыОплат = ВидыОплат + ЗП + id.Id;
                 ЗП = ",";
