@@ -26,6 +26,8 @@ namespace evdetro.Data
 
         public static Картинка Буфер = null;
 
+        private static readonly object замокРаспаковки = new object();
+
 #pragma warning disable CS0693 // Type parameter has the same name as the type parameter from outer type
         /// <summary>
         /// The creator of a record sees upload state, and everyone else sees download state. Either
@@ -142,6 +144,8 @@ namespace evdetro.Data
                 // string exists, a background download is requested if ТребуетсяЗагрузка is set.
                 if (КартинкаТХТ120 == "" || КартинкаТХТ120 == null)
                 {
+                    if (картинкаЭлемента != null)
+                        return картинкаЭлемента;
                     if (КартинкаТХТ == "" || КартинкаТХТ == null)
                     {
                         if (ТребуетсяЗагрузка)
@@ -286,22 +290,24 @@ namespace evdetro.Data
         {
             while (true)
             {
-                if (КоличествоПотоковРаспаковка < 1)
+                lock (замокРаспаковки)
                 {
-                    break;
+                    if (КоличествоПотоковРаспаковка < 1)
+                    {
+                        КоличествоПотоковРаспаковка++;
+                        break;
+                    }
                 }
                 Thread.Sleep(20);
             }
             // The counter must be decremented on both the success and the failure path, or every
             // later decode would spin in the wait loop forever.
-            КоличествоПотоковРаспаковка++;
 
             try
             {
                 картинкаЭлемента = ПолучитьКартинкуИзСтроки();
-                // The text field is cleared once it has been decoded. From then on, reads depend
-                // on картинкаЭлемента rather than on the text.
-                картинкаТХТ = "";
+                // The text field is kept after decoding, so the picture can be rebuilt when
+                // картинкаЭлемента is dropped.
                 // In deferred display mode, the change notification is left to whoever drains
                 // ОчередьКартинок, so the item is queued instead of being announced here.
                 if (РежимОтложенногоОтображения)
@@ -313,12 +319,12 @@ namespace evdetro.Data
                     OnPropertyChanged(nameof(КартинкаЭлемента0));
                     OnPropertyChanged(nameof(КартинкаЭлемента1));
                 }
-                КоличествоПотоковРаспаковка--;
+                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
 
             }
             catch
             {
-                КоличествоПотоковРаспаковка--;
+                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
             }
             СборщикМусора++;
             evdetro.ViewModels.StartViewModel.СчетчикПотока = 4000;
@@ -331,23 +337,26 @@ namespace evdetro.Data
         {
             while (true)
             {
-                if (КоличествоПотоковРаспаковка < 4)
+                lock (замокРаспаковки)
                 {
-                    break;
+                    if (КоличествоПотоковРаспаковка < 4)
+                    {
+                        КоличествоПотоковРаспаковка++;
+                        break;
+                    }
                 }
                 Thread.Sleep(20);
             }
-            КоличествоПотоковРаспаковка++;
 
             try
             {
                 картинкаЭлемента0 = ПолучитьКартинкуИзСтроки120();
                 OnPropertyChanged(nameof(КартинкаЭлемента0));
-                КоличествоПотоковРаспаковка--;
+                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
             }
             catch
             {
-                КоличествоПотоковРаспаковка--;
+                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
 
             }
         }
