@@ -40,7 +40,7 @@ namespace KlientDB
             // gives 125.
             if (Количество != 0)
                 Цена = Сумма / Количество;
-            else Сумма = Цена;
+            else Цена = Сумма;
         }
 
         /// <summary>
