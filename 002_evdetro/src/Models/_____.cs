@@ -1016,9 +1016,9 @@ namespace evdetro.Models
                 Фон = картинка
             };
             int Отступ = 30;
-            // The height-to-width ratio is computed in integer arithmetic before it is converted.
-            // A 900×1200 image gives 1 × 30 = 30, and any image wider than it is tall gives 0.
-            int ВертикОтсп = (int)((double)(картинка.Height / картинка.Width) * Отступ);
+            // The height-to-width ratio is computed in floating point before it is converted.
+            // A 900×1200 image gives 1.33 × 30 = 40, keeping the crop proportional.
+            int ВертикОтсп = (int)((double)картинка.Height / картинка.Width * Отступ);
             AutoFocus.cropRect = new SKRect(Отступ, ВертикОтсп, картинка.Width - Отступ, картинка.Height - ВертикОтсп);
 
             // The 600-wide target is sized from the bitmap before cropping. The cropped result is
@@ -1267,7 +1267,7 @@ namespace evdetro.Models
             float Hue0 = 0;
             float Saturation0 = 0;
             float Value0 = 0;
-            color0.ToHsv(out Hue0, out Saturation0, out Value0);
+            color0.ToHsl(out Hue0, out Saturation0, out Value0);
 
 
 
@@ -1680,7 +1680,7 @@ namespace evdetro.Models
 
 
             КнопкаПрименить.Заполнить(основание.КнопкаПрименить);
-            КнопкаПрименить.Заполнить(основание.КнопкаПрименить);
+            КнопкаОтменить.Заполнить(основание.КнопкаОтменить);
 
             ФормаВхода.Заполнить(основание.ФормаВхода);
 
