@@ -52,10 +52,11 @@ namespace evdetro.Models
             }
             set
             {
-                // Assigning the kind directly does not reset значение either. Заполнить,
+                // Assigning the kind directly resets значение as well. Заполнить,
                 // ЗагрузитьTXT and the preset methods clear the cache before they change state.
+                значение = null;
                 this.видГрадиента = value;
-                OnPropertyChanged("видГрадиента");
+                OnPropertyChanged("ВидГрадиента");
             }
 
         }
