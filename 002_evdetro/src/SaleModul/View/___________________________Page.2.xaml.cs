@@ -6,7 +6,6 @@ namespace evdetro.SaleModul.View {
     
     
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("SaleModul\\View\\НоменклатураПартнерКарточкаPage.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class НоменклатураПартнерКарточкаPage : global::Xamarin.Forms.ContentPage {
         
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
