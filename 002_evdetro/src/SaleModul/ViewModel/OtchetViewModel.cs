@@ -283,6 +283,13 @@ namespace evdetro.SaleModul.ViewModel
             Показатель3 = 0;
             Показатель4 = 0;
             Показатель5 = 0;
+            if (!string.IsNullOrEmpty(ошибка))
+            {
+                Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета> { new ЭлементОтчета { Наименование = ошибка } };
+                this.НеИдетФормированиеОтчета = true;
+                this.ИдетФормированиеОтчета = false;
+                return;
+            }
             // Bank statement lines are renamed before parsing so their display names are shorter.
             // This replace runs on the whole response text, not only on the names.
             данные = данные.Replace("Строка выписки приход","Банк приход");
@@ -328,9 +335,9 @@ namespace evdetro.SaleModul.ViewModel
                         item.Ширина4 = Ширина4;
 
                         Items.Add(item);
-                        // With the first two records skipped, i == 3 is the second data row. n
+                        // With the first two records skipped, i == 2 is the first data row. n
                         // takes its start value, and n2 ends up holding the last row's end value.
-                        if (i == 3) { n = item.Показатель1; }
+                        if (i == 2) { n = item.Показатель1; }
                         Показатель1 += item.Показатель1;
                         Показатель2 += item.Показатель2;
                         Показатель3 += item.Показатель3;
