@@ -54,8 +54,8 @@ namespace evdetro.SaleModul.ViewModel
         /// </summary>
         public ЖурналЗаявокViewModel(int Тип)
         {
-            датаНачала = DateTime.Now;           
-            датаКонца = ДатаНачала;
+            датаНачала = DateTime.Today;           
+            датаКонца = датаНачала.AddDays(1).AddMilliseconds(-1);
 
             ТипЖурнала = Тип;
             ОбновитьСписок();
