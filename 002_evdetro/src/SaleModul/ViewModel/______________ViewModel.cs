@@ -223,6 +223,15 @@ namespace evdetro.SaleModul.ViewModel
             set
             {
                 SetProperty(ref selectItem, value);
+                if (Item.Количество == 0)
+                {
+                    ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>.Удалить(Item.Id);
+                }
+                else
+                {
+                    ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары> ЗТ = new ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>();
+                    ЗТ.SaveItem(Item);
+                }
                 Item = value;
                 SetProperty(ref selectItem, null);
             }
@@ -306,7 +315,7 @@ namespace evdetro.SaleModul.ViewModel
                 {
 
                     Коэффициент = Единица.Коэффициент;
-                    Цена = Item.ЦенаБазовая * Коэффициент;
+                    Цена = Item.ЦенаБазовая * (Коэффициент == 0 ? 1 : Коэффициент);
                     Сумма = Цена * Количество;
 
                     Item.Коэффициент = Коэффициент;
@@ -461,9 +470,12 @@ namespace evdetro.SaleModul.ViewModel
             {
                 decimal НовоеКоличество =value;
 
-                if (КонтрольОстатков==true && Номенклатура.Остаток < value)
+                decimal ОстатокВЕдинице = Номенклатура.Остаток;
+                if (Item.Коэффициент != 0)
+                    ОстатокВЕдинице = Номенклатура.Остаток / Item.Коэффициент;
+                if (КонтрольОстатков==true && ОстатокВЕдинице < value)
                 {
-                    НовоеКоличество = Номенклатура.Остаток;
+                    НовоеКоличество = ОстатокВЕдинице;
                     Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Внимание", "Превышены остатки!!!", "ОК");
                 }
                 SetProperty(ref количество, НовоеКоличество);
@@ -804,7 +816,10 @@ namespace evdetro.SaleModul.ViewModel
         {
             if (Количество == 0) return;
 
-            Количество--;
+            if (Количество < 1)
+                Количество = 0;
+            else
+                Количество--;
         }
 
 
