@@ -146,7 +146,10 @@ namespace evdetro.SaleModul.ViewModel
             base.ОтветСохранить(данные, ошибка);
             // The Id returned by the server replaces the local one, so a new item is treated as
             // saved from then on and later refreshes load it from the server.
-            Item.Id = данные;
+            if (string.IsNullOrEmpty(ошибка))
+            {
+                Item.Id = данные;
+            }
         }
         public override void Обновить()
         {
