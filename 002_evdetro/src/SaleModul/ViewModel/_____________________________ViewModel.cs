@@ -258,7 +258,7 @@ namespace evdetro.SaleModul.ViewModel
                     {
 						// The guest's total is recalculated from what remains in the draft after
 						// the deletion.
-						Гость.Сумма = item.СуммаДокумента(Item.Партнер, Мероприятие, ((KlientDB.Справочник)this.Item).Id, this.ГостьИД);
+						Гость.Сумма = item.СуммаДокумента(Item.Партнер, Мероприятие, "", this.ГостьИД);
                     }
 				}
             }
