@@ -88,8 +88,9 @@ namespace evdetro.Services
         private ICommand _navigationCommand = new Command<string>(
                execute: (string url) =>
                {
-                   // The Uri constructor throws for a match that is not a valid absolute URI.
-                   Device.OpenUri(new Uri(url));
+                   // A match that is not a valid absolute URI is not opened.
+                   if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+                       Device.OpenUri(uri);
                });
 
     }
