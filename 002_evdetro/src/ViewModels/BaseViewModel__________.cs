@@ -59,16 +59,18 @@ namespace evdetro.ViewModels
         {
         }
 
+        private Boolean былНовыйПриСохранении;
+
         public virtual void Сохранить()
         {
             ПередСохранением();
             СправочникиWEB<F> webListСправочник = new СправочникиWEB<F>();
             webListСправочник.ОтветНаСохранение += new Шифрование0.Событие(ОтветСохранить);
-            // The draft is marked as not new before sending, then copied back into the base object
-            // so the unsaved-changes check sees no difference.
+            // The draft is marked as not new before sending; once the server confirms, it is copied back
+            // into the base object so the unsaved-changes check sees no difference.
+            былНовыйПриСохранении = item.ЭтоНовый;
             item.ЭтоНовый = false;
             webListСправочник.Save(item, "");
-            ItemBase.Заполнить<F>(item);
         }
 
         public virtual void ПослеУстановкиОбъект()
@@ -111,6 +113,13 @@ namespace evdetro.ViewModels
         public virtual void ОтветСохранить(string данные, string ошибка)
         {
             IsBusy = false;
+            if (!String.IsNullOrEmpty(ошибка))
+            {
+                item.ЭтоНовый = былНовыйПриСохранении;
+                OnPropertyChanged("IsBusy");
+                return;
+            }
+            ItemBase.Заполнить<F>(item);
             OnВозвратНаГлавную("Обновить", "");
             OnPropertyChanged("IsBusy");
         }
