@@ -274,7 +274,7 @@ namespace evdetro.ViewModels
                 {
                     return i.НАИМЕНОВАНИЕ.Contains(ТекстОтбора.ToUpper()) && !i.ЭтоГруппа && ФункцияОтбора0(i);
                 }
-                else return !i.ЭтоГруппа;
+                else return !i.ЭтоГруппа && ФункцияОтбора0(i);
             }
             else
             {
@@ -354,8 +354,8 @@ namespace evdetro.ViewModels
             string БазоваяГруппа = "";
             if (ГруппаВладелец != null) БазоваяГруппа = ГруппаВладелец.Id;
             // At the owner group (or the root when there is no owner) the "up" tap does nothing;
-            // otherwise it moves to the parent group. ТекущаяГруппа must not be null here.
-            if (ТекущаяГруппа.Id == БазоваяГруппа)
+            // otherwise it moves to the parent group. A null ТекущаяГруппа also does nothing.
+            if (ТекущаяГруппа == null || ТекущаяГруппа.Id == БазоваяГруппа)
             {
                 return;
             }
@@ -564,7 +564,7 @@ namespace evdetro.ViewModels
                 // создаем новую карточку
                 ВыбранныйЭлемент = new T();
                 ВыбранныйЭлемент.ЭтоГруппа = true;
-                ПередСозданием(ВыбранныйЭлемент);
+                if (await ПередСозданием(ВыбранныйЭлемент) == false) return;
                 ОткрытьКарточку();
             }
             else if (параметр as String == "Обновить")
