@@ -25,6 +25,7 @@ namespace evdetro.ViewModels
         public LoginViewModel()
         {
             OpenWebCommand = new Command(async () => await Browser.OpenAsync("http://product-site.example"));
+            LoginCommand = new Command(OnLoginClicked);
         }
 
         public ICommand OpenWebCommand { get; }
