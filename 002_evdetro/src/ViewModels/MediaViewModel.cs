@@ -38,15 +38,20 @@ namespace evdetro.ViewModels
         /// </summary>
         void МодульТаймера()
         {
+            // Each loop claims a new number; an older loop still asleep ends once it sees a newer one.
+            int поколение = Interlocked.Increment(ref поколениеТаймера);
             Таймер = 0;
             // Counts whole seconds: a press held for 3.5 s reaches 3 before the check, then 4
             // after the next sleep sees the flag cleared.
             do
             {
                 Thread.Sleep(1000);
+                if (поколение != Volatile.Read(ref поколениеТаймера))
+                    return;
                 Таймер++;
             } while (ДлительноеНажатие);
         }
+        int поколениеТаймера;
         public int Таймер { get => таймер; set { таймер = value; OnPropertyChanged(nameof(Таймер)); } }
         int таймер;
         public int Качество { get; set; }
