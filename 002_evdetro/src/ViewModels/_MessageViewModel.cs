@@ -141,7 +141,7 @@ namespace evdetro.ViewModels
 			{
 				selectedКартинка.Выделен = false;
 				OnPropertyChanged("SelectedКартинка");
-				selectedMessage.ПросмотрМедиа();
+				КартинкаViewModel.ПоказатьКартинку(selectedКартинка, false);
 				SelectedКартинка = null;
 				OnPropertyChanged("SelectedКартинка");
 			}
@@ -323,11 +323,11 @@ namespace evdetro.ViewModels
 			OnPropertyChanged("СписокСообщенийПереписка");
 		}
 		/// <summary>
-		/// These run Добавить0 and Удалить0 on a worker thread, which then change a collection
-		/// bound to the UI.
+		/// These queue Добавить0 and Удалить0 onto the main thread without waiting, since they
+		/// change a collection bound to the UI.
 		/// </summary>
-		public void Добавить0Фоново() { Task.Run(() => { Добавить0(); }); }
-		public void Удалить0Фоново() { Task.Run(() => { Удалить0(); }); }
+		public void Добавить0Фоново() { Device.BeginInvokeOnMainThread(() => { Добавить0(); }); }
+		public void Удалить0Фоново() { Device.BeginInvokeOnMainThread(() => { Удалить0(); }); }
 		Data.Сообщение буфер;
 		public void Добавить0()
 		{
@@ -491,11 +491,11 @@ namespace evdetro.ViewModels
 		{
 			// This toggles the filter: with no filter set, the selected message's object becomes
 			// the filter; otherwise the filter is cleared.
-			if (ИДОбъекта == "")
+			if (ИДОбъекта == "" && ВыбранноеСообщение != null)
 			{
-				ТипОбъекта = SelectedMessage.ТипОбъекта;
-				НаименованиеОбъекта = SelectedMessage.НаименованиеОбъекта;
-				ИДОбъекта = SelectedMessage.ИДОбъекта;
+				ТипОбъекта = ВыбранноеСообщение.ТипОбъекта;
+				НаименованиеОбъекта = ВыбранноеСообщение.НаименованиеОбъекта;
+				ИДОбъекта = ВыбранноеСообщение.ИДОбъекта;
 			}
 			else
 			{
