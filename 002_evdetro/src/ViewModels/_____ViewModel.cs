@@ -118,13 +118,13 @@ namespace evdetro.ViewModels
         }
 
         /// <summary>
-        /// "Назад" has no lower bound: on the first question the index becomes -1 and
-        /// ОбновитьВопрос throws.
+        /// "Назад" does nothing on the first question.
         /// </summary>
         void НажатиеМеню(object параметр)
         {
             if (параметр as string == "Назад")
             {
+                if (ТекущийВопросИндекс <= 0) { return; }
                 ТекущийВопросИндекс--;
                 ОбновитьВопрос();
             }
