@@ -543,7 +543,11 @@ namespace evdetro.ViewModels
 
         private void ЗавершениеСохраненияСтатьи(string ответ, string ошибка)
         {
-            
+            if (!string.IsNullOrEmpty(ошибка))
+            {
+                ПоказатьФормуВопроса("", ошибка);
+                return;
+            }
             // The server answer becomes the article id, so a newly created article gets its id
             // here.
             Item.Id = ответ;
