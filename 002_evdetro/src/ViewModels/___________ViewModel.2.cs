@@ -25,11 +25,15 @@ namespace evdetro.ViewModels
         public  void Обновить()
         {
             ЛогиSQLite sql = new ЛогиSQLite();
-            СписокДата = new List<Логи>(sql.GetItems());
-            Список = new ObservableCollection<Логи>(СписокДата);
+            List<Логи> данные = new List<Логи>(sql.GetItems());
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                СписокДата = данные;
+                Список = new ObservableCollection<Логи>(СписокДата);
 
-            OnPropertyChanged("Список");
-            IsBusy = false;
+                OnPropertyChanged("Список");
+                IsBusy = false;
+            });
         }
 
         #region Команды
