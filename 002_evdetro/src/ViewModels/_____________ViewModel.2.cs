@@ -101,14 +101,26 @@ namespace evdetro.ViewModels
         }
 
         /// <summary>
-        /// The list is always replaced whole, and the counter is reset to 0 after each reply.
+        /// The list is replaced whole when the reply carries no error, and the counter is reset to 0
+        /// after each reply.
         /// </summary>
         public void ОтветНаОбновить(System.Collections.Generic.List<Опрос> ответ, string ошибка)
         {
             IsBusy = false;
             СчетчикОбновления = 0;
-            Список = new ObservableCollection<Опрос>(ответ);
-            OnPropertyChanged("Список");
+            // An error keeps the list shown and opens the page's error panel.
+            if (ошибка != "")
+            {
+                ТекстОшибки = ошибка;
+                ПоказатьОшибку = true;
+                OnPropertyChanged("ТекстОшибки");
+                OnPropertyChanged("ПоказатьОшибку");
+            }
+            else
+            {
+                Список = new ObservableCollection<Опрос>(ответ);
+                OnPropertyChanged("Список");
+            }
             РежимОжидания = false;
             OnPropertyChanged("РежимОжидания");
         }
@@ -138,6 +150,11 @@ namespace evdetro.ViewModels
                 СчетчикОбновления = 10000;
                 РежимОжидания = true;
                 OnPropertyChanged("РежимОжидания");
+            }
+            else if (параметр as string == "ЗакрытьОшибку")
+            {
+                ПоказатьОшибку = false;
+                OnPropertyChanged("ПоказатьОшибку");
             }
         }
     }
