@@ -81,7 +81,7 @@ namespace evdetro.ViewModels
         }
         /// <summary>
         /// Runs on a background thread: reads the saved theme key and the themes, then merges them
-        /// into the list the page shows.
+        /// on the main thread into the list the page shows.
         /// </summary>
         private void ОбновитьФорму()
         {
@@ -98,32 +98,35 @@ namespace evdetro.ViewModels
             // An empty list is replaced whole; otherwise themes are matched by Id, new ones
             // appended and known ones updated in place, so bound items keep their identity. Themes
             // deleted from the database stay in the list.
-            if (СписокТем.Count == 0)
+            Device.BeginInvokeOnMainThread(() =>
             {
-                СписокТем = new ObservableCollection<evdetro.Data.Темы>(items);
-            }
-            else
-            {
-                var СписокАктуальный = new List<evdetro.Data.Темы>(СписокТем);
-                foreach (var item in items)
+                if (СписокТем.Count == 0)
                 {
-                    var Тч = СписокАктуальный.Find(p => p.Id == item.Id);
-                    if (Тч == null)
-                    {
-                        СписокТем.Add(item);
-                    }
-                    else
-                    {
-                        Тч.Заполнить(item);
-                    }
+                    СписокТем = new ObservableCollection<evdetro.Data.Темы>(items);
                 }
+                else
+                {
+                    var СписокАктуальный = new List<evdetro.Data.Темы>(СписокТем);
+                    foreach (var item in items)
+                    {
+                        var Тч = СписокАктуальный.Find(p => p.Id == item.Id);
+                        if (Тч == null)
+                        {
+                            СписокТем.Add(item);
+                        }
+                        else
+                        {
+                            Тч.Заполнить(item);
+                        }
+                    }
 
-            }
-            OnPropertyChanged(nameof(ВыбраннаяТема));
-            OnPropertyChanged(nameof(СписокТем));
-            КоличествоТем = СписокТем.Count;
-            OnPropertyChanged(nameof(КоличествоТем));
-            IsBusy = false;
+                }
+                OnPropertyChanged(nameof(ВыбраннаяТема));
+                OnPropertyChanged(nameof(СписокТем));
+                КоличествоТем = СписокТем.Count;
+                OnPropertyChanged(nameof(КоличествоТем));
+                IsBusy = false;
+            });
             Data.Темы.СборкаМусораФоново();
 
         }
