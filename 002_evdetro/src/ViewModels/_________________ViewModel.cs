@@ -161,8 +161,8 @@ namespace evdetro.ViewModels
                 КонстантыSQLite.SaveItem("ДатаСвязи" + Item.Id, ДатаОбновленияТХТ);
             }
             // The first response replaces the whole list; later responses are merged into it, so
-            // an empty visible collection always triggers a full rebuild from the server answer.
-            if (СписокСообщенийПереписка == null || СписокСообщенийПереписка.Count == 0)
+            // an empty full list always triggers a full rebuild from the server answer.
+            if (СписокСообщений == null || СписокСообщений.Count == 0)
             {
                 СписокСообщений = ответ;
                 СписокСообщенийПереписка = new ObservableCollection<Сообщение>(СписокСообщений);
@@ -560,7 +560,7 @@ namespace evdetro.ViewModels
 
                 string выбор = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Выберите причину отказа", "Отмена", null, Причины);
                 // Cancelling the choice leaves the message's moderation status untouched.
-                if (выбор == "Отмена") { return; }
+                if (выбор == null || выбор == "Отмена") { return; }
 
                 ПричинаОтказа = выбор;
                 OnPropertyChanged("ПричинаОтказа");
