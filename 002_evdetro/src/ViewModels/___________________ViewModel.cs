@@ -5,6 +5,7 @@ using KlientDB.API;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -548,9 +549,9 @@ namespace evdetro.ViewModels
                 {
                     а.Новый = ДатаПоследненгоСеанса < а.Дата;
                     ПереместитьСообщениеВНачалоСписка(а);
-                    // Copies the attachment flag and link date to whatever message is now first in
-                    // the list; that is the current item only when it was newly inserted.
-                    var с = СписокСообщенийПереписка[0];
+                    // Copies the attachment flag and link date to the message in the list with the
+                    // same Id.
+                    var с = СписокСообщенийПереписка.First(x => x.Id == а.Id);
                     с.НовыеВложения = а.НовыеВложения;
                     с.ДатаСвязи = а.ДатаСвязи;
                 }
