@@ -1381,6 +1381,7 @@ namespace evdetro.ViewModels
                     // working copy, so the picked colour reaches the style only when the button
                     // dialog is applied. ЦветТекущий is filled in place rather than replaced.
                     ЦветТекущий.Заполнить(КнопкаТекущий.Текст.Цвет);
+                    ОбновитьПоказателиЦены();
                     ЦветПолучатель = КнопкаТекущий.Текст.Цвет;
                     РежимЦвета = true;
                     OnPropertyChanged("ГрадиентТекущий");
