@@ -247,13 +247,12 @@ namespace evdetro.ViewModels
             if (СписокСообщений == null)
                 СписокСообщений = new ObservableCollection<Статьи>();
 
-            if (СписокСообщений.Count != 0)
+            if (СписокДанных != null && СписокДанных.Count != 0)
             {
                 foreach (Статьи сб in ответ)
                 {
                     bool НоваяСтатья = false;
-                    // The merge assumes СписокДанных was filled by an earlier reply while
-                    // СписокСообщений was not empty.
+                    // The merge assumes СписокДанных was filled by an earlier reply.
                     Статьи Поиск = СписокДанных.Find((i) => { return i.Id == сб.Id; });
                     if (Поиск != null)
                     {
