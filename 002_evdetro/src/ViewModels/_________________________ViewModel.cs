@@ -245,12 +245,12 @@ namespace evdetro.ViewModels
 
         public void Добавить0Фоново()
             {
-            Task.Run(() => Добавить0());
+            MainThread.BeginInvokeOnMainThread(() => Добавить0());
             }
 
         public void Удалить0Фоново()
             {
-            Task.Run(() => Удалить0());
+            MainThread.BeginInvokeOnMainThread(() => Удалить0());
             }
 
         /// <summary>
