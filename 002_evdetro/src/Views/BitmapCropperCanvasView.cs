@@ -70,7 +70,7 @@ namespace evdetro.Views
 
             // The grown background is 2i wider, so starting at i centres a bitmap-sized window.
             cropRect = new SKRect(КоэфГориз, КоэфВерт, bitmap.Width + КоэфГориз, bitmap.Height + КоэфВерт);
-            Фон = УвеличитьФон(Фон.Width + КоэфГориз * 2);
+            Фон = УвеличитьФон(bitmap.Width + КоэфГориз * 2);
 
             return CroppedBitmap;
 
@@ -88,7 +88,7 @@ namespace evdetro.Views
         /// <summary>
         /// Compares a 140×40 window (x 10..149, y 10..49) of the item with the centred background
         /// at this width. The item must be at least 150×50 or indexing fails. The score is the
-        /// signed sum of background minus item R+G+B, and each call resizes the background again.
+        /// sum of absolute R, G and B differences, and each call resizes the background again.
         /// </summary>
         public Int64 Фокус(int Ширина)
         {
@@ -107,7 +107,7 @@ namespace evdetro.Views
                 {
                     SKColor левыйcolor = ФонModified[Ширина * (y + кВерт) + x + кГоризонт];
                     SKColor правыйcolor = bitmapImage[bitmap.Width * (y) + (x)];
-                    Точность = Точность + (левыйcolor.Blue + левыйcolor.Red + левыйcolor.Green - правыйcolor.Blue - правыйcolor.Red - правыйcolor.Green);
+                    Точность = Точность + Math.Abs(левыйcolor.Blue - правыйcolor.Blue) + Math.Abs(левыйcolor.Red - правыйcolor.Red) + Math.Abs(левыйcolor.Green - правыйcolor.Green);
                 }
             }
             return Точность;
