@@ -368,6 +368,7 @@ namespace evdetro.Views
 			if(e.Status == GestureStatus.Started)
 			{
 				zoom = cameraView.Zoom;
+				текуцийZoom = zoom;
 				zoomLabel1.IsVisible = true;
 			}
 			else if(e.Status == GestureStatus.Completed)
