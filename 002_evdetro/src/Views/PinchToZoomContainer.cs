@@ -114,7 +114,7 @@ namespace evdetro.Views
             GestureRecognizers.Add(pinchGesture);
             // Any message named IniViewPictury with a string sender resets the view, and the fit
             // scale becomes the base for the next pinch.
-            MessagingCenter.Subscribe<string>("ViewPictury", "IniViewPictury", (sender) => {
+            MessagingCenter.Subscribe<string>(this, "IniViewPictury", (sender) => {
                 Инициализировать();
                 try
                 {
