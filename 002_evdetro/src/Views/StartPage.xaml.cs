@@ -54,6 +54,7 @@ namespace evdetro.Views
                 {
                     Text = "Notification Received:\nTitle: " + title + "\nMessage: " + message
                 };
+                (Content as Layout<View>)?.Children.Add(label);
             });
         }
     }
