@@ -10,7 +10,7 @@ namespace evdetro.Views
     public partial class СообщениеPopup : ContentPage
     {
         public Task PageClosedTask => tcs.Task;
-        TaskCompletionSource<bool> tcs { get; set; }
+        TaskCompletionSource<bool> tcs { get; set; } = new TaskCompletionSource<bool>();
 
         public СообщениеPopup()
         {
@@ -20,6 +20,7 @@ namespace evdetro.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            tcs.TrySetResult(true);
         }
 
         public async Task PopAwaitableAsync()
