@@ -135,7 +135,15 @@ namespace evdetro.Views
                 {
                     Button bt = sender as Button;
 
-                    var result = await FilePicker.PickAsync();
+                    FileResult result;
+                    try
+                    {
+                        result = await FilePicker.PickAsync();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
 
                     if (result != null)
                     {
