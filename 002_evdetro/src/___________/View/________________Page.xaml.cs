@@ -37,8 +37,8 @@ namespace evdetro.Мероприятия.View
 
             var flags = AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.WidthProportional;
             layout.Children.Add(CreateOrderLineLabel("Группа"), new Rectangle(0, 0, 0.7, 40), flags);
-            layout.Children.Add(CreateOrderLineLabel("Количество"), new Rectangle(0.7, 0, 0.1, 40), flags);
-            layout.Children.Add(CreateOrderLineLabel("Цена"), new Rectangle(0.8, 0, 0.1, 40), flags);
+            layout.Children.Add(CreateOrderLineLabel("Количество"), new Rectangle(0.7 / 0.9, 0, 0.1, 40), flags);
+            layout.Children.Add(CreateOrderLineLabel("Цена"), new Rectangle(0.8 / 0.9, 0, 0.1, 40), flags);
             // With XProportional, X is a fraction of the free space (parent width minus child
             // width), not of the full width. So X = 1 with width 0.1 puts "Сумма" flush right,
             // covering 0.9–1.0 of the row. Height stays a fixed 40 because HeightProportional is
