@@ -207,8 +207,12 @@ namespace evdetro.Мероприятия.ViewModel
             foreach (ЗаявкиТовары стр in списокЗаявок)
             {
                 Гости гость = СписокБазовый.FirstOrDefault(i => i.Id == стр.ГостьИД);
-                // Each order row must match a guest already in the base list. An unmatched guest
-                // id would leave the guest null here.
+                // Each order row is matched to a guest already in the base list. Rows with an
+                // unmatched guest id are skipped.
+                if (гость is null)
+                {
+                    continue;
+                }
                 гость.СуммаЗаказа += стр.Сумма;
 
                 // A row's amount also goes to the guest's parent group, if that parent is in the
