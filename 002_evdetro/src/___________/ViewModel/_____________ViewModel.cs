@@ -408,6 +408,7 @@ namespace evdetro.Мероприятия.ViewModel
                 }
                 else
                 {
+                    IsBusy = false;
                     РежимОплатить = "ВводНаименованиеГруппы";
                     OnPropertyChanged("РежимОплатить");
                 }
