@@ -116,11 +116,11 @@ namespace evdetro.Мероприятия.ViewModel
             }
 
             // With named tickets, rows are grouped by the guest's parent. Otherwise they are
-            // grouped by the guest. A row with no matching guest makes the parent grouping throw.
+            // grouped by the guest. A row with no matching guest goes into a group with a null key.
             if (Мероприятие.ИменныеБилеты)
             {
                 var результат = from p in ответ
-                                group p by p.Гость.Родитель into g//create the groupings   
+                                group p by p.Гость?.Родитель into g//create the groupings   
                                 select new ГруппаСправочника<Гости, ЗаявкиТовары>(g.Key, g, true);//select a result
 
                 Группы = new(результат);
