@@ -66,14 +66,14 @@ namespace evdetro.Мероприятия.ViewModel
 
         /// <summary>
         /// Returns the partner's methods without the internal ones. In design mode the full list
-        /// comes back unfiltered. It returns null when there is no order or the partner has no
-        /// list.
+        /// comes back unfiltered. It returns null when there is no order, no partner, or the
+        /// partner has no list.
         /// </summary>
         public ObservableCollection<ВидыОплат> СписокВидовОплат
         {
             get
             {
-                if (Item == null)
+                if (Item?.Партнер == null)
                     return null;
                 if (ЭтоДизайн)
                     return Item.Партнер.СписокВидовОплат;
@@ -155,7 +155,7 @@ namespace evdetro.Мероприятия.ViewModel
 
                     // The count here is taken on the unfiltered list, so a single method that is
                     // internal is also chosen automatically.
-                    if (Item.Партнер.СписокВидовОплат.Count == 1)
+                    if (Item.Партнер?.СписокВидовОплат.Count == 1)
                     {
                         ВыбранныйВидОплаты = Item.Партнер.СписокВидовОплат[0];
                         Item.ВидОплаты = ВыбранныйВидОплаты;
