@@ -199,6 +199,8 @@ namespace Android.App.Job
 
         public abstract bool OnStopJob(JobParameters @params);
 
+        public void JobFinished(JobParameters @params, bool wantsReschedule) { }
+
         public sealed override IBinder OnBind(Intent intent) => null;
     }
 

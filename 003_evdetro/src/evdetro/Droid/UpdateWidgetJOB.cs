@@ -33,6 +33,7 @@ namespace evdetro.Droid
             Task.Run(async () =>
             {
                 Update();
+                JobFinished(@params, false);
             });
             return true;
             }
