@@ -117,12 +117,14 @@ namespace evdetro.ViewModels
         }
 
         /// <summary>
-        /// Replaces the list with the server result and clears the waiting mode; ошибка is ignored.
+        /// Replaces the list with the server result and clears the waiting mode; an error keeps the
+        /// list shown.
         /// </summary>
         public void ОтветНаОбновить(List<Опрос> ответ, string ошибка)
         {
             IsBusy = false;
-            Список = new ObservableCollection<Опрос>(ответ);
+            if (ошибка == "")
+                Список = new ObservableCollection<Опрос>(ответ);
 
             OnPropertyChanged("Список");
             РежимОжидания = false;
