@@ -371,6 +371,13 @@ namespace evdetro.SaleModul.ViewModel
             Показатель3 = 0;
             Показатель4 = 0;
             Показатель5 = 0;
+            if (!string.IsNullOrEmpty(ошибка))
+            {
+                Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета> { new ЭлементОтчета { Наименование = ошибка } };
+                this.НеИдетФормированиеОтчета = true;
+                this.ИдетФормированиеОтчета = false;
+                return;
+            }
             данные = данные.Replace("Строка выписки приход", "Банк приход");
             данные = данные.Replace("Строка выписки расход", "Банк расход");
             Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета>();
