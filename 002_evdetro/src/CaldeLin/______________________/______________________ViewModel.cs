@@ -21,7 +21,7 @@ namespace evdetro.CaldeLin.КарточкаПозицииКорзины
                     break;
                 case "УбратьКоличество":
                     // The quantity stops at zero; a line at zero leaves the cart when the popup closes.
-                    if (Item.Количество > 0) Item.Количество--;
+                    if (Item.Количество > 0) Item.Количество = Item.Количество < 1 ? 0 : Item.Количество - 1;
                     break;
                 case "ИзменитьКоличество":
                     // The keypad is seeded with the current quantity first, so closing it without
