@@ -29,6 +29,7 @@ namespace evdetro.ViewModels
 		public override void ОтветСохранить(string данные, string ошибка)
 		{
 			base.ОтветСохранить(данные, ошибка);
+			if (!string.IsNullOrEmpty(ошибка)) return;
 			// The id the server gave, so a second save writes the same type.
 			Item.Id = ItemBase.Id = данные;
 		}

@@ -92,6 +92,7 @@ namespace evdetro.SaleModul.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
+            if (!string.IsNullOrEmpty(ошибка)) return;
 			// The id returned by the save becomes the item's id (and its unchanged copy's), so later
 			// lookups use the stored record and leaving finds nothing unsaved.
 			Item.Id = данные;

@@ -77,6 +77,7 @@ namespace evdetro.Мероприятия.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
+            if (!string.IsNullOrEmpty(ошибка)) return;
             // After a save the guest takes the id returned by the server.
             Item.Id = данные;
         }

@@ -59,6 +59,7 @@ namespace evdetro.Мероприятия.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
+            if (!string.IsNullOrEmpty(ошибка)) return;
             // The save response text becomes the venue Id.
             Item.Id = данные;
         }

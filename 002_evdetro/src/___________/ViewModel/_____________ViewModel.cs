@@ -445,6 +445,7 @@ namespace evdetro.Мероприятия.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
+            if (!string.IsNullOrEmpty(ошибка)) return;
             // The save response text is the ticket's Id, so the next save updates the same ticket.
             Item.Id = данные;
             ItemBase.Id = данные;

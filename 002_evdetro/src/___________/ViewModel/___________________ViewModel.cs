@@ -592,6 +592,7 @@ namespace evdetro.Мероприятия.ViewModel
         public override void ОтветСохранить(string данные, string ошибка)
         {
             base.ОтветСохранить(данные, ошибка);
+            if (!string.IsNullOrEmpty(ошибка)) return;
             // The save response text is taken as the Id of the stored event.
             Item.Id = данные;
         }
