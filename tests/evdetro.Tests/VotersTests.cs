@@ -122,9 +122,9 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// A question with a pasted photo, sent while the server can't be reached, is sent again later
-        /// (as the main menu's loop does) with its photo; the reader's next message, text only, goes out
-        /// with none.
+        /// A question with a pasted photo, viewed from the form's strip and sent while the server can't be
+        /// reached, is sent again later (as the main menu's loop does) with its photo; the reader's next
+        /// message, text only, goes out with none.
         /// </summary>
         [Fact]
         public async Task ВопросСФотоОтправленныйПозжеНесетФото()
@@ -133,6 +133,11 @@ namespace evdetro.Tests
             чат.OnМеню.Execute("Вопрос");
             чат.Содержание = "Яма у подъезда, фото приложено";
             var фото = await Вставить(чат);
+            чат.SelectedКартинка = чат.СписокКартинок[0];
+            чат.OnМеню.Execute("Просмотр");
+            await Ждать(() => Навигация.ModalStack.LastOrDefault() is КартинкаПросмотрPage);
+            Навигация.ModalStack.Last().SendBackButtonPressed();
+            await Ждать(() => !Навигация.ModalStack.Any());
             await ОтправитьБезСервера(чат);
             Assert.Empty(f.Сервер.Найти("Сообщения", База, з => з.GetValueOrDefault("Содержание") == "Яма у подъезда, фото приложено"));
             чат.Содержание = "И ещё: во дворе нет урн";
