@@ -109,6 +109,29 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// In the quantity entry «−» on half a package stops at zero.
+        /// </summary>
+        [Fact]
+        public async Task МинусНаДробномКоличествеОстанавливаетсяНаНуле()
+        {
+            Assert.Equal("", await Обмен());
+            Журнал(0, new КонтрагентыSQLLite().GetItem("k1")).OnClicZayvka.Execute(null);
+            var заявка = Верхняя<ЗаявкаViewModel>();
+            заявка.ОnПодборНоменклатуры.Execute(null);
+            var подбор = Верхняя<ПодборНоменклатурыViewModel>();
+            подбор.SelectItem = подбор.Items.Single(i => i.ЭтоГруппа);
+            подбор.SelectItem = подбор.Items.Single(i => i.Id == "p1");
+            var ввод = Верхняя<ВводКоличестваViewModel>();
+            ввод.Количество = 0.5m;
+            ввод.OnClickMinus.Execute(null);
+            Assert.Equal(0, ввод.Количество);
+            ввод.OnClickClose.Execute(null);
+            подбор.OnВыход.Execute(null);
+            Диалоги.Отвечать(false);
+            заявка.OnClicClose.Execute(null);
+        }
+
+        /// <summary>
         /// A return is kept in the returns journal only; sent, the server keeps it with its lines and
         /// its reply becomes the document's number.
         /// </summary>
