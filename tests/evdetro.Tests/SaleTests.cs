@@ -245,6 +245,22 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// An order copied from a document (no journal behind it) is deleted and its page closes.
+        /// </summary>
+        [Fact]
+        public async Task КопияДокументаУдаляетсяИЗакрывается()
+        {
+            Assert.Equal("", await Обмен());
+            var документ = (ДокументViewModel)new ДокументPage("ДокументРеализация", "d12").BindingContext;
+            await ОжиданиеАсинхронное.Ждать(() => документ.Item.ИДКонтрагента == "k1");
+            документ.OnКопировать.Execute(null);
+            var страница = Навигация.ModalStack.Last();
+            Диалоги.Отвечать(true);
+            ((ЗаявкаViewModel)страница.BindingContext).OnClicDelete.Execute(null);
+            await ОжиданиеАсинхронное.Ждать(() => !Навигация.ModalStack.Contains(страница));
+        }
+
+        /// <summary>
         /// A document's counterparty that the phone doesn't hold (no exchange brings k9) opens its card
         /// with the document's Id and name.
         /// </summary>
