@@ -556,6 +556,23 @@ namespace evdetro.Tests
         }
 
         /// <summary>
+        /// The event card's «Заказы» with no partner tapped: an unpaid order of the event opens.
+        /// </summary>
+        [Fact]
+        public void ЗаказМероприятияБезВыбранногоПартнераОткрывается()
+        {
+            f.Сервер.Записать("Заявки", new() { ["ИДБазы"] = База, ["Id"] = "z-event", ["IdParent"] = "", ["Наименование"] = "Заказ 3", ["ПартнерИД"] = "pt1", ["МероприятиеИД"] = "ev1", ["СуммаДокумента"] = "240", ["Автор"] = Клиент });
+            Мероприятие(Мероприятия()).OnМеню.Execute("Заказы");
+            Ждать(() => Верхняя is SaleModul.View.ЗаявкиСписокPage);
+            var заказы = (SaleModul.ViewModel.ЗаявкиСписокViewModel)Верхняя.BindingContext;
+            Выбрать(заказы, з => з.Id == "z-event");
+            заказы.СчетчикСтоп = true;
+            Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
+            var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+            Assert.Equal("ВыборМетода", заказ.РежимОплатить);
+        }
+
+        /// <summary>
         /// A tap on the event (ev1 unless named) of the events list opens its card.
         /// </summary>
         static КарточкаМероприятияViewModel Мероприятие(МероприятияСписокViewModel список, string ид = "ev1")
