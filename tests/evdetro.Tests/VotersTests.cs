@@ -395,6 +395,10 @@ namespace evdetro.Tests
             {
                 Нажать(список, "ФильтрЗапрещено");
                 await Ждать(() => Видно().Count == 0);
+                // The next refresh, with nothing changed, keeps the threads that the filter hides.
+                Установить(список, "IsBusy", true);
+                список.GetType().GetMethod("Обновить").Invoke(список, null);
+                await Ждать(() => !Свойство<bool>(список, "IsBusy"));
                 Нажать(список, "ФильтрОткрыто");
                 await Ждать(() => Видно().Any(с => с.Id == Статья));
             }
