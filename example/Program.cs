@@ -16,7 +16,7 @@ public static class Пример
         var страница = Запустить();
         if (страница == null)
         {
-            Console.Error.WriteLine("evdetro.Android has no launcher activity yet: MainActivity is still under 'not yet compiling' in 003_evdetro/evdetro.Android.csproj.");
+            Console.Error.WriteLine("evdetro.Android has no launcher activity yet: MainActivity is still under 'not yet compiling' in evdetro.Android/evdetro.Android.csproj.");
             return 1;
         }
         Console.WriteLine(страница.Title);

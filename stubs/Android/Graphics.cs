@@ -1,5 +1,5 @@
 // Stands in for Android.Graphics, Android.Media, Android.Net, Android.Views, Android.Widget and
-// Android.Hardware.Camera2 of Mono.Android: the types 003 names. Off the phone there are no decoders
+// Android.Hardware.Camera2 of Mono.Android: the types evdetro.Android names. Off the phone there are no decoders
 // and no views: decoding a resource gives null, as Android does when it can't; a video's frame is a
 // plain blank placeholder (nothing is decoded), which Bitmap.Compress writes as a real JPEG (SkiaSharp).
 using System.IO;

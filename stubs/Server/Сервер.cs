@@ -1,5 +1,5 @@
 // Stand-in for the office's back-end server ("globalservice" over SOAP) and for the licence server.
-// Written from the client's calls in 002_evdetro (KlientDB.API.WebServiceSOAP and its callers).
+// Written from the client's calls in evdetro (KlientDB.API.WebServiceSOAP and its callers).
 using System;
 using System.Collections.Generic;
 using System.IO;
