@@ -1357,7 +1357,7 @@ namespace evdetro.ViewModels
                     ТекстТекущий.Заполнить(КнопкаТекущий.Текст);
 
                     ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Размер текста", "Отмена", null, ДокументСтрока<Картинка, Цвет>.РазмерыТекста);
-                    if (ответ == "Отмена")
+                    if (ответ == null || ответ == "Отмена")
                     {
                         return;
                     }
@@ -1368,7 +1368,7 @@ namespace evdetro.ViewModels
                 else if (ответ == "Жирный или Наклонный")
                 {
                     ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Написание", "Отмена", null, ДокументСтрока<Картинка, Цвет>.Написания);
-                    if (ответ == "Отмена")
+                    if (ответ == null || ответ == "Отмена")
                     {
                         return;
                     }
@@ -1656,7 +1656,7 @@ namespace evdetro.ViewModels
         {
             SQLiteBase.ClicKey();
             string ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Стиль текста", "Отмена", null, ДокументСтрока<Картинка, Цвет>.СтилиТекста);
-            if (ответ == "Отмена")
+            if (ответ == null || ответ == "Отмена")
             {
                 return;
             }
@@ -1671,7 +1671,7 @@ namespace evdetro.ViewModels
         {
             SQLiteBase.ClicKey();
             string ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Написание", "Отмена", null, ДокументСтрока<Картинка, Цвет>.Написания);
-            if (ответ == "Отмена")
+            if (ответ == null || ответ == "Отмена")
             {
                 return;
             }
@@ -1685,7 +1685,7 @@ namespace evdetro.ViewModels
         {
             SQLiteBase.ClicKey();
             string ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Декорация", "Отмена", null, ДокументСтрока<Картинка, Цвет>.Декорации);
-            if (ответ == "Отмена")
+            if (ответ == null || ответ == "Отмена")
             {
                 return;
             }
@@ -1700,7 +1700,7 @@ namespace evdetro.ViewModels
         {
             SQLiteBase.ClicKey();
             string ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Размер текста", "Отмена", null, ДокументСтрока<Картинка, Цвет>.РазмерыТекста);
-            if (ответ == "Отмена")
+            if (ответ == null || ответ == "Отмена")
             {
                 return;
             }
@@ -1715,7 +1715,7 @@ namespace evdetro.ViewModels
         {
             SQLiteBase.ClicKey();
             string ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Размер текста", "Отмена", null, ДокументСтрока<Картинка, Цвет>.Выравнивание);
-            if (ответ == "Отмена")
+            if (ответ == null || ответ == "Отмена")
             {
                 return;
             }
@@ -1730,7 +1730,7 @@ namespace evdetro.ViewModels
         {
             SQLiteBase.ClicKey();
             string ответ = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Размер текста", "Отмена", null, ДокументСтрока<Картинка, Цвет>.Выравнивание);
-            if (ответ == "Отмена")
+            if (ответ == null || ответ == "Отмена")
             {
                 return;
             }

@@ -83,7 +83,7 @@ namespace evdetro.ViewModels
                 // The returned text is stored as is, so the policy value is one of the three
                 // captions.
                 string action = await Application.Current.MainPage.DisplayActionSheet("Выберите политику публикации сообщений", "Отмена", null, cars);
-                if (action == "Отмена")
+                if (action == null || action == "Отмена")
                 {
                     return;
                 }
@@ -96,7 +96,7 @@ namespace evdetro.ViewModels
             {
                 // Cancel returns "Отмена" and keeps the current mode.
                 string action = await ВыборРежимаМедиа();
-                if (action == "Отмена")
+                if (action == null || action == "Отмена")
                 {
                     return;
                 }

@@ -467,7 +467,7 @@ namespace evdetro.ViewModels
 				string[] names = new[] { "", "Только Оценка", "Оценка и Общий Результат" };
 				var result = await Application.Current.MainPage.DisplayActionSheet("Выберите вариант оценки", "Отмена", null, names);
 				// The empty first choice is a valid answer and clears the rating mode.
-				if (result == "Отмена") { return; }
+				if (result == null || result == "Отмена") { return; }
 				РежимОценки = result;
 				OnPropertyChanged("РежимОценки");
 			}
