@@ -288,18 +288,7 @@ namespace evdetro.Data
         /// </summary>
         private void ЗаполнитьImage()
         {
-            while (true)
-            {
-                lock (замокРаспаковки)
-                {
-                    if (КоличествоПотоковРаспаковка < 1)
-                    {
-                        КоличествоПотоковРаспаковка++;
-                        break;
-                    }
-                }
-                Thread.Sleep(20);
-            }
+            ЗанятьПотокРаспаковки(1);
             // The counter must be decremented on both the success and the failure path, or every
             // later decode would spin in the wait loop forever.
 
@@ -319,12 +308,12 @@ namespace evdetro.Data
                     OnPropertyChanged(nameof(КартинкаЭлемента0));
                     OnPropertyChanged(nameof(КартинкаЭлемента1));
                 }
-                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
+                ОсвободитьПотокРаспаковки();
 
             }
             catch
             {
-                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
+                ОсвободитьПотокРаспаковки();
             }
             СборщикМусора++;
             evdetro.ViewModels.StartViewModel.СчетчикПотока = 4000;
@@ -335,30 +324,44 @@ namespace evdetro.Data
         /// </summary>
         private void ЗаполнитьImage120()
         {
-            while (true)
-            {
-                lock (замокРаспаковки)
-                {
-                    if (КоличествоПотоковРаспаковка < 4)
-                    {
-                        КоличествоПотоковРаспаковка++;
-                        break;
-                    }
-                }
-                Thread.Sleep(20);
-            }
+            ЗанятьПотокРаспаковки(4);
 
             try
             {
                 картинкаЭлемента0 = ПолучитьКартинкуИзСтроки120();
                 OnPropertyChanged(nameof(КартинкаЭлемента0));
-                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
+                ОсвободитьПотокРаспаковки();
             }
             catch
             {
-                lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
+                ОсвободитьПотокРаспаковки();
 
             }
+        }
+
+        /// <summary>
+        /// Waits until fewer than предел decodes run, then counts this one in; the check and the
+        /// count are one step under the lock.
+        /// </summary>
+        static void ЗанятьПотокРаспаковки(int предел)
+        {
+            while (true)
+            {
+                lock (замокРаспаковки)
+                {
+                    if (КоличествоПотоковРаспаковка < предел)
+                    {
+                        КоличествоПотоковРаспаковка++;
+                        return;
+                    }
+                }
+                Thread.Sleep(20);
+            }
+        }
+
+        static void ОсвободитьПотокРаспаковки()
+        {
+            lock (замокРаспаковки) КоличествоПотоковРаспаковка--;
         }
 
         public ImageSource ПолучитьКартинкуИзСтроки()

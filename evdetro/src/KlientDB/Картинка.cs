@@ -62,7 +62,7 @@ namespace KlientDB
         [Ignore]
         public bool НеПустая => естьТекст || !string.IsNullOrEmpty(КартинкаТХТ120);
         /// <summary>
-        /// The text was given, though a decode or ОсвободитьРессурсы may have freed it since.
+        /// The text was given, though ОсвободитьРессурсы may have freed it since.
         /// </summary>
         bool естьТекст;
         private bool выделен;
