@@ -283,13 +283,7 @@ namespace evdetro.SaleModul.ViewModel
             Показатель3 = 0;
             Показатель4 = 0;
             Показатель5 = 0;
-            if (!string.IsNullOrEmpty(ошибка))
-            {
-                Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета> { new ЭлементОтчета { Наименование = ошибка } };
-                this.НеИдетФормированиеОтчета = true;
-                this.ИдетФормированиеОтчета = false;
-                return;
-            }
+            if (ВывестиОшибкуОтчета(ошибка)) return;
             // Bank statement lines are renamed before parsing so their display names are shorter.
             // This replace runs on the whole response text, not only on the names.
             данные = данные.Replace("Строка выписки приход","Банк приход");
@@ -364,6 +358,18 @@ namespace evdetro.SaleModul.ViewModel
             this.ИдетФормированиеОтчета = false;
 
         }
+        /// <summary>
+        /// A failed request shows its error as the report's one row and ends the wait.
+        /// </summary>
+        private bool ВывестиОшибкуОтчета(string ошибка)
+        {
+            if (string.IsNullOrEmpty(ошибка)) return false;
+            Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета> { new ЭлементОтчета { Наименование = ошибка } };
+            this.НеИдетФормированиеОтчета = true;
+            this.ИдетФормированиеОтчета = false;
+            return true;
+        }
+
         private void ПолученОтветДолги(string данные, string ошибка)
         {
             Показатель1 = 0;
@@ -371,13 +377,7 @@ namespace evdetro.SaleModul.ViewModel
             Показатель3 = 0;
             Показатель4 = 0;
             Показатель5 = 0;
-            if (!string.IsNullOrEmpty(ошибка))
-            {
-                Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета> { new ЭлементОтчета { Наименование = ошибка } };
-                this.НеИдетФормированиеОтчета = true;
-                this.ИдетФормированиеОтчета = false;
-                return;
-            }
+            if (ВывестиОшибкуОтчета(ошибка)) return;
             данные = данные.Replace("Строка выписки приход", "Банк приход");
             данные = данные.Replace("Строка выписки расход", "Банк расход");
             Items = new System.Collections.ObjectModel.ObservableCollection<ЭлементОтчета>();
