@@ -223,15 +223,7 @@ namespace evdetro.SaleModul.ViewModel
             set
             {
                 SetProperty(ref selectItem, value);
-                if (Item.Количество == 0)
-                {
-                    ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>.Удалить(Item.Id);
-                }
-                else
-                {
-                    ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары> ЗТ = new ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>();
-                    ЗТ.SaveItem(Item);
-                }
+                СохранитьСтроку();
                 Item = value;
                 SetProperty(ref selectItem, null);
             }
@@ -620,6 +612,22 @@ namespace evdetro.SaleModul.ViewModel
         }
 
         /// <summary>
+        /// The current row goes to the draft: deleted at zero quantity, saved otherwise.
+        /// </summary>
+        void СохранитьСтроку()
+        {
+            if (Item.Количество == 0)
+            {
+                ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>.Удалить(Item.Id);
+            }
+            else
+            {
+                ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары> ЗТ = new ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>();
+                ЗТ.SaveItem(Item);
+            }
+        }
+
+        /// <summary>
         /// Ignored while a stock refresh is running. A row with zero quantity is deleted from the
         /// draft, any other row is saved. The picked total is then reread from the draft before the
         /// listener is notified and the page closes.
@@ -631,15 +639,7 @@ namespace evdetro.SaleModul.ViewModel
             ВводДроби = false;
             РежимВвода = false;
 
-            if (Item.Количество == 0)
-            {
-                ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>.Удалить(Item.Id);
-            }
-            else
-            {
-                ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары> ЗТ = new ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>();
-                ЗТ.SaveItem(Item);
-            }
+            СохранитьСтроку();
 
             // Marks the order as changed so that the order screen knows to reload.
             ЗаявкаViewModel.Модифицирован = true;
@@ -763,15 +763,7 @@ namespace evdetro.SaleModul.ViewModel
             /// создание новой строки
             var НоваяЗаявкиТовары = new SaleDB.ЗаявкиТовары(new ConstantSQLite().Получить("ИДЧерновика"), номенклатура.Id, номенклатураНаименование, номенклатура.Цена, Единица);
 
-            if (Item.Количество == 0)
-            {
-                ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>.Удалить(Item.Id);
-            }
-            else
-            {
-                ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары> ЗТ = new ЗаявкиТоварыSQLLite<SaleDB.ЗаявкиТовары>();
-                ЗТ.SaveItem(Item);
-            }
+            СохранитьСтроку();
 
 
 
