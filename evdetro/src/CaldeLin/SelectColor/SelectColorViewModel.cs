@@ -111,17 +111,11 @@ namespace evdetro.CaldeLin.SelectColor
         private void ОбновитьПолзунки()
         {
             // Goes through the public R, G and B setters so each one pushes back into ЦветТекущий
-            // and notifies. The H, V and S fields are then set directly, which skips their setters
-            // so no second HSV-to-RGB conversion rounds the RGB just loaded.
+            // and notifies. Each also sets the H, S and V fields directly, which skips their
+            // setters so no second HSV-to-RGB conversion rounds the RGB just loaded.
             ЦветТекущийR = (int)ЦветТекущий.R;
             ЦветТекущийG = (int)ЦветТекущий.G;
             ЦветТекущийB = (int)ЦветТекущий.B;
-            цветТекущийH = ЦветТекущий.H;
-            цветТекущийV = ЦветТекущий.V;
-            цветТекущийS = ЦветТекущий.S;
-            OnPropertyChanged(nameof(ЦветТекущийH));
-            OnPropertyChanged(nameof(ЦветТекущийV));
-            OnPropertyChanged(nameof(ЦветТекущийS));
         }
 
         public Цвет ВыбранныйЦвет
