@@ -512,7 +512,7 @@ namespace evdetro.Tests
         [Fact]
         public void ЗаказИзСпискаЗаказовПартнераПодтверждаетсяОплаченным()
         {
-            var заказ = ЗаказПартнера("z1");
+            var заказ = Заказ(Партнер().OnМеню, "z1");
             // The card reads the order afresh; its groups of lines are formed once it is read.
             Ждать(() => заказ.Группы != null);
             Assert.Equal("Оплачу наличными", заказ.Item.УведомлениеОбОплатеТекст);
@@ -522,11 +522,11 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// The partner card's "Заказы", then a tap on the order: its card.
+        /// A card's "Заказы" (the partner's or the event's menu), then a tap on the order: its card.
         /// </summary>
-        static ОформлениеЗаявкиViewModel ЗаказПартнера(string ид)
+        static ОформлениеЗаявкиViewModel Заказ(System.Windows.Input.ICommand меню, string ид)
         {
-            Партнер().OnМеню.Execute("Заказы");
+            меню.Execute("Заказы");
             Ждать(() => Верхняя is SaleModul.View.ЗаявкиСписокPage);
             var заказы = (SaleModul.ViewModel.ЗаявкиСписокViewModel)Верхняя.BindingContext;
             Выбрать(заказы, з => з.Id == ид);
@@ -544,7 +544,7 @@ namespace evdetro.Tests
         {
             f.Сервер.Записать("Заявки", new() { ["ИДБазы"] = База, ["Id"] = "z-unpaid", ["IdParent"] = "", ["Наименование"] = "Заказ 2", ["ПартнерИД"] = "pt1", ["СуммаДокумента"] = "240", ["Автор"] = Клиент });
             f.Сервер.Записать("ЗаявкиТовары", new() { ["ИДБазы"] = База, ["Id"] = "zt-unpaid", ["IdДокумента"] = "z-unpaid", ["Номенклатура"] = "np2", ["НоменклатураНаименование"] = "Кофе", ["Количество"] = "2", ["Цена"] = "120", ["Сумма"] = "240" });
-            var заказ = ЗаказПартнера("z-unpaid");
+            var заказ = Заказ(Партнер().OnМеню, "z-unpaid");
             Assert.Equal("pt1", заказ.Item.Партнер?.Id);
             Ждать(() => заказ.Группы?.Count > 0);
             var строка = Assert.Single(Assert.Single(заказ.Группы));
@@ -562,13 +562,7 @@ namespace evdetro.Tests
         public void ЗаказМероприятияБезВыбранногоПартнераОткрывается()
         {
             f.Сервер.Записать("Заявки", new() { ["ИДБазы"] = База, ["Id"] = "z-event", ["IdParent"] = "", ["Наименование"] = "Заказ 3", ["ПартнерИД"] = "pt1", ["МероприятиеИД"] = "ev1", ["СуммаДокумента"] = "240", ["Автор"] = Клиент });
-            Мероприятие(Мероприятия()).OnМеню.Execute("Заказы");
-            Ждать(() => Верхняя is SaleModul.View.ЗаявкиСписокPage);
-            var заказы = (SaleModul.ViewModel.ЗаявкиСписокViewModel)Верхняя.BindingContext;
-            Выбрать(заказы, з => з.Id == "z-event");
-            заказы.СчетчикСтоп = true;
-            Ждать(() => Верхняя is Мероприятия.View.ОформлениеЗаявкиPage);
-            var заказ = (ОформлениеЗаявкиViewModel)Верхняя.BindingContext;
+            var заказ = Заказ(Мероприятие(Мероприятия()).OnМеню, "z-event");
             Assert.Equal("ВыборМетода", заказ.РежимОплатить);
         }
 

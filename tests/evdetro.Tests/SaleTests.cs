@@ -59,11 +59,7 @@ namespace evdetro.Tests
         /// </summary>
         static ЗаявкаViewModel Заполнить(int тип, params (string товар, decimal количество)[] строки)
         {
-            Журнал(тип, new КонтрагентыSQLLite().GetItem("k1")).OnClicZayvka.Execute(null);
-            var заявка = Верхняя<ЗаявкаViewModel>();
-            заявка.ОnПодборНоменклатуры.Execute(null);
-            var подбор = Верхняя<ПодборНоменклатурыViewModel>();
-            подбор.SelectItem = подбор.Items.Single(i => i.ЭтоГруппа);
+            var (заявка, подбор) = Подбор(тип);
             foreach (var (товар, количество) in строки)
             {
                 подбор.SelectItem = подбор.Items.Single(i => i.Id == товар);
@@ -73,6 +69,19 @@ namespace evdetro.Tests
             }
             подбор.OnВыход.Execute(null);
             return заявка;
+        }
+
+        /// <summary>
+        /// A new document from the journal for customer k1 and its catalogue, open at the goods' group.
+        /// </summary>
+        static (ЗаявкаViewModel, ПодборНоменклатурыViewModel) Подбор(int тип)
+        {
+            Журнал(тип, new КонтрагентыSQLLite().GetItem("k1")).OnClicZayvka.Execute(null);
+            var заявка = Верхняя<ЗаявкаViewModel>();
+            заявка.ОnПодборНоменклатуры.Execute(null);
+            var подбор = Верхняя<ПодборНоменклатурыViewModel>();
+            подбор.SelectItem = подбор.Items.Single(i => i.ЭтоГруппа);
+            return (заявка, подбор);
         }
 
         [Fact]
@@ -115,11 +124,7 @@ namespace evdetro.Tests
         public async Task МинусНаДробномКоличествеОстанавливаетсяНаНуле()
         {
             Assert.Equal("", await Обмен());
-            Журнал(0, new КонтрагентыSQLLite().GetItem("k1")).OnClicZayvka.Execute(null);
-            var заявка = Верхняя<ЗаявкаViewModel>();
-            заявка.ОnПодборНоменклатуры.Execute(null);
-            var подбор = Верхняя<ПодборНоменклатурыViewModel>();
-            подбор.SelectItem = подбор.Items.Single(i => i.ЭтоГруппа);
+            var (заявка, подбор) = Подбор(0);
             подбор.SelectItem = подбор.Items.Single(i => i.Id == "p1");
             var ввод = Верхняя<ВводКоличестваViewModel>();
             ввод.Количество = 0.5m;
