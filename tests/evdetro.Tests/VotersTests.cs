@@ -574,7 +574,8 @@ namespace evdetro.Tests
 
         /// <summary>
         /// A refresh of the voters list merges what the server returns into the rows shown: a voter's
-        /// first new appeal counts him among the voters with new appeals.
+        /// first new appeal counts him among the voters with new appeals, and so does a voter new to the
+        /// list.
         /// </summary>
         [Fact]
         public async Task ОбновлениеСпискаИзбирателейСчитаетПервоеНовоеОбращение()
@@ -583,15 +584,18 @@ namespace evdetro.Tests
             var список = await Избиратели();
             var новые = список.КоличествоНовые;
             var id = f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = "", ["Автор"] = Кузнецова, ["Содержание"] = "Когда будет встреча?", ["Новый"] = "Да" });
+            var новичок = f.Сервер.Записать("Лицензии", new() { ["ИДБазы"] = База, ["Id"] = "", ["Наименование"] = "Орлова Вера" });
+            var id2 = f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = "", ["Автор"] = новичок, ["Содержание"] = "Где участок?", ["Новый"] = "Да" });
             try
             {
                 список.OnМеню.Execute("Обновить");
-                await Ждать(() => список.Список.Single(л => л.Id == Кузнецова).Новые == 1);
-                Assert.Equal(новые + 1, список.КоличествоНовые);
+                await Ждать(() => список.Список.Single(л => л.Id == Кузнецова).Новые == 1 && список.Список.Any(л => л.Id == новичок));
+                Assert.Equal(новые + 2, список.КоличествоНовые);
             }
             finally
             {
                 f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = id, ["Автор"] = "", ["Новый"] = "0" });
+                f.Сервер.Записать("Сообщения", new() { ["ИДБазы"] = База, ["Id"] = id2, ["Автор"] = "", ["Новый"] = "0" });
             }
         }
 
