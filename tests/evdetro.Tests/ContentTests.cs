@@ -579,7 +579,8 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// Leaving a poll type card with unsaved changes asks first; «Продолжить» leaves without saving.
+        /// Leaving a poll type card with unsaved changes asks first, also after a save the server
+        /// refused; «Продолжить» leaves without saving.
         /// </summary>
         [Fact]
         public async Task ВыходИзКарточкиВидаОпросаСИзменениямиСпрашиваетИПродолжает()
@@ -590,6 +591,19 @@ namespace evdetro.Tests
             var страница = Верх;
             Установить(карточка, "Наименование", "Черновик");
             var выход = Свойство<System.Windows.Input.ICommand>(карточка, "OnВыход");
+            var к = new Models.ConstantSQLite();
+            к.SaveItem("Password", "wrong");
+            try
+            {
+                var сохранено = new TaskCompletionSource<string>();
+                карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
+                Нажать(карточка, "Сохранить");
+                Assert.NotEqual("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                к.SaveItem("Password", "office-pass");
+            }
 
             выход.Execute(null);
             Assert.True(Свойство<bool>(карточка, "ПоказатьЕстьИзменения"));

@@ -318,7 +318,8 @@ namespace evdetro.ViewModels
 		/// </summary>
 		private void ОтведДобавить(string даные, string ошибка)
 		{
-			HS = item.ПолучитьТХТ().GetHashCode();
+			if (ошибка == "")
+				HS = item.ПолучитьТХТ().GetHashCode();
 			СобытиеОтвет?.Invoke(даные,ошибка);
 		}
 		/// <summary>
