@@ -392,7 +392,8 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// Passwords that differ keep the dialog open; the account saved then keeps its old password.
+        /// Passwords that differ, or none typed, keep the dialog open; the account saved then keeps its
+        /// old password.
         /// </summary>
         [Fact]
         public void НесовпадающиеПаролиНеМеняютПароль()
@@ -400,6 +401,8 @@ namespace evdetro.Tests
             var (_, список) = Пользователи();
             Карточка(список, "s2");
             список.OnМеню.Execute("ИзменитьПароль");
+            список.OnМеню.Execute("ИзменитьПарольОК");
+            Assert.True(список.ИзменитьПароль);
             список.Пароль = "5555";
             список.ПовторПароля = "5556";
             список.OnМеню.Execute("ИзменитьПарольОК");

@@ -80,14 +80,14 @@ namespace evdetro.ViewModels
         }
 
         /// <summary>
-        /// True when both fields are equal, including when both are null or both empty, so
-        /// confirming an untouched dialog passes this check.
+        /// True when both fields are equal and not empty, so an untouched dialog can't be
+        /// confirmed.
         /// </summary>
         public bool СовпаденияПароля
         {
             get
             {
-                if (Пароль == ПовторПароля)
+                if (Пароль == ПовторПароля && !string.IsNullOrEmpty(Пароль))
                     return true;
                 else
                     return false;
@@ -308,9 +308,9 @@ namespace evdetro.ViewModels
 
             if(параметр as string == "ИзменитьПарольОК")
             {
-                // If the two entries differ, the dialog stays open and nothing is changed. On a
-                // match, the new password and the ПарольИзменен flag are written onto the account,
-                // and Записать sends them later.
+                // If the two entries differ or are empty, the dialog stays open and nothing is
+                // changed. On a match, the new password and the ПарольИзменен flag are written onto
+                // the account, and Записать sends them later.
                 if (!СовпаденияПароля) return;
                 ИзменитьПароль = false;
                 ВыбранноеСообщение.Пароль = Пароль;
