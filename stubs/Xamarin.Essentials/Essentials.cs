@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Essentials, whose netstandard build throws for these calls: they belong to
 // the phone. MainThread runs the action; the device members do nothing or pick nothing (the file
-// picker gives only what a test has put in FilePicker.Picked).
+// picker gives only what a test has put in FilePicker.Picked); SecureStorage keeps files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,5 +58,22 @@ namespace Xamarin.Essentials
     public static class Vibration
     {
         public static void Vibrate(TimeSpan duration) { }
+    }
+
+    /// <summary>
+    /// The phone's keystore: here each value is a file of its own in the app's data folder.
+    /// </summary>
+    public static class SecureStorage
+    {
+        static string FileOf(string key) => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ".securestorage", key);
+
+        public static Task<string> GetAsync(string key) => Task.FromResult(File.Exists(FileOf(key)) ? File.ReadAllText(FileOf(key)) : null);
+
+        public static Task SetAsync(string key, string value)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FileOf(key)));
+            File.WriteAllText(FileOf(key), value ?? throw new ArgumentNullException(nameof(value)));
+            return Task.CompletedTask;
+        }
     }
 }

@@ -109,7 +109,7 @@ namespace evdetro.Tests
 
             Ждать(() => Верхняя is ShopPage);
             var к = new Models.ConstantSQLite();
-            Assert.Equal((Админ, "1111"), (к.Получить("ПользовательИД"), к.Получить("Пароль")));
+            Assert.Equal((Админ, "1111"), (к.Получить("ПользовательИД"), Xamarin.Essentials.SecureStorage.GetAsync("Пароль").Result));
         }
 
         [Fact]
@@ -786,8 +786,8 @@ namespace evdetro.Tests
         }
 
         /// <summary>
-        /// «Запомнить»: the next login page comes with the user and password; switched off, they
-        /// are forgotten.
+        /// «Запомнить»: the next login page comes with the user and password, which the local
+        /// database doesn't hold; switched off, they are forgotten.
         /// </summary>
         [Fact]
         public void ЗапомненныйВходВосстанавливаетсяИЗабывается()
@@ -796,6 +796,7 @@ namespace evdetro.Tests
             ВыбратьПользователя(вход);
             вход.СохранитьПараметрыВхода = true;
             вход.Пароль = "1111";
+            Assert.NotEqual("1111", new Models.ConstantSQLite().Получить("Пароль"));
 
             var снова = Вход();
             Assert.True(снова.СохранитьПараметрыВхода);
@@ -805,7 +806,7 @@ namespace evdetro.Tests
             var третий = Вход();
             Assert.False(третий.СохранитьПараметрыВхода);
             Assert.Null(третий.Пользователь);
-            Assert.Equal("", new Models.ConstantSQLite().Получить("Пароль"));
+            Assert.Equal("", Xamarin.Essentials.SecureStorage.GetAsync("Пароль").Result);
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace evdetro.ViewModels
                     MainViewModel.Пользователь.Id = КонстантыSQLite.Получить("ПользовательИД", "");
                     MainViewModel.Пользователь.Наименование = КонстантыSQLite.Получить("ПользовательНаименование", "");
                     OnPropertyChanged("Пользователь");
-                    Пароль = КонстантыSQLite.Получить("Пароль", "");
+                    Пароль = SecureStorage.GetAsync("Пароль").Result ?? "";
                     OnPropertyChanged("Пароль");
                 }
                 return Сохранение;
@@ -68,14 +68,14 @@ namespace evdetro.ViewModels
                     {
                         КонстантыSQLite.SaveItem("ПользовательИД", Пользователь.Id);
                         КонстантыSQLite.SaveItem("ПользовательНаименование", Пользователь.Наименование);
-                        КонстантыSQLite.SaveItem("Пароль", Пароль);
+                        SecureStorage.SetAsync("Пароль", Пароль ?? "");
                     }
                 }
                 else
                 {
                     КонстантыSQLite.SaveItem("ПользовательИД","");
                     КонстантыSQLite.SaveItem("ПользовательНаименование", "");
-                    КонстантыSQLite.SaveItem("Пароль", "");
+                    SecureStorage.SetAsync("Пароль", "");
                 }
             }
         }
@@ -525,7 +525,7 @@ namespace evdetro.ViewModels
                 var КонстантыSQLite = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
                 if (КонстантыSQLite.ПолучитьБулево("СохранитьПараметрыВхода", false))
                 {
-                    КонстантыSQLite.SaveItem("Пароль", пароль);
+                    SecureStorage.SetAsync("Пароль", пароль ?? "");
                 }
             }
         }
