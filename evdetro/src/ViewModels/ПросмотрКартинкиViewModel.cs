@@ -245,6 +245,7 @@ namespace evdetro.ViewModels
                 // The handler is subscribed to the same object, so ОтветСохранения runs once per
                 // reply that object raises.
                 new1.Ответ += ОтветСохранения;
+                new1.Записать();
            }
             else if (параметр as string == "Сохранить")
             {
