@@ -105,9 +105,8 @@ namespace evdetro.ViewModels
             ConstantSQLite константы = new ConstantSQLite(KlientDB.API.SQLiteBase.DataBase.database);
             ФИО = константы.Получить("ФИО");
             Телефон = константы.Получить("Телефон");
-            // Note that the flag is read from the "ФИО" key: it is true only when the stored name
-            // is the word "да".
-            ЕстьДоставка = константы.Получить("ФИО") == "да";
+            // The delivery flag is the office's "ЕстьДоставка" setting, as the style reads it.
+            ЕстьДоставка = константы.Получить("ЕстьДоставка") == "да";
             
         }
 
