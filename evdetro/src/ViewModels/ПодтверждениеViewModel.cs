@@ -139,7 +139,8 @@ namespace evdetro.ViewModels
 
         private void ОбновитьФормуФоново()
         {
-            Task.Run(() => 
+            // The style is bound to the page, so it is changed on the main thread.
+            MainThread.BeginInvokeOnMainThread(() => 
             {
                 ОбновитьФорму();
             });
