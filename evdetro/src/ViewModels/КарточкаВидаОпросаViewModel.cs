@@ -107,9 +107,9 @@ namespace evdetro.ViewModels
 						return false;
 					if (Item.Наименование == "")
 						return false;
-					if (Item.СписокВопросов == null)
+					if (СписокВопросов == null)
 						return false;
-					if (Item.СписокВопросов.Count == 0)
+					if (СписокВопросов.Count == 0)
 						return false;
 				}
 				catch { }
@@ -272,6 +272,7 @@ namespace evdetro.ViewModels
 				СписокВопросов.Add(ТекущийЭлемент);
 				СписокОтветов = new ObservableCollection<ОтветНаВопрос>(ТекущийЭлемент.СписокОтветов);
 				OnPropertyChanged(nameof(СписокВопросов));
+				OnPropertyChanged(nameof(ЕстьСодержимое));
 				ПоказатьВопрос = true;
 				OnPropertyChanged(nameof(ПоказатьВопрос));
 				return;

@@ -161,11 +161,11 @@ namespace evdetro.ViewModels
                     {
                         return false;
                     }
-                    if (Item.СписокВопросов == null)
+                    if (СписокВопросов == null)
                     {
                         return false;
                     }
-                    if (Item.СписокВопросов.Count == 0)
+                    if (СписокВопросов.Count == 0)
                     {
                         return false;
                     }
@@ -374,6 +374,7 @@ namespace evdetro.ViewModels
                     СписокВопросов.Add(ТекущийЭлемент);
                     СписокОтветов = new ObservableCollection<ОтветНаВопрос>(ТекущийЭлемент.СписокОтветов);
                     OnPropertyChanged("СписокВопросов");
+                    OnPropertyChanged("ЕстьСодержимое");
                     ПоказатьВопрос = true;
                     OnPropertyChanged("ПоказатьВопрос");
 
