@@ -589,8 +589,8 @@ namespace evdetro.Tests
             try
             {
                 список.OnМеню.Execute("Обновить");
-                await Ждать(() => список.Список.Single(л => л.Id == Кузнецова).Новые == 1 && список.Список.Any(л => л.Id == новичок));
-                Assert.Equal(новые + 2, список.КоличествоНовые);
+                // The list's own refresh can bring an older answer in last; the next one mends it.
+                await Ждать(() => список.Список.Single(л => л.Id == Кузнецова).Новые == 1 && список.Список.Any(л => л.Id == новичок) && список.КоличествоНовые == новые + 2);
             }
             finally
             {
