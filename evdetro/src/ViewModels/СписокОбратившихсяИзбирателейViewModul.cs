@@ -252,12 +252,12 @@ namespace evdetro.ViewModels
                 {
                 foreach (Лицензии л in ответ)
                     {
-                    bool новая = СписокДанных.Find(p => p.Id == л.Id) == null;
                     ПереместитьЛицензиюВНачалоСписка(л);
                     // After the move, index 0 holds the stored instance rather than the one just
                     // received, so fields are copied onto the object the view already shows. A
-                    // record new to the list is compared with a blank one, so its states count.
-                    Лицензии bufЛицензии = новая ? new Лицензии() : СписокДанных[0];
+                    // record new to the list was inserted itself; it is compared with a blank one,
+                    // so its states count.
+                    Лицензии bufЛицензии = ReferenceEquals(СписокДанных[0], л) ? new Лицензии() : СписокДанных[0];
                     bufЛицензии.АдекватностьДа = л.АдекватностьДа;
                     bufЛицензии.АдекватностьНет = л.АдекватностьНет;
                     // Counters change only when a value crosses zero. Example: Архив going from 0
