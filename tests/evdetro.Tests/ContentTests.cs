@@ -536,6 +536,15 @@ namespace evdetro.Tests
             Нажать(карточка, "ЗакрытьВопрос");
         }
 
+        /// <summary>«Сохранить» on a poll type card: the error of the save's reply ("" when saved).</summary>
+        static Task<string> СохранитьВидОпроса(object карточка)
+        {
+            var сохранено = new TaskCompletionSource<string>();
+            карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
+            Нажать(карточка, "Сохранить");
+            return сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+
         /// <summary>
         /// A new poll type made in its card (two questions, each with its own answers) is saved to the
         /// server; leaving the card reloads the list of poll types with it.
@@ -550,10 +559,7 @@ namespace evdetro.Tests
             Установить(карточка, "Наименование", "Оценка работы штаба");
             ДобавитьВопрос(карточка, "Довольны ли вы работой штаба?", "Да", "Нет");
             ДобавитьВопрос(карточка, "Что улучшить?", "Дворы");
-            var сохранено = new TaskCompletionSource<string>();
-            карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
-            Нажать(карточка, "Сохранить");
-            Assert.Equal("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            Assert.Equal("", await СохранитьВидОпроса(карточка));
 
             Свойство<System.Windows.Input.ICommand>(карточка, "OnВыход").Execute(null);
             await Ждать(() => список.Список.Any(о => о.Наименование == "Оценка работы штаба"));
@@ -595,10 +601,7 @@ namespace evdetro.Tests
             к.SaveItem("Password", "wrong");
             try
             {
-                var сохранено = new TaskCompletionSource<string>();
-                карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
-                Нажать(карточка, "Сохранить");
-                Assert.NotEqual("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+                Assert.NotEqual("", await СохранитьВидОпроса(карточка));
             }
             finally
             {
@@ -634,10 +637,7 @@ namespace evdetro.Tests
                 Нажать(карточка, "ЗакрытьОтвет");
             }
             Нажать(карточка, "НазадВопрос");
-            var сохранено = new TaskCompletionSource<string>();
-            карточка.GetType().GetEvent("СобытиеОтвет").AddEventHandler(карточка, new Шифрование0.Событие((д, о) => сохранено.TrySetResult(о)));
-            Нажать(карточка, "Сохранить");
-            Assert.Equal("", await сохранено.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            Assert.Equal("", await СохранитьВидОпроса(карточка));
             var ид = Свойство<Data.Опрос>(карточка, "Item").ИД;
             var наСервере = new Data.Опрос(f.Сервер.Найти("Опросы", База).Single(з => з["ИД"] == ид)["Данные"]);
             Assert.Equal(new[] { "Да", "Нет" }, наСервере.СписокВопросов.Single().СписокОтветов.Select(о => о.Ответ));
